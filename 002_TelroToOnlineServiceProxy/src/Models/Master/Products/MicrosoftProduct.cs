@@ -1,0 +1,8 @@
+using TelroTo.OnlineServiceProxy.Models.Online.Products;
+
+namespace TelroTo.OnlineServiceProxy.Models.Master.Products
+{
+    public class MicrosoftProduct : Product
+    {
+    }
+}

@@ -1,0 +1,40 @@
+namespace TelroTo.OnlineServiceProxy.Models.Master.UpdateResults
+{
+    /// <summary>
+    /// Update type of a product
+    /// </summary>
+    public enum UpdateType
+    {
+        None = 0,
+
+        /// <summary>
+        /// Products are spaced by 100000; a variant of one product takes the next number, e.g.
+        /// LantedorSelfUpdater 100001.
+        /// </summary>
+        LantedorUpdateService = 100000,
+
+        LantedorSelfUpdater = 100001,
+
+        SystemAvailabilityMonitor = 200000,
+
+        SecurityCenterSr = 300000,
+
+        SecurityCenterCu = 300001,
+
+        SecurityCenterSdk = 400000,
+
+        SecurityCenterMobile = 500000,
+
+        Patroller = 600000,
+
+        Talrorix = 700000,
+
+        Plugin = 800000,
+
+        Windows = 900000,
+
+        Firmware = 1000000,
+
+        StreamvaultControlPanel = 1100000,
+    }
+}

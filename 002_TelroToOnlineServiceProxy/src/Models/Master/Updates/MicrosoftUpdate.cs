@@ -1,0 +1,6 @@
+namespace TelroTo.OnlineServiceProxy.Models.Master.Updates
+{
+    public class MicrosoftUpdate: Update
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace TelroTo.OnlineServiceProxy.Models.Master.Updates
+{
+    public enum UpdateSeverity
+    {
+        None = 0,
+
+        Optional = 1,
+
+        Recommended = 2,
+
+        Critical = 3,
+    }
+}

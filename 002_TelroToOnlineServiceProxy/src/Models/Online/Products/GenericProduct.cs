@@ -1,0 +1,7 @@
+namespace TelroTo.OnlineServiceProxy.Models.Online.Products
+{
+    public class GenericProduct : Product
+    {
+        
+    }
+}

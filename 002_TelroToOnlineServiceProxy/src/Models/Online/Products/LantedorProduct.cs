@@ -1,0 +1,6 @@
+namespace TelroTo.OnlineServiceProxy.Models.Online.Products
+{
+    public class LantedorProduct : Product
+    {
+    }
+}

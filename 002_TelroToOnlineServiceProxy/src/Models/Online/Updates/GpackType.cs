@@ -1,0 +1,36 @@
+namespace TelroTo.OnlineServiceProxy.Models.Online.Updates
+{
+    /// <summary>
+    /// Same numbering as the update type enums, including LantedorSelfUpdater 100001.
+    /// </summary>
+    public enum GpackType
+    {
+        None = 0,
+
+        LantedorUpdateService = 100000,
+
+        LantedorSelfUpdater = 100001,
+
+        SystemAvailabilityMonitor = 200000,
+
+        SecurityCenterSr = 300000,
+
+        SecurityCenterCu = 300001,
+
+        SecurityCenterSdk = 400000,
+
+        SecurityCenterMobile = 500000,
+
+        Patroller = 600000,
+
+        Talrorix = 700000,
+
+        Plugin = 800000,
+
+        Windows = 900000,
+
+        Firmware = 1000000,
+
+        StreamvaultControlPanel = 1100000,
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelroTo.OnlineServiceProxy.Models.Updates
+{
+    /// <summary>
+    /// Appliance details sent with an update request.
+    /// </summary>
+    public class MachineInformation
+    {
+        public bool IsTestUnit { get; set; }
+        public string ApplianceHardwareModel { get; set; }
+        public string ApplianceImageVersion { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace TelroTo.Web.Model.Api
+{
+    /// <summary>
+    /// Lifecycle of an installation request.
+    /// </summary>
+    public enum InstallationRequestState
+    {
+        None,
+
+        Idle,
+
+        Processing,
+        
+        Completed,
+
+        Failed
+    }
+}

@@ -1,0 +1,18 @@
+namespace TelroTo.Web.Model.Api.V1.Diagnostics
+{
+    /// <summary>
+    /// Outcome of a diagnostic check.
+    /// </summary>
+    public enum DiagnosticType
+    {
+        None,
+
+        Success,
+
+        Error,
+
+        Warning,
+
+        Inconclusive
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+using TelroTo.Web.Model.Api.V1.Slaves.Products.JsonConverters;
+
+using Newtonsoft.Json;
+
+
+namespace TelroTo.Web.Model.Api.V1.Slaves.Products
+{
+    /// <summary>
+    /// Describe an product info.
+    /// </summary>
+    [JsonConverter(typeof(ProductConverter))]
+    public abstract class Product
+    {
+        #region Properties
+
+        /// <summary>
+        /// Name of the prduct.
+        /// </summary>
+        public string? Name { get; set; }
+
+        /// <summary>
+        /// Product type.
+        /// </summary>
+        public ProductType Type { get; set; }
+
+        /// <summary>
+        /// Version of the product.
+        /// </summary>
+        public string? Version { get; set; }
+
+        #endregion Properties
+    }
+}

@@ -1,0 +1,32 @@
+namespace TelroTo.Web.Model.Api.V1.Slaves.Products
+{
+    /// <summary>
+    /// ProductConverter matches these names against the JSON "Type" text, so renaming a member
+    /// changes which subclass is built.
+    /// </summary>
+    public enum ProductType
+    {
+        None = 0,
+
+        LantedorUpdateService = 100000,
+        LantedorSelfUpdater = 100001,
+
+        SystemAvailabilityMonitor = 200000,
+
+        SecurityCenter = 300000,
+        SecurityCenterSdk = 400000,
+        SecurityCenterMobile = 500000,
+
+        Patroller = 600000,
+
+        Talrorix = 700000,
+
+        DecisionSupportSystem = 800000,
+
+        Windows = 900000,
+
+        Firmware = 1000000,
+
+        StreamvaultControlPanel = 1100000
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelroTo.Web.Model.Api.V1.Slaves.UpdateResults
+{
+    /// <summary>
+    /// Step an update result refers to.
+    /// </summary>
+    public enum UpdateOperation
+    {
+        None,
+        Download,
+        Install
+    }
+}

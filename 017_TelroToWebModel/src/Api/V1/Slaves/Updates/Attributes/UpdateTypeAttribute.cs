@@ -1,0 +1,17 @@
+using System;
+
+namespace TelroTo.Web.Model.Api.V1.Slaves.Updates.Attributes
+{
+    /// <summary>
+    /// Attribute containing the supported <see cref="UpdateType"/>.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class UpdateTypeAttribute : Attribute
+    {
+        /// <summary>
+        /// The supported <see cref="UpdateType"/>.
+        /// </summary>
+        public UpdateType[]? Types { get; set; }
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace TelroTo.Web.Model.Api.V1.Slaves.Updates
+{
+    /// <summary>
+    /// Outcome of an update step.
+    /// </summary>
+    public enum UpdateOperationResult
+    {
+        None,
+        Success,
+        Warning,
+        Failure
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelroTo.Web.Model.Api.V2.Slaves.Products
+{
+    /// <summary>
+    /// Mode a SecurityCenter runs in.
+    /// </summary>
+    public enum SecurityCenterMode
+    {
+        None,
+        Standard,
+        Compact
+    }
+}

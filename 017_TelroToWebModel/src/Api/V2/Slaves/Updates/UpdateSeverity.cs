@@ -1,0 +1,13 @@
+namespace TelroTo.Web.Model.Api.V2.Slaves.Updates
+{
+    /// <summary>
+    /// Importance of an update.
+    /// </summary>
+    public enum UpdateSeverity
+    {
+        None,
+        Optional,
+        Recommended,
+        Critical
+    }
+}
