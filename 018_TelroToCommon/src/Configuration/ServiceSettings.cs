@@ -1,0 +1,27 @@
+using System.Configuration;
+
+namespace TelroTo.Common.Configuration
+{
+    /// <summary>
+    /// Reads the update service's settings: the appSettings of the service's configuration file.
+    /// </summary>
+    internal static class ServiceSettings
+    {
+        /// <summary>
+        /// The value of the key, or null when it is absent or blank.
+        /// </summary>
+        public static string GetString(string key)
+        {
+            var value = ConfigurationManager.AppSettings[key];
+            return string.IsNullOrWhiteSpace(value) ? null : value.Trim();
+        }
+
+        /// <summary>
+        /// The value of the key as a number, or the default when it is absent or not a number.
+        /// </summary>
+        public static int GetInt(string key, int defaultValue)
+        {
+            return int.TryParse(GetString(key), out var value) ? value : defaultValue;
+        }
+    }
+}

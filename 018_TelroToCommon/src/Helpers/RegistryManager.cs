@@ -1,0 +1,40 @@
+using System;
+
+using Microsoft.Win32;
+
+namespace TelroTo.Common.Helpers
+{
+    /// <summary>
+    /// Looks the products up in the uninstall entries of the local machine (on Mono, its file-based
+    /// registry).
+    /// </summary>
+    public class RegistryManager : IRegistryManager
+    {
+        private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+
+        public Version GetProductVersionByProductName(string productName)
+        {
+            using (var uninstall = Registry.LocalMachine.OpenSubKey(UninstallKey))
+            {
+                if (uninstall == null)
+                {
+                    return null;
+                }
+
+                foreach (var name in uninstall.GetSubKeyNames())
+                {
+                    using (var product = uninstall.OpenSubKey(name))
+                    {
+                        if (string.Equals(product?.GetValue("DisplayName") as string, productName, StringComparison.OrdinalIgnoreCase)
+                            && Version.TryParse(product.GetValue("DisplayVersion") as string, out var version))
+                        {
+                            return version;
+                        }
+                    }
+                }
+            }
+
+            return null;
+        }
+    }
+}
