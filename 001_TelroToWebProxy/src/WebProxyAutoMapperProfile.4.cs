@@ -10,6 +10,7 @@ namespace TelroTo.Web.Proxy
     using Business.Model.Callbacks;
     using Business.Model.Gpacks;
     using Business.Model.Items;
+    using Common.Constants;
     using Common.Helpers;
     using Model.Api;
     using Model.Api.V2.Slaves.UpdateResults;
@@ -565,42 +566,42 @@ namespace TelroTo.Web.Proxy
         {
             // The checks are equality tests against fixed ids, so their order does not matter as
             // long as the ids are distinct. Any id not listed, including Guid.Empty, gives Other.
-            if (productId == Constants.ProductIds.LantedorUpdateService)
+            if (productId == ProductIds.LantedorUpdateService)
             {
                 return SupportedProductType.UpdateService;
             }
             
-            if (productId == Constants.ProductIds.LantedorSelfUpdater)
+            if (productId == ProductIds.LantedorSelfUpdater)
             {
                 return SupportedProductType.LantedorSelfUpdater;
             }
             
-            if (productId == Constants.ProductIds.SystemAvailabilityMonitor)
+            if (productId == ProductIds.SystemAvailabilityMonitor)
             {
                 return SupportedProductType.SystemAvailabilityMonitor;
             }
             
-            if (productId == Constants.ProductIds.SecurityCenter)
+            if (productId == ProductIds.SecurityCenter)
             {
                 return SupportedProductType.SecurityCenter;
             }
             
-            if (productId == Constants.ProductIds.SecurityCenterSdk)
+            if (productId == ProductIds.SecurityCenterSdk)
             {
                 return SupportedProductType.SecurityCenterSdk;
             }
             
-            if (productId == Constants.ProductIds.SecurityCenterMobile)
+            if (productId == ProductIds.SecurityCenterMobile)
             {
                 return SupportedProductType.SecurityCenterMobile;
             }
             
-            if (productId == Constants.ProductIds.Windows)
+            if (productId == ProductIds.Windows)
             {
                 return SupportedProductType.Windows;
             }
             
-            if (productId == Constants.ProductIds.StreamvaultControlPanel)
+            if (productId == ProductIds.StreamvaultControlPanel)
             {
                 return SupportedProductType.StreamvaultControlPanel;
             }
@@ -623,52 +624,52 @@ namespace TelroTo.Web.Proxy
 
             // Unlike the supported-product mapping, this one also recognises Patroller and
             // Talrorix. Any other non-empty id gives Other.
-            if (productId == Constants.ProductIds.LantedorUpdateService)
+            if (productId == ProductIds.LantedorUpdateService)
             {
                 return GpackItemType.UpdateService;
             }
 
-            if (productId == Constants.ProductIds.LantedorSelfUpdater)
+            if (productId == ProductIds.LantedorSelfUpdater)
             {
                 return GpackItemType.LantedorSelfUpdater;
             }
 
-            if (productId == Constants.ProductIds.SystemAvailabilityMonitor)
+            if (productId == ProductIds.SystemAvailabilityMonitor)
             {
                 return GpackItemType.SystemAvailabilityMonitor;
             }
 
-            if (productId == Constants.ProductIds.SecurityCenter)
+            if (productId == ProductIds.SecurityCenter)
             {
                 return GpackItemType.SecurityCenter;
             }
 
-            if (productId == Constants.ProductIds.SecurityCenterSdk)
+            if (productId == ProductIds.SecurityCenterSdk)
             {
                 return GpackItemType.SecurityCenterSdk;
             }
 
-            if (productId == Constants.ProductIds.SecurityCenterMobile)
+            if (productId == ProductIds.SecurityCenterMobile)
             {
                 return GpackItemType.SecurityCenterMobile;
             }
 
-            if (productId == Constants.ProductIds.Patroller)
+            if (productId == ProductIds.Patroller)
             {
                 return GpackItemType.Patroller;
             }
 
-            if (productId == Constants.ProductIds.Talrorix)
+            if (productId == ProductIds.Talrorix)
             {
                 return GpackItemType.Talrorix;
             }
 
-            if (productId == Constants.ProductIds.Windows)
+            if (productId == ProductIds.Windows)
             {
                 return GpackItemType.Windows;
             }
             
-            if (productId == Constants.ProductIds.StreamvaultControlPanel)
+            if (productId == ProductIds.StreamvaultControlPanel)
             {
                 return GpackItemType.StreamvaultControlPanel;
             }

@@ -6,6 +6,7 @@ using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.OAuth;
 using TelroTo.Common;
+using TelroTo.Common.Constants;
 
 namespace TelroTo.WebApi.Middleware
 {
@@ -59,7 +60,7 @@ namespace TelroTo.WebApi.Middleware
         {
             try
             {
-                var localhost = string.Format("localhost:{0}", Constants.GetHttpsWebApiPort());
+                var localhost = string.Format("localhost:{0}", GlobalConstants.GetHttpsWebApiPort());
                 return request != null && request.Get<bool>("server.IsLocal") && request.Host.Value != null && request.Host.Value.Equals(localhost, StringComparison.CurrentCultureIgnoreCase);
             }
             catch (Exception ex)

@@ -35,10 +35,22 @@ namespace TelroTo.Common.Helpers
 
         /// <summary>
         /// A new self-signed server certificate for this machine's name, with its private key; null
-        /// when it cannot be made.
+        /// when it cannot be made (Mono 6.8 has no <see cref="CertificateRequest"/>).
         /// </summary>
         /// <param name="saveToStore">True to add it to the store, where the HTTPS binding finds it.</param>
         public static X509Certificate2 GenerateGusCertificate(bool saveToStore)
+        {
+            try
+            {
+                return CreateSelfSignedCertificate(saveToStore);
+            }
+            catch (TypeLoadException)
+            {
+                return null;
+            }
+        }
+
+        private static X509Certificate2 CreateSelfSignedCertificate(bool saveToStore)
         {
             try
             {
