@@ -9,8 +9,6 @@ namespace TelroTo.Web.Model.Api.V2.Slaves.Updates
     [UpdateType(Types = new[] { UpdateType.LantedorUpdateService, 
                                 UpdateType.LantedorSelfUpdater,
                                 UpdateType.SystemAvailabilityMonitor,
-                                UpdateType.SecurityCenterSr,
-                                UpdateType.SecurityCenterCu,
                                 UpdateType.SecurityCenterSdk,
                                 UpdateType.SecurityCenterMobile,
                                 UpdateType.Patroller,
