@@ -1,5 +1,5 @@
 using AlbeLix.TileViews;
-using ACECommon.CustomCamera;
+using static ACECommon.CustomCamera;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Diagnostics.Logging.Core;
 using Lantedor.Sdk.Entities.CustomEvents;
@@ -22,6 +22,7 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using SnmpSharpNet;
 using System.Globalization;
+using ValroRo;
 
 namespace AlbeLix.TileViews
 {

@@ -1,0 +1,28 @@
+// Stand-in for the SDK's engine (Workspace.Sdk), the client's link to the system's entities and actions (the host SDK is not shipped).
+using System;
+using System.Collections.Generic;
+using Lantedor.Sdk.Entities;
+
+namespace Lantedor.Sdk
+{
+    public class Engine
+    {
+        private readonly Dictionary<Guid, Entity> _entities = new Dictionary<Guid, Entity>();
+
+        public Engine()
+        {
+            SystemConfiguration systemConfiguration = new SystemConfiguration();
+            _entities[systemConfiguration.Guid] = systemConfiguration;
+            ActionManager = new ActionManager();
+        }
+
+        public ActionManager ActionManager { get; private set; }
+
+        /// <summary>The entity with this GUID, or null when the system has none.</summary>
+        public Entity GetEntity(Guid guid)
+        {
+            Entity entity;
+            return _entities.TryGetValue(guid, out entity) ? entity : null;
+        }
+    }
+}
