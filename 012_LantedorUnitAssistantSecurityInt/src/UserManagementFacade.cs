@@ -5,12 +5,10 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Lantedor.Diagnostics;
-using Lantedor.Diagnostics.Timing;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Routables.Actions.Unit;
 using Lantedor.Threading.Tasks;

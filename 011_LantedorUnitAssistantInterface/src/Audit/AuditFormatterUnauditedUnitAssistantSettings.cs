@@ -85,7 +85,7 @@ namespace Lantedor.UnitAssistant.Interface.Audit
             return result;
         }
 
-        private IDictionary<string, string> FilterAuditedProperties(IDictionary<string, string> dictionary, IEnumerable<string> unauditedProperties)
+        protected virtual IDictionary<string, string> FilterAuditedProperties(IDictionary<string, string> dictionary, IEnumerable<string> unauditedProperties)
         {
             // Keeps only the keys that name unaudited properties; other keys are left to the
             // attributed formatter.

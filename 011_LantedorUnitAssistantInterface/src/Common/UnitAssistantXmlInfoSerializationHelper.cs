@@ -1,6 +1,4 @@
 using System;
-using Lantedor.Platform.Resources;
-using Lantedor.Synergis.Common.Interfaces.Logging.Entities;
 using Lantedor.UnitAssistant.Interface.Settings;
 using Newtonsoft.Json;
 

@@ -8,7 +8,6 @@ using Lantedor.Platform.Common.Enumerations.Correlation;
 using Lantedor.Platform.Correlation;
 using Lantedor.Platform.Correlation.Helpers;
 using Lantedor.Platform.Correlation.Models;
-using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.DataSet.Correlation;
 using Lantedor.Sentinel.Common.DataSet.Video;

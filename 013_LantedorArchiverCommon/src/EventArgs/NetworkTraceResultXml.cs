@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Lantedor.Sentinel.Common.XmlBusinessObjects;
 using Lantedor.Sentinel.DataModel.XmlBusinessObjects;
 using System.Resources;
 using System.Diagnostics.CodeAnalysis;
 using Lantedor.Sentinel.Common;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.DataModel.Resources;
 using System.Runtime.Serialization;
 
 namespace Lantedor.Archiver.Common.EventArgs

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Lantedor.Archiver.Common.HealthMonitoring;
 
 /// Class that holds the event args for a camera warning on a role.
-public class CameraWarningsForRoleChangedEventArgs : EventArgs
+public class CameraWarningsForRoleChangedEventArgs : System.EventArgs
 {
     /// The list of cameras affected.
     public List<Guid> AffectedCameras { get; private set; }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Lantedor.Archiver.Common.Statistics;
 
 /// Class that holds the event args for the statistic update event.
-public class UpdateStatisticEventArgs : EventArgs
+public class UpdateStatisticEventArgs : System.EventArgs
 {
     public List<IStatistic> Statistics { get; private set; }
 

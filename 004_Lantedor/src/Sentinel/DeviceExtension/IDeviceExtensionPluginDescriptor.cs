@@ -1,5 +1,5 @@
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 
 namespace Lantedor.Sentinel.DeviceExtension

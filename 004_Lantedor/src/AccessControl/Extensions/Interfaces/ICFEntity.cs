@@ -1,5 +1,3 @@
-using Lantedor.Synergis.Common.Config.Interfaces;
-
 namespace Lantedor.AccessControl.Extensions.Interfaces
 {
     public interface ICFEntity : IEntity

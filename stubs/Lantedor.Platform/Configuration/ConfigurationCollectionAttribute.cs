@@ -1,0 +1,11 @@
+// Stand-in for the host's Lantedor.Configuration.ConfigurationCollectionAttribute; the host is not shipped.
+using System;
+
+namespace Lantedor.Configuration
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class ConfigurationCollectionAttribute : Attribute
+    {
+        public string Name { get; set; }
+    }
+}

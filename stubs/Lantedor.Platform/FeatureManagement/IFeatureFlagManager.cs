@@ -1,0 +1,11 @@
+// Stand-in for the host's Lantedor.FeatureManagement.IFeatureFlagManager; the host is not shipped.
+namespace Lantedor.FeatureManagement
+{
+    public interface IFeatureFlagManager
+    {
+        /// <summary>
+        /// Returns the category with the flags in force.
+        /// </summary>
+        T GetCategory<T>() where T : FeatureFlagCategory, new();
+    }
+}

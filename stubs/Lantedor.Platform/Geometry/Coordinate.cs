@@ -1,0 +1,22 @@
+// Stand-in for the host's Lantedor.Geometry.Coordinate; the host is not shipped.
+namespace Lantedor.Geometry
+{
+    public class Coordinate
+    {
+        public static readonly Coordinate Empty = new Coordinate();
+
+        public Coordinate()
+        {
+        }
+
+        public Coordinate(double latitude, double longitude)
+        {
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        public double Latitude { get; }
+
+        public double Longitude { get; }
+    }
+}

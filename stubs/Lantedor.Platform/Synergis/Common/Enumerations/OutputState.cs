@@ -1,0 +1,8 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Enumerations.OutputState; the host is not shipped.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum OutputState
+    {
+        Unchanged
+    }
+}

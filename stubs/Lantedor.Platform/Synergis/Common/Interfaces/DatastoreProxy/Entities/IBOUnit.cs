@@ -1,0 +1,11 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOUnit; the host is not shipped.
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOUnit : IBOEntity
+    {
+        /// <summary>
+        /// The unit's login policy as JSON; null or empty when it has none.
+        /// </summary>
+        string LoginPolicy { get; }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy; the host is not shipped.
+using System;
+using Lantedor.FeatureManagement;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    /// <summary>
+    /// The client's connection to the directory.
+    /// </summary>
+    public interface IDatastoreProxy
+    {
+        IEntityManager EntityManager { get; }
+
+        IEventManager EventManager { get; }
+
+        IRequestManager RequestManager { get; }
+
+        IReportManager ReportManager { get; }
+
+        IFeatureFlagManager FeatureFlagManager { get; }
+
+        /// <summary>
+        /// Raised for each routable (action, event...) the directory sends to this client.
+        /// </summary>
+        event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+    }
+}
