@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Lantedor.FeatureManagement;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Routables;
+
+namespace ClientModules.Tests
+{
+    /// <summary>
+    /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
+    /// </summary>
+    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, ISystemConfiguration
+    {
+        public FakeProxy()
+        {
+            Entities[UnitAssistantId] = new FakeEntity();
+        }
+
+        public Dictionary<Guid, IBOEntity> Entities { get; } = new Dictionary<Guid, IBOEntity>();
+        public List<Routable> SentActions { get; } = new List<Routable>();
+        public Func<Routable, Routable> Reply { get; set; } = _ => null;
+        public Func<object, object> Respond { get; set; } = _ => null;
+        public bool CanSend { get; set; } = true;
+        public bool AuditEnabled { get; set; }
+        public Guid UnitAssistantId { get; } = Guid.NewGuid();
+
+        public IEntityManager EntityManager => this;
+        public IEventManager EventManager => this;
+        public IRequestManager RequestManager => this;
+        public IReportManager ReportManager => null;
+        public IFeatureFlagManager FeatureFlagManager => null;
+        public ISystemConfiguration SystemConfiguration => this;
+
+        public event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+        public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
+
+        public void SetRunning(Guid entity, RunningState state)
+        {
+            ((FakeEntity)Entities[entity]).RunningState = state;
+            EntitiesInvalidated?.Invoke(this, new EntitiesInvalidatedEventArgs(new[] { entity }));
+        }
+
+        public bool IsEnabledAuditLog(Guid activityType) => AuditEnabled;
+        public T GetEntity<T>(Guid entityGuid) where T : class => Entities.TryGetValue(entityGuid, out var entity) ? entity as T : null;
+        public Task<T> DoWorkItemAsync<T>(Func<T> work) => Task.Run(work);
+        public DescriptionHelper BuildDescriptionHelper(List<string> descriptions) => new DescriptionHelper(descriptions);
+        public Task<TResponse> SendRequestAsync<TResponse>(Guid destination, object request) => Task.FromResult((TResponse)Respond(request));
+
+        public bool SendAction(Routable action)
+        {
+            SentActions.Add(action);
+            if (!CanSend)
+            {
+                return false;
+            }
+
+            var reply = Reply(action);
+            if (reply != null)
+            {
+                RoutableReceived?.Invoke(this, new RoutableReceivedEventArgs(reply));
+            }
+
+            return true;
+        }
+    }
+
+    internal sealed class FakeEntity : IBOUnit
+    {
+        public RunningState RunningState { get; set; } = RunningState.Running;
+        public string LoginPolicy { get; set; }
+    }
+}
