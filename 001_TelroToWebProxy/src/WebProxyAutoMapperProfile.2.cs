@@ -84,12 +84,12 @@ namespace TelroTo.Web.Proxy
             // The request state is worked out by MapDownloadRequestState rather than copied by
             // name.
             CreateMap<Business.Model.Updates.UpdateRequest, Web.Model.Api.DownloadRequest>()
-                .ForMember(dst => dst.State, opt => opt.ResolveUsing(MapDownloadRequestState));
+                .ForMember(dst => dst.State, opt => opt.MapFrom((src, dest) => MapDownloadRequestState(src)));
 
             // The installation view uses a separate resolver from the download view, so the same
             // UpdateRequest can show different states in each.
             CreateMap<Business.Model.Updates.UpdateRequest, InstallationRequest>()
-                .ForMember(dst => dst.State, opt => opt.ResolveUsing(MapInstallationRequestState));
+                .ForMember(dst => dst.State, opt => opt.MapFrom((src, dest) => MapInstallationRequestState(src)));
 
             CreateMap<Business.Model.Notifications.Notification, Notification>();
             // IncludeBase reuses the base notification member rules, so the update notification
@@ -225,7 +225,7 @@ namespace TelroTo.Web.Proxy
             // Only the password needs an explicit rule, because its source name differs. The other
             // members map by matching names.
             CreateMap<InitializePasswordRequest, InitializeMasterPasswordRequest>()
-                .ForMember(x => x.ConfigToolUserPassword, opt => { opt.ResolveUsing(src => src.ConfigToolPassword); });
+                .ForMember(x => x.ConfigToolUserPassword, opt => { opt.MapFrom((src, dest) => src.ConfigToolPassword); });
 
 
             CreateMap<Web.Model.Api.V1.Settings.Password.ChangePassword, TelroTo.Business.Model.ChangePassword>();
@@ -262,7 +262,7 @@ namespace TelroTo.Web.Proxy
             // down. Changing that converter changes which product every V1 product ends up under.
             CreateMap<V1Products.Product, V2Products.Product>().ForMember(dst => dst.Id, opt =>
             {
-                opt.ResolveUsing(src => AutoMapper.Mapper.Map<V1Products.ProductType, Guid>(src.Type));
+                opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<V1Products.ProductType, Guid>(src.Type));
             });
 
             CreateMap<V1Products.LantedorProduct, V2Products.LantedorProduct>()
@@ -307,7 +307,7 @@ namespace TelroTo.Web.Proxy
             // ProductId is derived from the V1 UpdateType by the UpdateType-to-Guid map below.
             CreateMap<V1Updates.Update, V2Updates.Update>().ForMember(dst => dst.ProductId, opt =>
             {
-                opt.ResolveUsing(src => AutoMapper.Mapper.Map<V1Updates.UpdateType, Guid>(src.Type));
+                opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<V1Updates.UpdateType, Guid>(src.Type));
             });
 
             CreateMap<V1Updates.LantedorUpdate, V2Updates.LantedorUpdate>()
@@ -346,7 +346,7 @@ namespace TelroTo.Web.Proxy
             // Each result detail gets its ProductId from its UpdateType, the same way V1 updates
             // get theirs.
             CreateMap<UpdateResults.UpdateResultDetail, V2UpdateResults.UpdateResultDetail>()
-                .ForMember(dst => dst.ProductId, opt => opt.ResolveUsing(src => AutoMapper.Mapper.Map<UpdateResults.UpdateType, Guid>(src.UpdateType)));
+                .ForMember(dst => dst.ProductId, opt => opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<UpdateResults.UpdateType, Guid>(src.UpdateType)));
 
             CreateMap<IEnumerable<UpdateResults.UpdateResultDetail>, IEnumerable<V2UpdateResults.UpdateResultDetail>>()
                 .ConvertUsing((src, dest) => src.Select(AutoMapper.Mapper.Map<UpdateResults.UpdateResultDetail, V2UpdateResults.UpdateResultDetail>));
@@ -375,9 +375,9 @@ namespace TelroTo.Web.Proxy
             // These source members have no counterpart in the V1 model. Ignoring them and FilePath
             // lets configuration validation pass, and FilePath is never set by this map.
             CreateMap<Business.Model.DownloadRequests.DownloadRequest, Web.Model.Api.V1.DownloadRequests.DownloadRequest>()
-                .ForSourceMember(x => x.Id, opt => opt.Ignore())
-                .ForSourceMember(x => x.Download, opt => opt.Ignore())
-                .ForSourceMember(x => x.ErrorCodes, opt => opt.Ignore())
+                .ForSourceMember(x => x.Id, opt => opt.DoNotValidate())
+                .ForSourceMember(x => x.Download, opt => opt.DoNotValidate())
+                .ForSourceMember(x => x.ErrorCodes, opt => opt.DoNotValidate())
                 .ForMember(x => x.FilePath, opt => opt.Ignore());
 
             // The same status rules as the proxy DownloadState map above, applied to the V1

@@ -67,10 +67,10 @@ namespace TelroTo.Web.Proxy
 			// certificate is attached. IsAuthenticated and ConnectionId are not carried to the web
 			// session.
 			CreateMap<SignalRSession, Model.Web.Slaves.Session>()
-				.ForSourceMember(x => x.IsAuthenticated, opt => opt.Ignore())
-				.ForSourceMember(x => x.ConnectionId, opt => opt.Ignore())
-				.ForMember(x => x.CertificateThumbprintSha1, opt => opt.ResolveUsing(src => src.ClientCertificate?.GetCertificateThumbprintSha1()))
-				.ForMember(x => x.CertificateThumbprintSha256, opt => opt.ResolveUsing(src => src.ClientCertificate?.GetCertificateThumbprintSha256()));
+				.ForSourceMember(x => x.IsAuthenticated, opt => opt.DoNotValidate())
+				.ForSourceMember(x => x.ConnectionId, opt => opt.DoNotValidate())
+				.ForMember(x => x.CertificateThumbprintSha1, opt => opt.MapFrom((src, dest) => src.ClientCertificate?.GetCertificateThumbprintSha1()))
+				.ForMember(x => x.CertificateThumbprintSha256, opt => opt.MapFrom((src, dest) => src.ClientCertificate?.GetCertificateThumbprintSha256()));
 
 			// Type, LastSync and Products are ignored here, so a mapped Slave carries none of them
 			// until the caller fills them in.
@@ -78,8 +78,8 @@ namespace TelroTo.Web.Proxy
 				.ForMember(x => x.Type, opt => opt.Ignore())
 				.ForMember(x => x.LastSync, opt => opt.Ignore())
 				.ForMember(x => x.Products, opt => opt.Ignore())
-				.ForMember(x => x.AlertCount, opt => opt.ResolveUsing((src, dest) => src.Alerts?.Count ?? 0))
-				.ForMember(x => x.MostSevereAlertLevel, opt => opt.ResolveUsing((src, dest) =>
+				.ForMember(x => x.AlertCount, opt => opt.MapFrom((src, dest) => src.Alerts?.Count ?? 0))
+				.ForMember(x => x.MostSevereAlertLevel, opt => opt.MapFrom((src, dest) =>
 				{
 					// Critical wins over Warning regardless of list order. A null or empty Alerts
 					// list gives None, and AlertCount gives 0 in the same case.
@@ -147,7 +147,7 @@ namespace TelroTo.Web.Proxy
 			// value.
 			CreateMap<DiagnosticAlert, Model.Web.Alerts.Alert>()
 					.ForMember(x => x.Id, opt => opt.MapFrom(y => y.Id))
-					.ForMember(x => x.Timestamp, opt => opt.ResolveUsing(src =>
+					.ForMember(x => x.Timestamp, opt => opt.MapFrom((src, dest) =>
 					{
 						if (src.Timestamp == DateTime.MinValue)
 						{
@@ -167,7 +167,7 @@ namespace TelroTo.Web.Proxy
 
 			//System verification
 			CreateMap<Business.Model.Authentication.UpdateService.SystemVerificationResult, Model.Web.Authentication.SystemVerificationResult>()
-				.ForMember(x => x.Message, opt => opt.ResolveUsing(src =>
+				.ForMember(x => x.Message, opt => opt.MapFrom((src, dest) =>
 				{
 					// Unknown error codes fall through to the generic "try again" message, not to
 					// an exception.
@@ -273,7 +273,7 @@ namespace TelroTo.Web.Proxy
 
 			//Server Address
 			CreateMap<Business.Model.ServerAddress, Model.Web.Settings.ServerAddress>()
-				.ForMember(dst => dst.IsReadOnly, opt => opt.ResolveUsing(src => src.Type != Business.Model.ServerAddressTypes.Public));
+				.ForMember(dst => dst.IsReadOnly, opt => opt.MapFrom((src, dest) => src.Type != Business.Model.ServerAddressTypes.Public));
 			// The type is not taken from the web model, so a client cannot change an address's
 			// type. It stays at its default unless it is set afterwards.
 			CreateMap<Model.Web.Settings.ServerAddress, Business.Model.ServerAddress>()
@@ -317,7 +317,7 @@ namespace TelroTo.Web.Proxy
 
 			//Updates
 			CreateMap<Business.Model.Updates.Update, Model.Web.Updates.UpdateSelection.Update>()
-				.ForMember(x => x.Name, opt => opt.ResolveUsing(src => string.IsNullOrWhiteSpace(src.DisplayName) ? src.Version.ToString() : src.DisplayName))
+				.ForMember(x => x.Name, opt => opt.MapFrom((src, dest) => string.IsNullOrWhiteSpace(src.DisplayName) ? src.Version.ToString() : src.DisplayName))
 				.ForMember(x => x.IsInitialMajor, opt => opt.Ignore())
 				.ForMember(x => x.IsPatch, opt => opt.MapFrom(y => IsAPatch(y)))
 				;

@@ -11,6 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using SlaveEnrollmentRequest = TelroTo.Business.Model.SlaveEnrollmentRequest;
+using SlaveEnrollmentState = TelroTo.Business.Model.SlaveEnrollmentState;
 
 namespace TelroTo.OnlineServiceProxy
 {

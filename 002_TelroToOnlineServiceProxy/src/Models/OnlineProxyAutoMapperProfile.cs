@@ -48,10 +48,10 @@ namespace TelroTo.OnlineServiceProxy.Models
         public OnlineProxyAutoMapperProfile()
         {
             // A null Version maps to a null string, not an empty one.
-            CreateMap<Version, string>().ConstructUsing(version => version == null ? null : version.ToString());
+            CreateMap<Version, string>().ConvertUsing(version => version == null ? null : version.ToString());
             // An unparsable or null string gives a null Version instead of throwing, so a bad
             // version in portal data does not abort the whole mapping.
-            CreateMap<string, Version>().ConstructUsing(s => Version.TryParse(s, out Version version) ? version : null);
+            CreateMap<string, Version>().ConvertUsing((s, destination) => Version.TryParse(s, out Version version) ? version : null);
 
             ConfigureCommonModels();
             ConfigureOnlineModels();
@@ -92,7 +92,7 @@ namespace TelroTo.OnlineServiceProxy.Models
                 .ForMember(dest => dest.Type, opt => opt.MapFrom(src => src.Type))
                 .ForMember(dest => dest.InitialVersion, opt => opt.MapFrom(src => src.InstalledVersionString))
                 .ForMember(dest => dest.UpdateVersion, opt => opt.MapFrom(src => src.VersionString))
-                .ForMember(dest => dest.State, opt => opt.ResolveUsing(src =>
+                .ForMember(dest => dest.State, opt => opt.MapFrom((src, dest) =>
                 {
                     // Anything other than Success, Failure or SuccessRebootRequired is reported to
                     // the portal as Failure, including states that are not final.
@@ -154,7 +154,7 @@ namespace TelroTo.OnlineServiceProxy.Models
             CreateMap<Online.Updates.LantedorUpdate, LantedorUpdate>()
                 .IncludeBase<Online.Updates.Update, Update>()
                 .ForMember(dst => dst.OptionsInfo,
-                    opt => opt.ResolveUsing(update => update.OptionsInfo != null && update.OptionsInfo.Options != Online.Updates.UpdateOptions.Unknown ? Mapper.Map<Online.Updates.UpdateOptionsInformation, Business.Model.Updates.UpdateOptionsInformation>(update.OptionsInfo) : new UpdateOptionsInformation()
+                    opt => opt.MapFrom((update, dest) => update.OptionsInfo != null && update.OptionsInfo.Options != Online.Updates.UpdateOptions.Unknown ? Mapper.Map<Online.Updates.UpdateOptionsInformation, Business.Model.Updates.UpdateOptionsInformation>(update.OptionsInfo) : new UpdateOptionsInformation()
                     {
                         Options = Business.Model.Updates.UpdateOptions.Download | Business.Model.Updates.UpdateOptions.Update | Business.Model.Updates.UpdateOptions.Restart,
                         Message = string.Empty
@@ -164,7 +164,7 @@ namespace TelroTo.OnlineServiceProxy.Models
             CreateMap<Online.Updates.WindowsUpdate, WindowsUpdate>()
                 .IncludeBase<Online.Updates.MicrosoftUpdate, MicrosoftUpdate>()
                 .ForMember(dst => dst.OptionsInfo,
-                    opt => opt.ResolveUsing(update => update.OptionsInfo != null && update.OptionsInfo.Options != Online.Updates.UpdateOptions.Unknown ? Mapper.Map<Online.Updates.UpdateOptionsInformation, Business.Model.Updates.UpdateOptionsInformation>(update.OptionsInfo) : new UpdateOptionsInformation()
+                    opt => opt.MapFrom((update, dest) => update.OptionsInfo != null && update.OptionsInfo.Options != Online.Updates.UpdateOptions.Unknown ? Mapper.Map<Online.Updates.UpdateOptionsInformation, Business.Model.Updates.UpdateOptionsInformation>(update.OptionsInfo) : new UpdateOptionsInformation()
                     {
                         Options = Business.Model.Updates.UpdateOptions.Update,
                         Message = CommonResources.STE_UPDATE_USING_BUILT_IN_WINDOWS_UPDATE_SERVICE
@@ -282,7 +282,7 @@ namespace TelroTo.OnlineServiceProxy.Models
 
             CreateMap<GpackItemAndRegexWrapper, Gus.GpackItemAndRegexWrapper>()
                 .ForMember(dst => dst.GpackNameRegex, opt =>
-                    opt.ResolveUsing(x =>
+                    opt.MapFrom((x, dest) =>
                     {
                         // The Gpack Name must match with the Item downloaded, to do so we must get the file name from the download url
                         var downloadUrl = x?.GpackItem?.DownloadUrl;

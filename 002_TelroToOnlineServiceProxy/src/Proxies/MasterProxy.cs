@@ -82,7 +82,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
             PostJson(path, alerts);
         }
 
-        public void SendUpdateResults(Guid callbackId, IEnumerable<UpdateResult> updateResults)
+        public void SendUpdateResults(Guid callbackId, IEnumerable<Models.Master.UpdateResults.UpdateResult> updateResults)
         {
             Authenticate();
 

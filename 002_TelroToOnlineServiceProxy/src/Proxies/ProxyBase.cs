@@ -37,7 +37,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 		protected readonly CertificateValidator CertificateValidatorHelper;
 		protected readonly IEnumerable<ICertificateValidator> CertificateValidators;
 
-		protected ProxyBase(ILogHelperFactory logHelperFactory, ProxyOptions proxyOptions, IEnumerable<ICertificateValidator> certificateValidators)
+		protected ProxyBase(ILogHelperFactory logHelperFactory, ProxyOptions proxyOptions, IEnumerable<ICertificateValidator> certificateValidators = null)
 		{
 			Logger = logHelperFactory.CreateLoggerHelper(nameof(ProxyBase));
 			LogHelperFactory = logHelperFactory;

@@ -1,6 +1,6 @@
 using System.Security.Cryptography.X509Certificates;
 
-namespace TelroTo.OnlineServiceProxy.Models.Slave
+namespace TelroTo.OnlineServiceProxy.Models.Slave.Recruitment
 {
     /// <summary>
     /// Adds the client certificate that a subordinate agent presents on its requests.

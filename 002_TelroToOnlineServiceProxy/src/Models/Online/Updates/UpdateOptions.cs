@@ -7,6 +7,8 @@ namespace TelroTo.OnlineServiceProxy.Models.Online.Updates
     {
         None = 0,
 
+        Unknown = None,
+
         View = 1,
 
         Download = 2,

@@ -1,0 +1,12 @@
+namespace TelroTo.Business.Model.DownloadRequests
+{
+    /// <summary>
+    /// How a completed download request ended.
+    /// </summary>
+    public enum DownloadResult
+    {
+        None,
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelroTo.Business.Model.Gpacks
+{
+    /// <summary>
+    /// Kind of gpack.
+    /// </summary>
+    public enum GpackType
+    {
+        None,
+        Patch
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelroTo.Business.Model.Notifications
+{
+    /// <summary>
+    /// What raised a notification.
+    /// </summary>
+    public enum NotificationSourceType
+    {
+        None,
+        LantedorUpdateService
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelroTo.Business.Model.Products
+{
+    /// <summary>
+    /// A Microsoft product.
+    /// </summary>
+    public class MicrosoftProduct : Product
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelroTo.Business.Model.ServiceOptions
+{
+    /// <summary>
+    /// Options of the download centre.
+    /// </summary>
+    public class BlobServiceOptions : ServiceOptions
+    {
+
+    }
+}
