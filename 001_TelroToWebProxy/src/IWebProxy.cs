@@ -10,7 +10,6 @@ using TelroTo.Web.Model.Api.V1.SecurityCenter.Client;
 using TelroTo.Web.Model.Api.V1.SecurityCenter.Installer;
 using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Installer;
 using TelroTo.Web.Model.Api.V1.Settings.Password;
-using TelroTo.Web.Model.Api.V1.Slaves.Alerts;
 using TelroTo.Web.Model.Api.V1.Slaves.Enrollments;
 using TelroTo.Web.Model.Api.V1.Slaves.Products;
 using TelroTo.Web.Model.Api.V1.Slaves.Recruitments;
@@ -38,6 +37,15 @@ using TelroTo.Web.Model.Web.Settings;
 using TelroTo.Web.Model.Web.Slaves;
 using TelroTo.Web.Model.Web.Updates;
 using TelroTo.Web.Model.Web.Updates.UpdateSelection;
+using DomainUserCredentials = TelroTo.Web.Model.Web.Settings.DomainUserCredentials;
+using GpackItemType = TelroTo.Web.Model.Web.Products.GpackItemType;
+using GusState = TelroTo.Web.Model.Api.V1.Slaves.States.GusState;
+using RecruitmentRequest = TelroTo.Web.Model.Web.Recruitments.RecruitmentRequest;
+using RecruitmentResultTypes = TelroTo.Web.Model.Web.Recruitments.RecruitmentResultTypes;
+using SecurityCenterUpdate = TelroTo.Web.Model.Api.V1.SecurityCenter.Client.SecurityCenterUpdate;
+using SlaveEnrollmentState = TelroTo.Web.Model.Api.V1.Slaves.Enrollments.SlaveEnrollmentState;
+using SupportedProductType = TelroTo.Web.Model.Web.Products.SupportedProductType;
+using UpdateServiceState = TelroTo.Web.Model.Api.V1.Test.UpdateServiceState;
 
 namespace TelroTo.Web.Proxy
 {

@@ -19,7 +19,6 @@ using TelroTo.Web.Model.Api.V1.DownloadRequests;
 using TelroTo.Web.Model.Api.V1.Notifications;
 using TelroTo.Web.Model.Api.V1.Proxy;
 using TelroTo.Web.Model.Api.V1.SecurityCenter.Client;
-using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Client;
 using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Installer;
 using TelroTo.Web.Model.Api.V1.Settings.Password;
 using TelroTo.Web.Model.Api.V1.Slaves.Enrollments;
@@ -31,6 +30,8 @@ using CheckForUpdateProductResult = TelroTo.Web.Model.Api.V1.Test.CheckForUpdate
 using DownloadResult = TelroTo.Business.Model.DownloadRequests.DownloadResult;
 using DownloadState = TelroTo.Business.Model.DownloadRequests.DownloadState;
 using DownloadStatus = TelroTo.Business.Model.DownloadRequests.DownloadStatus;
+using InitializePasswordRequest = TelroTo.Web.Model.Api.V1.Settings.Password.InitializePasswordRequest;
+using InstallationRequest = TelroTo.Web.Model.Api.InstallationRequest;
 using Notification = TelroTo.Web.Model.Api.V1.Notifications.Notification;
 using NotificationSeverity = TelroTo.Web.Model.Api.V1.Notifications.NotificationSeverity;
 using NotificationType = TelroTo.Web.Model.Api.V1.Notifications.NotificationType;
@@ -162,7 +163,7 @@ namespace TelroTo.Web.Proxy
             // The status starts as NotStarted and is overwritten only for Running, Canceling and
             // Completed. Any other status stays NotStarted. ProgressPercentage is copied in every
             // case.
-            CreateMap<DownloadState, Web.Model.Api.V1.Proxy.DownloadState>().ConvertUsing(src =>
+            CreateMap<DownloadState, Web.Model.Api.V1.Proxy.DownloadState>().ConvertUsing((src, dest) =>
             {
                 var downloadState = new Web.Model.Api.V1.Proxy.DownloadState
                 {
@@ -383,7 +384,7 @@ namespace TelroTo.Web.Proxy
             // The same status rules as the proxy DownloadState map above, applied to the V1
             // DownloadRequests enum. Keep the two in step.
             CreateMap<DownloadState, TelroTo.Web.Model.Api.V1.DownloadRequests.DownloadState>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, dest) =>
                 {
                     var downloadState = new TelroTo.Web.Model.Api.V1.DownloadRequests.DownloadState
                     {

@@ -17,12 +17,14 @@ namespace TelroTo.Web.Proxy
     using Model.Web.Products;
     using Model.Web.Updates;
     using GpackItemType = Model.Web.Products.GpackItemType;
+    using InstallationRequest = Business.Model.InstallationRequest;
     using Update = Business.Model.Updates.Update;
     using UpdateOperation = Business.Model.Updates.UpdateOperation;
     using UpdateOptions = Business.Model.Updates.UpdateOptions;
     using UpdateOptionsInformation = Business.Model.Updates.UpdateOptionsInformation;
     using UpdateResult = Business.Model.Updates.UpdateResult;
     using UpdateSeverity = Business.Model.Updates.UpdateSeverity;
+    using UpdateType = Business.Model.Updates.UpdateType;
 
     /// <summary>
     /// The web proxy auto mapper profile.

@@ -13,7 +13,6 @@ namespace TelroTo.Web.Proxy
 
     using BusinessUpdateType = TelroTo.Business.Model.Updates.UpdateType;
     using GpackItemType = TelroTo.Web.Model.Api.V1.Test.GpackItemType;
-    using GpackItemTypeV1 = TelroTo.Web.Model.Api.V1.Slaves.Products.GpackItemType;
     using ProductType = TelroTo.Web.Model.Api.V1.Slaves.Products.ProductType;
     using UpdateType = TelroTo.Web.Model.Api.V1.Slaves.Updates.UpdateType;
     using UpdateTypeV1 = TelroTo.Web.Model.Api.V1.Slaves.UpdateResults.UpdateType;

@@ -284,7 +284,7 @@ namespace TelroTo.Web.Proxy
 			CreateMap<Product, ProductVersion>()
 					.ForMember(dst => dst.Id, opt => opt.Ignore())
 					.ForMember(dst => dst.ProductName, opt => opt.MapFrom(src => src.Name))
-					.ForMember(dst => dst.ProductType, opt => opt.MapFrom(src => ProductIdToGpackItemType(src.Id)))
+					.ForMember(dst => dst.ProductType, opt => opt.MapFrom(src => ProductIdToGpackItemType(src.Id, default, null)))
 					.ForMember(x => x.ProductId, opt => opt.MapFrom(y => y.Id))
 					.ForMember(dst => dst.FriendlyVersion, opt => opt.Ignore())
 				;
@@ -307,7 +307,7 @@ namespace TelroTo.Web.Proxy
 					.ForMember(dst => dst.ProductNotes, opt => opt.Ignore())
 					.ForMember(dst => dst.Updates, opt => opt.Ignore())
 					.ForMember(dst => dst.ProductName, opt => opt.MapFrom(src => src.Name))
-					.ForMember(dst => dst.ProductType, opt => opt.MapFrom(src => ProductIdToGpackItemType(src.Id)))
+					.ForMember(dst => dst.ProductType, opt => opt.MapFrom(src => ProductIdToGpackItemType(src.Id, default, null)))
 					.ForMember(dst => dst.FriendlyVersionName, opt => opt.Ignore())
 					.ForMember(dst => dst.InstalledVersion, opt => opt.MapFrom(src => src.Version))
 				;

@@ -6,7 +6,7 @@ namespace TelroTo.Web.Proxy
     {
         public WebProxyAutoMapperProfile()
         {
-            CreateMap<Version, string>().ConvertUsing(delegate (Version version)
+            CreateMap<Version, string>().ConvertUsing(delegate (Version version, string destination)
             {
                 if (version == null)
                 {
@@ -16,7 +16,7 @@ namespace TelroTo.Web.Proxy
                 return version.ToString();
             });
 
-            CreateMap<string, Version>().ConvertUsing(delegate (string s)
+            CreateMap<string, Version>().ConvertUsing(delegate (string s, Version destination)
             {
                 Version result;
                 // Null or malformed text, or text with fewer than two or more than four parts,
@@ -29,7 +29,7 @@ namespace TelroTo.Web.Proxy
                 return result;
             });
 
-            CreateMap<string, Guid>().ConvertUsing(delegate (string s)
+            CreateMap<string, Guid>().ConvertUsing(delegate (string s, Guid destination)
             {
                 Guid result;
                 // A string that is null or not a valid GUID leaves result at Guid.Empty, so bad

@@ -42,6 +42,12 @@ using TelroTo.Web.Model.Web.Updates;
 using TelroTo.Web.Proxy.Comparers;
 using TelroTo.Web.Proxy.Exceptions;
 using Error = TelroTo.Web.Proxy.Exceptions.Error;
+using DomainUserCredentials = TelroTo.Web.Model.Web.Settings.DomainUserCredentials;
+using GusState = TelroTo.Web.Model.Api.V1.Slaves.States.GusState;
+using RecruitmentRequest = TelroTo.Web.Model.Web.Recruitments.RecruitmentRequest;
+using RecruitmentResultTypes = TelroTo.Web.Model.Web.Recruitments.RecruitmentResultTypes;
+using SlaveEnrollmentState = TelroTo.Web.Model.Api.V1.Slaves.Enrollments.SlaveEnrollmentState;
+using ValidationException = TelroTo.Common.Exceptions.ValidationException;
 
 namespace TelroTo.Web.Proxy
 {

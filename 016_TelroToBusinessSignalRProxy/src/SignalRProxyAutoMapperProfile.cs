@@ -15,7 +15,7 @@ namespace TelroTo.Business.SignalRProxy
         {
             // A null Version maps to a null string instead of throwing from ToString.
             CreateMap<Version, string>()
-                .ConvertUsing(version =>
+                .ConvertUsing((version, destination) =>
                 {
                     if (version == null)
                         return null;
@@ -26,7 +26,7 @@ namespace TelroTo.Business.SignalRProxy
             // A string that Version.TryParse rejects, such as null or "1.x", maps to null rather
             // than raising a mapping error.
             CreateMap<string, Version>()
-                .ConvertUsing(s =>
+                .ConvertUsing((s, destination) =>
                                {
                                    Version version;
                                    if (!Version.TryParse(s, out version))

@@ -13,6 +13,12 @@ namespace TelroTo.Web.Model.Api
         
         Completed,
 
-        Failed
+        Failed,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Waiting = Idle,
+        InProgress = Processing,
+        Success = Completed,
+        Downloaded = 5
     }
 }

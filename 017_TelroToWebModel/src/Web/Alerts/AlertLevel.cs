@@ -8,6 +8,9 @@ namespace TelroTo.Web.Model.Web.Alerts
         None,
         Error,
         Warning,
-        Success
+        Success,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Critical = Error
     }
 }

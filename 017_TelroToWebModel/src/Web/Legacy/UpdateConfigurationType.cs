@@ -6,5 +6,8 @@ namespace TelroTo.Web.Model.Web.Legacy
     public enum UpdateConfigurationType
     {
         DoNothing,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        AlwaysPrompt
     }
 }

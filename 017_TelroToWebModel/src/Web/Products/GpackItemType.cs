@@ -24,6 +24,21 @@ namespace TelroTo.Web.Model.Web.Products
         Plugin                          = 13,
         Microsoft                       = 14,
         Firmware                        = 15,
-        Streamvault                     = 16
+        Streamvault                     = 16,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Unknown = None,
+        UpdateService = UpdaterService,
+        UpdateTool = UpdaterService,
+        LantedorSelfUpdater = SelfUpdater,
+        SystemAvailabilityMonitor = SystemAvailabilityMonitorAgent,
+        Windows = WindowsUpdate,
+        StreamvaultControlPanel = Streamvault,
+        Stigma = 18,
+        Mandatory = 21,
+        NonMandatory = 22,
+        Other = 23,
+        SecurityClientInstaller = 24,
+        SecurityCenterAddon = 25
     }
 }

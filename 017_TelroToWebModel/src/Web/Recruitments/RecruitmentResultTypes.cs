@@ -12,6 +12,15 @@ namespace TelroTo.Web.Model.Web.Recruitments
         BadRequestError,
         GusUpdateRequired,
         DomainUserCredentialsInvalid,
-        Success
+        Success,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        ServerInternalError = UnknownError,
+        NotFound = SlaveNotRespondingError,
+        CertificateMismatch = CertificateError,
+        AlreadyEnrolled = AlreadyEnrolledError,
+        InvalidCredentials = BadRequestError,
+        RequiresGusUpdate = GusUpdateRequired,
+        InvalidDomainUserCredentials = DomainUserCredentialsInvalid
     }
 }

@@ -17,7 +17,7 @@ namespace TelroTo.Business.Model.Updates
         Otrc = SystemAvailabilityMonitor,
         SecurityCenter = 300000,
         SecurityCenterService = SecurityCenter,
-        SecurityCenterClient = 300002,
+        SecurityCenterClient = 300001,
         SecurityCenterSdk = 400000,
         SecurityCenterSDK = SecurityCenterSdk,
         Sdk = SecurityCenterSdk,

@@ -29,6 +29,10 @@ namespace TelroTo.Web.Model.Api.V1.Diagnostics
         FirmwareRecommendationsAuthentication = 500003,
 
         RestPassword = 600001,
-        LicenseActivation = 600002
+        LicenseActivation = 600002,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        PasswordSet = GusPasswordInitialized,
+        PasswordNotSet = GusPasswordInitialized
     }
 }

@@ -13,6 +13,9 @@ namespace TelroTo.Web.Model.Api.V1.Diagnostics
 
         Warning,
 
-        Inconclusive
+        Inconclusive,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Diagnostic = Success
     }
 }

@@ -13,6 +13,13 @@ namespace TelroTo.Web.Model.Api.V1.DownloadRequests
 
         Success,
 
-        Failure
+        Failure,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        NotStarted = None,
+        Running = InProgress,
+        Succeeded = Success,
+        Failed = Failure,
+        Canceled
     }
 }

@@ -22,6 +22,18 @@ namespace TelroTo.Web.Model.Api.V1.Test
         Plugin,
         Microsoft,
         Firmware,
-        Streamvault
+        Streamvault,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Unknown = -1,
+        LantedorUpdateService = UpdaterService,
+        LantedorSelfUpdater = SelfUpdater,
+        SystemAvailabilityMonitor = SystemAvailabilityMonitorAgent,
+        SecurityCenterSDK = SecurityCenterSdk,
+        Windows = WindowsUpdate,
+        StreamvaultControlPanel = Streamvault,
+        AutomaticLicensePlateRecognition = 17,
+        Lantedor360Camera = 18,
+        CompactPatroller = 19
     }
 }

@@ -27,6 +27,10 @@ namespace TelroTo.Web.Model.Api.V2.Notifications
 
         Firmware = 1000000,
 
-        StreamvaultControlPanel = 1100000
+        StreamvaultControlPanel = 1100000,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        SecurityCenterService = SecurityCenterSr,
+        SecurityCenterClient = SecurityCenterCu
     }
 }

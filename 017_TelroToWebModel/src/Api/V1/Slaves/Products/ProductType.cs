@@ -27,6 +27,13 @@ namespace TelroTo.Web.Model.Api.V1.Slaves.Products
 
         Firmware = 1000000,
 
-        StreamvaultControlPanel = 1100000
+        StreamvaultControlPanel = 1100000,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Unknown = -1,
+        Backport = -2,
+        Preview = -3,
+        SecurityCenterSDK = SecurityCenterSdk,
+        SecutiryCenterMobile = SecurityCenterMobile
     }
 }

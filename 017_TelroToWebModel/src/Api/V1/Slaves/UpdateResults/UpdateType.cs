@@ -27,6 +27,11 @@ namespace TelroTo.Web.Model.Api.V1.Slaves.UpdateResults
 
         Firmware = 1000000,
 
-        StreamvaultControlPanel = 1100000
+        StreamvaultControlPanel = 1100000,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        SecurityCenter = SecurityCenterSr,
+        SecurityCenterSDK = SecurityCenterSdk,
+        CompactPatroller = 1200000
     }
 }

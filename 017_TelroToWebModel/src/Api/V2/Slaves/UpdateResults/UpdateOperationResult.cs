@@ -8,6 +8,11 @@ namespace TelroTo.Web.Model.Api.V2.Slaves.UpdateResults
         None,
         Success,
         Warning,
-        Failure
+        Failure,
+
+        // Names used by the web proxy (001); aliases where the web model has the same meaning.
+        Succeeded = Success,
+        Failed = Failure,
+        Aborted
     }
 }
