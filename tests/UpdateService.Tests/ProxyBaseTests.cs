@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+using TelroTo.Business.Model.ServiceOptions;
+using TelroTo.Common.Exceptions.ProxyExceptions;
+using TelroTo.Common.Logging;
+using TelroTo.OnlineServiceProxy;
+using TelroTo.OnlineServiceProxy.Exceptions;
+using Xunit;
+
+namespace UpdateService.Tests
+{
+    /// <summary>
+    /// ProxyBase through the peer GUS service (002 GusService) against a small HTTP server on
+    /// 127.0.0.1: a reply, an error reply and a reply that comes too late.
+    /// </summary>
+    public class ProxyBaseTests : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly int _port;
+        private Func<HttpListenerRequest, (int Status, string Body)> _respond;
+        private int _delayMilliseconds;
+
+        public ProxyBaseTests()
+        {
+            var freePort = new TcpListener(IPAddress.Loopback, 0);
+            freePort.Start();
+            _port = ((IPEndPoint)freePort.LocalEndpoint).Port;
+            freePort.Stop();
+
+            _listener.Prefixes.Add($"http://127.0.0.1:{_port}/");
+            _listener.Start();
+            Task.Run(Serve);
+        }
+
+        [Fact]
+        public void ReplyIsReadIntoTheAnswer()
+        {
+            _respond = request => request.Url.AbsolutePath == "/api/v1/Proxy/CurrentDownloadInformation"
+                ? (200, "{\"DownloadUrl\":\"http://127.0.0.1/g.zip\",\"GpackId\":12}")
+                : (404, string.Empty);
+
+            var info = CreateService().GetCurrentDownloadInfo();
+
+            Assert.Equal(12, info.GpackItem.Id);
+            Assert.Equal("http://127.0.0.1/g.zip", info.GpackItem.DownloadUrl);
+        }
+
+        [Fact]
+        public void ErrorReplyCarriesItsStatusAndErrors()
+        {
+            _respond = request => (503, "[{\"ErrorType\":2,\"ErrorCode\":4,\"Message\":\"Queue full\"}]");
+
+            var onlineServiceException = Assert.Throws<OnlineServiceException>(() => CreateService().DownloadRequest(7));
+            var proxyException = Assert.Throws<ProxyHttpException>(() => CreateService().IsLocal());
+
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, onlineServiceException.StatusCode);
+            var error = Assert.Single(onlineServiceException.ResponseErrors);
+            Assert.Equal(4, error.ErrorCode);
+            Assert.Equal("Queue full", error.Message);
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, proxyException.StatusCode);
+            Assert.Equal(4, (int)proxyException.ResponseContent[0]["ErrorCode"]);
+        }
+
+        [Fact]
+        public void LateReplyIsATimeout()
+        {
+            _delayMilliseconds = 3000;
+            _respond = request => (200, "true");
+
+            var exception = Assert.Throws<ProxyHttpException>(() => CreateService(TimeSpan.FromMilliseconds(300)).IsStandalone());
+
+            Assert.Equal(HttpStatusCode.RequestTimeout, exception.StatusCode);
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+
+        private GusService CreateService(TimeSpan? timeout = null)
+        {
+            var options = new GusServiceOptions
+            {
+                BaseAddress = new Uri($"http://127.0.0.1:{_port}/"),
+                LanguageCode = "en",
+                Timeout = timeout ?? TimeSpan.FromSeconds(10),
+                GusId = "gus-1"
+            };
+
+            return new GusService(new LogHelperFactory(Path.Combine(Path.GetTempPath(), "UpdateService.Tests")), Mapping.Helper, options);
+        }
+
+        private async Task Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await _listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+
+                await Task.Delay(_delayMilliseconds);
+                var (status, body) = _respond(context.Request);
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.StatusCode = status;
+                context.Response.ContentType = "application/json";
+                try
+                {
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The client gave up waiting.
+                }
+            }
+        }
+    }
+}
