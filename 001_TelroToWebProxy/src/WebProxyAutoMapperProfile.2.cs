@@ -19,7 +19,6 @@ using TelroTo.Web.Model.Api.V1.DownloadRequests;
 using TelroTo.Web.Model.Api.V1.Notifications;
 using TelroTo.Web.Model.Api.V1.Proxy;
 using TelroTo.Web.Model.Api.V1.SecurityCenter.Client;
-using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Client;
 using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Installer;
 using TelroTo.Web.Model.Api.V1.Settings.Password;
 using TelroTo.Web.Model.Api.V1.Slaves.Enrollments;
@@ -31,6 +30,8 @@ using CheckForUpdateProductResult = TelroTo.Web.Model.Api.V1.Test.CheckForUpdate
 using DownloadResult = TelroTo.Business.Model.DownloadRequests.DownloadResult;
 using DownloadState = TelroTo.Business.Model.DownloadRequests.DownloadState;
 using DownloadStatus = TelroTo.Business.Model.DownloadRequests.DownloadStatus;
+using InitializePasswordRequest = TelroTo.Web.Model.Api.V1.Settings.Password.InitializePasswordRequest;
+using InstallationRequest = TelroTo.Web.Model.Api.InstallationRequest;
 using Notification = TelroTo.Web.Model.Api.V1.Notifications.Notification;
 using NotificationSeverity = TelroTo.Web.Model.Api.V1.Notifications.NotificationSeverity;
 using NotificationType = TelroTo.Web.Model.Api.V1.Notifications.NotificationType;
@@ -84,12 +85,12 @@ namespace TelroTo.Web.Proxy
             // The request state is worked out by MapDownloadRequestState rather than copied by
             // name.
             CreateMap<Business.Model.Updates.UpdateRequest, Web.Model.Api.DownloadRequest>()
-                .ForMember(dst => dst.State, opt => opt.ResolveUsing(MapDownloadRequestState));
+                .ForMember(dst => dst.State, opt => opt.MapFrom((src, dest) => MapDownloadRequestState(src)));
 
             // The installation view uses a separate resolver from the download view, so the same
             // UpdateRequest can show different states in each.
             CreateMap<Business.Model.Updates.UpdateRequest, InstallationRequest>()
-                .ForMember(dst => dst.State, opt => opt.ResolveUsing(MapInstallationRequestState));
+                .ForMember(dst => dst.State, opt => opt.MapFrom((src, dest) => MapInstallationRequestState(src)));
 
             CreateMap<Business.Model.Notifications.Notification, Notification>();
             // IncludeBase reuses the base notification member rules, so the update notification
@@ -162,7 +163,7 @@ namespace TelroTo.Web.Proxy
             // The status starts as NotStarted and is overwritten only for Running, Canceling and
             // Completed. Any other status stays NotStarted. ProgressPercentage is copied in every
             // case.
-            CreateMap<DownloadState, Web.Model.Api.V1.Proxy.DownloadState>().ConvertUsing(src =>
+            CreateMap<DownloadState, Web.Model.Api.V1.Proxy.DownloadState>().ConvertUsing((src, dest) =>
             {
                 var downloadState = new Web.Model.Api.V1.Proxy.DownloadState
                 {
@@ -225,7 +226,7 @@ namespace TelroTo.Web.Proxy
             // Only the password needs an explicit rule, because its source name differs. The other
             // members map by matching names.
             CreateMap<InitializePasswordRequest, InitializeMasterPasswordRequest>()
-                .ForMember(x => x.ConfigToolUserPassword, opt => { opt.ResolveUsing(src => src.ConfigToolPassword); });
+                .ForMember(x => x.ConfigToolUserPassword, opt => { opt.MapFrom((src, dest) => src.ConfigToolPassword); });
 
 
             CreateMap<Web.Model.Api.V1.Settings.Password.ChangePassword, TelroTo.Business.Model.ChangePassword>();
@@ -262,7 +263,7 @@ namespace TelroTo.Web.Proxy
             // down. Changing that converter changes which product every V1 product ends up under.
             CreateMap<V1Products.Product, V2Products.Product>().ForMember(dst => dst.Id, opt =>
             {
-                opt.ResolveUsing(src => AutoMapper.Mapper.Map<V1Products.ProductType, Guid>(src.Type));
+                opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<V1Products.ProductType, Guid>(src.Type));
             });
 
             CreateMap<V1Products.LantedorProduct, V2Products.LantedorProduct>()
@@ -307,7 +308,7 @@ namespace TelroTo.Web.Proxy
             // ProductId is derived from the V1 UpdateType by the UpdateType-to-Guid map below.
             CreateMap<V1Updates.Update, V2Updates.Update>().ForMember(dst => dst.ProductId, opt =>
             {
-                opt.ResolveUsing(src => AutoMapper.Mapper.Map<V1Updates.UpdateType, Guid>(src.Type));
+                opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<V1Updates.UpdateType, Guid>(src.Type));
             });
 
             CreateMap<V1Updates.LantedorUpdate, V2Updates.LantedorUpdate>()
@@ -346,7 +347,7 @@ namespace TelroTo.Web.Proxy
             // Each result detail gets its ProductId from its UpdateType, the same way V1 updates
             // get theirs.
             CreateMap<UpdateResults.UpdateResultDetail, V2UpdateResults.UpdateResultDetail>()
-                .ForMember(dst => dst.ProductId, opt => opt.ResolveUsing(src => AutoMapper.Mapper.Map<UpdateResults.UpdateType, Guid>(src.UpdateType)));
+                .ForMember(dst => dst.ProductId, opt => opt.MapFrom((src, dest) => AutoMapper.Mapper.Map<UpdateResults.UpdateType, Guid>(src.UpdateType)));
 
             CreateMap<IEnumerable<UpdateResults.UpdateResultDetail>, IEnumerable<V2UpdateResults.UpdateResultDetail>>()
                 .ConvertUsing((src, dest) => src.Select(AutoMapper.Mapper.Map<UpdateResults.UpdateResultDetail, V2UpdateResults.UpdateResultDetail>));
@@ -375,15 +376,15 @@ namespace TelroTo.Web.Proxy
             // These source members have no counterpart in the V1 model. Ignoring them and FilePath
             // lets configuration validation pass, and FilePath is never set by this map.
             CreateMap<Business.Model.DownloadRequests.DownloadRequest, Web.Model.Api.V1.DownloadRequests.DownloadRequest>()
-                .ForSourceMember(x => x.Id, opt => opt.Ignore())
-                .ForSourceMember(x => x.Download, opt => opt.Ignore())
-                .ForSourceMember(x => x.ErrorCodes, opt => opt.Ignore())
+                .ForSourceMember(x => x.Id, opt => opt.DoNotValidate())
+                .ForSourceMember(x => x.Download, opt => opt.DoNotValidate())
+                .ForSourceMember(x => x.ErrorCodes, opt => opt.DoNotValidate())
                 .ForMember(x => x.FilePath, opt => opt.Ignore());
 
             // The same status rules as the proxy DownloadState map above, applied to the V1
             // DownloadRequests enum. Keep the two in step.
             CreateMap<DownloadState, TelroTo.Web.Model.Api.V1.DownloadRequests.DownloadState>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, dest) =>
                 {
                     var downloadState = new TelroTo.Web.Model.Api.V1.DownloadRequests.DownloadState
                     {
