@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.FeatureManagement;
+using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Routables;
 
 namespace ClientModules.Tests
@@ -13,7 +16,7 @@ namespace ClientModules.Tests
     /// <summary>
     /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
     /// </summary>
-    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, ISystemConfiguration
+    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager
     {
         public FakeProxy()
         {
@@ -33,7 +36,14 @@ namespace ClientModules.Tests
         public IRequestManager RequestManager => this;
         public IReportManager ReportManager => null;
         public IFeatureFlagManager FeatureFlagManager => null;
-        public ISystemConfiguration SystemConfiguration => this;
+        public IBOSystemConfiguration SystemConfiguration => this;
+        public ILoginManager Login => this;
+        public bool IsLoggedOn { get; set; } = true;
+        public ApplicationType ApplicationType => ApplicationType.SecurityDesk;
+        public bool ObfuscateEntityNames => false;
+        public ITLicenseInfo License { get; set; }
+        public Dictionary<LicenseItem, int> Usage { get; } = new Dictionary<LicenseItem, int>();
+        public Dictionary<LicenseItem, int> MaxUsage { get; } = new Dictionary<LicenseItem, int>();
 
         public event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
         public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
@@ -45,6 +55,9 @@ namespace ClientModules.Tests
         }
 
         public bool IsEnabledAuditLog(Guid activityType) => AuditEnabled;
+        public int GetLicenseItemUsage(LicenseItem item) => Usage.TryGetValue(item, out var usage) ? usage : -1;
+        public int GetLicenseItemMaxUsage(LicenseItem item) => MaxUsage.TryGetValue(item, out var max) ? max : -1;
+        public string GetSystemConfigElement(SystemConfigurationType type) => null;
         public T GetEntity<T>(Guid entityGuid) where T : class => Entities.TryGetValue(entityGuid, out var entity) ? entity as T : null;
         public Task<T> DoWorkItemAsync<T>(Func<T> work) => Task.Run(work);
         public DescriptionHelper BuildDescriptionHelper(List<string> descriptions) => new DescriptionHelper(descriptions);

@@ -4,7 +4,7 @@ namespace Lantedor.Archiver.Common.Correlation
     using System.Collections.Generic;
 
     using Lantedor.Diagnostics.Logging;
-    using Lantedor.Platform.Common.PlatformUIFeatureFlags;
+    using static Lantedor.Platform.Common.PlatformUIFeatureFlags;
     using Lantedor.Platform.Correlation;
     using Lantedor.Sentinel.Common.DataSet.Correlation;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;

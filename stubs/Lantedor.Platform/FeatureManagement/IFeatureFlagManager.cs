@@ -7,5 +7,10 @@ namespace Lantedor.FeatureManagement
         /// Returns the category with the flags in force.
         /// </summary>
         T GetCategory<T>() where T : FeatureFlagCategory, new();
+
+        /// <summary>
+        /// The flag by its full key; throws InvalidOperationException when the flags are not loaded.
+        /// </summary>
+        FeatureFlagData GetFeatureFlagData(string flagKey);
     }
 }

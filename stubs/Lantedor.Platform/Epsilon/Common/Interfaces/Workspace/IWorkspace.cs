@@ -1,7 +1,24 @@
 // Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace (the client workspace); the host is not shipped.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Workspace.Options;
+
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
     public interface IWorkspace
     {
+        IDatastoreProxy Proxy { get; }
+
+        bool IsConnected { get; }
+
+        ApplicationType ApplicationType { get; }
+
+        IOptionsManager Options { get; }
+
+        IPrivilegeManager Privileges { get; }
+
+        event EventHandler<LoggedOffEventArgs> Disconnected;
     }
 }

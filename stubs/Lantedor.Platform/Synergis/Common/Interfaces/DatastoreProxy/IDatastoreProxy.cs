@@ -1,6 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy; the host is not shipped.
 using System;
 using Lantedor.FeatureManagement;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
@@ -19,6 +20,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         IReportManager ReportManager { get; }
 
         IFeatureFlagManager FeatureFlagManager { get; }
+
+        ILoginManager Login { get; }
+
+        ApplicationType ApplicationType { get; }
+
+        /// <summary>
+        /// True when entity names must not be shown (privacy mode).
+        /// </summary>
+        bool ObfuscateEntityNames { get; }
 
         /// <summary>
         /// Raised for each routable (action, event...) the directory sends to this client.

@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public interface IEntityManager
     {
-        ISystemConfiguration SystemConfiguration { get; }
+        IBOSystemConfiguration SystemConfiguration { get; }
 
         /// <summary>
         /// Returns null when the entity is unknown or not of that type.

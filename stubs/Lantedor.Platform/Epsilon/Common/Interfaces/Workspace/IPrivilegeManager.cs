@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Workspace.IPrivilegeManager; the host is not shipped.
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Workspace
+{
+    public interface IPrivilegeManager
+    {
+        bool HasPrivilege(Privilege privilege);
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOSystemConfiguration; the host is not shipped.
+using System;
+using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Interfaces.License;
+using Lantedor.Synergis.Configuration.ApplicationSettings;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOSystemConfiguration
+    {
+        Guid UnitAssistantId { get; }
+
+        bool IsEnabledAuditLog(Guid activityType);
+
+        ITLicenseInfo License { get; }
+
+        /// <summary>
+        /// How many of the item the system uses; -1 when it does not apply.
+        /// </summary>
+        int GetLicenseItemUsage(LicenseItem item);
+
+        /// <summary>
+        /// How many of the item the license allows; -1 when it does not apply.
+        /// </summary>
+        int GetLicenseItemMaxUsage(LicenseItem item);
+
+        /// <summary>
+        /// The XML of one element of the system configuration, or null.
+        /// </summary>
+        string GetSystemConfigElement(SystemConfigurationType type);
+    }
+}
