@@ -3,6 +3,36 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum EntityType
     {
-        Camera
+        Camera,
+        AccessPoint,
+        AccessPointGroup,
+        Application,
+        Area,
+        Badge,
+        CameraOperation,
+        Cardholder,
+        CardholderGroup,
+        Credential,
+        CustomEntity,
+        Device,
+        Directory,
+        EntityConfiguration,
+        HardwareManufacturer,
+        Host,
+        LprUnit,
+        ManagementGateway,
+        Network,
+        None,
+        Partition,
+        Role,
+        SchedulableEntity,
+        SecurityRole,
+        State,
+        SystemConfig,
+        SystemConfiguration,
+        Unknown,
+        User,
+        UserGroup,
+        UserTask
     }
 }

@@ -4,6 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Workspace.Options;
+using Lantedor.Workspace.Services;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
@@ -18,6 +19,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         IOptionsManager Options { get; }
 
         IPrivilegeManager Privileges { get; }
+
+        IServiceManager Services { get; }
 
         event EventHandler<LoggedOffEventArgs> Disconnected;
     }

@@ -34,5 +34,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// Raised for each routable (action, event...) the directory sends to this client.
         /// </summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        event EventHandler<LoggedOnEventArgs> LoggedOn;
+
+        event EventHandler<LoggingOffEventArgs> LoggingOff;
+
+        event EventHandler<LoggedOffEventArgs> LoggedOff;
     }
 }

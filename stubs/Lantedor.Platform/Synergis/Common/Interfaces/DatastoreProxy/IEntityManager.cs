@@ -24,5 +24,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// Raised when entities changed and must be read again.
         /// </summary>
         event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
+
+        event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
+
+        event EventHandler<EntityAddedEventArgs> EntityAdded;
+
+        event EventHandler<EntityRemovedEventArgs> EntityRemoved;
     }
 }
