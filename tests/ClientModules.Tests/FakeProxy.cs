@@ -16,7 +16,7 @@ namespace ClientModules.Tests
     /// <summary>
     /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
     /// </summary>
-    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager
+    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
     {
         public FakeProxy()
         {
@@ -35,7 +35,8 @@ namespace ClientModules.Tests
         public IEventManager EventManager => this;
         public IRequestManager RequestManager => this;
         public IReportManager ReportManager => null;
-        public IFeatureFlagManager FeatureFlagManager => null;
+        public IFeatureFlagManager FeatureFlagManager => this;
+        public Dictionary<string, FeatureFlagData> FeatureFlags { get; } = new Dictionary<string, FeatureFlagData>();
         public IBOSystemConfiguration SystemConfiguration => this;
         public ILoginManager Login => this;
         public bool IsLoggedOn { get; set; } = true;
@@ -47,6 +48,12 @@ namespace ClientModules.Tests
 
         public event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
         public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
+        public event EventHandler<LoggedOnEventArgs> LoggedOn;
+        public event EventHandler<LoggingOffEventArgs> LoggingOff;
+        public event EventHandler<LoggedOffEventArgs> LoggedOff;
+        public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
+        public event EventHandler<EntityAddedEventArgs> EntityAdded;
+        public event EventHandler<EntityRemovedEventArgs> EntityRemoved;
 
         public void SetRunning(Guid entity, RunningState state)
         {
@@ -58,6 +65,8 @@ namespace ClientModules.Tests
         public int GetLicenseItemUsage(LicenseItem item) => Usage.TryGetValue(item, out var usage) ? usage : -1;
         public int GetLicenseItemMaxUsage(LicenseItem item) => MaxUsage.TryGetValue(item, out var max) ? max : -1;
         public string GetSystemConfigElement(SystemConfigurationType type) => null;
+        public T GetCategory<T>() where T : FeatureFlagCategory, new() => new T();
+        public FeatureFlagData GetFeatureFlagData(string flagKey) => FeatureFlags.TryGetValue(flagKey, out var flag) ? flag : null;
         public T GetEntity<T>(Guid entityGuid) where T : class => Entities.TryGetValue(entityGuid, out var entity) ? entity as T : null;
         public Task<T> DoWorkItemAsync<T>(Func<T> work) => Task.Run(work);
         public DescriptionHelper BuildDescriptionHelper(List<string> descriptions) => new DescriptionHelper(descriptions);
