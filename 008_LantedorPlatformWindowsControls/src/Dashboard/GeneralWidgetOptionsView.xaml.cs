@@ -22,7 +22,7 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard
 
         public static readonly DependencyProperty GlobalDashboardAutoRefreshProperty = DependencyProperty.Register("GlobalDashboardAutoRefresh", typeof(bool), typeof(GeneralWidgetOptionsView));
 
-        public static readonly DependencyProperty RelativeUnitProperty = DependencyProperty.Register("RelativeUnit", typeof(RelativeTimeUnit), typeof(GeneralWidgetOptionsView), new UIPropertyMetadata(RelativeTimeUnit.Second, new PropertyChangedCallback(OnRelativeUnitChanged)));
+        public static readonly DependencyProperty RelativeUnitProperty = DependencyProperty.Register("RelativeUnit", typeof(RelativeTimeUnit), typeof(GeneralWidgetOptionsView), new UIPropertyMetadata(RelativeTimeUnit.Seconds, new PropertyChangedCallback(OnRelativeUnitChanged)));
 
         public static readonly DependencyProperty IsDefaultBackgroundValueProperty = DependencyProperty.Register("IsDefaultBackgroundValue", typeof(bool), typeof(GeneralWidgetOptionsView), new PropertyMetadata(true));
 

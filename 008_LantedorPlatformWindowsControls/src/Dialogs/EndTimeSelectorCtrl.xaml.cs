@@ -10,6 +10,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.Dialogs
 {

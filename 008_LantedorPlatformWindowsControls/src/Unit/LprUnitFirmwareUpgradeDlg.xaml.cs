@@ -20,6 +20,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Themes;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 using Newtonsoft.Json;
 
 namespace Lantedor.Platform.Windows.Controls.Unit

@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Platform.Windows.Controls.License.LicensePlanManagerPage; the host is not shipped.
+namespace Lantedor.Platform.Windows.Controls.License
+{
+    public class LicensePlanManagerPage
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Synergis.Windows.Data.Commands.ExecuteCommandEventArgs; the host is not shipped.
+namespace Lantedor.Synergis.Windows.Data.Commands
+{
+    public class ExecuteCommandEventArgs
+    {
+    }
+}

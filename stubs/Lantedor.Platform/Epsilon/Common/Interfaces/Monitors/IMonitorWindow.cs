@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitorWindow; the host is not shipped.
+namespace Lantedor.Epsilon.Common.Interfaces.Monitors
+{
+    public interface IMonitorWindow
+    {
+    }
+}

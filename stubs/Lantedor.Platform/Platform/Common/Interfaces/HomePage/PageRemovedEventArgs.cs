@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Platform.Common.Interfaces.HomePage.PageRemovedEventArgs; the host is not shipped.
+namespace Lantedor.Platform.Common.Interfaces.HomePage
+{
+    public class PageRemovedEventArgs
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.DirectoryCapabilities; the host is not shipped.
+namespace Lantedor.Platform.Interfaces.DatastoreProxy.Workflows
+{
+    public enum DirectoryCapabilities
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.EntityQueryCompletedEventArgs; the host is not shipped.
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
+{
+    public class EntityQueryCompletedEventArgs
+    {
+    }
+}

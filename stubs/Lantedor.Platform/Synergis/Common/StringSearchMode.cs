@@ -1,0 +1,7 @@
+// Stand-in for the host's Lantedor.Synergis.Common.StringSearchMode; the host is not shipped.
+namespace Lantedor.Synergis.Common
+{
+    public enum StringSearchMode
+    {
+    }
+}
