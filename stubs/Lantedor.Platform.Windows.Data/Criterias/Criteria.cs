@@ -1,7 +1,19 @@
 // Stand-in for the host's Lantedor.Synergis.Windows.Data.Criterias.Criteria; the host is not shipped.
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+
 namespace Lantedor.Synergis.Windows.Data.Criterias
 {
-    public class Criteria
+    /// <summary>
+    /// Base of the criteria a report filter gives its query (serialized as XML with the task).
+    /// </summary>
+    public abstract class Criteria
     {
+        /// <summary>
+        /// The text that sums the criteria up for the filter's header; empty by default.
+        /// </summary>
+        public virtual CriteriaSummary GetSummary(IDatastoreProxy proxy)
+        {
+            return new CriteriaSummary();
+        }
     }
 }

@@ -3,5 +3,6 @@ namespace Lantedor.Platform.Interfaces.DatastoreProxy.Workflows
 {
     public enum DirectoryConnectionStatus
     {
+        Ok
     }
 }
