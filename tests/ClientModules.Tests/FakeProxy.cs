@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.FeatureManagement;
+using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Routables;
 
 namespace ClientModules.Tests
@@ -13,7 +16,7 @@ namespace ClientModules.Tests
     /// <summary>
     /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
     /// </summary>
-    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, ISystemConfiguration
+    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
     {
         public FakeProxy()
         {
@@ -32,11 +35,25 @@ namespace ClientModules.Tests
         public IEventManager EventManager => this;
         public IRequestManager RequestManager => this;
         public IReportManager ReportManager => null;
-        public IFeatureFlagManager FeatureFlagManager => null;
-        public ISystemConfiguration SystemConfiguration => this;
+        public IFeatureFlagManager FeatureFlagManager => this;
+        public Dictionary<string, FeatureFlagData> FeatureFlags { get; } = new Dictionary<string, FeatureFlagData>();
+        public IBOSystemConfiguration SystemConfiguration => this;
+        public ILoginManager Login => this;
+        public bool IsLoggedOn { get; set; } = true;
+        public ApplicationType ApplicationType => ApplicationType.SecurityDesk;
+        public bool ObfuscateEntityNames => false;
+        public ITLicenseInfo License { get; set; }
+        public Dictionary<LicenseItem, int> Usage { get; } = new Dictionary<LicenseItem, int>();
+        public Dictionary<LicenseItem, int> MaxUsage { get; } = new Dictionary<LicenseItem, int>();
 
         public event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
         public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
+        public event EventHandler<LoggedOnEventArgs> LoggedOn;
+        public event EventHandler<LoggingOffEventArgs> LoggingOff;
+        public event EventHandler<LoggedOffEventArgs> LoggedOff;
+        public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
+        public event EventHandler<EntityAddedEventArgs> EntityAdded;
+        public event EventHandler<EntityRemovedEventArgs> EntityRemoved;
 
         public void SetRunning(Guid entity, RunningState state)
         {
@@ -45,6 +62,11 @@ namespace ClientModules.Tests
         }
 
         public bool IsEnabledAuditLog(Guid activityType) => AuditEnabled;
+        public int GetLicenseItemUsage(LicenseItem item) => Usage.TryGetValue(item, out var usage) ? usage : -1;
+        public int GetLicenseItemMaxUsage(LicenseItem item) => MaxUsage.TryGetValue(item, out var max) ? max : -1;
+        public string GetSystemConfigElement(SystemConfigurationType type) => null;
+        public T GetCategory<T>() where T : FeatureFlagCategory, new() => new T();
+        public FeatureFlagData GetFeatureFlagData(string flagKey) => FeatureFlags.TryGetValue(flagKey, out var flag) ? flag : null;
         public T GetEntity<T>(Guid entityGuid) where T : class => Entities.TryGetValue(entityGuid, out var entity) ? entity as T : null;
         public Task<T> DoWorkItemAsync<T>(Func<T> work) => Task.Run(work);
         public DescriptionHelper BuildDescriptionHelper(List<string> descriptions) => new DescriptionHelper(descriptions);

@@ -1,7 +1,27 @@
 // Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace (the client workspace); the host is not shipped.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Workspace.Options;
+using Lantedor.Workspace.Services;
+
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
     public interface IWorkspace
     {
+        IDatastoreProxy Proxy { get; }
+
+        bool IsConnected { get; }
+
+        ApplicationType ApplicationType { get; }
+
+        IOptionsManager Options { get; }
+
+        IPrivilegeManager Privileges { get; }
+
+        IServiceManager Services { get; }
+
+        event EventHandler<LoggedOffEventArgs> Disconnected;
     }
 }
