@@ -17,7 +17,7 @@ namespace TelroTo.WebApi
             CreateMap<Version, string>().ConstructUsing(version => version != null ? version.ToString() : null);
             // Text that does not parse as a version, including null or empty, becomes null instead
             // of throwing, matching the reverse map.
-            CreateMap<string, Version>().ConstructUsing(s => Version.TryParse(s, out var version) ? version : null);
+            CreateMap<string, Version>().ConstructUsing((s, context) => Version.TryParse(s, out var version) ? version : null);
 
             // API V2
             //

@@ -17,9 +17,11 @@ using TelroTo.Common.Logging;
 using TelroTo.Common.RequestHandlers;
 using TelroTo.Common.Resources;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Authentication;
 using TelroTo.WebApi.Authentication.ClientCertificate;
 using TelroTo.WebApi.Handlers;
+using TelroTo.WebApi.Middleware;
 using TelroTo.WebApi.Helpers;
 using TelroTo.WebApi.SignalR;
 using Microsoft.AspNet.SignalR;
@@ -27,7 +29,9 @@ using Microsoft.Owin;
 using Microsoft.Owin.Hosting;
 using Microsoft.Owin.Security.OAuth;
 using Microsoft.Owin.StaticFiles;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Owin;
 
 namespace TelroTo.WebApi

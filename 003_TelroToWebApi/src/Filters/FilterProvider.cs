@@ -8,7 +8,7 @@ namespace TelroTo.WebApi.Filters
 
     using TelroTo.WebApi.Attributes;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     public class FilterProvider :ActionDescriptorFilterProvider, IFilterProvider
     {

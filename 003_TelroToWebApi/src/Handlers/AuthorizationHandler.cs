@@ -7,6 +7,7 @@ namespace TelroTo.WebApi.Handlers
     using System.Web.Http;
 
     using TelroTo.Web.Proxy;
+    using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
     using TelroTo.WebApi.Middleware;
 
     public class AuthorizationHandler : DelegatingHandler

@@ -2,6 +2,7 @@ using TelroTo.Common.Extensions;
 using TelroTo.Common.Resources;
 using TelroTo.Web.Proxy;
 using TelroTo.WebApi.Authentication;
+using TelroTo.WebApi.Middleware;
 using System.Net;
 using System.Net.Http;
 using System.Threading;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Logging;
-using TelroTo.Common.Options;
 using Microsoft.Owin;
 
 namespace TelroTo.WebApi.Handlers

@@ -1,6 +1,5 @@
 using TelroTo.Common.Authentication;
 using TelroTo.Common.Constants;
-using TelroTo.Common.Directory.Sdk;
 using TelroTo.Common.Extensions;
 using TelroTo.Common.Resources;
 using TelroTo.Web.Proxy;

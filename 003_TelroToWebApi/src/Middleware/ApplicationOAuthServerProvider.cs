@@ -7,16 +7,21 @@ using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.OAuth;
 using TelroTo.Common;
 using TelroTo.Common.Constants;
+using TelroTo.Common.Logging;
+using TelroTo.Web.Model.Api.V1.Authentication;
+using TelroTo.Web.Proxy.Authentication.Exceptions;
 
 namespace TelroTo.WebApi.Middleware
 {
     public class ApplicationOAuthServerProvider : OAuthAuthorizationServerProvider
     {
         private readonly IWebProxy _webProxy;
+        private readonly ILoggerHelper _logger;
 
-        public ApplicationOAuthServerProvider(IWebProxy webProxy)
+        public ApplicationOAuthServerProvider(IWebProxy webProxy, ILogHelperFactory logHelperFactory)
         {
             _webProxy = webProxy;
+            _logger = logHelperFactory.CreateLoggerHelper("ApplicationOAuthServerProvider");
         }
 
         public override async Task ValidateClientAuthentication(OAuthValidateClientAuthenticationContext context)
@@ -27,21 +32,22 @@ namespace TelroTo.WebApi.Middleware
         public override async Task GrantResourceOwnerCredentials(OAuthGrantResourceOwnerCredentialsContext context)
         {
             var password = context.Password ?? string.Empty;
-            //GUC needs to be able to programmatically open the Config UI
-            var mustUseNoPwdIfScInstallerGUCisRunning = string.IsNullOrEmpty(password) && IsRequestLocal(context.Request);
 
-            bool valid = true;
-            if (mustUseNoPwdIfScInstallerGUCisRunning)
+            ClaimsIdentity authenticatedIdentity;
+            try
             {
-                valid = _webProxy.IsScInstallerGusCommunicatorRunning() || _webProxy.IsPasswordValid(password);
+                authenticatedIdentity = _webProxy.Authenticate(context.UserName, password);
             }
-            else
+            catch (AuthenticationException exception)
             {
-                valid = _webProxy.IsPasswordValid(password);
+                _logger.TraceWarning(exception, $"Sign-in of '{context.UserName}' refused: {exception.ErrorCode}");
+                context.SetError("invalid_grant", exception.ErrorCode.ToFriendlyString());
+                context.Rejected();
+                return;
             }
-            if (valid)
+            if (authenticatedIdentity != null)
             {
-                var claimsIdentity = GetIdentity(context.UserName, context.Options.AuthenticationType);
+                var claimsIdentity = GetIdentity(context.UserName, context.Options.AuthenticationType, authenticatedIdentity);
                 context.Validated(claimsIdentity);
                 return;
             }
@@ -49,10 +55,10 @@ namespace TelroTo.WebApi.Middleware
             context.Rejected();
         }
 
-        private ClaimsIdentity GetIdentity(string username, string authenticationType)
+        private ClaimsIdentity GetIdentity(string username, string authenticationType, ClaimsIdentity authenticatedIdentity)
         {
-            var identity = new ClaimsIdentity(authenticationType);
-            identity.AddClaim(new Claim("user_name", username));
+            var identity = new ClaimsIdentity(authenticatedIdentity.Claims, authenticationType);
+            identity.AddClaim(new Claim("user_name", username ?? string.Empty));
             return identity;
         }
 

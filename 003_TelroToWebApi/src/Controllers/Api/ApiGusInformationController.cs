@@ -2,6 +2,7 @@ using System;
 using System.Web.Http;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.Web.Model.Api;
 using TelroTo.WebApi.Attributes;
 using System.Net;

@@ -1,6 +1,7 @@
 using TelroTo.Common.Logging;
 using TelroTo.Web.Model.Api;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 using TelroTo.WebApi.ModelBinders;
 using Swagger.Net.Annotations;

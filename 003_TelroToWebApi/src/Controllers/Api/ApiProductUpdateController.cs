@@ -3,6 +3,7 @@ using System.Web.Http;
 using System.Web.Http.ModelBinding;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.Web.Proxy.Exceptions;
 using TelroTo.WebApi.ModelBinders;
 using TelroTo.Web.Model.Api;

@@ -5,6 +5,7 @@ using TelroTo.Common.Logging;
 using TelroTo.Common.RequestHandlers;
 using TelroTo.Web.Model.Api;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.Web.Proxy.Exceptions;
 using TelroTo.WebApi.Attributes;
 using Newtonsoft.Json;

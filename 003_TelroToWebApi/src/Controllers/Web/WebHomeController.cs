@@ -16,6 +16,7 @@ using TelroTo.Web.Model.Web.Products.UpdateSelection;
 using TelroTo.WebApi.Attributes;
 using TelroTo.Common.Extensions;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.Web.Proxy.Exceptions;
 using TelroTo.Web.Model.Web.Alerts;
 using TelroTo.Web.Model.Web.Slaves;

@@ -9,6 +9,7 @@ using TelroTo.Common.RequestHandlers;
 using TelroTo.WebApi.Attributes;
 using TelroTo.WebApi.Helpers;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
 
 namespace TelroTo.WebApi.Controllers.Web

@@ -5,6 +5,7 @@ using System.Web.Http;
 using TelroTo.WebApi.Attributes;
 using TelroTo.Web.Model.Web.Products;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
 
 namespace TelroTo.WebApi.Controllers.Web

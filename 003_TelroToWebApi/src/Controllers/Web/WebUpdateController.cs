@@ -8,6 +8,7 @@ using TelroTo.Common.Logging;
 using TelroTo.Web.Model.Web.Products;
 using TelroTo.Web.Model.Web.Updates;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
 
 namespace TelroTo.WebApi.Controllers.Web

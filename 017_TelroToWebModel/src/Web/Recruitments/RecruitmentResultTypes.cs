@@ -21,6 +21,7 @@ namespace TelroTo.Web.Model.Web.Recruitments
         AlreadyEnrolled = AlreadyEnrolledError,
         InvalidCredentials = BadRequestError,
         RequiresGusUpdate = GusUpdateRequired,
-        InvalidDomainUserCredentials = DomainUserCredentialsInvalid
+        InvalidDomainUserCredentials = DomainUserCredentialsInvalid,
+        RecruitedToMachine = Success
     }
 }

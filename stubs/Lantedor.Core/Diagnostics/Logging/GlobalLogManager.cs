@@ -8,6 +8,8 @@ namespace Lantedor.Diagnostics.Logging
     {
         public static ILogger CreateInstanceLogger(object owner, string friendlyName = null) => new SilentLogger();
 
+        public static ILogger NullLogger { get; } = new SilentLogger();
+
         private sealed class SilentLogger : ILogger
         {
             public EnabledLogger? Debug => null;

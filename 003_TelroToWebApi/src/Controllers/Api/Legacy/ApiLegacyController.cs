@@ -2,6 +2,7 @@ using System.Net;
 using System.Web.Http;
 using System.Web.Http.Description;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 
 namespace TelroTo.WebApi.Controllers.Api.Legacy

@@ -6,6 +6,7 @@ using System.Web.Http.Description;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Model.Api.V1.DownloadRequests;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 
 namespace TelroTo.WebApi.Controllers.Api.V1

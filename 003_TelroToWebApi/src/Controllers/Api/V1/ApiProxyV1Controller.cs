@@ -8,6 +8,7 @@ using System.Web.Http.Results;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Model.Api.V1.Proxy;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.Web.Proxy.Exceptions;
 using TelroTo.WebApi.Extensions;
 

@@ -3,6 +3,7 @@ using System.Web.Http;
 using System.Web.Http.Description;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
 namespace TelroTo.WebApi.Controllers.Api.V1
 {

@@ -3,6 +3,7 @@ using System.Web.Http;
 using System.Web.Http.Description;
 using TelroTo.Web.Model.Api.V1.SecurityCenter.Client;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 
 namespace TelroTo.WebApi.Controllers.Api.V1

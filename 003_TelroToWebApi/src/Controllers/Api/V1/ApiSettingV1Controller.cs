@@ -13,6 +13,7 @@ using TelroTo.Common.Resources;
 using TelroTo.Web.Model.Api.V1.Settings.Password;
 using TelroTo.Web.Model.Api.V1.SecurityCenterAddons.Installer;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 using ChangePassword = TelroTo.Web.Model.Api.V1.Settings.Password.ChangePassword;
 using InitializePasswordRequest = TelroTo.Web.Model.Api.V1.Settings.Password.InitializePasswordRequest;

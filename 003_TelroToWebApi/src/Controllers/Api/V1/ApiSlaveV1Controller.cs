@@ -13,6 +13,7 @@ using TelroTo.Web.Model.Api.V1.Slaves.States;
 using TelroTo.Web.Model.Api.V1.Slaves.UpdateResults;
 using TelroTo.Web.Model.Api.V1.Slaves.Updates;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 using TelroTo.WebApi.Extensions;
 

@@ -10,6 +10,7 @@ using TelroTo.Web.Model.Api.V2.Slaves.Products;
 using TelroTo.Web.Model.Api.V2.Slaves.UpdateResults;
 using TelroTo.Web.Model.Api.V2.Slaves.Updates;
 using TelroTo.Web.Proxy;
+using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 using TelroTo.WebApi.Attributes;
 using TelroTo.WebApi.Extensions;
 
