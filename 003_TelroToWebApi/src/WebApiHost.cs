@@ -382,10 +382,10 @@ namespace TelroTo.WebApi
 
         private void ConfigureDependencyResolver(HttpConfiguration httpConfig, IUnityContainer webContainer)
         {
-            webContainer.RegisterType<IWebProxy, WebProxyClient>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _webProxy));
-            webContainer.RegisterType<ILogHelperFactory, LogHelperFactory>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _logHelperFactory));
-            webContainer.RegisterType<IMappingHelper, MappingHelper>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _mappingHelper));
-            webContainer.RegisterType<IMediator, Mediator>(new HierarchicalLifetimeManager(), new InjectionFactory(i => new Mediator(this._container)));
+            webContainer.RegisterType<IWebProxy>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _webProxy));
+            webContainer.RegisterType<ILogHelperFactory>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _logHelperFactory));
+            webContainer.RegisterType<IMappingHelper>(new HierarchicalLifetimeManager(), new InjectionFactory(i => _mappingHelper));
+            webContainer.RegisterType<IMediator>(new HierarchicalLifetimeManager(), new InjectionFactory(i => new Mediator(this._container)));
             httpConfig.DependencyResolver = new UnityResolver(webContainer);
         }
 

@@ -169,7 +169,7 @@ namespace UpdateService.Tests
     }
 
     /// <summary>
-    /// The mapping helper of the update service with the three profiles; it sets up the static
+    /// The mapping helper of the update service with the four profiles; it sets up the static
     /// Mapper once for every test.
     /// </summary>
     internal static class Mapping
@@ -178,7 +178,8 @@ namespace UpdateService.Tests
         {
             new TelroTo.Web.Proxy.WebProxyAutoMapperProfile(),
             new TelroTo.OnlineServiceProxy.Models.OnlineProxyAutoMapperProfile(),
-            new TelroTo.Business.SignalRProxy.SignalRProxyAutoMapperProfile()
+            new TelroTo.Business.SignalRProxy.SignalRProxyAutoMapperProfile(),
+            new TelroTo.WebApi.WebApiAutoMapperProfile()
         });
     }
 }
