@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -117,10 +119,28 @@ namespace Microsoft.Owin.Hosting
             };
             if (request.IsSecureConnection)
             {
-                environment[OwinKeys.ClientCertificate] = request.GetClientCertificate();
+                environment[OwinKeys.ClientCertificate] = GetClientCertificate(request);
             }
 
             return environment;
+        }
+
+        /// <summary>
+        /// The client certificate of the TLS connection, or null. Mono 6.8's HttpListener hands out the
+        /// certificate object after the TLS layer has released it (every member throws "Certificate instance
+        /// is empty"): such a certificate counts as none.
+        /// </summary>
+        private static X509Certificate2 GetClientCertificate(HttpListenerRequest request)
+        {
+            var certificate = request.GetClientCertificate();
+            try
+            {
+                return certificate != null && certificate.RawData.Length > 0 ? certificate : null;
+            }
+            catch (CryptographicException)
+            {
+                return null;
+            }
         }
 
         private static void SendHeaders(HttpListenerResponse response, IDictionary<string, object> environment)
