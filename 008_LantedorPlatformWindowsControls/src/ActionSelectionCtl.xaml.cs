@@ -33,6 +33,7 @@ using Lantedor.Workspace;
 using Lantedor.LicensePlateManagement.Common;
 using ActionType = Lantedor.Synergis.Common.Enumerations.ActionType;
 using Image = System.Drawing.Image;
+using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls

@@ -31,6 +31,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Define = Lantedor.Sentinel.Common.Config.Define;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -11,7 +11,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Windows.Data.Converters;
 using Lantedor.Windows.Data.Extensions;
-using Extensions = System.Linq.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -9,6 +9,7 @@ using Lantedor.Synergis.Common.Logs.Arguments;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Define = Lantedor.Sentinel.Common.Config.Define;
 
 namespace Lantedor.Platform.Windows.Controls
 {

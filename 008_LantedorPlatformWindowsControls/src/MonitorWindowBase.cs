@@ -59,7 +59,6 @@ using Lantedor.Workspace.Pages;
 using ReferenceManager;
 using CancelEventArgs = System.ComponentModel.CancelEventArgs;
 using CancelEventHandler = System.ComponentModel.CancelEventHandler;
-using Device = BusinessObjects.Device;
 using IMonitor = Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor;
 using IPage = Lantedor.Workspace.Pages.IPage;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;

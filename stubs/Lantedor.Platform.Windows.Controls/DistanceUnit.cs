@@ -3,5 +3,9 @@ namespace Lantedor.Platform.Windows.Controls
 {
     public enum DistanceUnit
     {
+        Meter,
+        Centimeter,
+        Kilometer,
+        Feet
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Synergis.Common.Config;
 
 namespace Lantedor.Platform.Windows.Controls
 {
@@ -14,6 +15,8 @@ namespace Lantedor.Platform.Windows.Controls
     public abstract class EntityBrowserVirtualView : EntityBrowserProvider
     {
         readonly List<BrowserItem> m_items = new List<BrowserItem>();
+
+        public override IEntityTypeCollectionData DefaultEntityTypes => new EntityTypeCollectionData();
 
         public override bool IsExcludedCheckedItemsSupported => true;
 

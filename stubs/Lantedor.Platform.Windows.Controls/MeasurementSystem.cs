@@ -3,5 +3,7 @@ namespace Lantedor.Platform.Windows.Controls
 {
     public enum MeasurementSystem
     {
+        Metric,
+        Imperial
     }
 }

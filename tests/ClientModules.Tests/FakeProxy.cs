@@ -16,7 +16,7 @@ namespace ClientModules.Tests
     /// <summary>
     /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
     /// </summary>
-    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
+    internal sealed class FakeProxy : FakeEntityBase, IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
     {
         public FakeProxy()
         {
@@ -90,9 +90,37 @@ namespace ClientModules.Tests
         }
     }
 
-    internal sealed class FakeEntity : IBOUnit
+    internal sealed class FakeEntity : FakeEntityBase, IBOUnit
+    {
+        public string LoginPolicy { get; set; }
+    }
+
+    /// <summary>
+    /// An entity with nothing set but its running state.
+    /// </summary>
+    internal abstract class FakeEntityBase : IBOEntity
     {
         public RunningState RunningState { get; set; } = RunningState.Running;
-        public string LoginPolicy { get; set; }
+        public Guid EntityGuid { get; set; }
+        public EntityType EntityType { get; set; }
+        public EntityType Type => EntityType;
+        public byte SubType => 0;
+        public string Name { get; set; }
+        public int LogicalID => 0;
+        public bool Running => RunningState != RunningState.NotRunning;
+        public bool Deleted => false;
+        public bool Shared => false;
+        public bool Synchronised => false;
+        public bool IsFederated => false;
+        public bool HiddenFromUI => false;
+        public Guid CustomIcon => Guid.Empty;
+        public object DebugDisplay => Name;
+        public EntityMaintenance Maintenance { get; } = new EntityMaintenance();
+        public List<Guid> Partitions { get; } = new List<Guid>();
+        public List<Guid> Parents { get; } = new List<Guid>();
+        public List<Guid> HierarchicalParents { get; } = new List<Guid>();
+        public List<Guid> HierarchicalChildren { get; } = new List<Guid>();
+        public bool HasState(States state) => false;
+        public bool LoggedOnUserHasPrivilege(Privilege privilege) => true;
     }
 }

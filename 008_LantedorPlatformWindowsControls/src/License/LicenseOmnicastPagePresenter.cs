@@ -5,7 +5,7 @@ namespace Lantedor.Platform.Windows.Controls.License
 
     using Lantedor.Platform.Interfaces.License;
     using Lantedor.Sentinel.Common.Enumerations;
-    using Lantedor.Sentinel.Common.Enumerations.Images;
+    using static Lantedor.Sentinel.Common.Enumerations.Images;
     using Lantedor.Sentinel.Common.Interfaces.License;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;

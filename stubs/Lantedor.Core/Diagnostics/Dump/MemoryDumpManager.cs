@@ -9,5 +9,9 @@ namespace Lantedor.Diagnostics.Dump
         public static MemoryDumpManager DefaultManager { get; } = new MemoryDumpManager();
 
         public MemoryDumpResult CreateManualDump(Process process, string reason) => null;
+
+        public static void CreateCrashDump(System.Exception exception)
+        {
+        }
     }
 }

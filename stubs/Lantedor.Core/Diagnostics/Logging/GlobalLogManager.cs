@@ -8,6 +8,8 @@ namespace Lantedor.Diagnostics.Logging
     {
         public static ILogger CreateInstanceLogger(object owner, string friendlyName = null) => new SilentLogger();
 
+        public static ILogger GetClassLogger(Type type) => new SilentLogger();
+
         private sealed class SilentLogger : ILogger
         {
             public EnabledLogger? Debug => null;
@@ -15,12 +17,15 @@ namespace Lantedor.Diagnostics.Logging
             public EnabledLogger? Warning => null;
             public EnabledLogger? Error => null;
             public void Assert(bool condition, string message) { }
-            public void TraceDebug(string message) { }
+            public void TraceDebug(string format, params object[] args) { }
+            public void TraceDebug(Exception exception, string message) { }
             public void TraceInformation(string format, params object[] args) { }
             public void TracePerformance(string format, params object[] args) { }
             public void TraceWarning(string message) { }
+            public void TraceWarning(Exception exception) { }
             public void TraceWarning(Exception exception, string format, params object[] args) { }
             public void TraceError(Exception exception, string message) { }
+            public void Fail(string message) { }
             public void Dispose() { }
         }
     }

@@ -16,7 +16,9 @@ namespace Lantedor.Diagnostics.Logging
 
         void Assert(bool condition, string message);
 
-        void TraceDebug(string message);
+        void TraceDebug(string format, params object[] args);
+
+        void TraceDebug(Exception exception, string message);
 
         void TraceInformation(string format, params object[] args);
 
@@ -24,8 +26,12 @@ namespace Lantedor.Diagnostics.Logging
 
         void TraceWarning(string message);
 
+        void TraceWarning(Exception exception);
+
         void TraceWarning(Exception exception, string format, params object[] args);
 
         void TraceError(Exception exception, string message);
+
+        void Fail(string message);
     }
 }

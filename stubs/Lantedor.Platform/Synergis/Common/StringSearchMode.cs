@@ -3,5 +3,8 @@ namespace Lantedor.Synergis.Common
 {
     public enum StringSearchMode
     {
+        Begin,
+        Contains,
+        Partial
     }
 }

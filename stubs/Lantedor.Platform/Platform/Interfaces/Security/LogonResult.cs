@@ -3,5 +3,18 @@ namespace Lantedor.Platform.Interfaces.Security
 {
     public enum LogonResult
     {
+        Success,
+        Failed,
+        LogOnCanceled,
+        UserInactivated,
+        UntrustedCertificate,
+        InvalidSupervisorCredentials,
+        SupervisorPasswordExpired,
+        NoCurrentSupervisorPassword,
+        InvalidLicense,
+        PrivilegeNecessaryToLogOnNotGranted,
+        TooManyRequests,
+        Busy,
+        BadIPAddress
     }
 }

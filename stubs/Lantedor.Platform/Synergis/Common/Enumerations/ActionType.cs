@@ -3,5 +3,12 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum ActionType
     {
+        None,
+        ChangeMapLevel,
+        CustomAction,
+        ReadFromFieldedLPR,
+        SendEntityToSecurityDesk,
+        SnmpAlert,
+        ThreatLevelSet
     }
 }

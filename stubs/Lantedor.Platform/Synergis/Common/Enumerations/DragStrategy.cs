@@ -3,5 +3,17 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum DragStrategy
     {
+        None,
+        Move,
+        MoveAndResizeWidgets,
+        MoveOnlyWidgets,
+        ResizeBottomLeftWidgets,
+        ResizeBottomRightWidgets,
+        ResizeBottomWidgets,
+        ResizeLeftWidgets,
+        ResizeRightWidgets,
+        ResizeTopLeftWidgets,
+        ResizeTopRightWidgets,
+        ResizeTopWidgets
     }
 }

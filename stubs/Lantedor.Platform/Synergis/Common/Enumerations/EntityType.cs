@@ -33,6 +33,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unknown,
         User,
         UserGroup,
-        UserTask
+        UserTask,
+        RootPartitionBrowserItem
     }
 }

@@ -3,6 +3,7 @@ namespace Lantedor.Platform.Interfaces.DatastoreProxy.Workflows
 {
     public enum DirectoryConnectionStatus
     {
-        Ok
+        Ok,
+        IsConnecting
     }
 }

@@ -3,5 +3,9 @@ namespace Lantedor.Sentinel.Common.Config.Define
 {
     public enum ExternalSystemType
     {
+        Invalid,
+        Lantedor,
+        Milestone,
+        SevienTech
     }
 }

@@ -31,6 +31,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.ReportQuery
         VideoStream_PtzStarted,
         VideoStream_PtzStopped,
         VideoStream_Connected,
-        VideoStream_Disconnected
+        VideoStream_Disconnected,
+        ThreatLevelChanged,
+        ThreatLevelChangedRequested
     }
 }

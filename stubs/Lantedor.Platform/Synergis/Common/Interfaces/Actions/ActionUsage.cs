@@ -3,5 +3,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Actions
 {
     public enum ActionUsage
     {
+        Monitorings,
+        ClientEvents,
+        ClientToEnterprise
     }
 }

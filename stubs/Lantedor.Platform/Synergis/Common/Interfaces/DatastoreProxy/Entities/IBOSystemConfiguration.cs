@@ -6,7 +6,7 @@ using Lantedor.Synergis.Configuration.ApplicationSettings;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOSystemConfiguration
+    public interface IBOSystemConfiguration : IBOEntity
     {
         Guid UnitAssistantId { get; }
 
