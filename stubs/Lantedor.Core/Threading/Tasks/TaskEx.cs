@@ -1,5 +1,6 @@
 // Stand-in for the host's Lantedor.Threading.Tasks.TaskEx; the host is not shipped.
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 
@@ -14,6 +15,11 @@ namespace Lantedor.Threading.Tasks
         {
             task?.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted);
         }
+
+        /// <summary>Awaits without coming back to the caller's context.</summary>
+        public static ConfiguredTaskAwaitable<T> NoCapture<T>(this Task<T> task) => task.ConfigureAwait(false);
+
+        public static ConfiguredTaskAwaitable NoCapture(this Task task) => task.ConfigureAwait(false);
 
         /// <summary>
         /// Continues on the dispatcher's thread.

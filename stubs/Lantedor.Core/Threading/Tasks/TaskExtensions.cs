@@ -2,7 +2,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Runtime.CompilerServices;
 
 namespace Lantedor.Threading.Tasks
 {
@@ -22,10 +21,5 @@ namespace Lantedor.Threading.Tasks
 
             return await task.ConfigureAwait(false);
         }
-
-        /// <summary>Awaits without coming back to the caller's context.</summary>
-        public static ConfiguredTaskAwaitable<T> NoCapture<T>(this Task<T> task) => task.ConfigureAwait(false);
-
-        public static ConfiguredTaskAwaitable NoCapture(this Task task) => task.ConfigureAwait(false);
     }
 }

@@ -8,6 +8,5 @@ namespace Lantedor.Workspace.Monitors
     /// </summary>
     public interface IMonitor : Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor
     {
-        Window Window { get; }
     }
 }

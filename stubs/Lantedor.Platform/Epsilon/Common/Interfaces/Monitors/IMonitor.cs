@@ -1,7 +1,20 @@
 // Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor; the host is not shipped.
+using System.Windows;
+
 namespace Lantedor.Epsilon.Common.Interfaces.Monitors
 {
     public interface IMonitor
     {
+        Window Window { get; }
+
+        bool IsDefault { get; }
+
+        bool IsDirty { get; set; }
+
+        object ActivePage { get; }
+
+        MonitorContext Context { get; }
+
+        MonitorPages Pages { get; }
     }
 }

@@ -5,6 +5,8 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Workspace.Options;
 using Lantedor.Workspace.Services;
+using System.Collections.Generic;
+using Lantedor.Epsilon.Common.Interfaces.Monitors;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
@@ -23,5 +25,21 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         IServiceManager Services { get; }
 
         event EventHandler<LoggedOffEventArgs> Disconnected;
+
+        IMonitor ActiveMonitor { get; }
+
+        IEnumerable<IMonitor> Monitors { get; }
+
+        bool IsMultipleMonitor { get; }
+
+        bool MonitorHasNoMinSize { get; }
+
+        bool IsInitialized { get; }
+
+        bool IsOfflineMode { get; }
+
+        bool IsIdleMode { get; }
+
+        event EventHandler Initialized;
     }
 }

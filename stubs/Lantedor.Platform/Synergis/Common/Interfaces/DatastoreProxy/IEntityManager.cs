@@ -3,6 +3,8 @@ using System;
 using System.Threading.Tasks;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using System.Collections.Generic;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -30,5 +32,27 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         event EventHandler<EntityAddedEventArgs> EntityAdded;
 
         event EventHandler<EntityRemovedEventArgs> EntityRemoved;
+
+        IBOUser CurrentUser { get; }
+
+        T GetEntity<T>(Guid entityGuid, bool query) where T : class;
+
+        T GetEntity<T>(Guid entityGuid, Lantedor.Synergis.Common.Enumerations.EntityType type, Lantedor.Synergis.Common.Enumerations.ValidFlags validFlags) where T : class;
+
+        bool EntityExist(Guid entityGuid, bool query);
+
+        /// <summary>
+        /// Runs the query; null when it could not run.
+        /// </summary>
+        Task<WFEntityQueryResult> EntityQueryAsync(IEntityQuery query);
+
+        WFEntityQueryResult ExecuteEntityQuery(IEntityQuery query);
+
+        bool EntityQuery(IEntityQuery query, ref List<Guid> result, ref SystemError error, ref int extraDataRowCount);
+
+        /// <summary>
+        /// Sends the pending entity changes to the directory.
+        /// </summary>
+        void SafeUpdateDS();
     }
 }

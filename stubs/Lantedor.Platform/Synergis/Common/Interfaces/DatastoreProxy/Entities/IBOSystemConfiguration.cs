@@ -2,7 +2,9 @@
 using System;
 using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
+using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -28,5 +30,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// The XML of one element of the system configuration, or null.
         /// </summary>
         string GetSystemConfigElement(SystemConfigurationType type);
+
+        List<Guid> RootPartitions { get; }
+
+        Guid DefaultNetwork { get; }
+
+        int PasswordExpiryNotificationPeriod { get; }
+
+        CustomEntityTypeDescriptor GetCustomEntityTypeDescriptor(Guid customEntityType);
+
+        CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType);
     }
 }
