@@ -39,8 +39,8 @@ using Lantedor.Threading.Tasks;
 using Lantedor.Workspace.Extensions;
 using System.Security.Cryptography;
 using Lantedor.Network;
-//TMP using static Lantedor.Synergis.Common.Enumerations.LogonResultExtensionMethods;
-//TMP using static Lantedor.Synergis.Common.Interfaces.Translater;
+using static Lantedor.Synergis.Common.Enumerations.LogonResultExtensionMethods;
+using static Lantedor.Synergis.Common.Interfaces.Translater;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls

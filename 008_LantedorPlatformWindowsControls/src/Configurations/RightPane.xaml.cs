@@ -30,7 +30,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Synergis.Windows.Data.Settings;
 using Lantedor.Synergis.Windows.Data.Validation;
-//TMP using static Lantedor.Synergis.Common.Interfaces.Pages.Delegates;
+using static Lantedor.Synergis.Common.Interfaces.Pages.Delegates;
 using Platform.Interfaces.UI.Pages;
 using System;
 using System.Collections.Generic;
