@@ -37,6 +37,17 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
     #region Properties Definitions
 
     /// <summary>
+    /// The folders of the breadcrumb, from the root to the folder shown.
+    /// </summary>
+    public static readonly DependencyProperty FolderBreadcrumbItemsProperty = DependencyProperty.Register(nameof(FolderBreadcrumbItems), typeof(ObservableCollection<FolderBreadcrumbItem>), typeof(PublicTasks));
+
+    public ObservableCollection<FolderBreadcrumbItem> FolderBreadcrumbItems
+    {
+      get => (ObservableCollection<FolderBreadcrumbItem>)GetValue(FolderBreadcrumbItemsProperty);
+      set => SetValue(FolderBreadcrumbItemsProperty, value);
+    }
+
+    /// <summary>
     /// True if the tasks are loaded.
     /// </summary>
     public bool AreTasksLoaded
