@@ -272,7 +272,7 @@ namespace Lantedor.Platform.Windows.Controls
                 var accessView = (Presenter.Provider as EntityBrowserAccessRightsView);
                 if (accessView != null)
                 {
-                    accessView.UpdatePartition(Partition, true);
+                    accessView.UpdatePartition(Partition, true, false);
                 }
             }
         }

@@ -32,6 +32,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Define = Lantedor.Sentinel.Common.Config.Define;
+using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
 
 namespace Lantedor.Platform.Windows.Controls
 {

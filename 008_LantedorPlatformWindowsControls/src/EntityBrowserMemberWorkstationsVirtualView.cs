@@ -76,7 +76,7 @@ namespace Lantedor.Platform.Windows.Controls
             var entities = new List<Guid>();
             SystemError error = null;
             int count = 0;
-            Proxy.EntityManager.EntityQuery(query, out entities, out error, out count);
+            Proxy.EntityManager.EntityQuery(query, ref entities, ref error, ref count);
 
             //The system configuration entity is counted too when its name matches the text filter
             if (Filter != null && !string.IsNullOrEmpty(Filter.TextFilter) && Proxy.EntityManager.SystemConfiguration.Name.ToLower().Contains(Filter.TextFilter.ToLower()))

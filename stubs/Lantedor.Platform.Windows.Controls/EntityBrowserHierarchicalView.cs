@@ -11,7 +11,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// An entity browser view shown as a tree: root items, then each entity under its parents.
     /// </summary>
-    public abstract class EntityBrowserHierarchicalView : EntityBrowserProvider
+    public abstract partial class EntityBrowserHierarchicalView : EntityBrowserProvider
     {
         readonly Dictionary<Guid, IList<BrowserItem>> m_items = new Dictionary<Guid, IList<BrowserItem>>();
 

@@ -38,7 +38,7 @@ namespace Lantedor.Platform.Windows.Controls
 
         public bool IsCheckingInternal { get; set; }
 
-        public bool IsClearingFilter { get; protected set; }
+        public bool IsClearingFilter { get; set; }
 
         public bool IsQuerying { get; protected set; }
 

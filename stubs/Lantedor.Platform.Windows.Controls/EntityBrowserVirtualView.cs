@@ -12,7 +12,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// An entity browser view shown as a flat list read page by page from the directory.
     /// </summary>
-    public abstract class EntityBrowserVirtualView : EntityBrowserProvider
+    public abstract partial class EntityBrowserVirtualView : EntityBrowserProvider
     {
         readonly List<BrowserItem> m_items = new List<BrowserItem>();
 
@@ -40,6 +40,7 @@ namespace Lantedor.Platform.Windows.Controls
 
         public override Task RefreshAsync(EntityBrowserFilter filter, CancellationToken ct)
         {
+            Filter = filter;
             ClearItems();
             return Task.CompletedTask;
         }

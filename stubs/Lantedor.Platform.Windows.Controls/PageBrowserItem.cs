@@ -11,7 +11,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// A browser item whose children are read one page at a time.
     /// </summary>
-    public class PageBrowserItem : BrowserItem
+    public partial class PageBrowserItem : BrowserItem
     {
         public PageBrowserItem(IWorkspace workspace, IEntityBrowserPresenter presenter, IBOEntity boEntity)
             : base(workspace, presenter, boEntity)

@@ -103,6 +103,9 @@ namespace ClientModules.Tests
 
             return true;
         }
+
+        public ISecurityManager SecurityManager => null;
+        public Guid CurrentUserGuid => Guid.Empty;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit
@@ -137,5 +140,6 @@ namespace ClientModules.Tests
         public List<Guid> HierarchicalChildren { get; } = new List<Guid>();
         public bool HasState(States state) => false;
         public bool LoggedOnUserHasPrivilege(Privilege privilege) => true;
+        public bool SupportsMembership => false;
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Lantedor
 {
-    public static class EnumerableExtensions
+    public static partial class EnumerableExtensions
     {
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 
@@ -12,7 +13,7 @@ namespace Lantedor.Sentinel.Resources
     /// </summary>
     public static class ImageProvider
     {
-        public static ImageSource GetImageSource(Enum image) => null;
+        public static BitmapImage GetImageSource(Enum image) => null;
 
         public static ImageSource GetImageSourceWPF(Enum image) => null;
 

@@ -9,7 +9,7 @@ namespace Lantedor.Synergis.Common.Config
 {
     public class EntityTypeCollectionData : IEntityTypeCollectionData
     {
-        readonly Dictionary<EntityType, byte[]> m_types = new Dictionary<EntityType, byte[]>();
+        readonly Dictionary<EntityType, List<byte>> m_types = new Dictionary<EntityType, List<byte>>();
 
         public EntityTypeCollectionData()
         {
@@ -22,10 +22,10 @@ namespace Lantedor.Synergis.Common.Config
 
         public int Count => m_types.Count;
 
-        public byte[] this[EntityType type]
+        public List<byte> this[EntityType type]
         {
-            get => m_types.TryGetValue(type, out var subTypes) ? subTypes : Array.Empty<byte>();
-            set => m_types[type] = value ?? Array.Empty<byte>();
+            get => m_types.TryGetValue(type, out var subTypes) ? subTypes : new List<byte>();
+            set => m_types[type] = value ?? new List<byte>();
         }
 
         public ICollection<Guid> RoleTypes { get; } = new HashSet<Guid>();
@@ -36,13 +36,13 @@ namespace Lantedor.Synergis.Common.Config
         {
             if (!m_types.ContainsKey(type))
             {
-                m_types[type] = Array.Empty<byte>();
+                m_types[type] = new List<byte>();
             }
         }
 
         public void Add(EntityType type, byte[] subTypes)
         {
-            this[type] = this[type].Union(subTypes ?? Array.Empty<byte>()).ToArray();
+            this[type] = this[type].Union(subTypes ?? Array.Empty<byte>()).ToList();
         }
 
         public void Add(EntityType type, Guid subType)
@@ -71,7 +71,7 @@ namespace Lantedor.Synergis.Common.Config
         {
             foreach (var type in types)
             {
-                Add(type, types[type]);
+                Add(type, types[type].ToArray());
                 Add(type, types.GetSubTypeGuids(type));
             }
         }

@@ -10,7 +10,7 @@ namespace Lantedor.Synergis.Common.Config
     /// </summary>
     public interface IEntityTypeCollectionData : IEntityTypeCollection
     {
-        byte[] this[EntityType type] { get; set; }
+        List<byte> this[EntityType type] { get; set; }
 
         ICollection<Guid> RoleTypes { get; }
 

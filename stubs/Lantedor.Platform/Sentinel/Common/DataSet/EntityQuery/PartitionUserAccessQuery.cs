@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.DataSet.EntityQuery.PartitionUserAccessQuery; the host is not shipped.
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class PartitionUserAccessQuery
+    public partial class PartitionUserAccessQuery
     {
     }
 }

@@ -16,28 +16,28 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         DeviceType DeviceType { get; }
     }
 
-    public interface IBOVideoEncoderDevice : IBODevice
+    public partial interface IBOVideoEncoderDevice : IBODevice
     {
     }
 
-    public interface IBOAccessPoint : IBOEntity
+    public partial interface IBOAccessPoint : IBOEntity
     {
         AccessPointType AccessPointType { get; }
     }
 
-    public interface IBOArea : IBOEntity
+    public partial interface IBOArea : IBOEntity
     {
     }
 
-    public interface IBOCredential : IBOEntity
+    public partial interface IBOCredential : IBOEntity
     {
     }
 
-    public interface IBOCardholder : IBOEntity
+    public partial interface IBOCardholder : IBOEntity
     {
     }
 
-    public interface IBORole : IBOEntity
+    public partial interface IBORole : IBOEntity
     {
         Guid RoleType { get; }
     }
@@ -59,7 +59,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBOUser : IBOEntityWithPrivileges
+    public partial interface IBOUser : IBOEntityWithPrivileges
     {
         string XmlLayouts { get; }
 

@@ -3,7 +3,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOEntityWithPrivileges : IBOEntity
+    public partial interface IBOEntityWithPrivileges : IBOEntity
     {
         bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel);
 

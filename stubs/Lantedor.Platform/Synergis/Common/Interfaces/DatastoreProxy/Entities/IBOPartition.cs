@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOPartition : IBOEntity
+    public partial interface IBOPartition : IBOEntity
     {
         List<Guid> ChildPartitions { get; }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public class PartitionAccessInfo
+    public partial class PartitionAccessInfo
     {
         public bool HasAccess { get; set; }
 

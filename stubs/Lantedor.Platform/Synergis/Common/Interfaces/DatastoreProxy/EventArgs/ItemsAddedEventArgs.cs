@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.ItemsAddedEventArgs; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
-    public class ItemsAddedEventArgs
+    public partial class ItemsAddedEventArgs
     {
     }
 }
