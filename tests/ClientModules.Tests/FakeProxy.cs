@@ -103,6 +103,9 @@ namespace ClientModules.Tests
 
             return true;
         }
+
+        public ISecurityManager SecurityManager => null;
+        public Lantedor.Synergis.Common.Interfaces.FileChache.IFileCacheManager FileCacheManager => null;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit

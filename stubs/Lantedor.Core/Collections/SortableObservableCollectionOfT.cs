@@ -9,7 +9,7 @@ namespace Lantedor.Collections
     /// <summary>
     /// An observable collection that sorts itself in place.
     /// </summary>
-    public class SortableObservableCollection<T> : ObservableCollection<T>
+    public partial class SortableObservableCollection<T> : ObservableCollection<T>
     {
         public void Sort()
         {

@@ -1,7 +1,14 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.License.LicenseAutoVuPage; the host is not shipped.
 namespace Lantedor.Platform.Windows.Controls.License
 {
-    public class LicenseAutoVuPage
+    /// <summary>
+    /// The license options page of its product, shown through its presenter like LicenseSynergisPage.
+    /// </summary>
+    public class LicenseAutoVuPage : OptionsLicensePage
     {
+        public LicenseAutoVuPage()
+        {
+            Presenter = new LicenseAutoVuPagePresenter();
+        }
     }
 }

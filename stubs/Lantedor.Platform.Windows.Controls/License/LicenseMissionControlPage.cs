@@ -1,7 +1,13 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.License.LicenseMissionControlPage; the host is not shipped.
+using System.Windows.Controls;
+using Lantedor.Epsilon.Common.Interfaces.Workspace;
+
 namespace Lantedor.Platform.Windows.Controls.License
 {
-    public class LicenseMissionControlPage
+    public class LicenseMissionControlPage : UserControl
     {
+        public void Initialize(IWorkspace workspace)
+        {
+        }
     }
 }

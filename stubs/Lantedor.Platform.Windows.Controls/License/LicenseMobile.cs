@@ -1,7 +1,13 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.License.LicenseMobile; the host is not shipped.
+using System.Windows.Controls;
+using Lantedor.Epsilon.Common.Interfaces.Workspace;
+
 namespace Lantedor.Platform.Windows.Controls.License
 {
-    public class LicenseMobile
+    public class LicenseMobile : UserControl
     {
+        public void Initialize(IWorkspace workspace)
+        {
+        }
     }
 }

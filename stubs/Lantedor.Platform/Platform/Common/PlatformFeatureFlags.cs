@@ -3,9 +3,9 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.Platform.Common
 {
-    public static class PlatformFeatureFlags
+    public static partial class PlatformFeatureFlags
     {
-        public class AccessRightsFlags : FeatureFlagCategory
+        public partial class AccessRightsFlags : FeatureFlagCategory
         {
             [FeatureFlag("Access rights are given per workstation.")]
             public bool WorkstationBasedAccessRightsEnabled => GetValue();

@@ -18,7 +18,7 @@ namespace Lantedor.Sentinel.Resources
 
         public static string GetImageUriString(Enum image) => null;
 
-        public static Stream GetImageStream(string uri) => null;
+        public static byte[] GetImageStream(string uri) => null;
 
         /// <summary>
         /// The small image of an entity type.

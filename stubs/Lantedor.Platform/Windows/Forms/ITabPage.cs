@@ -6,7 +6,7 @@ namespace Lantedor.Windows.Forms
     /// <summary>
     /// A page of a tab control.
     /// </summary>
-    public interface ITabPage
+    public partial interface ITabPage
     {
         Guid Identifier { get; }
 

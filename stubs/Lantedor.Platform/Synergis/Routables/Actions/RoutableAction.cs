@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Routables.Actions.RoutableAction; the host is not shipped.
 namespace Lantedor.Synergis.Routables.Actions
 {
-    public class RoutableAction
+    public partial class RoutableAction
     {
     }
 }

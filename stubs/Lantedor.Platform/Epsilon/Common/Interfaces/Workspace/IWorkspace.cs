@@ -10,7 +10,7 @@ using Lantedor.Epsilon.Common.Interfaces.Monitors;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public partial interface IWorkspace
     {
         IDatastoreProxy Proxy { get; }
 

@@ -2,9 +2,10 @@
 namespace Lantedor.Synergis.Common.Interfaces.Pages
 {
     /// <summary>
-    /// A custom item of a task (a plug-in page shown in the configuration tool).
+    /// The custom items of the tasks (plug-in pages shown in the configuration tool). The configuration
+    /// pane keeps one where it keeps an entity type, in an Enum, so it is an enum.
     /// </summary>
-    public class TaskCustomItem
+    public enum TaskCustomItem
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBODevice : IBOEntity
+    public partial interface IBODevice : IBOEntity
     {
         DeviceType DeviceType { get; }
     }
@@ -20,12 +20,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBOAccessPoint : IBOEntity
+    public partial interface IBOAccessPoint : IBOEntity
     {
         AccessPointType AccessPointType { get; }
     }
 
-    public interface IBOArea : IBOEntity
+    public partial interface IBOArea : IBOEntity
     {
     }
 
@@ -55,7 +55,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBOAgent : IBOEntity
+    public partial interface IBOAgent : IBOEntity
     {
     }
 

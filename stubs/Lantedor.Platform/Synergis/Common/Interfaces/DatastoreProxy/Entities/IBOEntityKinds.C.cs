@@ -1,0 +1,39 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities (IBODevice, IBOAccessPoint, IBOArea, IBOAgent); the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public partial interface IBODevice
+    {
+        /// <summary>
+        /// The device this one is physically attached to (the encoder of a camera...).
+        /// </summary>
+        Guid PhysicalParent { get; }
+    }
+
+    public partial interface IBOAccessPoint
+    {
+        /// <summary>
+        /// The access point group this access point belongs to.
+        /// </summary>
+        Guid GetParentAPG();
+    }
+
+    public partial interface IBOArea
+    {
+        /// <summary>
+        /// True when the area stands for a federated directory.
+        /// </summary>
+        bool IsFederatedDirectory { get; }
+
+        EntityOwners Owners { get; }
+    }
+
+    public partial interface IBOAgent
+    {
+        /// <summary>
+        /// The role the agent runs for.
+        /// </summary>
+        Guid RoleId { get; }
+    }
+}
