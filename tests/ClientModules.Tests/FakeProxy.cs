@@ -106,6 +106,7 @@ namespace ClientModules.Tests
 
         public ISecurityManager SecurityManager => null;
         public Guid CurrentUserGuid => Guid.Empty;
+        public Lantedor.Synergis.Common.Interfaces.FileChache.IFileCacheManager FileCacheManager => null;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit

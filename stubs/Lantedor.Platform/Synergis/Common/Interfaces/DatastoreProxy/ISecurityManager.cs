@@ -1,5 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager; the host is not shipped.
+using System;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Actions;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -9,5 +11,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     public partial interface ISecurityManager
     {
         bool IsEntityTypeDisplayed(EntityType entityType);
+
+        bool IsActionDisplayed(ActionType actionType);
+
+        bool AreAccessLevelsOnLoggedOnUserSufficient(ActionType actionType);
+
+        bool AreAccessLevelsOnLoggedOnUserSufficient(RoutableAction action);
+
+        bool AreAccessLevelsOnLoggedOnUserSufficient(Guid recipient, ActionType actionType);
     }
 }

@@ -11,7 +11,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBODevice : IBOEntity
+    public partial interface IBODevice : IBOEntity
     {
         DeviceType DeviceType { get; }
     }
@@ -55,7 +55,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBOAgent : IBOEntity
+    public partial interface IBOAgent : IBOEntity
     {
     }
 
