@@ -325,7 +325,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		if (this.m_navigationMenu == null)
 		{
 			this.m_navigationMenu = new NavigationMenu();
-			this.m_navigationMenu.Initialize(this.m_workspace, this.m_dashboardPage);
+			this.m_navigationMenu.Initialize((Lantedor.Workspace.IWorkspace)this.m_workspace, this.m_dashboardPage);
 			this.m_navigationMenu.DashboardSelected += OnNavigationDashboardSelected;
 		}
 		if (this.m_browserPopup == null)

@@ -13,6 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
+using ActionType = Lantedor.Sentinel.Common.Interfaces.Dashboard.ActionType;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.DashboardPanel; the host is not shipped.
 namespace Lantedor.Platform.Windows.Controls
 {
-    public class DashboardPanel
+    public partial class DashboardPanel
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Windows.Controls.BubblePopup; the host is not shipped.
 namespace Lantedor.Windows.Controls
 {
-    public class BubblePopup
+    public partial class BubblePopup
     {
     }
 }

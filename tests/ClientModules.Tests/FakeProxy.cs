@@ -103,6 +103,8 @@ namespace ClientModules.Tests
 
             return true;
         }
+
+        public Guid CurrentUserGuid => Guid.Empty;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit

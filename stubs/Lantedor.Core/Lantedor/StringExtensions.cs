@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor
 {
-    public static class StringExtensions
+    public static partial class StringExtensions
     {
         public static string Format(this string format, params object[] args) => string.Format(format, args);
 

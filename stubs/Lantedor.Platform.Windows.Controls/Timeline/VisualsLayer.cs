@@ -7,7 +7,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
     /// <summary>
     /// A layer of visuals drawn by the timeline.
     /// </summary>
-    public class VisualsLayer : FrameworkElement
+    public partial class VisualsLayer : FrameworkElement
     {
         readonly VisualCollection m_children;
 

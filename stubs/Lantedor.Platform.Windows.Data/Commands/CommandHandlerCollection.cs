@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Windows.Data.Commands.CommandHandlerCollection; the host is not shipped.
 namespace Lantedor.Synergis.Windows.Data.Commands
 {
-    public class CommandHandlerCollection
+    public partial class CommandHandlerCollection
     {
     }
 }

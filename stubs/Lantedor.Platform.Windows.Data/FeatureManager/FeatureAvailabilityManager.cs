@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Windows.Data.FeatureManager
     /// <summary>
     /// The features known to the client, by feature id.
     /// </summary>
-    public class FeatureAvailabilityManager
+    public partial class FeatureAvailabilityManager
     {
         readonly Dictionary<Guid, FeatureItem> m_features = new Dictionary<Guid, FeatureItem>();
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Windows.Data.Tasks.IUserTask; the host is not shipped.
 namespace Lantedor.Synergis.Windows.Data.Tasks
 {
-    public interface IUserTask
+    public partial interface IUserTask
     {
     }
 }

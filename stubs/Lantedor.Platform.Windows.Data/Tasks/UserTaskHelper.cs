@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Windows.Data.Tasks.UserTaskHelper; the host is not shipped.
 namespace Lantedor.Synergis.Windows.Data.Tasks
 {
-    public class UserTaskHelper
+    public partial class UserTaskHelper
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Configuration
     /// Reads configuration sections. This stand-in reads no file: every section has its default
     /// values.
     /// </summary>
-    public class GlobalConfigurationManager
+    public partial class GlobalConfigurationManager
     {
         public static GlobalConfigurationManager Instance { get; } = new GlobalConfigurationManager();
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Utils.WidgetSearch; the host is not shipped.
 namespace Lantedor.Utils
 {
-    public class WidgetSearch
+    public partial class WidgetSearch
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Workspace
     /// <summary>
     /// The client workspace as the workspace's own components see it.
     /// </summary>
-    public interface IWorkspace : Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace
+    public partial interface IWorkspace : Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace
     {
     }
 }

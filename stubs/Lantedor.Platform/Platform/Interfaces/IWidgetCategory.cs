@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.IWidgetCategory; the host is not shipped.
 namespace Lantedor.Platform.Interfaces
 {
-    public interface IWidgetCategory
+    public partial interface IWidgetCategory
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.Dashboard.IWidgetBuilder; the host is not shipped.
 namespace Lantedor.Platform.Interfaces.Dashboard
 {
-    public interface IWidgetBuilder
+    public partial interface IWidgetBuilder
     {
     }
 }

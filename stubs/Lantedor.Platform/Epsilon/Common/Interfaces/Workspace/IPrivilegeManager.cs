@@ -3,7 +3,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IPrivilegeManager
+    public partial interface IPrivilegeManager
     {
         bool HasPrivilege(Privilege privilege);
     }

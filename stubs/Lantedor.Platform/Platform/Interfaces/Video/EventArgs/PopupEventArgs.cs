@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.Video.EventArgs.PopupEventArgs; the host is not shipped.
 namespace Lantedor.Platform.Interfaces.Video.EventArgs
 {
-    public class PopupEventArgs
+    public partial class PopupEventArgs
     {
     }
 }

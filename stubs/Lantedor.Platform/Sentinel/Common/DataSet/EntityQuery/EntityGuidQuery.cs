@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.DataSet.EntityQuery.EntityGuidQuery; the host is not shipped.
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityGuidQuery
+    public partial class EntityGuidQuery
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
     /// <summary>
     /// The entities an entity query found.
     /// </summary>
-    public class WFEntityQueryResult
+    public partial class WFEntityQueryResult
     {
         public List<Guid> Results { get; } = new List<Guid>();
 

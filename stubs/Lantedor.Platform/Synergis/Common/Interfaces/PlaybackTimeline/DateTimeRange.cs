@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.PlaybackTimeline.DateTimeRange; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.PlaybackTimeline
 {
-    public class DateTimeRange
+    public partial class DateTimeRange
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.PlaybackTimeline.TimelineZoomInfo; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.PlaybackTimeline
 {
-    public class TimelineZoomInfo
+    public partial class TimelineZoomInfo
     {
     }
 }

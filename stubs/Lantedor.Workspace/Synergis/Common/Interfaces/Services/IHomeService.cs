@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// The home page's task folders.
     /// </summary>
-    public interface IHomeService
+    public partial interface IHomeService
     {
         IList<IFolderItem> PublicTaskGroup { get; }
 

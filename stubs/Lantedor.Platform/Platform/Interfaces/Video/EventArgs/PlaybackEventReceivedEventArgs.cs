@@ -1,7 +1,0 @@
-// Stand-in for the host's Lantedor.Platform.Interfaces.Video.EventArgs.PlaybackEventReceivedEventArgs; the host is not shipped.
-namespace Lantedor.Platform.Interfaces.Video.EventArgs
-{
-    public class PlaybackEventReceivedEventArgs
-    {
-    }
-}

@@ -1,0 +1,13 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy; the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    public partial interface IDatastoreProxy
+    {
+        /// <summary>
+        /// The user logged on.
+        /// </summary>
+        Guid CurrentUserGuid { get; }
+    }
+}

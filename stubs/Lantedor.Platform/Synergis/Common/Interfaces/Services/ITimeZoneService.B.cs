@@ -1,0 +1,18 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Services.ITimeZoneService; the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Services
+{
+    public partial interface ITimeZoneService
+    {
+        /// <summary>
+        /// Raised when the time zone shown changes.
+        /// </summary>
+        event EventHandler Modified;
+
+        /// <summary>
+        /// The time in the time zone of the entity.
+        /// </summary>
+        DateTime ConvertTimeToLocal(DateTime utcTime, Guid entityGuid);
+    }
+}
