@@ -11,6 +11,15 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
     {
         public EntityGuidQueryData(Guid entityGuid, EntityType entityType, ValidFlags validFlags)
         {
+            EntityGuid = entityGuid;
+            EntityType = entityType;
+            ValidFlags = validFlags;
         }
+
+        public Guid EntityGuid { get; }
+
+        public EntityType EntityType { get; }
+
+        public ValidFlags ValidFlags { get; }
     }
 }

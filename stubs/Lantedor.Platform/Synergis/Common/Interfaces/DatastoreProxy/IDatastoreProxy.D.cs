@@ -7,6 +7,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         ISecurityManager SecurityManager { get; }
 
-        Guid CurrentUserGuid { get; }
     }
 }
