@@ -60,6 +60,7 @@ using ReferenceManager;
 using CancelEventArgs = System.ComponentModel.CancelEventArgs;
 using CancelEventHandler = System.ComponentModel.CancelEventHandler;
 using IMonitor = Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor;
+using InputType = Lantedor.Interop.PInvoke.InputType;
 using IPage = Lantedor.Workspace.Pages.IPage;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 using Point = System.Windows.Point;

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.Distance; the host is not shipped.
 namespace Lantedor.Platform.Windows.Controls
 {
-    public class Distance
+    public partial struct Distance
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// A button that runs a workspace command.
     /// </summary>
-    public class WorkspaceCommandButton : Button
+    public partial class WorkspaceCommandButton : Button
     {
         public void Initialize(IWorkspace workspace)
         {

@@ -103,6 +103,14 @@ namespace ClientModules.Tests
 
             return true;
         }
+
+        public Guid CurrentUserGuid => Guid.Empty;
+        public event EventHandler<LogonStatusEventArgs> LogonStatus;
+        public Lantedor.Platform.Security.Credentials.ILoginCredential UserCredentials => null;
+        public bool PreventDirectoryRedirection { get; set; }
+        public Func<Lantedor.Net.Security.UntrustedCertificateValidationInfo, Task<bool>> UntrustedCertificateValidationCallback { get; set; }
+        public Func<Lantedor.Platform.Interfaces.Security.MultiFactorChallenge, System.Threading.CancellationToken, Task<Lantedor.Platform.Interfaces.Security.MultiFactorResponse>> MultiFactorChallengeHandler { get; set; }
+        public event Func<Lantedor.Synergis.Common.Interfaces.Settings.PasswordComplexitySettings, Task<System.Security.SecureString>> RequestUserChangePasswordCallback;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit

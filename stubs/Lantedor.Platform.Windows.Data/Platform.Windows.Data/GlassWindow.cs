@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Windows.Data
     /// <summary>
     /// The platform's borderless (glass) window, moved by dragging its frame.
     /// </summary>
-    public class GlassWindow : Window
+    public partial class GlassWindow : Window
     {
         protected virtual void PerformDragMove()
         {

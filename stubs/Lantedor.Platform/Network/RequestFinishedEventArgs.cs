@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Network.RequestFinishedEventArgs; the host is not shipped.
 namespace Lantedor.Network
 {
-    public class RequestFinishedEventArgs
+    public partial class RequestFinishedEventArgs
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public struct EnabledLogger
+    public partial struct EnabledLogger
     {
         public void Trace(string message)
         {

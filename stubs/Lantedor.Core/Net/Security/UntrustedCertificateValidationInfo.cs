@@ -1,7 +1,7 @@
 // Stand-in for the base library's Lantedor.Net.Security.UntrustedCertificateValidationInfo; the maker's base libraries are not shipped.
 namespace Lantedor.Net.Security
 {
-    public class UntrustedCertificateValidationInfo
+    public partial class UntrustedCertificateValidationInfo
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Controls.HomePage.Resources.UserHomeItem; the host is not shipped.
 namespace Lantedor.Platform.Windows.Controls.HomePage.Resources
 {
-    public class UserHomeItem
+    public partial class UserHomeItem
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.BusinessObjects.RequestEventArgs; the host is not shipped.
 namespace Lantedor.Platform.BusinessObjects
 {
-    public class RequestEventArgs
+    public partial class RequestEventArgs
     {
     }
 }

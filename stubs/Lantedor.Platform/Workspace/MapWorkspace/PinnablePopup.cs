@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Workspace.MapWorkspace.PinnablePopup; the host is not shipped.
 namespace Lantedor.Workspace.MapWorkspace
 {
-    public class PinnablePopup
+    public partial class PinnablePopup
     {
     }
 }

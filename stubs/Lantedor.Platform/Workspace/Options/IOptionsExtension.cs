@@ -4,7 +4,7 @@ namespace Lantedor.Workspace.Options
     /// <summary>
     /// A group of workspace options; values by option name.
     /// </summary>
-    public interface IOptionsExtension
+    public partial interface IOptionsExtension
     {
         object this[string name] { get; set; }
     }

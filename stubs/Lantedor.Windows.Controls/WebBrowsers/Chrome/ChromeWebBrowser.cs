@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Windows.Controls.WebBrowsers.Chrome.ChromeWebBrowser; the host is not shipped.
 namespace Lantedor.Windows.Controls.WebBrowsers.Chrome
 {
-    public class ChromeWebBrowser
+    public partial class ChromeWebBrowser
     {
     }
 }

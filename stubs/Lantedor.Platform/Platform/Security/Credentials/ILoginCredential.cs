@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Security.Credentials.ILoginCredential; the host is not shipped.
 namespace Lantedor.Platform.Security.Credentials
 {
-    public interface ILoginCredential
+    public partial interface ILoginCredential
     {
     }
 }

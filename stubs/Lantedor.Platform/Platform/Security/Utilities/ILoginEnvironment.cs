@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Security.Utilities.ILoginEnvironment; the host is not shipped.
 namespace Lantedor.Platform.Security.Utilities
 {
-    public interface ILoginEnvironment
+    public partial interface ILoginEnvironment
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Config.IDirectoryConnection; the host is not shipped.
 namespace Lantedor.Synergis.Common.Config
 {
-    public interface IDirectoryConnection
+    public partial interface IDirectoryConnection
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
 
         bool IsDirty { get; set; }
 
-        object ActivePage { get; }
+        Lantedor.Workspace.Pages.IPage ActivePage { get; }
 
         MonitorContext Context { get; }
 

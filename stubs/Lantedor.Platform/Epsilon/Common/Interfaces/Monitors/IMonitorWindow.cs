@@ -8,7 +8,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
     /// <summary>
     /// The main window of the workspace on one monitor.
     /// </summary>
-    public interface IMonitorWindow
+    public partial interface IMonitorWindow
     {
         bool IsActive { get; }
 

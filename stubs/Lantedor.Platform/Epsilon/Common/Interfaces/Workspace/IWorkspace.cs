@@ -10,7 +10,7 @@ using Lantedor.Epsilon.Common.Interfaces.Monitors;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public partial interface IWorkspace
     {
         IDatastoreProxy Proxy { get; }
 
@@ -26,11 +26,11 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 
         event EventHandler<LoggedOffEventArgs> Disconnected;
 
-        IMonitor ActiveMonitor { get; }
+        IMonitor ActiveMonitor { get; set; }
 
         IEnumerable<IMonitor> Monitors { get; }
 
-        bool IsMultipleMonitor { get; }
+        bool IsMultipleMonitor { get; set; }
 
         bool MonitorHasNoMinSize { get; }
 
@@ -40,6 +40,6 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 
         bool IsIdleMode { get; }
 
-        event EventHandler Initialized;
+        event EventHandler<Lantedor.Platform.Setup.InitializedEventArgs> Initialized;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Platform.Security.Authentication.Passive.PassiveAuthSignInResult; the host is not shipped.
 namespace Lantedor.Platform.Security.Authentication.Passive
 {
-    public class PassiveAuthSignInResult
+    public partial class PassiveAuthSignInResult
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Dashboard.DashboardEventArgs; the host is not shipped.
 namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
 {
-    public class DashboardEventArgs
+    public partial class DashboardEventArgs
     {
     }
 }

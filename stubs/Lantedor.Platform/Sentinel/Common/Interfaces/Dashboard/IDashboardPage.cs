@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Dashboard.IDashboardPage; the host is not shipped.
 namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
 {
-    public interface IDashboardPage
+    public partial interface IDashboardPage
     {
     }
 }

@@ -9,7 +9,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     /// <summary>
     /// The client's connection to the directory.
     /// </summary>
-    public interface IDatastoreProxy
+    public partial interface IDatastoreProxy
     {
         IEntityManager EntityManager { get; }
 

@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// The time zone the workspace shows times in.
     /// </summary>
-    public interface ITimeZoneService
+    public partial interface ITimeZoneService
     {
         DateTime ToLocal(DateTime utcTime);
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Tiles.ITileProperty; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
-    public interface ITileProperty
+    public partial interface ITileProperty
     {
     }
 }

@@ -59,7 +59,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBOUser : IBOEntityWithPrivileges
+    public partial interface IBOUser : IBOEntityWithPrivileges
     {
         string XmlLayouts { get; }
 

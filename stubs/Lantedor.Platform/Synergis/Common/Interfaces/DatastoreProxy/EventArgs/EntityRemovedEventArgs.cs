@@ -1,5 +1,6 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.EntityRemovedEventArgs; the host is not shipped.
 using System.Collections.Generic;
+using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {

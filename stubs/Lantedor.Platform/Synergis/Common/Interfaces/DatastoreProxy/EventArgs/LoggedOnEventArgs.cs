@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
-    public class LoggedOnEventArgs : System.EventArgs
+    public partial class LoggedOnEventArgs : System.EventArgs
     {
     }
 }

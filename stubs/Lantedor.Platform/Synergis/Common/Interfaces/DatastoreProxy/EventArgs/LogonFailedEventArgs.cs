@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LogonFailedEventArgs; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
-    public class LogonFailedEventArgs
+    public partial class LogonFailedEventArgs
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LogonProgressEventArgs; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
-    public class LogonProgressEventArgs
+    public partial class LogonProgressEventArgs
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Tiles.Maps.IsFullscreenChangedEventArgs; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.Tiles.Maps
 {
-    public class IsFullscreenChangedEventArgs
+    public partial class IsFullscreenChangedEventArgs
     {
     }
 }

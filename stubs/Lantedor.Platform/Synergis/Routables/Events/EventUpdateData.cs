@@ -1,8 +1,8 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.EventUpdateData; the host is not shipped.
+// Stand-in for the host's Lantedor.Synergis.Routables.Events.EventUpdateData; the host is not shipped.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
 
-namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
+namespace Lantedor.Synergis.Routables.Events
 {
     /// <summary>
     /// One entity of an entity event: what changed in it.

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Pages.IMappingPage; the host is not shipped.
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public interface IMappingPage
+    {
+        CanvasMode CanvasMode { get; }
+    }
+}

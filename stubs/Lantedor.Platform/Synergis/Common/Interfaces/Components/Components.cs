@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Components.Components (the component kinds of the workspace); the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Components
+{
+    public static partial class Components
+    {
+        public static readonly Guid TilePropertyBuilder = new Guid("5A0F3F52-2B7E-4D8B-9C31-6E2F0D7A4B11");
+    }
+}

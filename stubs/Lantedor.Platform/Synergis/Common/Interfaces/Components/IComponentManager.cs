@@ -1,0 +1,11 @@
+// Stand-in for the host's component manager of the workspace (IWorkspace.Components); the host is not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Synergis.Common.Interfaces.Components
+{
+    public partial interface IComponentManager
+    {
+        IEnumerable<object> this[Guid componentType] { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Services.IDiagnosticService; the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Services
+{
+    public interface IDiagnosticService
+    {
+        void Trace(string message, Exception exception);
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the host's Lantedor.Windows.Controls.EmoMessageBox (the message box of the workspace); the host is not shipped.
+namespace Lantedor.Windows.Controls
+{
+    public static partial class EmoMessageBox
+    {
+        public static EmoMessageBoxResult Show(string message, string details, string caption, EmoMessageBoxImage image) => new EmoMessageBoxResult();
+
+        public static EmoMessageBoxResult Show(string message, string details, string caption, string checkBoxText, EmoMessageBoxImage image, EmoMessageBoxInput input) => new EmoMessageBoxResult();
+    }
+
+    public enum EmoMessageBoxImage
+    {
+        Error,
+        Exclamation,
+        Warning
+    }
+
+    /// <summary>
+    /// The buttons a message box shows, and the one the user pressed.
+    /// </summary>
+    public enum EmoMessageBoxInput
+    {
+        Ok,
+        OKButton,
+        Yes,
+        YesNo
+    }
+
+    public class EmoMessageBoxResult
+    {
+        public EmoMessageBoxInput Input { get; set; }
+    }
+}
