@@ -1,8 +1,3 @@
-using Lantedor.Platform.Windows.Controls.Common;
-using Lantedor.Platform.Windows.Controls.Conventions;
-using Lantedor.Sentinel.Client.Common.Config;
-using Lantedor.Sentinel.Client.Common.Config.Interfaces;
-using Lantedor.Sentinel.Client.DataModel;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;

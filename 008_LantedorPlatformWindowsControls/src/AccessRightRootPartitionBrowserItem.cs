@@ -1,14 +1,9 @@
-using Lantedor.Platform.Windows.Controls.Common;
-using Lantedor.Sentinel.Client.DataModel;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Handlers;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
-using Lantedor.Synergis.Common.Interfaces.Managers;
-using Lantedor.Synergis.Configuration.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,7 +1,5 @@
-using Lantedor.Sentinel.Client.DataModel;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Handlers;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 

@@ -22,7 +22,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Actions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Configuration.Core;
 using Lantedor.Synergis.Common.Interfaces.FileChache;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Controls;

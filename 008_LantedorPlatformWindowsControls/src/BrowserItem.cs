@@ -3,7 +3,6 @@ using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.Config;
-using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;

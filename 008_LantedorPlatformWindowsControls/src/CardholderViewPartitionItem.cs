@@ -1,7 +1,6 @@
 using Lantedor.Collections.Generic;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Epsilon.Common.Services;
 using Lantedor.Platform.Resources;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;

@@ -1,7 +1,6 @@
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Dashboard.Configuration;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
-using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

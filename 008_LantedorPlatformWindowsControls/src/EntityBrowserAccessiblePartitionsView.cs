@@ -1,11 +1,7 @@
-using Lantedor.Sentinel.Client.Common.Config;
-using Lantedor.Sentinel.Client.Common.Config.Interfaces;
 using Lantedor.Sentinel.Common.Config;
-using Lantedor.Sentinel.Common.Interfaces.Logon;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
-using Lantedor.Synergis.Common.Logs.Arguments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,26 +16,9 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Client.UI.Search.ApplicationLogon;
-using Lantedor.Synergis.Client.UI.Search.AreaPresence;
-using Lantedor.Synergis.Client.UI.Search.Roles;
 using Lantedor.Synergis.Windows.Data;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Lantedor.Synergis.Client.UI.Config.Schedule.PatternSelector;
-using Lantedor.Synergis.Client.UI.Search.AccessRules;
-using Lantedor.Synergis.Client.UI.Search.CredentialFormatManagement;
-using Lantedor.Synergis.Client.UI.Search.HavidProfiles;
-using Lantedor.Synergis.Client.UI.Search.ALPR.AreaRestorationFormat;
-using Lantedor.Synergis.Client.UI.Search.CardholderConfiguration;
-using Lantedor.Synergis.Client.UI.Search.CoercionCountGroupProvider;
-using Lantedor.Synergis.Client.UI.Search.DoorEmergencyProfiles;
-using Lantedor.Synergis.Client.UI.Search.FenceAlarm;
-using Lantedor.Synergis.Client.UI.Search.AreaForgiveness;
-using Lantedor.Synergis.Client.Forgiveness.Filtering;
-using Lantedor.Synergis.Client.VirtualArea.Filtering;
-using Lantedor.Synergis.Client.UI.Search.VirtualArea;
-using Lantedor.Synergis.Client.UI.Search.Discovery;
 
 namespace Lantedor.Platform.Windows.Controls
 {

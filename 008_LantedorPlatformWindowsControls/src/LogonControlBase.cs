@@ -6,7 +6,6 @@ using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Interfaces.Services;
 using Lantedor.Platform.Security.Credentials;
 using Lantedor.Platform.Windows.Controls.Dialogs;
-using Lantedor.RoleManagement.Common.Constants;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Config.Enumerations;

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Epsilon.Common.Interfaces.Workspace.ViewModels;
-using Lantedor.Platform.Resources.Provider.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls;
 

@@ -1,8 +1,5 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.BusinessObjects;
-using Lantedor.Platform.Interfaces.Logon;
-using Lantedor.Sentinel.ClientApplication.Common;
-using Lantedor.Sentinel.Platform.Workspace;
 using Lantedor.Synergis.Common.Config;
 using System.Windows;
 using System.Windows.Controls;

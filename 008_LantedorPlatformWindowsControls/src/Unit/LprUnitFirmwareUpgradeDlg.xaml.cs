@@ -17,7 +17,6 @@ using Lantedor.Security;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Services;
-using Lantedor.Themes;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;

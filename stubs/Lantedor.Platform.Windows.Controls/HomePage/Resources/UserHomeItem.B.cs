@@ -47,7 +47,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage.Resources
         {
         }
 
-        public Guid Id { get; }
+        public Guid Id { get; set; }
 
         public string Name { get; }
 

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     /// <summary>
     /// The settings of the running client application.
     /// </summary>
-    public class ApplicationConfigurationBase
+    public partial class ApplicationConfigurationBase
     {
         /// <summary>
         /// Null when no configuration was loaded.

@@ -4,5 +4,11 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     public class PresentationSettings
     {
         public bool AutoExpandEmptyItems { get; set; }
+
+        public bool WindowOverTaskbar { get; set; }
+
+        public double DefaultFontSize { get; set; }
+
+        public bool EnableRatioViewbox { get; set; }
     }
 }

@@ -4,10 +4,26 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     /// <summary>
     /// The settings of a client application with a user interface.
     /// </summary>
-    public class UiApplicationConfigurationBase : ApplicationConfigurationBase
+    public partial class UiApplicationConfigurationBase : ApplicationConfigurationBase
     {
         public PresentationSettings Presentation { get; } = new PresentationSettings();
 
         public AnimationsSettings Animations { get; } = new AnimationsSettings();
+
+        public SecuritySection Security { get; } = new SecuritySection();
+
+        public PtzSection Ptz { get; } = new PtzSection();
+    }
+
+    public partial class SecuritySection
+    {
+        public bool EnableUsernamesHistory { get; set; }
+
+        public bool EnableServersHistory { get; set; }
+    }
+
+    public partial class PtzSection
+    {
+        public bool AllowOfflineMode { get; set; }
     }
 }

@@ -6,6 +6,6 @@ namespace Lantedor.Epsilon.Common.Interfaces.Commands
     /// </summary>
     public interface ICommandManager
     {
-        void InvalidateCommand(WorkspaceCommands command);
+        void InvalidateCommand(WorkspaceCommands command, object parameter = null);
     }
 }

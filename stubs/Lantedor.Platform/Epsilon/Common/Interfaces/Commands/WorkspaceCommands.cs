@@ -4,6 +4,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Commands
     public enum WorkspaceCommands
     {
         Commit,
-        Rollback
+        Rollback,
+        ToggleDigitalZoom
     }
 }

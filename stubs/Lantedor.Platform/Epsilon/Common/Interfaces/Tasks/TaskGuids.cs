@@ -8,8 +8,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Tasks
     /// </summary>
     public static class TaskGuids
     {
-        public static readonly Guid Dashboard = Guid.NewGuid();
+        public static readonly Guid Dashboard = new Guid("3C1A6E0B-8F4D-4E27-A5B9-1D7C2E9F6A01");
 
-        public static readonly Guid HealthMonitoringDashboard = Guid.NewGuid();
+        public static readonly Guid HealthMonitoringDashboard = new Guid("3C1A6E0B-8F4D-4E27-A5B9-1D7C2E9F6A02");
     }
 }

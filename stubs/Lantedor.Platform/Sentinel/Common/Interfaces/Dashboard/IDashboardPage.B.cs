@@ -14,8 +14,6 @@ namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
         /// </summary>
         Guid UserTask { get; set; }
 
-        bool ModifyTaskPrivilegeGranted { get; }
-
         void OpenNewDashboardTask(Guid userTask);
     }
 }

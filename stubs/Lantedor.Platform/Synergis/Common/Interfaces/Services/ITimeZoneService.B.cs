@@ -8,11 +8,5 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         /// <summary>
         /// Raised when the time zone shown changes.
         /// </summary>
-        event EventHandler Modified;
-
-        /// <summary>
-        /// The time in the time zone of the entity.
-        /// </summary>
-        DateTime ConvertTimeToLocal(DateTime utcTime, Guid entityGuid);
-    }
+        event EventHandler Modified;    }
 }

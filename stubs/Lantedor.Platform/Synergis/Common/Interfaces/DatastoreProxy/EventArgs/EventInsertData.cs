@@ -1,6 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.EventInsertData; the host is not shipped.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
