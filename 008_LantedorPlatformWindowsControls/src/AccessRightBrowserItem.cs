@@ -1,8 +1,3 @@
-using Lantedor.Platform.Windows.Controls.Common;
-using Lantedor.Platform.Windows.Controls.Conventions;
-using Lantedor.Sentinel.Client.Common.Config;
-using Lantedor.Sentinel.Client.Common.Config.Interfaces;
-using Lantedor.Sentinel.Client.DataModel;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
@@ -272,7 +267,7 @@ namespace Lantedor.Platform.Windows.Controls
                 var accessView = (Presenter.Provider as EntityBrowserAccessRightsView);
                 if (accessView != null)
                 {
-                    accessView.UpdatePartition(Partition, true);
+                    accessView.UpdatePartition(Partition, true, false);
                 }
             }
         }

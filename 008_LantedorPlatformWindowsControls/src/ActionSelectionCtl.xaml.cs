@@ -22,7 +22,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Actions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Configuration.Core;
 using Lantedor.Synergis.Common.Interfaces.FileChache;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Controls;
@@ -33,6 +32,7 @@ using Lantedor.Workspace;
 using Lantedor.LicensePlateManagement.Common;
 using ActionType = Lantedor.Synergis.Common.Enumerations.ActionType;
 using Image = System.Drawing.Image;
+using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls

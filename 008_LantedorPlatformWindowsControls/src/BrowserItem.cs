@@ -3,7 +3,6 @@ using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.Config;
-using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
@@ -31,6 +30,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Define = Lantedor.Sentinel.Common.Config.Define;
+using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -1,7 +1,6 @@
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Dashboard.Configuration;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
-using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
@@ -325,7 +324,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		if (this.m_navigationMenu == null)
 		{
 			this.m_navigationMenu = new NavigationMenu();
-			this.m_navigationMenu.Initialize(this.m_workspace, this.m_dashboardPage);
+			this.m_navigationMenu.Initialize((Lantedor.Workspace.IWorkspace)this.m_workspace, this.m_dashboardPage);
 			this.m_navigationMenu.DashboardSelected += OnNavigationDashboardSelected;
 		}
 		if (this.m_browserPopup == null)

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Lantedor.Platform.BusinessObjects;
-using Lantedor.Platform.Browser.Core;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.BusinessObjects;
 using Lantedor.Synergis.Common;

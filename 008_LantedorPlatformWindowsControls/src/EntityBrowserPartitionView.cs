@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
-using Lantedor.Sentinel.Windows.Controls.Add_Ons.DialogBPartitionPicker;
 using Lantedor.Sentinel.DSProxy;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Sentinel.Resources;

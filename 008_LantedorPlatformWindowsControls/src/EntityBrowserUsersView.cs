@@ -10,9 +10,7 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
-    using Lantedor.Synergis.Common.Enumerations.WFShellProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Common.Interfaces.WFShellProxy.WFArgumentTypes;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -10,7 +10,6 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Sentinel.Resources;
-    using Lantedor.Workspace.Interfaces.ContentManager;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -7,7 +7,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using static Lantedor.Synergis.Common.Guids;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.SDK.Core.Entities;
 
 namespace Lantedor.Platform.Windows.Controls;
 

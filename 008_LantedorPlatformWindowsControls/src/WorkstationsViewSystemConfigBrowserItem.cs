@@ -6,7 +6,6 @@ using Lantedor.Collections.Generic;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.SDK.Core.Entities;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 
 namespace Lantedor.Platform.Windows.Controls;

@@ -5,15 +5,18 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Synergis.Common.Config;
 
 namespace Lantedor.Platform.Windows.Controls
 {
     /// <summary>
     /// An entity browser view shown as a flat list read page by page from the directory.
     /// </summary>
-    public abstract class EntityBrowserVirtualView : EntityBrowserProvider
+    public abstract partial class EntityBrowserVirtualView : EntityBrowserProvider
     {
         readonly List<BrowserItem> m_items = new List<BrowserItem>();
+
+        public override IEntityTypeCollectionData DefaultEntityTypes => new EntityTypeCollectionData();
 
         public override bool IsExcludedCheckedItemsSupported => true;
 
@@ -37,6 +40,7 @@ namespace Lantedor.Platform.Windows.Controls
 
         public override Task RefreshAsync(EntityBrowserFilter filter, CancellationToken ct)
         {
+            Filter = filter;
             ClearItems();
             return Task.CompletedTask;
         }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lantedor.FeatureManagement;
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.License;
+using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
@@ -16,7 +18,7 @@ namespace ClientModules.Tests
     /// <summary>
     /// In-memory directory connection: entities by Guid, actions answered by Reply, requests by Respond.
     /// </summary>
-    internal sealed class FakeProxy : IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
+    internal sealed class FakeProxy : FakeEntityBase, IDatastoreProxy, IEntityManager, IEventManager, IRequestManager, IBOSystemConfiguration, ILoginManager, IFeatureFlagManager
     {
         public FakeProxy()
         {
@@ -68,6 +70,19 @@ namespace ClientModules.Tests
         public T GetCategory<T>() where T : FeatureFlagCategory, new() => new T();
         public FeatureFlagData GetFeatureFlagData(string flagKey) => FeatureFlags.TryGetValue(flagKey, out var flag) ? flag : null;
         public T GetEntity<T>(Guid entityGuid) where T : class => Entities.TryGetValue(entityGuid, out var entity) ? entity as T : null;
+        public T GetEntity<T>(Guid entityGuid, bool query) where T : class => GetEntity<T>(entityGuid);
+        public T GetEntity<T>(Guid entityGuid, EntityType type, ValidFlags validFlags) where T : class => GetEntity<T>(entityGuid);
+        public bool EntityExist(Guid entityGuid, bool query) => Entities.ContainsKey(entityGuid);
+        public IBOUser CurrentUser => null;
+        public Task<WFEntityQueryResult> EntityQueryAsync(IEntityQuery query) => Task.FromResult(new WFEntityQueryResult());
+        public WFEntityQueryResult ExecuteEntityQuery(IEntityQuery query) => new WFEntityQueryResult();
+        public bool EntityQuery(IEntityQuery query, ref List<Guid> result, ref SystemError error, ref int extraDataRowCount) => true;
+        public void SafeUpdateDS() { }
+        public List<Guid> RootPartitions { get; } = new List<Guid>();
+        public Guid DefaultNetwork => Guid.Empty;
+        public int PasswordExpiryNotificationPeriod => 7;
+        public CustomEntityTypeDescriptor GetCustomEntityTypeDescriptor(Guid customEntityType) => CustomEntityTypeDescriptor.Default;
+        public CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType) => null;
         public Task<T> DoWorkItemAsync<T>(Func<T> work) => Task.Run(work);
         public DescriptionHelper BuildDescriptionHelper(List<string> descriptions) => new DescriptionHelper(descriptions);
         public Task<TResponse> SendRequestAsync<TResponse>(Guid destination, object request) => Task.FromResult((TResponse)Respond(request));
@@ -88,11 +103,50 @@ namespace ClientModules.Tests
 
             return true;
         }
+
+        public ISecurityManager SecurityManager => null;
+        public Guid CurrentUserGuid => Guid.Empty;
+        public Lantedor.Synergis.Common.Interfaces.FileChache.IFileCacheManager FileCacheManager => null;
+        public event EventHandler<LogonStatusEventArgs> LogonStatus;
+        public Lantedor.Platform.Security.Credentials.ILoginCredential UserCredentials => null;
+        public bool PreventDirectoryRedirection { get; set; }
+        public Func<Lantedor.Net.Security.UntrustedCertificateValidationInfo, Task<bool>> UntrustedCertificateValidationCallback { get; set; }
+        public Func<Lantedor.Platform.Interfaces.Security.MultiFactorChallenge, System.Threading.CancellationToken, Task<Lantedor.Platform.Interfaces.Security.MultiFactorResponse>> MultiFactorChallengeHandler { get; set; }
+        public event Func<Lantedor.Synergis.Common.Interfaces.Settings.PasswordComplexitySettings, Task<System.Security.SecureString>> RequestUserChangePasswordCallback;
     }
 
-    internal sealed class FakeEntity : IBOUnit
+    internal sealed class FakeEntity : FakeEntityBase, IBOUnit
+    {
+        public string LoginPolicy { get; set; }
+    }
+
+    /// <summary>
+    /// An entity with nothing set but its running state.
+    /// </summary>
+    internal abstract class FakeEntityBase : IBOEntity
     {
         public RunningState RunningState { get; set; } = RunningState.Running;
-        public string LoginPolicy { get; set; }
+        public Guid EntityGuid { get; set; }
+        public EntityType EntityType { get; set; }
+        public EntityType Type => EntityType;
+        public byte SubType => 0;
+        public string Name { get; set; }
+        public int LogicalID => 0;
+        public bool Running => RunningState != RunningState.NotRunning;
+        public bool Deleted => false;
+        public bool Shared => false;
+        public bool Synchronised => false;
+        public bool IsFederated => false;
+        public bool HiddenFromUI => false;
+        public Guid CustomIcon => Guid.Empty;
+        public object DebugDisplay => Name;
+        public EntityMaintenance Maintenance { get; } = new EntityMaintenance();
+        public List<Guid> Partitions { get; } = new List<Guid>();
+        public List<Guid> Parents { get; } = new List<Guid>();
+        public List<Guid> HierarchicalParents { get; } = new List<Guid>();
+        public List<Guid> HierarchicalChildren { get; } = new List<Guid>();
+        public bool HasState(States state) => false;
+        public bool LoggedOnUserHasPrivilege(Privilege privilege) => true;
+        public bool SupportsMembership => false;
     }
 }

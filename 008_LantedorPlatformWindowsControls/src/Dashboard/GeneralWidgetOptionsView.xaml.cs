@@ -2,10 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
-using Lantedor.Sentinel.DataModel.Dashboard;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Windows.Data.Converters;
-using Lantedor.Themes.Icons;
 
 namespace Lantedor.Platform.Windows.Controls.Dashboard
 {

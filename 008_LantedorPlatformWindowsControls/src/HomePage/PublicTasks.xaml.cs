@@ -2,14 +2,12 @@ using Lantedor.Platform.Interfaces.Home;
 using Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Sentinel.Common.Interfaces.Tasks;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.User;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Services;
-using Lantedor.Synergis.Common.Interfaces.Tasks;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Tasks;
 using Lantedor.Threading.Tasks;
@@ -35,6 +33,17 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
     // Properties
     //=====================================================================
     #region Properties Definitions
+
+    /// <summary>
+    /// The folders of the breadcrumb, from the root to the folder shown.
+    /// </summary>
+    public static readonly DependencyProperty FolderBreadcrumbItemsProperty = DependencyProperty.Register(nameof(FolderBreadcrumbItems), typeof(ObservableCollection<FolderBreadcrumbItem>), typeof(PublicTasks));
+
+    public ObservableCollection<FolderBreadcrumbItem> FolderBreadcrumbItems
+    {
+      get => (ObservableCollection<FolderBreadcrumbItem>)GetValue(FolderBreadcrumbItemsProperty);
+      set => SetValue(FolderBreadcrumbItemsProperty, value);
+    }
 
     /// <summary>
     /// True if the tasks are loaded.

@@ -1,4 +1,3 @@
-using Lantedor.Concurrency.Tasks;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Network;

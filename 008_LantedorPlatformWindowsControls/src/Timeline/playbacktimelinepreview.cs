@@ -13,7 +13,6 @@ using System.Windows.Markup;
 using Lantedor.Diagnostics;
 using Lantedor.Platform.Interfaces.Video.EventArgs;
 using Lantedor.Platform.Windows.Controls.Timeline.Events;
-using Lantedor.Platform.Windows.Guix;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.PlaybackTimeline;
 using Lantedor.Synergis.Common.Interfaces.Services;

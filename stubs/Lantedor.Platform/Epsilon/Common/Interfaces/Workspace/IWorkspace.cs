@@ -5,10 +5,12 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Workspace.Options;
 using Lantedor.Workspace.Services;
+using System.Collections.Generic;
+using Lantedor.Epsilon.Common.Interfaces.Monitors;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public partial interface IWorkspace
     {
         IDatastoreProxy Proxy { get; }
 
@@ -23,5 +25,21 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         IServiceManager Services { get; }
 
         event EventHandler<LoggedOffEventArgs> Disconnected;
+
+        IMonitor ActiveMonitor { get; set; }
+
+        IEnumerable<IMonitor> Monitors { get; }
+
+        bool IsMultipleMonitor { get; set; }
+
+        bool MonitorHasNoMinSize { get; }
+
+        bool IsInitialized { get; }
+
+        bool IsOfflineMode { get; }
+
+        bool IsIdleMode { get; }
+
+        event EventHandler<Lantedor.Platform.Setup.InitializedEventArgs> Initialized;
     }
 }
