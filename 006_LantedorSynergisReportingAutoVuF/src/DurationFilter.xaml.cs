@@ -3,7 +3,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using System.Windows;
 
     using Lantedor.Platform.Windows.Controls.Filters;
-    using Lantedor.Platform.Windows.Controls.Fields;
     using Lantedor.Synergis.Windows.Data.Criterias;
 
     /// <summary>

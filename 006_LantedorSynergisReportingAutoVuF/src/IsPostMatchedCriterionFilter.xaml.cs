@@ -1,5 +1,3 @@
-using Lantedor.Platform.Common.CriterionServices.Converter;
-using Lantedor.Platform.Common.ResourceData;
 using Lantedor.Platform.Windows.Controls.Filters;
 using System.Windows;
 

@@ -1,9 +1,7 @@
 using Lantedor.Directory.Proxy.Helpers;
-using Lantedor.LicensePlateManagement.Common.Enums;
 using Lantedor.LicensePlateManagement.Common.Enumerations;
 using Lantedor.LicensePlateManagement.Common.FeatureFlags;
 using Lantedor.Synergis.Reporting.AutoVu.LprAnnotationField;
-using Lantedor.LicensePlateManagement.Resources.Strings;
 using Lantedor.Platform.Common.Core.CustomFields;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;

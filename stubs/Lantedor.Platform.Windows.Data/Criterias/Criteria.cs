@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Windows.Data.Criterias
     /// <summary>
     /// Base of the criteria a report filter gives its query (serialized as XML with the task).
     /// </summary>
-    public abstract class Criteria
+    public abstract partial class Criteria
     {
         /// <summary>
         /// The text that sums the criteria up for the filter's header; empty by default.

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Windows.Data.Criterias
     /// <summary>
     /// The text that sums a filter's criteria up, with an optional title.
     /// </summary>
-    public class CriteriaSummary
+    public partial class CriteriaSummary
     {
         public CriteriaSummary()
         {

@@ -3,7 +3,7 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
 {
-    public static class LicensePlateManagementFeatureFlags
+    public static partial class LicensePlateManagementFeatureFlags
     {
         public class SharpBatchUpdater : FeatureFlagCategory
         {

@@ -30,6 +30,7 @@ namespace Lantedor.Sentinel.Common.Enumerations
             LicenseSoc,
             LicenseTimeParking,
             License_EdgeRecording,
+            LprReadsReport,
             MotorcycleAssignedMonthlyParking,
             ThreatLevelIconMissing,
             UniversalStreamProtection,
@@ -53,6 +54,7 @@ namespace Lantedor.Sentinel.Common.Enumerations
         public enum LargeImage
         {
             CameraConnected,
+            ReadReports,
             TaskDescriptor_Folder
         }
 

@@ -7,7 +7,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.AsyncResults;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
-    public interface IReportManager
+    public partial interface IReportManager
     {
         Task<ReportQueryAsyncResult> QueryAsync(IReportQuery query, TimeSpan? queryTimeout = null, CancellationToken cancellation = default(CancellationToken));
 
