@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
@@ -54,8 +55,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             var nameColumn = AddColumn(dataTable, "LprName", typeof(string));
             foreach (DataRow row in dataTable.Rows)
             {
-                var lpr = row.IsNull(dataColumn) ? null : proxy.EntityManager.GetEntity<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity>((Guid)row[dataColumn]);
-                row[nameColumn] = lpr?.Name;
+                var lpr = row.IsNull(dataColumn) ? null : proxy.EntityManager.GetEntity<IBOEntity>((Guid)row[dataColumn]);
+                row[nameColumn] = (object)lpr?.Name ?? DBNull.Value;
             }
 
             return true;
