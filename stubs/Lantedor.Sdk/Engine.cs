@@ -18,6 +18,15 @@ namespace Lantedor.Sdk
 
         public ActionManager ActionManager { get; private set; }
 
+        /// <summary>
+        /// Logs on to the system's directory with a user's credentials; the stand-in has no directory to ask and
+        /// takes the logon as granted for a named user.
+        /// </summary>
+        public bool LogOn(string directory, string userName, string password)
+        {
+            return !string.IsNullOrEmpty(userName);
+        }
+
         /// <summary>The entity with this GUID, or null when the system has none.</summary>
         public Entity GetEntity(Guid guid)
         {

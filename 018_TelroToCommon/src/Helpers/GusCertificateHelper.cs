@@ -35,7 +35,8 @@ namespace TelroTo.Common.Helpers
 
         /// <summary>
         /// A new self-signed server certificate for this machine's name, with its private key; null
-        /// when it cannot be made (Mono 6.8 has no <see cref="CertificateRequest"/>).
+        /// when it cannot be made. Mono 6.8 has no <see cref="CertificateRequest"/>: there it is made
+        /// with Mono's own certificate builder.
         /// </summary>
         /// <param name="saveToStore">True to add it to the store, where the HTTPS binding finds it.</param>
         public static X509Certificate2 GenerateGusCertificate(bool saveToStore)
@@ -45,6 +46,40 @@ namespace TelroTo.Common.Helpers
                 return CreateSelfSignedCertificate(saveToStore);
             }
             catch (TypeLoadException)
+            {
+                return CreateSelfSignedCertificateOnMono(saveToStore);
+            }
+        }
+
+        /// <summary>
+        /// The same certificate made with Mono.Security. Mono keeps the private key of a store
+        /// certificate only when the store imports it with the key, hence Mono's own store here.
+        /// </summary>
+        private static X509Certificate2 CreateSelfSignedCertificateOnMono(bool saveToStore)
+        {
+            try
+            {
+                var key = new RSACryptoServiceProvider(2048);
+                var builder = new Mono.Security.X509.X509CertificateBuilder(3)
+                {
+                    SerialNumber = Guid.NewGuid().ToByteArray(),
+                    IssuerName = $"CN={Environment.MachineName}",
+                    SubjectName = $"CN={Environment.MachineName}",
+                    NotBefore = DateTime.UtcNow.AddDays(-1),
+                    NotAfter = DateTime.UtcNow.AddYears(ValidityYears),
+                    SubjectPublicKey = key,
+                    Hash = "SHA256"
+                };
+                var generated = new Mono.Security.X509.X509Certificate(builder.Sign(key)) { RSA = key };
+                if (saveToStore)
+                {
+                    Mono.Security.X509.X509StoreManager.LocalMachine.Personal.Import(generated);
+                    return TryGetGusCertificate(new X509Certificate2(generated.RawData).Thumbprint);
+                }
+
+                return new X509Certificate2(generated.RawData) { PrivateKey = key };
+            }
+            catch (Exception exception) when (exception is CryptographicException || exception is UnauthorizedAccessException || exception is System.IO.IOException)
             {
                 return null;
             }

@@ -89,6 +89,9 @@ namespace TelroTo.Common.Resources
         public static string STE_MESSAGE_SYSTEM_VERIFICATION_CAN_ONLY_OCCUR_ON_MAIN_GUS => ResourceManager.GetString(nameof(STE_MESSAGE_SYSTEM_VERIFICATION_CAN_ONLY_OCCUR_ON_MAIN_GUS), Culture);
         public static string STE_MESSAGE_SYSTEM_VERIFICATION_NEVER_OCCURRED => ResourceManager.GetString(nameof(STE_MESSAGE_SYSTEM_VERIFICATION_NEVER_OCCURRED), Culture);
         public static string STE_MESSAGE_SYSTEM_VERIFIED_SUCCESSFULLY => ResourceManager.GetString(nameof(STE_MESSAGE_SYSTEM_VERIFIED_SUCCESSFULLY), Culture);
+        public static string STE_MESSAGE_INVALID_FOLDER_PATH => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_FOLDER_PATH), Culture);
+        public static string STE_MESSAGE_INVALID_PORT => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_PORT), Culture);
+        public static string STE_MESSAGE_INVALID_WEB_PROXY_ADDRESS => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_WEB_PROXY_ADDRESS), Culture);
         public static string STE_NOT_AVAILABLE => ResourceManager.GetString(nameof(STE_NOT_AVAILABLE), Culture);
         public static string STE_SUCCESFULLY_RECRUITED_THIS_MACHINE => ResourceManager.GetString(nameof(STE_SUCCESFULLY_RECRUITED_THIS_MACHINE), Culture);
         public static string STE_TOKEN_MISSING => ResourceManager.GetString(nameof(STE_TOKEN_MISSING), Culture);

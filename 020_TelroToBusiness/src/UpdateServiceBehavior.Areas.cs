@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Security.Claims;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
+using TelroTo.Business.Model;
+using TelroTo.Business.Model.Alerts;
+using TelroTo.Business.Model.Authentication.UpdateService;
+using TelroTo.Business.Model.Callbacks;
+using TelroTo.Business.Model.Certificates;
+using TelroTo.Business.Model.DownloadRequests;
+using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Notifications;
+using TelroTo.Business.Model.ProductModels;
+using TelroTo.Business.Model.ProductReleases;
+using TelroTo.Business.Model.Products;
+using TelroTo.Business.Model.Recruitment;
+using TelroTo.Business.Model.SignalR;
+using TelroTo.Business.Model.Updates;
+using TelroTo.Common;
+using TelroTo.Common.Diagnostics;
+using ClientCertificateAuthenticationRequest = TelroTo.Core.Models.ClientCertificateAuthenticationRequest;
+
+namespace TelroTo.Business
+{
+    /// <summary>
+    /// The areas of the update service that come with their own jobs; until then each member says
+    /// which area it belongs to.
+    /// </summary>
+    public partial class UpdateServiceBehavior
+    {
+        private const string ProductsAndUpdates = "Products and updates";
+        private const string Peers = "Peers";
+        private const string MasterAndSlaves = "Master and slaves";
+        private const string SecurityCenterIntegration = "Security Center integration";
+        private const string NotificationsAndDiagnostics = "Notifications and diagnostics";
+        private const string Certificates = "Certificates";
+
+        private static NotImplementedException NotYet(string area, [CallerMemberName] string member = null)
+        {
+            return new NotImplementedException($"{area}: {member} is not implemented yet.");
+        }
+
+        #region Products and updates
+
+        /// <summary>
+        /// Never a null task: the host's timer waits on it.
+        /// </summary>
+        public Task<bool> AutoOnlineCheck() => Task.FromException<bool>(NotYet(ProductsAndUpdates));
+
+        public void ExecuteBackgroundActions() => throw NotYet(ProductsAndUpdates);
+
+        public void RaiseProducts() => throw NotYet(ProductsAndUpdates);
+
+        public GusState GetGusState() => throw NotYet(ProductsAndUpdates);
+
+        public GusVersionComparison GetGusVersionComparison(Version version) => throw NotYet(ProductsAndUpdates);
+
+        public DateTime? GetLastOnlineCheck() => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<Update> CheckForUpdate() => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<Product> GetProducts(Func<Product, bool> filter) => throw NotYet(ProductsAndUpdates);
+
+        public Product GetProduct(Guid id) => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<Product> GetUpdatableProducts() => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<Update> GetCachedUpdates(Func<Update, bool> filter = null) => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<Update> GetValidUpdates(IEnumerable<Product> products, IEnumerable<Product> compatibilityProducts, bool includePrerequisites) => throw NotYet(ProductsAndUpdates);
+
+        public Guid StartUpdateDownloads(int[] gpackIds) => throw NotYet(ProductsAndUpdates);
+
+        public Guid StartUpdateInstallations(int[] gpackIds) => throw NotYet(ProductsAndUpdates);
+
+        public UpdateRequest GetUpdateRequest(Guid id) => throw NotYet(ProductsAndUpdates);
+
+        public ProductRelease GetProductRelease(Guid productId, Version version) => throw NotYet(ProductsAndUpdates);
+
+        public IDictionary<GpackItemType, string> GetProductNotes() => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<ProductWarnings> GetUpdateWarnings(List<ProductSelectedUpdate> selectedProducts) => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<GpackItem> GetCurrentUpdateItems() => throw NotYet(ProductsAndUpdates);
+
+        public InstallationRequests GetLatestInstallationResults() => throw NotYet(ProductsAndUpdates);
+
+        public void LocalGusUpdateRequired() => throw NotYet(ProductsAndUpdates);
+
+        public IEnumerable<ProductUpdateInformation> RequireAdditionalInformation(List<ProductUpdateInformation> selectedProducts) => throw NotYet(ProductsAndUpdates);
+
+        public void DownloadAndInstall(ProductUpdateInformations productsToUpdate) => throw NotYet(ProductsAndUpdates);
+
+        public void SendLegacyProductsAndUpdates(LocalProductsAndUpdatesResults localProductsAndUpdates) => throw NotYet(ProductsAndUpdates);
+
+        public void SendLegacyProducts(LocalProductsAndUpdatesResults localProductsAndUpdates) => throw NotYet(ProductsAndUpdates);
+
+        #endregion
+
+        #region Peers
+
+        public void DownloadGpackItemForPeer(GpackItemAndRegexWrapper item) => throw NotYet(Peers);
+
+        public bool HasInternet() => throw NotYet(Peers);
+
+        public bool HasDiskSpace(string fileUrl) => throw NotYet(Peers);
+
+        public CurrentDownloadInfo GetCurrentDownloadInformation() => throw NotYet(Peers);
+
+        public Guid? GetLegacyDownloadToken() => throw NotYet(Peers);
+
+        public Guid QueueDownloadRequest(DownloadRequest downloadRequest) => throw NotYet(Peers);
+
+        public DownloadRequest GetDownloadRequest(Guid id) => throw NotYet(Peers);
+
+        public string GetDownloadFilePath(Guid id) => throw NotYet(Peers);
+
+        #endregion
+
+        #region Master and slaves
+
+        public void AutoEnroll() => throw NotYet(MasterAndSlaves);
+
+        public ClaimsIdentity Authenticate(ClientCertificateAuthenticationRequest request) => throw NotYet(MasterAndSlaves);
+
+        public bool IsPreviouslyEnrolledOrDefault(string gusId) => throw NotYet(MasterAndSlaves);
+
+        public SlaveEnrollmentState EnrollSlave(SlaveEnrollmentRequest slaveEnrollmentRequest) => throw NotYet(MasterAndSlaves);
+
+        public Slave GetSlave(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public IEnumerable<Slave> GetSlaves(Func<Slave, bool> filter = null) => throw NotYet(MasterAndSlaves);
+
+        public void SetSlaveGusState(string gusId, GusState gusState) => throw NotYet(MasterAndSlaves);
+
+        public void SetSlaveProducts(string gusId, List<Product> products) => throw NotYet(MasterAndSlaves);
+
+        public void SetSlaveUpdates(string gusId, List<Update> updates) => throw NotYet(MasterAndSlaves);
+
+        public void SetSlaveAlerts(string gusId, List<Alert> alerts) => throw NotYet(MasterAndSlaves);
+
+        public void SetSlaveUpdateResults(AsyncCallback<InstallationRequests> updateResults) => throw NotYet(MasterAndSlaves);
+
+        public bool ApproveSlave(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public bool RejectSlave(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public bool DeleteSlave(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public Session GetSession(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public void Recruit(MasterRecruitmentRequest masterRecruitmentRequest) => throw NotYet(MasterAndSlaves);
+
+        public void Recruit(RecruitmentRequest recruitmentRequest) => throw NotYet(MasterAndSlaves);
+
+        public Task<InstallationRequests> GetSlaveUpdateResultsAsync(string slaveId) => throw NotYet(MasterAndSlaves);
+
+        public void UpdateSlaveProducts(SlavesUpdateInformation slavesUpdateInformation) => throw NotYet(MasterAndSlaves);
+
+        public void GetSlaveUpdates() => throw NotYet(MasterAndSlaves);
+
+        public void GetSlaveUpdates(IEnumerable<SlaveUpdateSelection> slavesUpdateSelection) => throw NotYet(MasterAndSlaves);
+
+        public bool AreSlavesInTransitionOrDefault() => throw NotYet(MasterAndSlaves);
+
+        public IEnumerable<SlaveTransition> GetServersTransitionOrDefault() => throw NotYet(MasterAndSlaves);
+
+        public IEnumerable<SlaveTransition> GetWorkstationsTransitionOrDefault() => throw NotYet(MasterAndSlaves);
+
+        #endregion
+
+        #region Certificates
+
+        public bool UpdateSlaveCertificate(string slaveId, X509Certificate2 certificate) => throw NotYet(Certificates);
+
+        public bool ReplaceSlaveCertificate(string slaveId, string certificateThumbprint256) => throw NotYet(Certificates);
+
+        public PinnedCertificate GetSlavePinnedCertificate(string slaveId) => throw NotYet(Certificates);
+
+        public Task<IEnumerable<CertificateResult>> GetCertificates(CertificatesRequest certificatesRequest) => throw NotYet(Certificates);
+
+        #endregion
+
+        #region Security Center integration
+
+        public ClaimsIdentity Authenticate(string securityCenterWebToken) => throw NotYet(SecurityCenterIntegration);
+
+        public void ValidateAllCredentials(Dictionary<int, string> errors) => throw NotYet(SecurityCenterIntegration);
+
+        public DateTime? GetLatestSuccessfulLicenseRefresh() => throw NotYet(SecurityCenterIntegration);
+
+        public void ScInstallationComplete() => throw NotYet(SecurityCenterIntegration);
+
+        public void ScInstallationComplete(ScInstallationArguments arguments) => throw NotYet(SecurityCenterIntegration);
+
+        public void SoftwareInstallationCompleted(SoftwareInstallationArguments arguments) => throw NotYet(SecurityCenterIntegration);
+
+        public MasterGusEndpoints GetMasterGusEndpoints(Uri requestUri) => throw NotYet(SecurityCenterIntegration);
+
+        public void UpdateSecurityCenterAdditionalInformation(Dictionary<string, string> additionalInformation) => throw NotYet(SecurityCenterIntegration);
+
+        public void VerifySystem() => throw NotYet(SecurityCenterIntegration);
+
+        public SystemVerificationResult GetSystemVerificationResult() => throw NotYet(SecurityCenterIntegration);
+
+        #endregion
+
+        #region Notifications and diagnostics
+
+        public ClaimsIdentity Authenticate(string userName, string password, string debugApiKey) => throw NotYet(NotificationsAndDiagnostics);
+
+        public IEnumerable<Notification> GetNotifications() => throw NotYet(NotificationsAndDiagnostics);
+
+        public IEnumerable<DiagnosticEntry> GetDiagnostics() => throw NotYet(NotificationsAndDiagnostics);
+
+        public IEnumerable<DiagnosticAlert> GetDiagnosticAlerts(IEnumerable<DiagnosticType> diagnosticTypes) => throw NotYet(NotificationsAndDiagnostics);
+
+        public IEnumerable<CompatibilityAlert> GetCompatibilityAlerts(IEnumerable<AlertLevel> alertLevels) => throw NotYet(NotificationsAndDiagnostics);
+
+        public bool DisableInternet(string token) => throw NotYet(NotificationsAndDiagnostics);
+
+        public bool EnableInternet(string token) => throw NotYet(NotificationsAndDiagnostics);
+
+        public bool DeleteGpackFolder(string token) => throw NotYet(NotificationsAndDiagnostics);
+
+        public UpdateServiceState GetUpdateServiceState(string token) => throw NotYet(NotificationsAndDiagnostics);
+
+        public bool IsCheckForUpdateTokenValid(string token) => throw NotYet(NotificationsAndDiagnostics);
+
+        #endregion
+    }
+}
