@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using AutoMapper;
@@ -70,6 +71,8 @@ namespace TelroTo.Service
 
         private static void Run(string settingsFile)
         {
+            // The log goes to the console too.
+            Trace.Listeners.Add(new ConsoleTraceListener());
             var settings = new SettingsStore(ReadOptions(Path.GetDirectoryName(settingsFile)));
             var logSettings = settings.GetLogSettings();
             DeleteExpiredLogs(logSettings);

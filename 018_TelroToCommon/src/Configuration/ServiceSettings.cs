@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Configuration;
 
 namespace TelroTo.Common.Configuration
@@ -8,11 +9,17 @@ namespace TelroTo.Common.Configuration
     internal static class ServiceSettings
     {
         /// <summary>
+        /// A copy made on first use: under Mono, System.Web (HttpUtility) puts its web configuration
+        /// in place of the application's once it is used, and the appSettings would be lost.
+        /// </summary>
+        private static readonly NameValueCollection AppSettings = new NameValueCollection(ConfigurationManager.AppSettings);
+
+        /// <summary>
         /// The value of the key, or null when it is absent or blank.
         /// </summary>
         public static string GetString(string key)
         {
-            var value = ConfigurationManager.AppSettings[key];
+            var value = AppSettings[key];
             return string.IsNullOrWhiteSpace(value) ? null : value.Trim();
         }
 

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using TelroTo.Common.Resources;
+using Xunit;
+
+namespace UpdateService.Tests
+{
+    /// <summary>
+    /// The update service as its start command runs it (mono TelroTo.Service.exe with a settings
+    /// file), on free 127.0.0.1 ports with a temporary data folder, called as a client calls it.
+    /// </summary>
+    public class UpdateServiceTests : IDisposable
+    {
+        private const string Password = "Secret-123";
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "UpdateServiceTests-" + Guid.NewGuid());
+        private readonly int _httpPort = FreePort();
+        private readonly int _httpsPort = FreePort();
+        private readonly HttpClient _client;
+        private Process _service;
+
+        public UpdateServiceTests()
+        {
+            Directory.CreateDirectory(_folder);
+            var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => true };
+            _client = new HttpClient(handler) { BaseAddress = new Uri($"https://127.0.0.1:{_httpsPort}/") };
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+            Stop();
+            var settings = Path.Combine(_folder, "data", "settings.json");
+            using (var store = new X509Store(StoreName.My, StoreLocation.LocalMachine))
+            {
+                // The certificate the service made for itself.
+                store.Open(OpenFlags.ReadWrite);
+                store.RemoveRange(store.Certificates.Find(X509FindType.FindByThumbprint, File.Exists(settings) ? JObject.Parse(File.ReadAllText(settings))["GusCertificateThumbprint"].Value<string>() ?? "" : "", false));
+            }
+
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public async Task SignInAndSettingsThroughTheApiOutliveARestart()
+        {
+            await StartAsync("Warning");
+            Assert.Equal(1, (await GetJsonAsync("Web/Login/GusInitialization"))["GusInitializationType"].Value<int>());
+            Assert.Equal(HttpStatusCode.Unauthorized, (await _client.GetAsync("api/v5/settings")).StatusCode);
+
+            // First run: the password policy, the wrong mode, then the main password once only.
+            var tooShort = await PostJsonAsync("Web/Login/Master/InitializePassword", new { Password = "short", ConfigToolUsername = "admin", ConfigToolUserPassword = "" });
+            Assert.Equal(CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_MINIMUM_LENGTH, JArray.Parse(await tooShort.Content.ReadAsStringAsync()).Single().Value<string>());
+            Assert.Equal(422, (int)(await PostJsonAsync("api/v5/settings/initialize-password", new { Password, WindowsUsername = "root", WindowsPassword = "x" })).StatusCode);
+            var mainPassword = new { Password, SecurityCenterUsername = "admin", SecurityCenterPassword = "" };
+            Assert.Equal(HttpStatusCode.NoContent, (await PostJsonAsync("api/v5/settings/initialize-main-password", mainPassword)).StatusCode);
+            Assert.Equal(422, (int)(await PostJsonAsync("api/v5/settings/initialize-main-password", mainPassword)).StatusCode);
+
+            Assert.Null(await SignInAsync("Secret-124"));
+            _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await SignInAsync(Password));
+            Assert.Equal(HttpStatusCode.OK, (await _client.PutAsync("api/v5/settings", Json(new { SecurityCenterRestPort = 4590, EnableAutomaticUpdates = false }))).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync("api/v5/settings/serviceuser")).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, (await _client.PutAsync("api/v5/settings/serviceuser", Json(new { Username = "nobody", Password = "x" }))).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await _client.PutAsync("api/v5/settings/serviceuser", Json(new { Username = "root", Password = "x" }))).StatusCode);
+
+            // The web page's save: a refused password change does not keep the log settings from being saved.
+            var logFolder = Path.Combine(_folder, "logs2");
+            var errors = JsonConvert.DeserializeObject<Dictionary<int, string>>(await (await _client.PutAsync("Web/Settings/Save", Json(new
+            {
+                LogSettings = new { OverwriteSettings = true, LogPath = logFolder, Prefix = "gus-", RetentionPeriod = 7 },
+                GusPasswordChange = new { CurrentPassword = Password, NewPassword = "Secret-456", NewPasswordRepeat = "Secret-789" }
+            }))).Content.ReadAsStringAsync());
+            Assert.Equal(CommonResources.STE_MESSAGE_FAILED_TO_CHANGE_GUS_PASSWORD_NEWPASSWORD_MISMATCH, errors.Single(e => e.Key == 1).Value);
+            var wrongPassword = await _client.PostAsync("api/v1/settings/ChangePassword", Json(new { CurrentPassword = "wrong-pass", NewPassword = "Secret-456" }));
+            Assert.Equal(CommonResources.STE_MESSAGE_FAILED_TO_CHANGE_GUS_PASSWORD_WRONG_PASSWORD, JToken.Parse(await wrongPassword.Content.ReadAsStringAsync()).Value<string>());
+            Assert.DoesNotContain("[INFO]", File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "data", "Logs")).Single()));
+
+            Stop();
+            await StartAsync("Info");
+            _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await SignInAsync(Password));
+            using (var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+            {
+                // After a sign-in too, plain HTTP is sent to the HTTPS port of the settings file.
+                Assert.Equal(_httpsPort, (await http.GetAsync($"http://127.0.0.1:{_httpPort}/api/v5/settings")).Headers.Location.Port);
+            }
+
+            var settings = await GetJsonAsync("api/v5/settings");
+            Assert.Equal(4590, settings["SecurityCenterRestPort"].Value<int>());
+            Assert.False(settings["EnableAutomaticUpdates"].Value<bool>());
+            Assert.Equal(logFolder, (await GetJsonAsync("Web/Settings/Logs"))["LogPath"].Value<string>());
+            Assert.Contains("[INFO]", File.ReadAllText(Directory.GetFiles(logFolder, "gus-*.log").Single()));
+            Assert.Equal("root", (await GetJsonAsync("api/v5/settings/serviceuser"))["Username"].Value<string>());
+            Assert.Equal(HttpStatusCode.NoContent, (await _client.DeleteAsync("api/v5/settings/serviceuser")).StatusCode);
+            Assert.Equal(0, (await GetJsonAsync("Web/Login/GusInitialization"))["GusInitializationType"].Value<int>());
+        }
+
+        private async Task StartAsync(string logLevel)
+        {
+            var settingsFile = Path.Combine(_folder, "service.config");
+            File.WriteAllText(settingsFile, $@"<configuration><appSettings>
+  <add key=""WebApiPort"" value=""{_httpPort}"" /><add key=""HttpsWebApiPort"" value=""{_httpsPort}"" />
+  <add key=""DataFolder"" value=""data"" /><add key=""LogLevel"" value=""{logLevel}"" /><add key=""MasterAddress"" value=""127.0.0.1"" />
+  <add key=""OnlineServiceAddress"" value=""http://127.0.0.1:{_httpPort}/"" /><add key=""DownloadCentreAddress"" value=""http://127.0.0.1:{_httpPort}/"" />
+</appSettings></configuration>");
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelroTo.Service.exe");
+            _service = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{settingsFile}\"") { UseShellExecute = false, RedirectStandardInput = true });
+            for (var attempt = 0; attempt < 120; attempt++)
+            {
+                try
+                {
+                    if ((await _client.GetAsync("Web/Login/GusInitialization")).IsSuccessStatusCode)
+                    {
+                        return;
+                    }
+                }
+                catch (HttpRequestException)
+                {
+                }
+
+                Assert.False(_service.HasExited, "The update service ended.");
+                await Task.Delay(500);
+            }
+
+            throw new TimeoutException("The update service did not answer.");
+        }
+
+        /// <summary>The end of its standard input stops the service.</summary>
+        private void Stop()
+        {
+            if (_service == null)
+            {
+                return;
+            }
+
+            _service.StandardInput.Close();
+            if (!_service.WaitForExit(30000))
+            {
+                _service.Kill();
+            }
+
+            _service = null;
+        }
+
+        private async Task<string> SignInAsync(string password)
+        {
+            var response = await _client.PostAsync("Token", new StringContent($"grant_type=password&username=admin&password={password}", Encoding.UTF8, "application/x-www-form-urlencoded"));
+            return response.IsSuccessStatusCode ? JObject.Parse(await response.Content.ReadAsStringAsync())["access_token"].Value<string>() : null;
+        }
+
+        private async Task<JObject> GetJsonAsync(string path)
+        {
+            return JObject.Parse(await _client.GetStringAsync(path));
+        }
+
+        private Task<HttpResponseMessage> PostJsonAsync(string path, object body)
+        {
+            return _client.PostAsync(path, Json(body));
+        }
+
+        private static StringContent Json(object body)
+        {
+            return new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
