@@ -296,13 +296,9 @@ namespace TelroTo.Business
             return _settings.GetLogSettings();
         }
 
-        /// <summary>
-        /// This machine's own name, then the addresses entered by hand.
-        /// </summary>
         public IEnumerable<ServerAddress> GetServerAddresses()
         {
-            return new[] { new ServerAddress { Address = Dns.GetHostName(), Type = ServerAddressTypes.Public } }
-                .Concat(_settings.Read(settings => settings.ServerAddresses.ToList()));
+            return _settings.Read(settings => settings.ServerAddresses.ToList());
         }
 
         public IEnumerable<PeerConfiguration> GetPeerConfigurations()
