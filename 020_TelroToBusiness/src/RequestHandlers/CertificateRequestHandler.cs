@@ -5,13 +5,13 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
-using TelroTo.Common.RequestHandlers;
 using Lantedor.Core.Common.Utilities;
 using Lantedor.Net.Http;
 using TelroTo.Business.Model.Certificates;
 using TelroTo.Business.Storage;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
+using TelroTo.Common.RequestHandlers;
 
 namespace TelroTo.Business.RequestHandlers
 {

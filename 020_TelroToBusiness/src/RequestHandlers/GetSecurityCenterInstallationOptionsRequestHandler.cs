@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using TelroTo.Common.RequestHandlers;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Constants;
+using TelroTo.Common.RequestHandlers;
 using TelroTo.Core;
 
 namespace TelroTo.Business.RequestHandlers

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using TelroTo.Common.RequestHandlers;
 using Lantedor.Sdk;
 using TelroTo.Business.Authentication;
 using TelroTo.Business.Exceptions;
@@ -8,6 +7,7 @@ using TelroTo.Business.Model.Initialization;
 using TelroTo.Business.Storage;
 using TelroTo.Common;
 using TelroTo.Common.Logging;
+using TelroTo.Common.RequestHandlers;
 using TelroTo.Common.Resources;
 
 namespace TelroTo.Business.RequestHandlers
