@@ -56,8 +56,8 @@ using System.Windows.Threading;
 using Color = System.Windows.Media.Color;
 using Cursor = System.Windows.Input.Cursor;
 using IDataObject = System.Windows.IDataObject;
-using IDropTarget = Lantedor.Workspace.IDropTarget;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
 namespace Lantedor.Platform.Maps.Controls
 {

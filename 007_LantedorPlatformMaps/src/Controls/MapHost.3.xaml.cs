@@ -112,14 +112,9 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
-using Bing = Lantedor.Mapping.BingMap;
-using ColorManager = Lantedor.VideoSurveillance.Util.EventManagement.ColorManager;
-using CornerRadius = Lantedor.Lib.Common.Core.Primitives.CornerRadius;
-using EventManager = Lantedor.VideoSurveillance.Util.EventManagement.EventManager;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 using Image = System.Windows.Controls.Image;
-using KeyboardEventArgs = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventsArgs.KeyboardEventArgs;
 
 namespace Lantedor.Platform.Maps.Controls
 {

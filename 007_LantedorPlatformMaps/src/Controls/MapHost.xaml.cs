@@ -57,6 +57,9 @@ namespace Lantedor.Platform.Maps.Controls
     using System.Windows.Media;
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+    using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+    using Lantedor.Mapping.Interface.Layers;
 
     /// <summary>
     /// MapHost is a user control extension. The user control is based on MapControl.

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Lantedor.Diagnostics;
 using Lantedor.Geometry;
+using Lantedor.Mapping;
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Wkt;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;

@@ -20,6 +20,7 @@ namespace Lantedor.Platform.Maps.Filters
     using Lantedor.Synergis.Common.Interfaces.MappingEngine;
     using Lantedor.Workspace.Monitors;
     using Lantedor.Workspace.Pages;
+    using IMonitor = Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor;
 
     /// <summary>
     /// Interaction logic for LocationFilter.xaml.

@@ -50,6 +50,7 @@ using Define = Lantedor.Synergis.Common.Config.Define;
 using Guids = Lantedor.Synergis.Common.Guids;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using RoleGuids = Lantedor.Sentinel.Common.Config.Define.RoleGuids;
+using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
 namespace Lantedor.Platform.Maps.Helpers
 {

@@ -20,6 +20,8 @@ using Lantedor.Synergis.Common.Interfaces.FileChache;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Workspace;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Maps.Items
 {

@@ -21,6 +21,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Utils;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Items
 {

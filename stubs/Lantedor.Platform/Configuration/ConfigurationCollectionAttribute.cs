@@ -4,7 +4,7 @@ using System;
 namespace Lantedor.Configuration
 {
     [AttributeUsage(AttributeTargets.Property)]
-    public sealed class ConfigurationCollectionAttribute : Attribute
+    public sealed partial class ConfigurationCollectionAttribute : Attribute
     {
         public string Name { get; set; }
     }

@@ -6,8 +6,8 @@ namespace Lantedor.FeatureManagement
     /// <summary>
     /// Names a feature flag that a privilege (or other item) depends on.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class AssociatedFeatureFlagAttribute : Attribute
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)]
+    public sealed partial class AssociatedFeatureFlagAttribute : Attribute
     {
     }
 }

@@ -32,6 +32,7 @@ using Lantedor.Workspace;
 using Lantedor.Workspace.Options;
 using Lantedor.Synergis.Common.Enumerations;
 using EventUpdateData = Lantedor.Synergis.Routables.Events.EventUpdateData;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Maps.Controls.Floors
 {

@@ -19,6 +19,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
     using Lantedor.Platform.Maps.Items;
     using Lantedor.Platform.Maps.MapObjects;
     using Lantedor.Threading.Tasks;
+    using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
     /// <summary>
     /// Class used to update the marker display on the top of a layer

@@ -3,7 +3,7 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.Platform.Common
 {
-    public static class PlatformUIFeatureFlags
+    public static partial class PlatformUIFeatureFlags
     {
         public class CorrelationFlags : FeatureFlagCategory
         {
@@ -38,7 +38,7 @@ namespace Lantedor.Platform.Common
             public bool IngestionAddData => GetValue();
         }
 
-        public class MapFlags : FeatureFlagCategory
+        public partial class MapFlags : FeatureFlagCategory
         {
             public bool MapEntitiesImport => GetValue();
         }

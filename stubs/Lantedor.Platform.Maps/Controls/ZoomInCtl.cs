@@ -1,0 +1,12 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Controls.ZoomInCtl, which was not shipped with the part.
+using System.Windows.Controls;
+
+namespace Lantedor.Platform.Maps.Controls
+{
+    /// <summary>
+    /// The zoom-in button of the map.
+    /// </summary>
+    public class ZoomInCtl : Control
+    {
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Items.ShapeItem, which was not shipped with the part.
+using System.Windows.Shapes;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+
+namespace Lantedor.Platform.Maps.Items
+{
+    /// <summary>
+    /// Base of the map items drawn as a shape (polygon, rectangle, line).
+    /// </summary>
+    public abstract class ShapeItem : EntityMapItem
+    {
+        protected ShapeItem(IMapObject mapObject, Shape shape)
+            : base(mapObject)
+        {
+            Shape = shape;
+        }
+
+        public Shape Shape { get; }
+
+        public virtual bool ShowNotificationOnMouseOver => false;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.Controls.MapVisualsLayer; the host is not shipped.
+namespace Lantedor.Mapping.Controls
+{
+    /// <summary>
+    /// A layer of visuals drawn over the map.
+    /// </summary>
+    public class MapVisualsLayer
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.Engine.GreatMaps.Providers.Wms.WmsLayerInfo; the host is not shipped.
+namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
+{
+    /// <summary>
+    /// A layer a WMS server offers.
+    /// </summary>
+    public class WmsLayerInfo
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.MapTreeItem; the host is not shipped.
+namespace Lantedor.Mapping
+{
+    /// <summary>
+    /// An entry of the layer tree (a map, a folder or a layer).
+    /// </summary>
+    public class MapTreeItem
+    {
+    }
+}
