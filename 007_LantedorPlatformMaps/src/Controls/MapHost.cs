@@ -790,6 +790,60 @@ namespace Lantedor.Platform.Maps.Controls
             // The right button up is always marked handled, so it stops here.
             e.Handled = true;
         }
+
+        /// <summary>
+        /// Applies the previous view that was put off because the map was not loaded yet.
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (m_applyPreviousViewOnLoaded && MapEngine?.IsMapLoaded == true)
+            {
+                ApplyPreviousView(GetMap(MapId));
+            }
+        }
+
+        /// <summary>
+        /// The container grid needs nothing more once built: the map is set up by Initialize(IWorkspace).
+        /// </summary>
+        private void OnInitialized(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Opens the copyright link of the map provider, when the link has one.
+        /// </summary>
+        private void OnCopyrightMouseUp(object sender, RoutedEventArgs e)
+        {
+            if (sender is System.Windows.Documents.Hyperlink link && link.NavigateUri != null)
+            {
+                System.Diagnostics.Process.Start(link.NavigateUri.AbsoluteUri);
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// A click on the bare map, without Ctrl, ends the current selection, as a press on an item
+        /// replaces it.
+        /// </summary>
+        private void OnMouseLeftButtonClick(object sender, MouseButtonEventArgs e)
+        {
+            if (!Keyboard.IsKeyDown(Key.LeftCtrl) && SelectedItems?.Count > 0)
+            {
+                ClearSelection();
+            }
+        }
+
+        /// <summary>
+        /// A right click on the bare map gives the map the keyboard focus; the contextual menu is
+        /// opened by OnMouseRightButtonUp, which the event still reaches.
+        /// </summary>
+        private void OnMouseRightButtonClick(object sender, MouseButtonEventArgs e)
+        {
+            if (!IsKeyboardFocusWithin)
+            {
+                Focus();
+            }
+        }
         #endregion
     }
 }
