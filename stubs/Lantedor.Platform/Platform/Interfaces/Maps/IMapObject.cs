@@ -1,5 +1,10 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.Maps.IMapObject; the host is not shipped.
 using System;
+using System.Collections.Generic;
+using System.Windows;
+using Lantedor.Epsilon.Common.Interfaces.Pages;
+using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Synergis.Common.Interfaces.Fields;
 
 namespace Lantedor.Platform.Interfaces.Maps
 {
@@ -17,5 +22,31 @@ namespace Lantedor.Platform.Interfaces.Maps
         double Latitude { get; set; }
 
         double Longitude { get; set; }
+
+        double RelativeHeight { get; set; }
+
+        double RelativeWidth { get; set; }
+
+        double Rotation { get; set; }
+
+        Point Scale { get; set; }
+
+        int ZIndex { get; set; }
+
+        Guid? Link { get; set; }
+
+        Guid? File { get; set; }
+
+        FieldsCollection Fields { get; set; }
+
+        bool IsSerializable { get; }
+
+        IMapObjectProvider Owner { get; }
+
+        void Initialize(IWorkspace workspace, IMapObjectProvider owner);
+
+        IEnumerable<PrefetchQueryData> Prefetch();
+
+        string Serialize(Guid mapId);
     }
 }

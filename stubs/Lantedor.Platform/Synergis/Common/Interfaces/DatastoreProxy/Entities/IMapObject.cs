@@ -9,5 +9,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IMapObject
     {
         Guid Guid { get; }
+
+        string Data { get; set; }
+
+        bool IsClusterable { get; }
     }
 }
