@@ -1,4 +1,10 @@
 // Stand-in for the host's Lantedor.Mapping.Interface.Layers.IMapLayer; the host is not shipped.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Lantedor.Mapping.Interface;
+using Lantedor.Platform.Interfaces.Maps;
+
 namespace Lantedor.Mapping.Interface.Layers
 {
     /// <summary>
@@ -6,5 +12,16 @@ namespace Lantedor.Mapping.Interface.Layers
     /// </summary>
     public interface IMapLayer
     {
+        Guid Id { get; }
+
+        int Priority { get; }
+
+        Visibility Visibility { get; set; }
+
+        Panel Panel { get; }
+
+        void Initialize(IMapEngine mapEngine);
+
+        void Update(IMapContext context);
     }
 }

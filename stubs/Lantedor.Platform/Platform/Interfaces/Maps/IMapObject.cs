@@ -41,6 +41,10 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         bool IsSerializable { get; }
 
+    bool IsClusterable { get; }
+
+    Guid ClusterId { get; set; }
+
         IMapObjectProvider Owner { get; }
 
         void Initialize(IWorkspace workspace, IMapObjectProvider owner);
@@ -48,5 +52,7 @@ namespace Lantedor.Platform.Interfaces.Maps
         IEnumerable<PrefetchQueryData> Prefetch();
 
         string Serialize(Guid mapId);
+
+    string GetDebugSummary();
     }
 }

@@ -4,6 +4,11 @@ namespace Lantedor.Synergis.Common.Enumerations
     public enum ApplicationType
     {
         SecurityDesk,
-        SystemManager
+        SystemManager,
+        Config,
+        ConfigurationTool,
+        Maps,
+        SynergisConfigToolX,
+        Windows
     }
 }

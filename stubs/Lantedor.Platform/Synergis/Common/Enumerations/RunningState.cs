@@ -5,6 +5,9 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         NotRunning,
         Running,
-        Warning
+        Warning,
+        Activated,
+        Stopped,
+        Unknown
     }
 }

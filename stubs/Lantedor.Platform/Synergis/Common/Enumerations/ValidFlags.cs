@@ -59,6 +59,25 @@ namespace Lantedor.Synergis.Common.Enumerations
         UserCardholderConfiguration = 1L << 46,
         Valid = 1L << 47,
         VisibilityPartitions = 1L << 48,
-        All = -1L
+        All = -1L,
+        Active = 1L << 49,
+        Asset = 1L << 50,
+        AssociatedAreaUpdated = 1L << 51,
+        Camera = 1L << 52,
+        Css = 1L << 53,
+        Id = 1L << 54,
+        IsFloorplan = 1L << 55,
+        Map = 1L << 56,
+        Modified = 1L << 57,
+        ModifiedInformation = 1L << 58,
+        OnlyFetchValid = 1L << 59,
+        Reference = 1L << 60,
+        Uncertain = 1L << 61,
+        Validated = 1L << 62,
+        Entity = Base | Id,
+        EntityMinimal = Id,
+        UserModifiedInformation = User | ModifiedInformation,
+        StandardWithMapObject = Standard | Map,
+        StandardWithMapObjectAndOldConfigurationData = StandardWithMapObject | Reference
     }
 }

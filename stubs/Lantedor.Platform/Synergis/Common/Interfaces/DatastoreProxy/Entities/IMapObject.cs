@@ -10,6 +10,16 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         Guid Guid { get; }
 
+        Guid Type { get; }
+
+        Guid? Map { get; }
+
+        Guid? Link { get; set; }
+
+        double Latitude { get; set; }
+
+        double Longitude { get; set; }
+
         string Data { get; set; }
 
         bool IsClusterable { get; }
