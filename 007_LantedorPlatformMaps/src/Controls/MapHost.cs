@@ -31,6 +31,8 @@ using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Data.VisualTree;
 using Lantedor.Workspace;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+using Lantedor.Workspace.Pages;
 
 namespace Lantedor.Platform.Maps.Controls
 {

@@ -1,4 +1,6 @@
 // Stand-in for the map module's own Lantedor.Platform.Maps.Items.ShapeItem, which was not shipped with the part.
+using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Shapes;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
@@ -18,5 +20,15 @@ namespace Lantedor.Platform.Maps.Items
         public Shape Shape { get; }
 
         public virtual bool ShowNotificationOnMouseOver => false;
+
+        public List<Point> Points { get; set; } = new List<Point>();
+
+        public bool IsPolyline { get; protected set; }
+
+        public bool IsAlarmShape { get; protected set; }
+
+        public bool IsAssociatedToAnAlarm { get; protected set; }
+
+        public int CurrentlyAssociatedAlarmInstanceId { get; protected set; }
     }
 }

@@ -23,6 +23,14 @@ namespace Lantedor.Platform.Maps.Layers.Visual
 
         public IMapObject MapObject { get; }
 
+        public Coordinate Location => m_coordinate;
+
+        public Rect DesiredPosition { get; protected set; }
+
+        public bool IsPositionValid { get; protected set; }
+
+        public Visibility Visibility { get; set; }
+
         public virtual void ApplyVisibility()
         {
         }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt
     /// <summary>
     /// A well-known-text polygon.
     /// </summary>
-    public class Polygon
+    public class Polygon : Geometry
     {
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.SpecificMapConfiguration; the host is not shipped.
+namespace Lantedor.Mapping
+{
+    /// <summary>
+    /// The configuration of a specific (custom server) map.
+    /// </summary>
+    public class SpecificMapConfiguration : ISpecificMapConfiguration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.Wkt.MultiPolygon; the host is not shipped.
+namespace Lantedor.Mapping.Wkt
+{
+    /// <summary>
+    /// A well-known-text multi-polygon.
+    /// </summary>
+    public class MultiPolygon : Geometry
+    {
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Platform.Interfaces.Maps.Logic.SmartClick.ISmartClickCapable; the host is not shipped.
+namespace Lantedor.Platform.Interfaces.Maps.Logic.SmartClick
+{
+    /// <summary>
+    /// A view that reacts to a smart click (a PTZ camera).
+    /// </summary>
+    public interface ISmartClickCapable
+    {
+    }
+}
