@@ -1,8 +1,8 @@
-// Stand-in for the host's Lantedor.FieldRangeType; the host is not shipped.
+// Stand-in for the base library's Lantedor.FieldRangeType; the maker's base libraries are not shipped.
 namespace Lantedor
 {
     /// <summary>
-    /// How a bound of a range compares.
+    /// How a field's value is compared with a filter's value or range.
     /// </summary>
     public enum FieldRangeType
     {

@@ -6,7 +6,7 @@ namespace Lantedor.FeatureManagement
     /// <summary>
     /// Names a feature flag that a privilege (or other item) depends on.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = true)]
     public sealed partial class AssociatedFeatureFlagAttribute : Attribute
     {
     }
