@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Lantedor.Threading.Tasks
 {
-    public static class TaskExtensions
+    public static partial class TaskExtensions
     {
         /// <summary>Waits for the task, or throws OperationCanceledException when the token is cancelled first.</summary>
         public static async Task<T> WithCancellation<T>(this Task<T> task, CancellationToken cancellationToken)

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// An Esri layer entry of the layer tree.
     /// </summary>
-    public interface IEsriLayerMapTreeItem
+    public partial interface IEsriLayerMapTreeItem
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// A control that selects the displayed layers.
     /// </summary>
-    public interface ILayerSelection
+    public partial interface ILayerSelection
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A visible sub-layer of a custom map layer.
     /// </summary>
-    public class VisibleLayer
+    public partial class VisibleLayer
     {
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Routables.Events
     /// <summary>
     /// One entity of an entity event: what changed in it.
     /// </summary>
-    public class EventUpdateData
+    public partial class EventUpdateData
     {
         public EventUpdateData(Guid entityGuid, EntityType entityType, ValidFlags validFlag)
         {

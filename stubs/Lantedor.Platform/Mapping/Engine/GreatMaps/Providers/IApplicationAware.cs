@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Engine.GreatMaps.Providers
     /// <summary>
     /// A map provider that knows the application it runs in.
     /// </summary>
-    public interface IApplicationAware
+    public partial interface IApplicationAware
     {
     }
 }

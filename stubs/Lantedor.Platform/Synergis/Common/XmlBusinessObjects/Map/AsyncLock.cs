@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Map
     /// <summary>
     /// A lock that asynchronous code can wait on.
     /// </summary>
-    public class AsyncLock
+    public partial class AsyncLock
     {
     }
 }

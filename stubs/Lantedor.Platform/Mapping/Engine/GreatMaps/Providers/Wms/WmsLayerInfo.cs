@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
     /// <summary>
     /// A layer a WMS server offers.
     /// </summary>
-    public class WmsLayerInfo
+    public partial class WmsLayerInfo
     {
     }
 }

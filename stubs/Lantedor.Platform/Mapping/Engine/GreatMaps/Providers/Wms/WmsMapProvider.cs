@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
     /// <summary>
     /// The tile provider of a WMS server.
     /// </summary>
-    public class WmsMapProvider
+    public partial class WmsMapProvider
     {
     }
 }

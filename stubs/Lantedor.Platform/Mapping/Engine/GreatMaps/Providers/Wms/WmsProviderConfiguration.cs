@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
     /// <summary>
     /// The configuration of a WMS map server.
     /// </summary>
-    public class WmsProviderConfiguration
+    public partial class WmsProviderConfiguration
     {
     }
 }

@@ -1,0 +1,49 @@
+// Stand-in for the host's Lantedor.Mapping.Controls.MapVisualsLayer; the host is not shipped.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Lantedor.Mapping.Interface;
+using Lantedor.Mapping.Interface.Layers;
+using Lantedor.Platform.Interfaces.Maps;
+
+namespace Lantedor.Mapping.Controls
+{
+    public partial class MapVisualsLayer : IMapLayer
+    {
+        public Guid Id { get; set; }
+
+        public string Title { get; set; }
+
+        public ImageSource Icon { get; set; }
+
+        public int Priority { get; set; }
+
+        public Visibility Visibility { get; set; }
+
+        public Panel Panel { get; set; }
+
+        public double Opacity { get; set; } = 1;
+
+        public bool IsDisplayable { get; set; } = true;
+
+        public bool IsAlwaysDisplayed { get; set; }
+
+        public bool IsDisplayed
+        {
+            get => Visibility == Visibility.Visible;
+            set => Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public IList<IMapLayer> Children { get; } = new List<IMapLayer>();
+
+        public void Initialize(IMapEngine mapEngine)
+        {
+        }
+
+        public void Update(IMapContext context)
+        {
+        }
+    }
+}

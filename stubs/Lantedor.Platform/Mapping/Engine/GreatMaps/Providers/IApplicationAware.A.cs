@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Mapping.Engine.GreatMaps.Providers.IApplicationAware; the host is not shipped.
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Mapping.Engine.GreatMaps.Providers
+{
+    public partial interface IApplicationAware
+    {
+        ApplicationType ApplicationType { get; }
+    }
+}

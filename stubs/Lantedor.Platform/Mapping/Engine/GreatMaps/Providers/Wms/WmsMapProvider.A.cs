@@ -1,0 +1,27 @@
+// Stand-in for the host's Lantedor.Mapping.Engine.GreatMaps.Providers.Wms.WmsMapProvider; the host is not shipped.
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
+{
+    public partial class WmsMapProvider
+    {
+        public string Name { get; set; }
+
+        public WmsProviderConfiguration Configuration { get; set; }
+
+        public ICredentials GetCredentials { get; set; }
+
+        public IEnumerable<WmsLayerInfo> GetLayers()
+        {
+            return Enumerable.Empty<WmsLayerInfo>();
+        }
+
+        public Task Load()
+        {
+            return Task.CompletedTask;
+        }
+    }
+}

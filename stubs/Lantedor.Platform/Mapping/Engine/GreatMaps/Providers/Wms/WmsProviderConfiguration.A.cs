@@ -1,0 +1,14 @@
+// Stand-in for the host's Lantedor.Mapping.Engine.GreatMaps.Providers.Wms.WmsProviderConfiguration; the host is not shipped.
+using System.Collections.Generic;
+
+namespace Lantedor.Mapping.Engine.GreatMaps.Providers.Wms
+{
+    public partial class WmsProviderConfiguration
+    {
+        public bool IsConfigurationLoaded { get; set; }
+
+        public void SetLayersVisibility(IEnumerable<string> layerNames, bool isVisible)
+        {
+        }
+    }
+}
