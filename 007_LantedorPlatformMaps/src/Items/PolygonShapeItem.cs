@@ -56,6 +56,15 @@ namespace Lantedor.Platform.Maps.Items
       {
       }
 
+      /// <summary>
+      /// Initializes a new instance of the <see cref="PolygonShapeItem"/> class.
+      /// </summary>
+      /// <param name="polygon">The polygon.</param>
+      public PolygonShapeItem(MOPolygon polygon)
+          : base(polygon, new Polyline())
+      {
+      }
+
       #endregion
 
       #region Methods

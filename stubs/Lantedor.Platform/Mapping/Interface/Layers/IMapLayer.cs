@@ -10,7 +10,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A layer of a map.
     /// </summary>
-    public interface IMapLayer
+    public partial interface IMapLayer
     {
         Guid Id { get; }
 

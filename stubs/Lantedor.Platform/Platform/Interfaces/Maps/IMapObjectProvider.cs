@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// The owner that provides map objects (a map host, a layer builder).
     /// </summary>
-    public interface IMapObjectProvider
+    public partial interface IMapObjectProvider
     {
     }
 }

@@ -5,6 +5,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Commands
     {
         Commit,
         Rollback,
-        ToggleDigitalZoom
+        ToggleDigitalZoom,
+        ForgiveAntipassback
     }
 }

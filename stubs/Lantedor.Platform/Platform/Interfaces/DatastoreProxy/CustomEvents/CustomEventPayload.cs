@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.DatastoreProxy.CustomEvents
     /// <summary>
     /// The payload of a custom event placed on a map.
     /// </summary>
-    public class CustomEventPayload
+    public partial class CustomEventPayload
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Config.Define
     /// <summary>
     /// How an entity type is shown and queried.
     /// </summary>
-    public class EntityDefinition
+    public partial class EntityDefinition
     {
         public bool IsDisplayed { get; set; } = true;
 

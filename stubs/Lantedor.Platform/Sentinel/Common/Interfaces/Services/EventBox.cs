@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
     /// <summary>
     /// An event as the monitoring pop-ups show it.
     /// </summary>
-    public class EventBox
+    public partial class EventBox
     {
     }
 }

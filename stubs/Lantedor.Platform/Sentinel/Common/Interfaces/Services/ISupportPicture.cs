@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
     /// <summary>
     /// An entity with a picture.
     /// </summary>
-    public interface ISupportPicture
+    public partial interface ISupportPicture
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     /// <summary>
     /// Raised when the selection of map elements changed.
     /// </summary>
-    public class ElementSelectedEventArgs : System.EventArgs
+    public partial class ElementSelectedEventArgs : System.EventArgs
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Mapping
     /// <summary>
     /// The ids of the tools of a map control.
     /// </summary>
-    public static class MapToolIds
+    public static partial class MapToolIds
     {
     }
 }

@@ -7,5 +7,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public partial interface IBOCardholder
     {
         List<Guid> Credentials { get; }
+
+        string FirstName { get; }
+
+        string LastName { get; }
     }
 }

@@ -1,7 +1,10 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOUser; the host is not shipped.
+using System;
+
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public partial interface IBOUser : IBOPrivilegedEntity
     {
+        Guid DefaultMapId { get; }
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// An entity with a color.
     /// </summary>
-    public interface ISupportColor
+    public partial interface ISupportColor
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
     /// <summary>
     /// Carries a region of a map.
     /// </summary>
-    public class RegionEventArgs : EventArgs
+    public partial class RegionEventArgs : EventArgs
     {
     }
 }

@@ -1,0 +1,21 @@
+// Stand-in for the host's Lantedor.Platform.Interfaces.Maps.MapUpdate; the host is not shipped.
+using System;
+
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public partial class MapUpdate
+    {
+        public MapUpdate(Guid id, MapObjectValidFlags flags, bool isLocalUpdate)
+        {
+            Id = id;
+            Flags = flags;
+            IsLocalUpdate = isLocalUpdate;
+        }
+
+        public Guid Id { get; }
+
+        public MapObjectValidFlags Flags { get; }
+
+        public bool IsLocalUpdate { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host's Lantedor.Platform.Windows.Controls.Maps.RegionEventArgs; the host is not shipped.
+using System;
+using Lantedor.Platform.Interfaces.LicensePlateManagement;
+
+namespace Lantedor.Platform.Windows.Controls.Maps
+{
+    public partial class RegionEventArgs
+    {
+        /// <summary>The id of the region on the map.</summary>
+        public Guid Id { get; set; }
+
+        /// <summary>The region's shape as the map holds it.</summary>
+        public IPolygon Region { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Services.ISupportPicture; the host is not shipped.
+using System.Windows.Media;
+
+namespace Lantedor.Sentinel.Common.Interfaces.Services
+{
+    public partial interface ISupportPicture
+    {
+        ImageSource GetPicture();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ISupportColor; the host is not shipped.
+using System.Windows.Media;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public partial interface ISupportColor
+    {
+        Color Color { get; }
+    }
+}
