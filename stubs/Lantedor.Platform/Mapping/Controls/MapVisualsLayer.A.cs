@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Interface.Layers;
+using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Interfaces.Maps;
 
 namespace Lantedor.Mapping.Controls
@@ -15,6 +16,12 @@ namespace Lantedor.Mapping.Controls
         public Guid Id { get; set; }
 
         public string Title { get; set; }
+
+        public string DisplayName => Title;
+
+        public bool IsPrintable { get; set; } = true;
+
+        public LayerVisibility VisibilityMode { get; set; }
 
         public ImageSource Icon { get; set; }
 
