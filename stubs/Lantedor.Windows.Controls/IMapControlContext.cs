@@ -4,7 +4,7 @@ namespace Lantedor.Windows.Controls
     /// <summary>
     /// The map a control is placed on.
     /// </summary>
-    public interface IMapControlContext
+    public partial interface IMapControlContext
     {
     }
 }

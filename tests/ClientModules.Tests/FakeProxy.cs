@@ -113,6 +113,9 @@ namespace ClientModules.Tests
         public Func<Lantedor.Net.Security.UntrustedCertificateValidationInfo, Task<bool>> UntrustedCertificateValidationCallback { get; set; }
         public Func<Lantedor.Platform.Interfaces.Security.MultiFactorChallenge, System.Threading.CancellationToken, Task<Lantedor.Platform.Interfaces.Security.MultiFactorResponse>> MultiFactorChallengeHandler { get; set; }
         public event Func<Lantedor.Synergis.Common.Interfaces.Settings.PasswordComplexitySettings, Task<System.Security.SecureString>> RequestUserChangePasswordCallback;
+        public bool EntityQuery(IEntityQuery query) => true;
+        public T GetEntity<T>(int logicalId, EntityType type, bool forceServerQuery) where T : class => null;
+        public Guid MapManagerId => Guid.Empty;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit

@@ -737,7 +737,7 @@ namespace Lantedor.Platform.Maps.Controls
             availableBubble.TileBox.IsPinned = !previousBubbleControl.IsPinned;
             availableBubble.Bubble.IsPinned = previousBubbleControl.IsPinned;
             // A restored bubble also reselects its view.
-            SelectItem(currentView, isToSelect: true);
+            SelectItem(currentView, keepCurrentSelection: true);
             m_bubbleManager.HideEntityMapItemEllipse(availableBubble.TileBox);
         }
 

@@ -275,7 +275,7 @@ namespace Lantedor.Platform.Maps.Controls
                     m_bubbleManager = null;
                     // The viewbox children are cleared along with the bubble manager so no bubble
                     // visuals stay in the tree.
-                    m_viewboxContainer.Children.Clear();
+                    (m_viewboxContainer.Child as Panel)?.Children.Clear();
                 }
                 UnsubscribeLayersManager();
                 m_layers.Clear();
@@ -600,16 +600,16 @@ namespace Lantedor.Platform.Maps.Controls
 
                 if (IsInSmartClickMode)
                 {
-                    LassoRectangle.StrokeColor = new SolidColorBrush(Colors.Black) { Opacity = 0.7d };
-                    LassoRectangle.FillColor = new SolidColorBrush(Colors.Lime) { Opacity = 0.2d };
+                    LassoRectangle.Stroke = new SolidColorBrush(Colors.Black) { Opacity = 0.7d };
+                    LassoRectangle.Fill = new SolidColorBrush(Colors.Lime) { Opacity = 0.2d };
                     
                     Canvas.SetLeft(Cross, m_lassoInitialPosition.X - (Cross.Width / 2));
                     Canvas.SetTop(Cross, m_lassoInitialPosition.Y - (Cross.Height / 2));
                 }
                 else
                 {
-                    LassoRectangle.StrokeColor = Brushes.DodgerBlue;
-                    LassoRectangle.FillColor = new SolidColorBrush(Colors.DodgerBlue) { Opacity = 0.3d };
+                    LassoRectangle.Stroke = Brushes.DodgerBlue;
+                    LassoRectangle.Fill = new SolidColorBrush(Colors.DodgerBlue) { Opacity = 0.3d };
                     // In tiles mode the box shows at once. In smart mode it and the cross stay
                     // hidden until the drag is at least the cross size.
                     LassoRectangle.Visibility = Visibility.Visible;
@@ -714,8 +714,8 @@ namespace Lantedor.Platform.Maps.Controls
                 if (IsInSmartClickMode)
                 {
                     // The cross stays centred in the box while it is dragged.
-                    Canvas.SetLeft(Cross, (LassoRectangle.X + (LassoRectangle.Width / 2)) - (Cross.Width / 2));
-                    Canvas.SetTop(Cross, (LassoRectangle.Y + (LassoRectangle.Height / 2)) - (Cross.Height / 2));
+                    Canvas.SetLeft(Cross, (Canvas.GetLeft(LassoRectangle) + (LassoRectangle.Width / 2)) - (Cross.Width / 2));
+                    Canvas.SetTop(Cross, (Canvas.GetTop(LassoRectangle) + (LassoRectangle.Height / 2)) - (Cross.Height / 2));
 
                     bool smartModeRectangleIsBiggerThanCross = (LassoRectangle.Width >= Cross.Width) && (LassoRectangle.Height >= Cross.Height);
                     LassoRectangle.Visibility = smartModeRectangleIsBiggerThanCross ? Visibility.Visible : Visibility.Collapsed;

@@ -588,7 +588,7 @@ namespace Lantedor.Platform.Maps.Controls
             // That's what the minimum zoom level gives us
             var bmp = new Bitmap(w00 + w10, h00 + h01);
 
-            using (Graphics canvas = Graphics.FromImage(bmp))
+            using (System.Drawing.Graphics canvas = System.Drawing.Graphics.FromImage(bmp))
             {
                 canvas.DrawImage(tile00, 0, 0);
                 canvas.DrawImage(tile10, w00, 0);

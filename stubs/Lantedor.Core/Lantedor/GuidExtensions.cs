@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor
 {
-    public static class GuidExtensions
+    public static partial class GuidExtensions
     {
         public static bool IsEmpty(this Guid value) => value == Guid.Empty;
     }

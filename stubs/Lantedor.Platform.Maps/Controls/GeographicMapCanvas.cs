@@ -22,7 +22,7 @@ namespace Lantedor.Platform.Maps.Controls
     /// <summary>
     /// The map canvas of a geographic (or image) map: the map control, its engine, its layers and the views over it.
     /// </summary>
-    public class GeographicMapCanvas : MapCanvas, IDisposable
+    public partial class GeographicMapCanvas : MapCanvas, IDisposable
     {
         internal MapControl m_mapCtl;
 

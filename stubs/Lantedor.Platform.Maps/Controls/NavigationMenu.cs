@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls
     /// <summary>
     /// The navigation menu of a map (the maps to go to).
     /// </summary>
-    public class NavigationMenu : ContextMenu
+    public partial class NavigationMenu : ContextMenu
     {
     }
 }

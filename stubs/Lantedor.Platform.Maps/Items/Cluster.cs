@@ -9,7 +9,7 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// The view of a cluster: several map items grouped under one marker.
     /// </summary>
-    public class Cluster : MapItem
+    public partial class Cluster : MapItem
     {
         private readonly MOCluster m_cluster;
 

@@ -9,7 +9,7 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// Base of the map items that show an entity.
     /// </summary>
-    public abstract class EntityMapItem : MapItem
+    public abstract partial class EntityMapItem : MapItem
     {
         protected Guid m_entityId;
 

@@ -9,7 +9,7 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// Base of the map items drawn as a shape (polygon, rectangle, line).
     /// </summary>
-    public abstract class ShapeItem : EntityMapItem
+    public abstract partial class ShapeItem : EntityMapItem
     {
         protected ShapeItem(IMapObject mapObject, Shape shape)
             : base(mapObject)

@@ -1,13 +1,9 @@
 // Stand-in for the host's Lantedor.Geometry.Coordinate; the host is not shipped.
 namespace Lantedor.Geometry
 {
-    public class Coordinate
+    public partial struct Coordinate
     {
         public static readonly Coordinate Empty = new Coordinate();
-
-        public Coordinate()
-        {
-        }
 
         public Coordinate(double latitude, double longitude)
         {
@@ -15,8 +11,8 @@ namespace Lantedor.Geometry
             Longitude = longitude;
         }
 
-        public double Latitude { get; }
+        public double Latitude { get; set; }
 
-        public double Longitude { get; }
+        public double Longitude { get; set; }
     }
 }

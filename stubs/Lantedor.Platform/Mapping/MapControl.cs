@@ -6,7 +6,7 @@ namespace Lantedor.Mapping
     /// <summary>
     /// The mapping engine's map control.
     /// </summary>
-    public class MapControl : Control
+    public partial class MapControl : Control
     {
     }
 }

@@ -28,7 +28,7 @@ namespace Lantedor.Mapping
             return true;
         }
 
-        public void Attach(IMapObjectView view, IMapHost host, FrameworkElement content, Coordinate location, bool autoHide, bool canClose)
+        public void Attach(IMapObjectView view, IMapHost host, FrameworkElement content, Coordinate? location, bool autoHide, bool canClose)
         {
             View = view;
         }

@@ -127,7 +127,7 @@ namespace Lantedor.Platform.Maps.Controls.Floors
             UnsubscribeOptions();
         }
 
-        public void Initialize(IWorkspace workspace, IMapMonitoring mapMonitoring, bool supportEdit)
+        public void Initialize(IWorkspace workspace, IMapMonitoring mapMonitoring, bool supportEdit = false)
         {
             Workspace = workspace;
             MapMonitoring = mapMonitoring;

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Interop.PInvoke
 {
-    public static class WindowsAPI
+    public static partial class WindowsAPI
     {
         public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags) => false;
 

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that opens the advanced map settings.
     /// </summary>
-    public class AdvancedSettingsMenuItem : MenuItem
+    public partial class AdvancedSettingsMenuItem : MenuItem
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that creates an incident at a place of the map.
     /// </summary>
-    public class CreateIncidentMenuItem : MenuItem
+    public partial class CreateIncidentMenuItem : MenuItem
     {
     }
 }

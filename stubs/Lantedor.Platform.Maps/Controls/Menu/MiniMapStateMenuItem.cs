@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that shows or hides the mini map.
     /// </summary>
-    public class MiniMapStateMenuItem : MenuItem
+    public partial class MiniMapStateMenuItem : MenuItem
     {
     }
 }

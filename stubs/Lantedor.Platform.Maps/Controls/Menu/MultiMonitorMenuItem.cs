@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that shows the map on another monitor.
     /// </summary>
-    public class MultiMonitorMenuItem : MenuItem
+    public partial class MultiMonitorMenuItem : MenuItem
     {
     }
 }

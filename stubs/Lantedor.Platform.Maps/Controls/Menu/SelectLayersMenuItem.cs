@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that opens the layer selection.
     /// </summary>
-    public class SelectLayersMenuItem : MenuItem
+    public partial class SelectLayersMenuItem : MenuItem
     {
     }
 }

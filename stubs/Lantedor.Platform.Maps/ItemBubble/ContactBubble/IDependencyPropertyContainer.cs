@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.ItemBubble.ContactBubble
     /// <summary>
     /// A bubble content made of dependency properties.
     /// </summary>
-    public interface IDependencyPropertyContainer
+    public partial interface IDependencyPropertyContainer
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.Logic.SmartClick
     /// <summary>
     /// Finds the cameras whose field of view covers a smart click.
     /// </summary>
-    public static class SmartClickHandler
+    public static partial class SmartClickHandler
     {
     }
 }

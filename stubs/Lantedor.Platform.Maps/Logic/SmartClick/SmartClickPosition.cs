@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.Logic.SmartClick
     /// <summary>
     /// A smart click: where it was made on the map.
     /// </summary>
-    public class SmartClickPosition
+    public partial class SmartClickPosition
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Drawing.Extensions
     /// <summary>
     /// Conversions of colors.
     /// </summary>
-    public static class ColorExtensions
+    public static partial class ColorExtensions
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A map view that shows an alarm state.
     /// </summary>
-    public interface IAlarmSupport
+    public partial interface IAlarmSupport
     {
     }
 }

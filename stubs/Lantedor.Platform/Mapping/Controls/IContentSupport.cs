@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A map view that shows content.
     /// </summary>
-    public interface IContentSupport
+    public partial interface IContentSupport
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A map content that plays video.
     /// </summary>
-    public interface IVideoContent
+    public partial interface IVideoContent
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A layer of visuals drawn over the map.
     /// </summary>
-    public class MapVisualsLayer
+    public partial class MapVisualsLayer
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A map engine that pans.
     /// </summary>
-    public interface IMapPanningSupport
+    public partial interface IMapPanningSupport
     {
     }
 }

@@ -20,7 +20,7 @@ namespace Lantedor.Mapping.Interface
 
         void CloseEntitySelectionPopup();
 
-        IEnumerable<IMapObjectView> CreateViews(IList<IMapObject> mapObjects, IMapContext context);
+        IEnumerable<Lantedor.Platform.Interfaces.Maps.IMapObjectView> CreateViews(IList<IMapObject> mapObjects, IMapContext context);
 
         void EnqueueImageExtraction(Guid mapId, Guid mapObjectId, Guid imageId);
 

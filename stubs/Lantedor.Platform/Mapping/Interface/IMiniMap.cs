@@ -6,7 +6,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A zoomed-out copy of a map showing the area its owner shows.
     /// </summary>
-    public interface IMiniMap
+    public partial interface IMiniMap
     {
         bool IsVisible { get; }
 

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// The map a mini map follows.
     /// </summary>
-    public interface IMiniMapOwner
+    public partial interface IMiniMapOwner
     {
     }
 }

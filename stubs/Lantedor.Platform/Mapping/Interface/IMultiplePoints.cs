@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A geometry made of several points.
     /// </summary>
-    public interface IMultiplePoints
+    public partial interface IMultiplePoints
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// Builds the layers of a map.
     /// </summary>
-    public interface IMapLayerBuilder
+    public partial interface IMapLayerBuilder
     {
     }
 }

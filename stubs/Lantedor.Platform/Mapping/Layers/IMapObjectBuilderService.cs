@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// Builds the map objects of the layers.
     /// </summary>
-    public interface IMapObjectBuilderService
+    public partial interface IMapObjectBuilderService
     {
     }
 }

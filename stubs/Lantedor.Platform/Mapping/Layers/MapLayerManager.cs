@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// The layer manager of a map control.
     /// </summary>
-    public class MapLayerManager : LayerManager
+    public partial class MapLayerManager : LayerManager
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Synergis.Common
 {
-    public static class Guids
+    public static partial class Guids
     {
         public static readonly Guid SystemConfiguration = new Guid("00000000-0000-0000-0000-000000000007");
 

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A map engine that shows information about the layers under a point.
     /// </summary>
-    public interface ILayerInteractive
+    public partial interface ILayerInteractive
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A layer made from a KML file.
     /// </summary>
-    public class KmlLayer
+    public partial class KmlLayer
     {
     }
 }

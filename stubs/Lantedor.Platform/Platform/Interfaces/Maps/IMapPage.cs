@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// A page of the workspace that shows a map.
     /// </summary>
-    public interface IMapPage
+    public partial interface IMapPage
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// A map view that shows a tile.
     /// </summary>
-    public interface ITileMapObjectView : IMapObjectView
+    public partial interface ITileMapObjectView : IMapObjectView
     {
     }
 }

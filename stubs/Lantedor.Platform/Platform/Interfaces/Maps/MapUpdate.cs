@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// A change of a map object.
     /// </summary>
-    public class MapUpdate
+    public partial class MapUpdate
     {
     }
 }

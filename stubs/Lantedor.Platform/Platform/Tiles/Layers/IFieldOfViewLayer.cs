@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Tiles.Layers
     /// <summary>
     /// The layer of the fields of view.
     /// </summary>
-    public interface IFieldOfViewLayer
+    public partial interface IFieldOfViewLayer
     {
     }
 }

@@ -55,7 +55,8 @@ namespace Lantedor.Sentinel.Common.Enumerations
         {
             CameraConnected,
             ReadReports,
-            TaskDescriptor_Folder
+            TaskDescriptor_Folder,
+            Map
         }
 
         public enum BrandImage

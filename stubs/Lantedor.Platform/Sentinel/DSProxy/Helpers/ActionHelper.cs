@@ -9,7 +9,7 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
     /// <summary>
     /// Builds the unit actions the client sends.
     /// </summary>
-    public static class ActionHelper
+    public static partial class ActionHelper
     {
         public static BatchUnitRoutableActionBase CreateActionGenerateAndChangePassword(IDatastoreProxy proxy, IEnumerable<Guid> units) => new BatchUnitRoutableActionBase("GenerateAndChangePassword", units);
 

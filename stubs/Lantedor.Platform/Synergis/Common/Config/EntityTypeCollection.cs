@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public class EntityTypeCollection : IEntityTypeCollection
+    public partial class EntityTypeCollection : IEntityTypeCollection
     {
         readonly List<EntityType> m_types = new List<EntityType>();
 

@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     /// <summary>
     /// A privilege a user can be granted; each one is a single shared instance.
     /// </summary>
-    public sealed class Privilege
+    public sealed partial class Privilege
     {
         public static readonly Privilege ModifyVideoUnits = new Privilege(nameof(ModifyVideoUnits));
         public static readonly Privilege ActivityTrailsReport = new Privilege(nameof(ActivityTrailsReport));

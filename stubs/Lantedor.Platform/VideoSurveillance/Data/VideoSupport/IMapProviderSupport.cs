@@ -4,7 +4,7 @@ namespace Lantedor.VideoSurveillance.Data.VideoSupport
     /// <summary>
     /// A video source that provides a map.
     /// </summary>
-    public interface IMapProviderSupport
+    public partial interface IMapProviderSupport
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.VideoSurveillance.Tiles.MapTile
     /// <summary>
     /// The layout of a map shown in a tile.
     /// </summary>
-    public class MOTileLayout
+    public partial class MOTileLayout
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
     /// <summary>
     /// The event service of the workspace.
     /// </summary>
-    public interface IEventService
+    public partial interface IEventService
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Fields
     /// <summary>
     /// The contents a tile shows.
     /// </summary>
-    public interface ITileContentGroup
+    public partial interface ITileContentGroup
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Fields
     /// <summary>
     /// Reads the fields of events about map entities.
     /// </summary>
-    public static class MapFieldsCollectionHelper
+    public static partial class MapFieldsCollectionHelper
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Common.Interfaces.FileChache
     /// <summary>
     /// The files (icons, images...) the directory keeps by id.
     /// </summary>
-    public interface IFileCacheManager
+    public partial interface IFileCacheManager
     {
         FileCacheInfo GetFile(Guid fileId);
     }

@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// The workspace service that opens pages (tasks).
     /// </summary>
-    public interface IPageService
+    public partial interface IPageService
     {
         /// <summary>
         /// A new page of that task type.

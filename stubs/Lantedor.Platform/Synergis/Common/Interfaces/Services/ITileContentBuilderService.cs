@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// Builds the contents a tile shows for an entity or event fields.
     /// </summary>
-    public interface ITileContentBuilderService
+    public partial interface ITileContentBuilderService
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     /// <summary>
     /// Builds the tile contents of alarms.
     /// </summary>
-    public static class AlarmSupportHelper
+    public static partial class AlarmSupportHelper
     {
     }
 }

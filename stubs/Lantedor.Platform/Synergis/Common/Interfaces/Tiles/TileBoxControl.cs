@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     /// <summary>
     /// The box that shows a tile for a map view.
     /// </summary>
-    public class TileBoxControl
+    public partial class TileBoxControl
     {
         public ContentControl Tile { get; } = new ContentControl();
 

@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Routables.Events.DoorsArea
     /// <summary>
     /// Raised when a builder's map objects changed.
     /// </summary>
-    public class InvalidatedEventArgs : EventArgs
+    public partial class InvalidatedEventArgs : EventArgs
     {
     }
 }

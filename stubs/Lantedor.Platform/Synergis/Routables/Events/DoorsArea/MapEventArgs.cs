@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Routables.Events.DoorsArea
     /// <summary>
     /// Carries a map.
     /// </summary>
-    public class MapEventArgs : EventArgs
+    public partial class MapEventArgs : EventArgs
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
     /// <summary>
     /// The workspace service that knows the action types and their configuration controls.
     /// </summary>
-    public interface IActionService
+    public partial interface IActionService
     {
         IEnumerable<ActionTypeDescriptor> GetActionTypes(ActionUsage actionUsage);
 

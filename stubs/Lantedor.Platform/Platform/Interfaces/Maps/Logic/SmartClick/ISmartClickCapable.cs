@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps.Logic.SmartClick
     /// <summary>
     /// A view that reacts to a smart click (a PTZ camera).
     /// </summary>
-    public interface ISmartClickCapable
+    public partial interface ISmartClickCapable
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Monitoring.Common.Libraries.Events
     /// <summary>
     /// A mouse button action on a map item.
     /// </summary>
-    public class MapItemMouseButtonEventArgs : EventArgs
+    public partial class MapItemMouseButtonEventArgs : System.Windows.Input.MouseButtonEventArgs
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// An alarm entity.
     /// </summary>
-    public interface IBOAlarm : IBOEntity
+    public partial interface IBOAlarm : IBOEntity
     {
     }
 }

@@ -7,15 +7,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// The entity a map was asked to show, with the event fields that came with the request.
     /// </summary>
-    public class RequestedEntityContext
+    public partial class RequestedEntityContext
     {
         public RequestedEntityContext(Guid entityId, FieldsCollection fields)
         {
-            EntityId = entityId;
+            EntityGuid = entityId;
             Fields = fields;
         }
 
-        public Guid EntityId { get; }
+        public Guid EntityGuid { get; }
 
         public FieldsCollection Fields { get; }
     }

@@ -1,0 +1,24 @@
+// Stand-in for the base library's enum extensions in the Lantedor namespace; the maker's base libraries are not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor
+{
+    public static class EnumExtensions
+    {
+        /// <summary>
+        /// The defined non-zero flags set in the value.
+        /// </summary>
+        public static IEnumerable<T> GetFlags<T>(this T value)
+            where T : struct, Enum
+        {
+            foreach (T flag in Enum.GetValues(typeof(T)))
+            {
+                if (Convert.ToInt64(flag) != 0 && value.HasFlag(flag))
+                {
+                    yield return flag;
+                }
+            }
+        }
+    }
+}

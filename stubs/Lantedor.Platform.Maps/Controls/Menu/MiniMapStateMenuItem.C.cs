@@ -1,0 +1,17 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Controls.Menu.MiniMapStateMenuItem, which was not shipped with the part.
+using System;
+using Lantedor.Mapping.Interface;
+using Lantedor.Platform.Interfaces.Maps;
+
+namespace Lantedor.Platform.Maps.Controls.Menu
+{
+    public partial class MiniMapStateMenuItem
+    {
+        /// <summary>
+        /// Binds the item to the page's mini map; the handler is raised when the item changes its visibility.
+        /// </summary>
+        public void Initialize(IMapPage mapPage, IMiniMap miniMap, EventHandler visibilityChanged)
+        {
+        }
+    }
+}

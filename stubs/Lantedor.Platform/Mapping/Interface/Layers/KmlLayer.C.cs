@@ -1,0 +1,21 @@
+// Stand-in for the host's Lantedor.Mapping.Interface.Layers.KmlLayer; the host is not shipped.
+using System;
+using System.Windows;
+using System.Windows.Media;
+
+namespace Lantedor.Mapping.Interface.Layers
+{
+    public partial class KmlLayer : FrameworkElement
+    {
+        public Guid Id { get; set; }
+
+        public HitTestFilterBehavior HitTestFilter(DependencyObject potentialHitTestTarget) => HitTestFilterBehavior.Continue;
+
+        /// <summary>
+        /// Acts on the KML element under the mouse.
+        /// </summary>
+        public void PerformHitTest()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Platform.Interfaces.Maps.ITileMapObjectView; the host is not shipped.
+using Lantedor.Synergis.Common.Interfaces.Fields;
+
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public partial interface ITileMapObjectView
+    {
+        ITileContentGroup RetrieveContent();
+    }
+}

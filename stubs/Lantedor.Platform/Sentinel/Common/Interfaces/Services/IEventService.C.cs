@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Services.IEventService; the host is not shipped.
+using Lantedor.Synergis.Common.Interfaces.Fields;
+
+namespace Lantedor.Sentinel.Common.Interfaces.Services
+{
+    public partial interface IEventService
+    {
+        bool CanBeDisplayedInTile(FieldsCollection fields);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOSupportMaps; the host is not shipped.
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public partial interface IBOSupportMaps
+    {
+        /// <summary>
+        /// The map of the entity; Guid.Empty when it has none.
+        /// </summary>
+        Guid Map { get; }
+    }
+}

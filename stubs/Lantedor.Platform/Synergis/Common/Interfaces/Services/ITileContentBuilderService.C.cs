@@ -1,0 +1,13 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Services.ITileContentBuilderService; the host is not shipped.
+using System;
+using Lantedor.Synergis.Common.Interfaces.Fields;
+
+namespace Lantedor.Synergis.Common.Interfaces.Services
+{
+    public partial interface ITileContentBuilderService
+    {
+        ITileContentGroup Build(Guid entityId);
+
+        ITileContentGroup Build(FieldsCollection fields);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host's Lantedor.VideoSurveillance.Data.VideoSupport.IMapProviderSupport; the host is not shipped.
+using System;
+
+namespace Lantedor.VideoSurveillance.Data.VideoSupport
+{
+    public partial interface IMapProviderSupport
+    {
+        /// <summary>
+        /// Raised with the delay when the map provider answers slowly.
+        /// </summary>
+        event EventHandler<int> LatencyDetected;
+    }
+}

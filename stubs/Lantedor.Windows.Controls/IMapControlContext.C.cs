@@ -1,0 +1,13 @@
+// Stand-in for the host's Lantedor.Windows.Controls.IMapControlContext; the host is not shipped.
+using Lantedor.Synergis.Common.Interfaces.Tiles;
+using Lantedor.Workspace.Pages;
+
+namespace Lantedor.Windows.Controls
+{
+    public partial interface IMapControlContext
+    {
+        IPage Page { get; }
+
+        ITileState TileState { get; }
+    }
+}
