@@ -31,7 +31,6 @@ namespace Lantedor.Mapping
         /// <summary>The panel drawn over the map (holds the surface editor).</summary>
         public Panel Overlay { get; } = new Canvas();
 
-        public LatLngRectangle ViewArea { get; set; }
 
         public void AddRegion(Guid id, IPolygon region)
         {

@@ -21,17 +21,13 @@ namespace Lantedor.Mapping.Controls
 
         public bool IsPrintable { get; set; } = true;
 
-        public LayerVisibility VisibilityMode { get; set; }
+        public System.Windows.Visibility VisibilityMode { get; set; }
 
         public ImageSource Icon { get; set; }
 
         public int Priority { get; set; }
 
-        public Visibility Visibility { get; set; }
-
         public Panel Panel { get; set; }
-
-        public double Opacity { get; set; } = 1;
 
         public bool IsDisplayable { get; set; } = true;
 

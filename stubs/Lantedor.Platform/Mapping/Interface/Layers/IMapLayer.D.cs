@@ -13,6 +13,6 @@ namespace Lantedor.Mapping.Interface.Layers
 
         string Title { get; }
 
-        LayerVisibility VisibilityMode { get; }
+        System.Windows.Visibility VisibilityMode { get; }
     }
 }

@@ -12,10 +12,10 @@ namespace Lantedor.Platform.Interfaces.Maps
             IsLocalUpdate = isLocalUpdate;
         }
 
-        public Guid Id { get; }
+        public Guid Id { get; set; }
 
-        public MapObjectValidFlags Flags { get; }
+        public MapObjectValidFlags Flags { get; set; }
 
-        public bool IsLocalUpdate { get; }
+        public bool IsLocalUpdate { get; set; }
     }
 }

@@ -6,6 +6,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public partial interface IBOSupportMaps
     {
         /// <summary>The map the entity points at.</summary>
-        Guid Map { get; }
     }
 }

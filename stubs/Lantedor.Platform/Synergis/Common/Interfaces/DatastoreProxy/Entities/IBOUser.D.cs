@@ -5,6 +5,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public partial interface IBOUser : IBOPrivilegedEntity
     {
-        Guid DefaultMapId { get; }
     }
 }
