@@ -454,7 +454,7 @@ public abstract class MapItem : ContentControl, IMapItem, ITileMapObjectViewCall
     /// <summary>
     /// Gets the related entity ids.
     /// </summary>
-    public virtual List<Guid> RelatedItemIds => new List<Guid>();
+    public virtual List<Guid> RelatedItemIds => [];
 
     /// <summary>
     /// Creates the map object matching this item.
@@ -963,10 +963,10 @@ public abstract class MapItem : ContentControl, IMapItem, ITileMapObjectViewCall
             var topRight = GeoTools.GetRotatedPoint(currentBounds.TopRight, centerPoint, Rotation);
             var bottomLeft = GeoTools.GetRotatedPoint(currentBounds.BottomLeft, centerPoint, Rotation);
 
-            return new List<Point> { topLeft, topRight, bottomRight, bottomLeft };
+            return [topLeft, topRight, bottomRight, bottomLeft];
         }
 
-        return new List<Point> { currentBounds.TopLeft, currentBounds.TopRight, currentBounds.BottomRight, currentBounds.BottomLeft };
+        return [currentBounds.TopLeft, currentBounds.TopRight, currentBounds.BottomRight, currentBounds.BottomLeft];
     }
 
     /// <summary>
@@ -1870,7 +1870,7 @@ public abstract class MapItem : ContentControl, IMapItem, ITileMapObjectViewCall
         var rect = new Rect(origin.X, origin.Y, width, height);
         // Only the unrotated top-left and bottom-right corners are passed on; Rotation is not
         // applied to them here.
-        SetPosition(mapEngine, new PointCollection { rect.TopLeft, rect.BottomRight });
+        SetPosition(mapEngine, [rect.TopLeft, rect.BottomRight]);
     }
 
     public virtual void SetPosition(IMapEngine mapEngine, PointCollection points)
