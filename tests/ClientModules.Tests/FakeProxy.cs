@@ -113,11 +113,15 @@ namespace ClientModules.Tests
         public Func<Lantedor.Net.Security.UntrustedCertificateValidationInfo, Task<bool>> UntrustedCertificateValidationCallback { get; set; }
         public Func<Lantedor.Platform.Interfaces.Security.MultiFactorChallenge, System.Threading.CancellationToken, Task<Lantedor.Platform.Interfaces.Security.MultiFactorResponse>> MultiFactorChallengeHandler { get; set; }
         public event Func<Lantedor.Synergis.Common.Interfaces.Settings.PasswordComplexitySettings, Task<System.Security.SecureString>> RequestUserChangePasswordCallback;
+        public bool EntityQuery(IEntityQuery query) => true;
+        public string GetSystemConfigElement(SystemConfigurationType type, Guid owner) => null;
+        public List<Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.SystemConfigData> GetSystemConfigElements(SystemConfigurationType type) => null;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit
     {
         public string LoginPolicy { get; set; }
+        public List<Guid> Devices { get; } = new List<Guid>();
     }
 
     /// <summary>

@@ -10,5 +10,7 @@ namespace Lantedor
         /// <summary>The text without its accents (é gives e), for searches that ignore them.</summary>
         public static string RemoveDiacritics(this string text) =>
             new string(text.Normalize(NormalizationForm.FormD).Where(c => CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark).ToArray()).Normalize(NormalizationForm.FormC);
+
+        public static bool EqualsIgnoreCase(this string text, string value) => string.Equals(text, value, System.StringComparison.OrdinalIgnoreCase);
     }
 }

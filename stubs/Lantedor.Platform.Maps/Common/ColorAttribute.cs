@@ -7,7 +7,7 @@ namespace Lantedor.Platform.Maps.Common
     /// The color an enumeration value is shown with.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class ColorAttribute : Attribute
+    public sealed partial class ColorAttribute : Attribute
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.Configuration
     /// <summary>
     /// The configuration of an Esri 100 map server.
     /// </summary>
-    public class EsriV100Configuration
+    public partial class EsriV100Configuration
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.ContextualActions
     /// <summary>
     /// Where on a map a contextual action was asked for, and for what.
     /// </summary>
-    public class MapContextualActionContext
+    public partial class MapContextualActionContext
     {
     }
 }

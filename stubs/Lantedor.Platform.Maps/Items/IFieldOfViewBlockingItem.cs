@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// A map item (a wall) that blocks the fields of view of the cameras.
     /// </summary>
-    public interface IFieldOfViewBlockingItem
+    public partial interface IFieldOfViewBlockingItem
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.MapObjects
     /// <summary>
     /// A map engine that needs an Esri licence.
     /// </summary>
-    public interface IEsriLicensedMapEngine
+    public partial interface IEsriLicensedMapEngine
     {
     }
 }

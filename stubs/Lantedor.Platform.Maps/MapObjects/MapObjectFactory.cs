@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.MapObjects
     /// <summary>
     /// Creates the map objects.
     /// </summary>
-    public static class MapObjectFactory
+    public static partial class MapObjectFactory
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
     /// <summary>
     /// The Esri licence of the client.
     /// </summary>
-    public class EsriLicense
+    public partial class EsriLicense
     {
     }
 }

@@ -15,8 +15,8 @@ namespace Lantedor.Geometry
             Longitude = longitude;
         }
 
-        public double Latitude { get; }
+        public double Latitude { get; set; }
 
-        public double Longitude { get; }
+        public double Longitude { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping
     /// <summary>
     /// The configuration of a specific (custom server) map and its layers.
     /// </summary>
-    public interface ISpecificMapConfiguration
+    public partial interface ISpecificMapConfiguration
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Mapping
     /// <summary>
     /// An entry of the layer tree (a map, a folder or a layer).
     /// </summary>
-    public class MapTreeItem : IMapTreeItem
+    public partial class MapTreeItem : IMapTreeItem
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping
     /// <summary>
     /// The configuration of a specific (custom server) map.
     /// </summary>
-    public class SpecificMapConfiguration : ISpecificMapConfiguration
+    public partial class SpecificMapConfiguration : ISpecificMapConfiguration
     {
     }
 }

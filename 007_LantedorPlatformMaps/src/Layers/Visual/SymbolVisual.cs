@@ -14,6 +14,7 @@ using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Properties;
 using Lantedor.Synergis.Common;
 using Lantedor.Threading;
+using XmlBusinessObjects = Lantedor.Synergis.Common.XmlBusinessObjects;
 
 namespace Lantedor.Platform.Maps.Layers.Visual
 {
@@ -68,7 +69,7 @@ namespace Lantedor.Platform.Maps.Layers.Visual
         {
             s_bufferHash = new Dictionary<string, ImageSource>();
             s_bufferUri = new Dictionary<string, ImageSource>();
-            s_defaultImage = Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage);
+            s_defaultImage = Sentinel.Resources.ImageProvider.GetImageSource(default(Sentinel.Common.Enumerations.Images.SmallImage));
             s_md5 = MD5.Create();
             // Frozen so that the one default image can be shared across threads and handed to
             // every visual.

@@ -4,7 +4,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public static class GlobalLogManager
+    public static partial class GlobalLogManager
     {
         public static ILogger CreateInstanceLogger(object owner, string friendlyName = null) => new SilentLogger();
 
@@ -12,7 +12,7 @@ namespace Lantedor.Diagnostics.Logging
 
         public static ILogger GetClassLogger(Type type) => new SilentLogger();
 
-        private sealed class SilentLogger : ILogger
+        private sealed partial class SilentLogger : ILogger
         {
             public EnabledLogger? Debug => null;
             public EnabledLogger? Info => null;

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public interface ILogger : IDisposable
+    public partial interface ILogger : IDisposable
     {
         /// <summary>Each level is null while it is disabled.</summary>
         EnabledLogger? Debug { get; }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// Configures an Esri map server.
     /// </summary>
-    public interface IEsriConfigurer
+    public partial interface IEsriConfigurer
     {
     }
 }

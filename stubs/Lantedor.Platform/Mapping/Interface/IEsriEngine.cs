@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// The Esri mapping engine.
     /// </summary>
-    public interface IEsriEngine
+    public partial interface IEsriEngine
     {
     }
 }

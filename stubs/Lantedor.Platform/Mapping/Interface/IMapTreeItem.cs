@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// An entry of the layer tree (a map, a folder or a layer).
     /// </summary>
-    public interface IMapTreeItem
+    public partial interface IMapTreeItem
     {
     }
 }

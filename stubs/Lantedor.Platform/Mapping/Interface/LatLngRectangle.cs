@@ -6,7 +6,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A geographic area between a top-left and a bottom-right coordinate.
     /// </summary>
-    public struct LatLngRectangle
+    public partial struct LatLngRectangle
     {
         public static readonly LatLngRectangle Empty = new LatLngRectangle();
 

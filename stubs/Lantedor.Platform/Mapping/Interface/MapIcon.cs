@@ -6,11 +6,11 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// The icon of a KML symbol: a URI or embedded bytes, with a scale.
     /// </summary>
-    public class MapIcon
+    public partial class MapIcon
     {
         public bool IsUri => IconUri != null;
 
-        public Uri IconUri { get; set; }
+        public string IconUri { get; set; }
 
         public byte[] IconEmbedded { get; set; }
 

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// Helpers about the mapping engines.
     /// </summary>
-    public static class MappingHelper
+    public static partial class MappingHelper
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// Decides which map server certificates are trusted.
     /// </summary>
-    public static class MapsCertificateManager
+    public static partial class MapsCertificateManager
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt
     /// <summary>
     /// A well-known-text geometry.
     /// </summary>
-    public abstract class Geometry
+    public abstract partial class Geometry
     {
     }
 }

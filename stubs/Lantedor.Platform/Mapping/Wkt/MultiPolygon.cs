@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt
     /// <summary>
     /// A well-known-text multi-polygon.
     /// </summary>
-    public class MultiPolygon : Geometry
+    public partial class MultiPolygon : Geometry
     {
     }
 }

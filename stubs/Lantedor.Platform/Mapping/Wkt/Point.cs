@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt
     /// <summary>
     /// A well-known-text point.
     /// </summary>
-    public class Point : Geometry
+    public partial class Point : Geometry
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt
     /// <summary>
     /// A well-known-text polygon.
     /// </summary>
-    public class Polygon : Geometry
+    public partial class Polygon : Geometry
     {
     }
 }

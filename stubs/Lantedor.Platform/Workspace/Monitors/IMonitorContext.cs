@@ -4,7 +4,7 @@ namespace Lantedor.Workspace.Monitors
     /// <summary>
     /// The context of a monitor.
     /// </summary>
-    public interface IMonitorContext
+    public partial interface IMonitorContext
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Workspace.Pages
     /// <summary>
     /// A page (task) open in the workspace.
     /// </summary>
-    public interface IPage
+    public partial interface IPage
     {
     }
 }

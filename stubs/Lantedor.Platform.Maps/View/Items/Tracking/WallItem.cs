@@ -8,7 +8,7 @@ namespace Lantedor.Platform.Maps.View.Items.Tracking
     /// <summary>
     /// A wall of a map, which blocks the fields of view.
     /// </summary>
-    public class WallItem : IFieldOfViewBlockingItem
+    public partial class WallItem : IFieldOfViewBlockingItem
     {
         public WallItem(List<Point> points)
         {

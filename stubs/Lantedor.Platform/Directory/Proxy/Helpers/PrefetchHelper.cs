@@ -10,7 +10,7 @@ namespace Lantedor.Directory.Proxy.Helpers
     /// <summary>
     /// Loads the standard data of entities before they are read.
     /// </summary>
-    public static class PrefetchHelper
+    public static partial class PrefetchHelper
     {
         public static Task PrefetchEntitiesStandardAsync(IDatastoreProxy proxy, IEnumerable<Guid> entityGuids, ValidFlags validFlags) => Task.CompletedTask;
     }

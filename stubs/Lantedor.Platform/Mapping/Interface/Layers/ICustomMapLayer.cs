@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A layer of a custom (WMS, Esri) map server.
     /// </summary>
-    public interface ICustomMapLayer
+    public partial interface ICustomMapLayer
     {
     }
 }

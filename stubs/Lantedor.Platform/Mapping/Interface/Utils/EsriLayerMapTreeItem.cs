@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Interface.Utils
     /// <summary>
     /// An Esri layer entry of the layer tree.
     /// </summary>
-    public class EsriLayerMapTreeItem
+    public partial class EsriLayerMapTreeItem
     {
     }
 }

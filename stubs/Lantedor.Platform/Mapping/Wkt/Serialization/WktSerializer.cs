@@ -4,7 +4,7 @@ namespace Lantedor.Mapping.Wkt.Serialization
     /// <summary>
     /// Writes and reads geometries as well-known text.
     /// </summary>
-    public class WktSerializer
+    public partial class WktSerializer
     {
     }
 }

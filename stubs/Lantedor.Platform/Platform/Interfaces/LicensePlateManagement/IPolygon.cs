@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Interfaces.LicensePlateManagement
     /// <summary>
     /// A region (polygon) of license plate management.
     /// </summary>
-    public interface IPolygon : IAuditableListItem
+    public partial interface IPolygon : IAuditableListItem
     {
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// A zone entity.
     /// </summary>
-    public interface IBOZone : IBOEntity
+    public partial interface IBOZone : IBOEntity
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// The color a map object takes in one state.
     /// </summary>
-    public interface IMapObjectStateColor
+    public partial interface IMapObjectStateColor
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// Gives the map objects a map holds.
     /// </summary>
-    public interface IMapObjectsReference
+    public partial interface IMapObjectsReference
     {
     }
 }

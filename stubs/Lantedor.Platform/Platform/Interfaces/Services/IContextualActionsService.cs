@@ -8,7 +8,7 @@ namespace Lantedor.Platform.Interfaces.Services
     /// <summary>
     /// The workspace service that gives the contextual actions of a context and builds their menu items.
     /// </summary>
-    public interface IContextualActionsService
+    public partial interface IContextualActionsService
     {
         IList<ContextualActionItem> GetActionItems(ContextualActionGroups group, ContextualActionContext context);
 

@@ -43,7 +43,8 @@ namespace Lantedor.Sentinel.Common.Enumerations
             SmallImage499 = 499,
             SmallImage503 = 503,
             SmallImage508 = 508,
-            SmallImage513 = 513
+            SmallImage513 = 513,
+            MapsArea
         }
 
         public enum MediumImage

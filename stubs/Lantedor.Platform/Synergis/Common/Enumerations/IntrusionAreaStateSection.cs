@@ -4,7 +4,8 @@ namespace Lantedor.Synergis.Common.Enumerations
     /// <summary>
     /// The configuration section of an intrusion area state.
     /// </summary>
-    public class IntrusionAreaStateSection
+    public enum IntrusionAreaStateSection
     {
+        Unknown
     }
 }

@@ -3,6 +3,7 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 {
     public enum SystemConfigurationType
     {
-        AdvancedSettings
+        AdvancedSettings,
+        MapManagement
     }
 }

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Monitors
 {
-    public interface IMonitor
+    public partial interface IMonitor
     {
         Window Window { get; }
 

@@ -3,7 +3,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Pages
 {
-    public interface IMappingPage
+    public partial interface IMappingPage
     {
         CanvasMode CanvasMode { get; }
     }

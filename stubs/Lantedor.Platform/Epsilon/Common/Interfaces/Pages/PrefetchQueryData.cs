@@ -6,7 +6,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
     /// <summary>
     /// An entity to fetch before a page shows it, with the parts of it to fetch.
     /// </summary>
-    public class PrefetchQueryData
+    public partial class PrefetchQueryData
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.DatastoreProxy
     /// <summary>
     /// A device whose name can be translated.
     /// </summary>
-    public interface ITranslatableBODevice
+    public partial interface ITranslatableBODevice
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.ReportQuery
     /// <summary>
     /// A query of access point groups by page.
     /// </summary>
-    public class AccessPointGroupPageQuery
+    public partial class AccessPointGroupPageQuery
     {
     }
 }

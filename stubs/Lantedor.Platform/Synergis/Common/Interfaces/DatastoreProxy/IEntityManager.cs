@@ -8,7 +8,7 @@ using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
-    public interface IEntityManager
+    public partial interface IEntityManager
     {
         IBOSystemConfiguration SystemConfiguration { get; }
 

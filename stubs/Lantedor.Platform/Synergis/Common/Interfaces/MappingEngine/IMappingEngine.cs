@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.MappingEngine
     /// <summary>
     /// The mapping engine shared by the pages of the workspace.
     /// </summary>
-    public interface IMappingEngine
+    public partial interface IMappingEngine
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
     /// <summary>
     /// A coordinate as the directory stores it (X longitude, Y latitude).
     /// </summary>
-    public class XmlCoordinate
+    public partial class XmlCoordinate
     {
         public XmlCoordinate()
         {

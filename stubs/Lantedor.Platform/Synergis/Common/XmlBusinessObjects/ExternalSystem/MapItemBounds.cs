@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
     /// <summary>
     /// The bounds of a map item as the map manager stores them.
     /// </summary>
-    public class MapItemBounds
+    public partial class MapItemBounds
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
     /// <summary>
     /// A configuration document of an external system.
     /// </summary>
-    public class SystemConfigData
+    public partial class SystemConfigData
     {
     }
 }

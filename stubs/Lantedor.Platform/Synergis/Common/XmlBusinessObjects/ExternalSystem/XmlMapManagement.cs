@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
     /// <summary>
     /// The configuration of the map manager role.
     /// </summary>
-    public class XmlMapManagement
+    public partial class XmlMapManagement
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
     /// <summary>
     /// A map server of the map manager.
     /// </summary>
-    public class XmlMapServer
+    public partial class XmlMapServer
     {
     }
 }

@@ -51,7 +51,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
     }
 
-    public interface IBODoor : IBOEntity
+    public partial interface IBODoor : IBOEntity
     {
     }
 

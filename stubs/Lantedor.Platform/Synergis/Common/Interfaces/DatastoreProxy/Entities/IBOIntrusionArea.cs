@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// An intrusion detection area entity.
     /// </summary>
-    public interface IBOIntrusionArea : IBOEntity
+    public partial interface IBOIntrusionArea : IBOEntity
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// An entity that can be placed on maps.
     /// </summary>
-    public interface IBOSupportMaps : IBOEntity
+    public partial interface IBOSupportMaps : IBOEntity
     {
     }
 }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOSystemConfiguration : IBOEntity
+    public partial interface IBOSystemConfiguration : IBOEntity
     {
         Guid UnitAssistantId { get; }
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOUnit; the host is not shipped.
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOUnit : IBOEntity
+    public partial interface IBOUnit : IBOEntity
     {
         /// <summary>
         /// The unit's login policy as JSON; null or empty when it has none.

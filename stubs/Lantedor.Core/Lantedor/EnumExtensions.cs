@@ -1,0 +1,25 @@
+// Stand-in for the base library's enumeration extensions in the Lantedor namespace; the maker's base libraries are not shipped.
+using System;
+using System.Linq;
+
+namespace Lantedor
+{
+    public static class EnumExtensions
+    {
+        /// <summary>The value's attribute of that type, or null.</summary>
+        public static T GetAttributeOfType<T>(this Enum value) where T : Attribute
+        {
+            return value.GetType().GetField(value.ToString())?.GetCustomAttributes(typeof(T), false).OfType<T>().FirstOrDefault();
+        }
+
+        public static EnumerationAttribute GetEnumerationAttribute(this Enum value)
+        {
+            return value.GetAttributeOfType<EnumerationAttribute>();
+        }
+
+        public static ParentEnumerationAttribute GetParentEnumerationAttribute(this Enum value)
+        {
+            return value.GetAttributeOfType<ParentEnumerationAttribute>();
+        }
+    }
+}

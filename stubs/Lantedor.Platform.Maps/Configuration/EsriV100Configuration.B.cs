@@ -1,0 +1,17 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Configuration.EsriV100Configuration, which was not shipped with the part.
+using System.Collections.Generic;
+using Lantedor.Mapping.Interface;
+
+namespace Lantedor.Platform.Maps.Configuration
+{
+    public partial class EsriV100Configuration
+    {
+        public EsriV100Configuration(List<IEsriConfigurer> configurers)
+        {
+            Configurers = configurers;
+        }
+
+        /// <summary>One configurer per map server.</summary>
+        public List<IEsriConfigurer> Configurers { get; }
+    }
+}

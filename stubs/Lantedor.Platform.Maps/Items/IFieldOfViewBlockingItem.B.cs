@@ -1,0 +1,17 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Items.IFieldOfViewBlockingItem, which was not shipped with the part.
+using System.Collections.Generic;
+using System.Windows;
+
+namespace Lantedor.Platform.Maps.Items
+{
+    public partial interface IFieldOfViewBlockingItem
+    {
+        /// <summary>The wall's points (X longitude, Y latitude).</summary>
+        List<Point> Points { get; }
+
+        bool CanRotate { get; }
+
+        /// <summary>The rotation in degrees.</summary>
+        double Rotation { get; }
+    }
+}

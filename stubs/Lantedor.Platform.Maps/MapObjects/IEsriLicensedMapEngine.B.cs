@@ -1,0 +1,10 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.MapObjects.IEsriLicensedMapEngine, which was not shipped with the part.
+using Lantedor.Platform.Windows.Controls.Maps;
+
+namespace Lantedor.Platform.Maps.MapObjects
+{
+    public partial interface IEsriLicensedMapEngine
+    {
+        void Initialize(EsriLicense license);
+    }
+}

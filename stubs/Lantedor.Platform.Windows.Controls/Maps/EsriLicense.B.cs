@@ -1,0 +1,14 @@
+// Stand-in for the host's Lantedor.Platform.Windows.Controls.Maps.EsriLicense; the host is not shipped.
+namespace Lantedor.Platform.Windows.Controls.Maps
+{
+    public partial class EsriLicense
+    {
+        public string License { get; set; }
+
+        public string ClientId { get; set; }
+
+        public string LicenseCode { get; set; }
+
+        public string LicenseParameters { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData; the host is not shipped.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public partial class PrefetchQueryData
+    {
+        public PrefetchQueryData(Guid guid, ValidFlags flags)
+        {
+            Guid = guid;
+            Flags = flags;
+        }
+
+        public Guid Guid { get; }
+
+        public ValidFlags Flags { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host's Lantedor.Mapping.ISpecificMapConfiguration; the host is not shipped.
+using System;
+using System.Collections.Generic;
+using Lantedor.Mapping.Interface.Layers;
+
+namespace Lantedor.Mapping
+{
+    public partial interface ISpecificMapConfiguration
+    {
+        Guid Id { get; }
+
+        List<CustomMapLayer> Layers { get; }
+    }
+}

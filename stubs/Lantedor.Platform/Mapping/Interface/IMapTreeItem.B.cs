@@ -1,0 +1,9 @@
+// Stand-in for the host's Lantedor.Mapping.Interface.IMapTreeItem; the host is not shipped.
+namespace Lantedor.Mapping.Interface
+{
+    public partial interface IMapTreeItem
+    {
+        /// <summary>The entry's drawing order (ZIndex).</summary>
+        int Priority { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the host's Lantedor.Mapping.Interface.Layers.CustomMapLayer; the host is not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Mapping.Interface.Layers
+{
+    public partial class CustomMapLayer
+    {
+        public string Id { get; set; }
+
+        public string Title { get; set; }
+
+        public string Url { get; set; }
+
+        public bool IsDisplayed { get; set; }
+
+        /// <summary>The opacity in percent.</summary>
+        public int Opacity { get; set; }
+
+        public TimeSpan RefreshRateTs { get; set; }
+
+        public int ZIndex { get; set; }
+
+        public List<VisibleLayer> SubLayers { get; set; }
+
+        public string ParentLayerId { get; set; }
+    }
+}

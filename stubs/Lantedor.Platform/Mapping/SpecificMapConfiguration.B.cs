@@ -1,0 +1,14 @@
+// Stand-in for the host's Lantedor.Mapping.SpecificMapConfiguration; the host is not shipped.
+using System;
+using System.Collections.Generic;
+using Lantedor.Mapping.Interface.Layers;
+
+namespace Lantedor.Mapping
+{
+    public partial class SpecificMapConfiguration
+    {
+        public Guid Id { get; set; }
+
+        public List<CustomMapLayer> Layers { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host's Lantedor.Platform.Interfaces.Maps.IMapObjectStateColor; the host is not shipped.
+using System.Windows.Media;
+
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public partial interface IMapObjectStateColor
+    {
+        /// <summary>The state, as the number of its enumeration value.</summary>
+        int State { get; }
+
+        Color Color { get; }
+
+        bool Visible { get; }
+    }
+}

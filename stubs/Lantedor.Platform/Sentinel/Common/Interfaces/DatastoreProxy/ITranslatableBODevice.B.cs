@@ -1,0 +1,10 @@
+// Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.DatastoreProxy.ITranslatableBODevice; the host is not shipped.
+using System;
+
+namespace Lantedor.Sentinel.Common.Interfaces.DatastoreProxy
+{
+    public partial interface ITranslatableBODevice
+    {
+        Guid PhysicalParent { get; }
+    }
+}

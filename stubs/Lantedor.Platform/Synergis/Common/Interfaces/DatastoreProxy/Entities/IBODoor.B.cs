@@ -1,0 +1,11 @@
+// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBODoor; the host is not shipped.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public partial interface IBODoor
+    {
+        List<Guid> Children { get; }
+    }
+}
