@@ -116,11 +116,14 @@ namespace ClientModules.Tests
         public bool EntityQuery(IEntityQuery query) => true;
         public T GetEntity<T>(int logicalId, EntityType type, bool forceServerQuery) where T : class => null;
         public Guid MapManagerId => Guid.Empty;
+        public string GetSystemConfigElement(SystemConfigurationType type, Guid owner) => null;
+        public List<Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.SystemConfigData> GetSystemConfigElements(SystemConfigurationType type) => null;
     }
 
     internal sealed class FakeEntity : FakeEntityBase, IBOUnit
     {
         public string LoginPolicy { get; set; }
+        public List<Guid> Devices { get; } = new List<Guid>();
     }
 
     /// <summary>

@@ -18,7 +18,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Windows.Controls.ErrorMessages;
 using Lantedor.Windows.Controls;
 using Microsoft.Win32;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -10,7 +10,6 @@ using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Logic.Cluster;
 using Lantedor.Platform.Maps.Logic.SmartClick;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Interfaces.Common;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace;

@@ -17,7 +17,6 @@ using Lantedor.Platform.Maps.Tiles;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Mapping;
 using Lantedor.Mapping.Interface;
-using Lantedor.Mapping.Interface.Services;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
 using Point = System.Windows.Point;

@@ -8,7 +8,6 @@ namespace Lantedor.Platform.Maps.Filters
     using Lantedor.Mapping.Wkt;
     using Lantedor.Mapping.Wkt.Serialization;
     using Lantedor.Platform.Common.Core;
-    using Lantedor.Platform.Interfaces.DataModel;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Windows.Data.Criterias;

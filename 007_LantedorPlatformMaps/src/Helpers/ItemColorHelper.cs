@@ -1,7 +1,6 @@
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Osdp.Common.Enumerations;
 using Lantedor.Platform.Interfaces.Maps;
 using System;
 using System.Collections.Generic;

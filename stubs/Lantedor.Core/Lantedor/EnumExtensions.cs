@@ -1,6 +1,7 @@
 // Stand-in for the base library's enum extensions in the Lantedor namespace; the maker's base libraries are not shipped.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Lantedor
 {
@@ -19,6 +20,22 @@ namespace Lantedor
                     yield return flag;
                 }
             }
+        }
+
+        /// <summary>The value's attribute of that type, or null.</summary>
+        public static T GetAttributeOfType<T>(this Enum value) where T : Attribute
+        {
+            return value.GetType().GetField(value.ToString())?.GetCustomAttributes(typeof(T), false).OfType<T>().FirstOrDefault();
+        }
+
+        public static EnumerationAttribute GetEnumerationAttribute(this Enum value)
+        {
+            return value.GetAttributeOfType<EnumerationAttribute>();
+        }
+
+        public static ParentEnumerationAttribute GetParentEnumerationAttribute(this Enum value)
+        {
+            return value.GetAttributeOfType<ParentEnumerationAttribute>();
         }
     }
 }

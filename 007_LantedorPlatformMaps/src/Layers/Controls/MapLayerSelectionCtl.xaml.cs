@@ -1,4 +1,3 @@
-using Lantedor.Concurrency.Tasks;
 using Lantedor.Epsilon;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping;

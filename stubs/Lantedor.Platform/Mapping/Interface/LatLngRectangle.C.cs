@@ -20,12 +20,6 @@ namespace Lantedor.Mapping.Interface
             return latitude <= TopLeft.Latitude && latitude >= BottomRight.Latitude && longitude >= TopLeft.Longitude && longitude <= BottomRight.Longitude;
         }
 
-        public bool IntersectWith(LatLngRectangle other)
-        {
-            return other.TopLeft.Longitude <= BottomRight.Longitude && other.BottomRight.Longitude >= TopLeft.Longitude
-                && other.TopLeft.Latitude >= BottomRight.Latitude && other.BottomRight.Latitude <= TopLeft.Latitude;
-        }
-
         public static bool operator ==(LatLngRectangle left, LatLngRectangle right) => left.Equals(right);
 
         public static bool operator !=(LatLngRectangle left, LatLngRectangle right) => !left.Equals(right);

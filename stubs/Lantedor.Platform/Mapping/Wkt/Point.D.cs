@@ -3,14 +3,6 @@ namespace Lantedor.Mapping.Wkt
 {
     public partial class Point
     {
-        public Point(double? x, double? y)
-        {
-            X = x;
-            Y = y;
-        }
 
-        public double? X { get; }
-
-        public double? Y { get; }
     }
 }

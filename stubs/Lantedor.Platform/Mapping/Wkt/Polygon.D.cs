@@ -5,15 +5,6 @@ namespace Lantedor.Mapping.Wkt
 {
     public partial class Polygon
     {
-        public Polygon()
-        {
-        }
 
-        public Polygon(IEnumerable<Point> exteriorRing)
-        {
-            ExteriorRing.Points.AddRange(exteriorRing);
-        }
-
-        public LineString ExteriorRing { get; } = new LineString();
     }
 }

@@ -8,8 +8,5 @@ namespace Lantedor.Directory.Proxy.Helpers
 {
     public static partial class PrefetchHelper
     {
-        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entityGuids, ValidFlags validFlags)
-        {
-        }
     }
 }

@@ -7,9 +7,5 @@ namespace Lantedor.Platform.Interfaces.Services
 {
     public partial interface IContextualActionsService
     {
-        /// <summary>
-        /// The menu items of every contextual action of the context.
-        /// </summary>
-        IList<MenuItem> BuildMenuItems(ContextualActionContext context);
     }
 }

@@ -3,7 +3,6 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 {
     public partial class UiApplicationConfigurationBase
     {
-        public MapsSection Maps { get; } = new MapsSection();
     }
 
     public partial class MapsSection

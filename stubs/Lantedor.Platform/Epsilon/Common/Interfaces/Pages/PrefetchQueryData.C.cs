@@ -6,14 +6,6 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
 {
     public partial class PrefetchQueryData
     {
-        public PrefetchQueryData(Guid guid, ValidFlags flags)
-        {
-            Guid = guid;
-            Flags = flags;
-        }
 
-        public Guid Guid { get; }
-
-        public ValidFlags Flags { get; }
     }
 }

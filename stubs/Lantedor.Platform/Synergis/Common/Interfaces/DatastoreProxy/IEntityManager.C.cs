@@ -6,10 +6,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public partial interface IEntityManager
     {
-        /// <summary>
-        /// Runs the query only to fill the entity cache.
-        /// </summary>
-        bool EntityQuery(IEntityQuery query);
 
         /// <summary>
         /// The entity of that logical id; null when unknown or not of that type.

@@ -5,9 +5,6 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
 {
     public partial class XmlCoordinate
     {
-        public double Latitude => Y;
-
-        public double Longitude => X;
 
         /// <summary>The coordinate as text, "x;y" in the invariant culture.</summary>
         public string Serialize()

@@ -5,9 +5,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public partial interface IBOSupportMaps
     {
-        /// <summary>
-        /// The map of the entity; Guid.Empty when it has none.
-        /// </summary>
-        Guid Map { get; }
     }
 }
