@@ -9,7 +9,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Platform.Maps.Configuration.Properties;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Interfaces;
 using Lantedor.Platform.Maps.Items;

@@ -4,18 +4,12 @@ namespace Lantedor.Platform.Maps.Controls
     using Lantedor.Mapping.Interface;
     using Lantedor.Mapping.Interface.Layers;
     using Lantedor.Mapping.Layers;
-    using Lantedor.Platform.Common.Interfaces.Managers;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Interfaces.Maps.Logic.SmartClick;
-    using Lantedor.Platform.Interop;
-    using Lantedor.Platform.Maps.Extension;
     using Lantedor.Platform.Maps.Items;
     using Lantedor.Platform.Maps.Layers;
     using Lantedor.Platform.Maps.Logic.SmartClick;
-    using Lantedor.Platform.Maps.Logic.StickyNotesHandling;
     using Lantedor.Platform.Maps.MapObjects;
-    using Lantedor.Platform.Maps.MapObjects.Shapes;
-    using Lantedor.Plugins.EpsilonConfiguration.DefinedEntities;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Common.Interfaces.Fields;
@@ -35,37 +29,10 @@ namespace Lantedor.Platform.Maps.Controls
     using System.Windows.Threading;
     using global::Lantedor.Epsilon.Common.Interfaces.Workspace;
     using global::Lantedor.Geometry;
-    using global::Lantedor.Platform.Common.Interfaces.InteractionsLogic;
-    using global::Lantedor.Platform.Common.Interfaces.Notifications;
-    using global::Lantedor.Platform.Common.Interfaces.Routables;
-    using global::Lantedor.Platform.Configuration.Configuration;
-    using global::Lantedor.Platform.Configuration.Configuration.ConfigurationData;
-    using global::Lantedor.Platform.Core;
-    using global::Lantedor.Platform.Engine.Core.MapEngine;
-    using global::Lantedor.Platform.Interfaces.Alarms;
     using global::Lantedor.Platform.Interfaces.Services;
-    using global::Lantedor.Platform.Maps.Cache;
     using global::Lantedor.Platform.Maps.Configuration;
-    using global::Lantedor.Platform.Maps.Events;
-    using global::Lantedor.Platform.Maps.Items.Base;
     using global::Lantedor.Platform.Maps.Viewers;
     using global::Lantedor.Platform.Maps.Viewers.Bubbles;
-    using global::Lantedor.Platform.Maps.Viewers.PopupBox;
-    using global::Lantedor.Platform.Maps.Viewers.PopupBox.TileBox;
-    using global::Lantedor.Platform.MVP.Core;
-    using global::Lantedor.Platform.Tiles.TileManager;
-    using global::Lantedor.Platform.Tiles.TileManager.Configuration;
-    using global::Lantedor.Platform.Tiles.TileManager.Interfaces;
-    using global::Lantedor.Platform.Tiles.TileManager.Items;
-    using global::Lantedor.Platform.Tiles.TileManager.Items.Actions;
-    using global::Lantedor.Platform.Tiles.TileManager.Items.Alarms;
-    using global::Lantedor.Platform.Tiles.TileManager.Items.Help;
-    using global::Lantedor.Platform.Tiles.TileManager.Logic;
-    using global::Lantedor.Platform.Tiles.TileManager.Services;
-    using global::Lantedor.Platform.Tiles.TileManager.Services.Actions;
-    using global::Lantedor.Platform.Tiles.TileManager.Services.Tooltip;
-    using global::Lantedor.Platform.Tiles.TileManager.Services.Tooltip.Items.Cards;
-    using global::Lantedor.VideoSurveillance.Interfaces;
     using global::Lantedor.Workspace;
     using Entity = global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity;
     using IMapObject = global::Lantedor.Platform.Interfaces.Maps.IMapObject;
@@ -737,7 +704,7 @@ namespace Lantedor.Platform.Maps.Controls
             availableBubble.TileBox.IsPinned = !previousBubbleControl.IsPinned;
             availableBubble.Bubble.IsPinned = previousBubbleControl.IsPinned;
             // A restored bubble also reselects its view.
-            SelectItem(currentView, isToSelect: true);
+            SelectItem(currentView, keepCurrentSelection: true);
             m_bubbleManager.HideEntityMapItemEllipse(availableBubble.TileBox);
         }
 

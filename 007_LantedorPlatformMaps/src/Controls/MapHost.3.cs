@@ -1,35 +1,27 @@
 using Lantedor.Diagnostics;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Directory.Proxy.Helpers;
-using Lantedor.KeyValuePair;
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Configuration;
 using Lantedor.Platform.Maps.Controls;
-using Lantedor.Platform.Maps.Enums;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Interfaces;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Layers;
 using Lantedor.Platform.Maps.Layers.Visual;
 using Lantedor.Platform.Maps.Monitoring;
-using Lantedor.Platform.Tiles.Interfaces;
 using Lantedor.Platform.Tiles.Layers;
-using Lantedor.Platform.Windows.Controls.Graphics;
 using Lantedor.Platform.Windows.Controls.Tiles;
 using Lantedor.Platform.Windows.Controls.Tiles.Engines;
-using Lantedor.Platform.Windows.Controls.Tiles.Interfaces;
-using Lantedor.Restricted.Dss.Interfaces.Map;
-using Lantedor.Routables;
 using Lantedor.Sentinel.Common.Interfaces;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
 using Lantedor.Sentinel.Common.Interfaces.Services;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.EventQuery;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Routables.Events.DoorsArea;
@@ -56,8 +48,8 @@ using System.Windows.Threading;
 using Color = System.Windows.Media.Color;
 using Cursor = System.Windows.Input.Cursor;
 using IDataObject = System.Windows.IDataObject;
-using IDropTarget = Lantedor.Workspace.IDropTarget;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
 namespace Lantedor.Platform.Maps.Controls
 {

@@ -31,6 +31,8 @@ using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Data.VisualTree;
 using Lantedor.Workspace;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+using Lantedor.Workspace.Pages;
 
 namespace Lantedor.Platform.Maps.Controls
 {
@@ -273,7 +275,7 @@ namespace Lantedor.Platform.Maps.Controls
                     m_bubbleManager = null;
                     // The viewbox children are cleared along with the bubble manager so no bubble
                     // visuals stay in the tree.
-                    m_viewboxContainer.Children.Clear();
+                    (m_viewboxContainer.Child as Panel)?.Children.Clear();
                 }
                 UnsubscribeLayersManager();
                 m_layers.Clear();
@@ -598,16 +600,16 @@ namespace Lantedor.Platform.Maps.Controls
 
                 if (IsInSmartClickMode)
                 {
-                    LassoRectangle.StrokeColor = new SolidColorBrush(Colors.Black) { Opacity = 0.7d };
-                    LassoRectangle.FillColor = new SolidColorBrush(Colors.Lime) { Opacity = 0.2d };
+                    LassoRectangle.Stroke = new SolidColorBrush(Colors.Black) { Opacity = 0.7d };
+                    LassoRectangle.Fill = new SolidColorBrush(Colors.Lime) { Opacity = 0.2d };
                     
                     Canvas.SetLeft(Cross, m_lassoInitialPosition.X - (Cross.Width / 2));
                     Canvas.SetTop(Cross, m_lassoInitialPosition.Y - (Cross.Height / 2));
                 }
                 else
                 {
-                    LassoRectangle.StrokeColor = Brushes.DodgerBlue;
-                    LassoRectangle.FillColor = new SolidColorBrush(Colors.DodgerBlue) { Opacity = 0.3d };
+                    LassoRectangle.Stroke = Brushes.DodgerBlue;
+                    LassoRectangle.Fill = new SolidColorBrush(Colors.DodgerBlue) { Opacity = 0.3d };
                     // In tiles mode the box shows at once. In smart mode it and the cross stay
                     // hidden until the drag is at least the cross size.
                     LassoRectangle.Visibility = Visibility.Visible;
@@ -712,8 +714,8 @@ namespace Lantedor.Platform.Maps.Controls
                 if (IsInSmartClickMode)
                 {
                     // The cross stays centred in the box while it is dragged.
-                    Canvas.SetLeft(Cross, (LassoRectangle.X + (LassoRectangle.Width / 2)) - (Cross.Width / 2));
-                    Canvas.SetTop(Cross, (LassoRectangle.Y + (LassoRectangle.Height / 2)) - (Cross.Height / 2));
+                    Canvas.SetLeft(Cross, (Canvas.GetLeft(LassoRectangle) + (LassoRectangle.Width / 2)) - (Cross.Width / 2));
+                    Canvas.SetTop(Cross, (Canvas.GetTop(LassoRectangle) + (LassoRectangle.Height / 2)) - (Cross.Height / 2));
 
                     bool smartModeRectangleIsBiggerThanCross = (LassoRectangle.Width >= Cross.Width) && (LassoRectangle.Height >= Cross.Height);
                     LassoRectangle.Visibility = smartModeRectangleIsBiggerThanCross ? Visibility.Visible : Visibility.Collapsed;
@@ -789,6 +791,60 @@ namespace Lantedor.Platform.Maps.Controls
             
             // The right button up is always marked handled, so it stops here.
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Applies the previous view that was put off because the map was not loaded yet.
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (m_applyPreviousViewOnLoaded && MapEngine?.IsMapLoaded == true)
+            {
+                ApplyPreviousView(GetMap(MapId));
+            }
+        }
+
+        /// <summary>
+        /// The container grid needs nothing more once built: the map is set up by Initialize(IWorkspace).
+        /// </summary>
+        private void OnInitialized(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Opens the copyright link of the map provider, when the link has one.
+        /// </summary>
+        private void OnCopyrightMouseUp(object sender, RoutedEventArgs e)
+        {
+            if (sender is System.Windows.Documents.Hyperlink link && link.NavigateUri != null)
+            {
+                System.Diagnostics.Process.Start(link.NavigateUri.AbsoluteUri);
+                e.Handled = true;
+            }
+        }
+
+        /// <summary>
+        /// A click on the bare map, without Ctrl, ends the current selection, as a press on an item
+        /// replaces it.
+        /// </summary>
+        private void OnMouseLeftButtonClick(object sender, MouseButtonEventArgs e)
+        {
+            if (!Keyboard.IsKeyDown(Key.LeftCtrl) && SelectedItems?.Count > 0)
+            {
+                ClearSelection();
+            }
+        }
+
+        /// <summary>
+        /// A right click on the bare map gives the map the keyboard focus; the contextual menu is
+        /// opened by OnMouseRightButtonUp, which the event still reaches.
+        /// </summary>
+        private void OnMouseRightButtonClick(object sender, MouseButtonEventArgs e)
+        {
+            if (!IsKeyboardFocusWithin)
+            {
+                Focus();
+            }
         }
         #endregion
     }

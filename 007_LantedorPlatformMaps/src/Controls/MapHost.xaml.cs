@@ -1,43 +1,28 @@
 namespace Lantedor.Platform.Maps.Controls
 {
-    using Lantedor.ComponentModel;
-    using Lantedor.ComponentModel.Legacy;
     using Lantedor.Configuration;
     using Lantedor.Diagnostics;
     using Lantedor.Diagnostics.Logging;
-    using Lantedor.Diagnostics.Version;
     using Lantedor.Geometry;
     using Lantedor.Mapping.Interface;
-    using Lantedor.Mapping.Interface.Subscriptions;
     using Lantedor.Mapping.Layers;
     using Lantedor.Net;
-    using Lantedor.Platform.BusinessObjects.KnowledgeBase;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Configuration;
     using Lantedor.Platform.Maps.Controls.Floors;
-    using Lantedor.Platform.Maps.Editor.DrawingTools.Drawables;
-    using Lantedor.Platform.Maps.Editor.Elements;
     using Lantedor.Platform.Maps.Interfaces;
     using Lantedor.Platform.Maps.Items;
     using Lantedor.Platform.Maps.Logic;
     using Lantedor.Platform.Maps.Logic.Cluster;
-    using Lantedor.Platform.Maps.Logic.ItemFindingHelper;
-    using Lantedor.Platform.Maps.Logic.Layers;
-    using Lantedor.Platform.Maps.ViewModels.Layers;
     using Lantedor.Platform.Maps.View.Items;
     using Lantedor.Platform.Maps.View.Items.Tracking;
     using Lantedor.Platform.Resources;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.MonitoredEntities;
-    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.SekurOS.Patroller;
-    using Lantedor.Synergis.Common.Interfaces.Enums;
-    using Lantedor.Synergis.Common.Interfaces.Enums.NetworkTranslation;
     using Lantedor.Synergis.Common.Interfaces.Tiles;
     using Lantedor.Synergis.Configuration.ApplicationSettings;
     using Lantedor.Synergis.Configuration.Settings.Sections;
     using Lantedor.Synergis.Routables;
-    using Lantedor.Synergis.Routables.Datastore;
     using Lantedor.Synergis.Routables.Events;
     using Lantedor.Windows.Controls;
     using GMap.NET;
@@ -57,6 +42,9 @@ namespace Lantedor.Platform.Maps.Controls
     using System.Windows.Media;
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+    using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+    using Lantedor.Mapping.Interface.Layers;
 
     /// <summary>
     /// MapHost is a user control extension. The user control is based on MapControl.

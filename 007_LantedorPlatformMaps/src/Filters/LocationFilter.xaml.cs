@@ -9,7 +9,6 @@ namespace Lantedor.Platform.Maps.Filters
     using Lantedor.Epsilon.Common.Interfaces;
     using Lantedor.Epsilon.Common.Interfaces.Monitors;
     using Lantedor.Epsilon.Common.Interfaces.Pages;
-    using Lantedor.Epsilon.Common.Interfaces.Regions;
     using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Mapping.Wkt;
@@ -20,6 +19,7 @@ namespace Lantedor.Platform.Maps.Filters
     using Lantedor.Synergis.Common.Interfaces.MappingEngine;
     using Lantedor.Workspace.Monitors;
     using Lantedor.Workspace.Pages;
+    using IMonitor = Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor;
 
     /// <summary>
     /// Interaction logic for LocationFilter.xaml.

@@ -7,6 +7,8 @@ namespace Lantedor
     public enum FieldRangeType
     {
         EqualsTo,
+        Inclusive,
+        InclusiveAndExclusive,
         Contains,
         IsInTimeRangeFieldRange
     }

@@ -1,9 +1,7 @@
 using EntityInvalidatedEventArgs = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.EntityInvalidatedEventArgs;
 using Lantedor.Collections;
-using Lantedor.Epsilon.Common.Interfaces.Routables;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Common.Core.EntityDrawers;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Synergis.Common;
@@ -25,13 +23,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Lantedor.Synergis.Common.Interfaces;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 using Lantedor.Platform.Windows.Controls;
-using Lantedor.Platform.Common.Core.Routables;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Options;
 using Lantedor.Synergis.Common.Enumerations;
 using EventUpdateData = Lantedor.Synergis.Routables.Events.EventUpdateData;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Maps.Controls.Floors
 {
@@ -126,7 +123,7 @@ namespace Lantedor.Platform.Maps.Controls.Floors
             UnsubscribeOptions();
         }
 
-        public void Initialize(IWorkspace workspace, IMapMonitoring mapMonitoring, bool supportEdit)
+        public void Initialize(IWorkspace workspace, IMapMonitoring mapMonitoring, bool supportEdit = false)
         {
             Workspace = workspace;
             MapMonitoring = mapMonitoring;

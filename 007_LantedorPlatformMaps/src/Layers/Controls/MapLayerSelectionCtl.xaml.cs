@@ -1,4 +1,3 @@
-using Lantedor.Concurrency.Tasks;
 using Lantedor.Epsilon;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping;
@@ -39,6 +38,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Layers.Controls
 {

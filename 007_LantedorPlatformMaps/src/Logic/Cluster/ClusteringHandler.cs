@@ -10,14 +10,11 @@ using Lantedor.Configuration;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Geometry;
 using Lantedor.Mapping.Interface;
-using Lantedor.Platform.Interfaces.Basic.Routables;
 using Lantedor.Platform.Interfaces.Maps;
-using Lantedor.Platform.Interfaces.Monitoring.StatusMonitor;
 using Lantedor.Platform.Maps.MapObjects;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Windows.Controls;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Synergis.Windows.MonitoringServicesProxy;
 using Point = System.Windows.Point;
 
 namespace Lantedor.Platform.Maps.Logic.Cluster

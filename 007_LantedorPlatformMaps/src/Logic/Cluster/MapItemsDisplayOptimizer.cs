@@ -15,10 +15,10 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
     using Lantedor.Platform.Configuration;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Controls;
-    using Lantedor.Platform.Maps.ExtensionMethods;
     using Lantedor.Platform.Maps.Items;
     using Lantedor.Platform.Maps.MapObjects;
     using Lantedor.Threading.Tasks;
+    using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
     /// <summary>
     /// Class used to update the marker display on the top of a layer

@@ -4,9 +4,9 @@ using System;
 namespace Lantedor.Synergis.Common.Enumerations
 {
     /// <summary>
-    /// Names the features (by Guid) that must be available for the marked item to be offered.
+    /// The features (by id) a class needs; the class is offered only when one of them is available.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class FeatureAvailabilityAttribute : Attribute
     {
         public FeatureAvailabilityAttribute(params string[] features)

@@ -1,0 +1,34 @@
+// Stand-in for the map module's own Lantedor.Platform.Maps.Items.ShapeItem, which was not shipped with the part.
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Shapes;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+
+namespace Lantedor.Platform.Maps.Items
+{
+    /// <summary>
+    /// Base of the map items drawn as a shape (polygon, rectangle, line).
+    /// </summary>
+    public abstract partial class ShapeItem : EntityMapItem
+    {
+        protected ShapeItem(IMapObject mapObject, Shape shape)
+            : base(mapObject)
+        {
+            Shape = shape;
+        }
+
+        public Shape Shape { get; }
+
+        public virtual bool ShowNotificationOnMouseOver => false;
+
+        public List<Point> Points { get; set; } = new List<Point>();
+
+        public bool IsPolyline { get; protected set; }
+
+        public bool IsAlarmShape { get; protected set; }
+
+        public bool IsAssociatedToAnAlarm { get; protected set; }
+
+        public int CurrentlyAssociatedAlarmInstanceId { get; protected set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData; the host is not shipped.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public partial class PrefetchQueryData
+    {
+
+    }
+}
