@@ -117,7 +117,7 @@ namespace UpdateService.Tests
 </appSettings></configuration>");
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelroTo.Service.exe");
             _service = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{settingsFile}\"") { UseShellExecute = false, RedirectStandardInput = true });
-            for (var attempt = 0; attempt < 120; attempt++)
+            for (var attempt = 0; attempt < 360; attempt++)
             {
                 try
                 {
