@@ -190,8 +190,8 @@ namespace Lantedor.Platform.Maps.Helpers
                 foreach (SharpKml.Dom.Polygon polygon in importedPolygons)
                 {
                     // Only the outer boundary ring is kept, so inner rings are not imported. Each
-                    // point takes latitude first and longitude second.
-                    IEnumerable<Point> points = polygon.OuterBoundary.LinearRing.Coordinates.Select(coordinate => new Point(coordinate.Latitude, coordinate.Longitude, null, null));
+                    // point takes longitude first (X) and latitude second, as the KML import does.
+                    IEnumerable<Point> points = polygon.OuterBoundary.LinearRing.Coordinates.Select(coordinate => new Point(coordinate.Longitude, coordinate.Latitude, null, null));
                     polygonsToReturn.Add(new Polygon(points));
                 }
             }
