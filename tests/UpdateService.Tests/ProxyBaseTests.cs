@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,10 +28,7 @@ namespace UpdateService.Tests
 
         public ProxyBaseTests()
         {
-            var freePort = new TcpListener(IPAddress.Loopback, 0);
-            freePort.Start();
-            _port = ((IPEndPoint)freePort.LocalEndpoint).Port;
-            freePort.Stop();
+            _port = UpdateServiceTests.FreePort();
 
             _listener.Prefixes.Add($"http://127.0.0.1:{_port}/");
             _listener.Start();

@@ -175,7 +175,7 @@ namespace UpdateService.Tests
             return new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

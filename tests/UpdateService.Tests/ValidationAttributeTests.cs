@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Security.Claims;
 
+using TelroTo.Business;
 using TelroTo.Web.Model.Api;
 using TelroTo.Web.Model.Api.DataAnnotations;
 using Xunit;
@@ -14,7 +15,7 @@ namespace UpdateService.Tests
     /// </summary>
     public class ValidationAttributeTests
     {
-        private const string PrivilegeClaim = "https://schemas.lantedor.com/gus/identity/claims/v1/privilege";
+        private const string PrivilegeClaim = UpdateServiceBehavior.PrivilegeClaimType;
 
         [Fact]
         public void NotNullRefusesOnlyNull()

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Claims;
 using System.Security.Principal;
@@ -18,6 +17,7 @@ using Microsoft.Owin.Hosting;
 using Moq;
 using Newtonsoft.Json.Linq;
 using Owin;
+using TelroTo.Business;
 using TelroTo.Business.Model.Certificates;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Exceptions;
@@ -37,7 +37,7 @@ namespace UpdateService.Tests
     /// </summary>
     public class WebApiTests : IDisposable
     {
-        private const string PrivilegeClaim = "https://schemas.lantedor.com/gus/identity/claims/v1/privilege";
+        private const string PrivilegeClaim = UpdateServiceBehavior.PrivilegeClaimType;
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "WebApiTests-" + Guid.NewGuid());
         private readonly Mock<IWebProxy> _webProxy = new Mock<IWebProxy>();
@@ -162,10 +162,7 @@ namespace UpdateService.Tests
         public async Task OwinHostServesSharedGpacksRedirectsToHttpsAndAnswersUnknownApiWith404()
         {
             File.WriteAllText(Path.Combine(_folder, "gpacks", "update.gpack"), "gpack content");
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var port = UpdateServiceTests.FreePort();
             var options = new StartOptions();
             options.Urls.Add($"http://127.0.0.1:{port}/");
 
