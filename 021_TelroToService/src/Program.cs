@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -13,6 +12,7 @@ using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Business.RequestHandlers;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
+using TelroTo.Common.Configuration;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
@@ -102,20 +102,18 @@ namespace TelroTo.Service
         /// </summary>
         private static UpdateServiceOptions ReadOptions(string baseFolder)
         {
-            string Setting(string key) => string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings[key]) ? null : ConfigurationManager.AppSettings[key].Trim();
-            string Folder(string key, string fallback) => Path.GetFullPath(Path.Combine(baseFolder, Setting(key) ?? fallback));
-            Uri Address(string key) => Setting(key) == null ? null : new Uri(Setting(key));
-            int Number(string key, int fallback) => int.TryParse(Setting(key), out var number) ? number : fallback;
+            string Folder(string key, string fallback) => Path.GetFullPath(Path.Combine(baseFolder, ServiceSettings.GetString(key) ?? fallback));
+            Uri Address(string key) => ServiceSettings.GetString(key) == null ? null : new Uri(ServiceSettings.GetString(key));
 
-            var options = new UpdateServiceOptions { DataFolder = Folder("DataFolder", "data"), MasterAddress = Setting("MasterAddress") };
+            var options = new UpdateServiceOptions { DataFolder = Folder("DataFolder", "data"), MasterAddress = ServiceSettings.GetString("MasterAddress") };
             options.DownloadFolder = Folder("DownloadFolder", Path.Combine(options.DataFolder, "gpacks"));
             options.LogFolder = Folder("LogPath", Path.Combine(options.DataFolder, "Logs"));
             options.OnlineServiceAddress = Address("OnlineServiceAddress");
             options.DownloadCentreAddress = Address("DownloadCentreAddress");
-            options.FirstCheckWaitTime = Number("FirstCheckWaitTime", options.FirstCheckWaitTime);
-            options.FirstEnrollWaitTime = Number("FirstEnrollWaitTime", options.FirstEnrollWaitTime);
-            options.MaxRequestForwards = Number("MaxRequestForwards", options.MaxRequestForwards);
-            options.EnableCertificateGeneration = !bool.TryParse(Setting("EnableCertificateGeneration"), out var enabled) || enabled;
+            options.FirstCheckWaitTime = ServiceSettings.GetInt("FirstCheckWaitTime", options.FirstCheckWaitTime);
+            options.FirstEnrollWaitTime = ServiceSettings.GetInt("FirstEnrollWaitTime", options.FirstEnrollWaitTime);
+            options.MaxRequestForwards = ServiceSettings.GetInt("MaxRequestForwards", options.MaxRequestForwards);
+            options.EnableCertificateGeneration = !bool.TryParse(ServiceSettings.GetString("EnableCertificateGeneration"), out var enabled) || enabled;
             return options;
         }
 

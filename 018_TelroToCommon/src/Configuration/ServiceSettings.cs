@@ -6,7 +6,7 @@ namespace TelroTo.Common.Configuration
     /// <summary>
     /// Reads the update service's settings: the appSettings of the service's configuration file.
     /// </summary>
-    internal static class ServiceSettings
+    public static class ServiceSettings
     {
         /// <summary>
         /// A copy made on first use: under Mono, System.Web (HttpUtility) puts its web configuration
