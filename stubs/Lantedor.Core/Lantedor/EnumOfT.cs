@@ -6,11 +6,13 @@ namespace Lantedor
     /// <summary>
     /// Typed helpers over an enumeration.
     /// </summary>
-    public static partial class Enum<T> where T : struct
+    public static class Enum<T> where T : struct
     {
         public static IList<T> GetValues()
         {
             return (T[])System.Enum.GetValues(typeof(T));
         }
+
+        public static bool TryParse(string value, bool ignoreCase, out T result) => System.Enum.TryParse(value, ignoreCase, out result);
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Lantedor
 {
-    public static partial class EnumerableExtensions
+    public static class EnumerableExtensions
     {
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
@@ -28,5 +28,8 @@ namespace Lantedor
                 dictionary.Remove(key);
             }
         }
+
+        /// <summary>A list that holds only the item.</summary>
+        public static List<T> ObjectToList<T>(this T item) => new List<T> { item };
     }
 }

@@ -3,8 +3,13 @@ using System;
 
 namespace Lantedor
 {
-    public static partial class GuidExtensions
+    public static class GuidExtensions
     {
         public static bool IsEmpty(this Guid value) => value == Guid.Empty;
+
+        /// <summary>
+        /// The id as shown in debug traces.
+        /// </summary>
+        public static string GetDebugDisplayForEntity(this Guid entityId, bool includeName = true) => entityId.ToString();
     }
 }

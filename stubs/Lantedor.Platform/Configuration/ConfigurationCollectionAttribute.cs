@@ -4,8 +4,13 @@ using System;
 namespace Lantedor.Configuration
 {
     [AttributeUsage(AttributeTargets.Property)]
-    public sealed partial class ConfigurationCollectionAttribute : Attribute
+    public sealed class ConfigurationCollectionAttribute : Attribute
     {
         public string Name { get; set; }
+
+        /// <summary>
+        /// The items are written inside the parent element rather than in a collection element of their own.
+        /// </summary>
+        public bool IsEmbedded { get; set; }
     }
 }

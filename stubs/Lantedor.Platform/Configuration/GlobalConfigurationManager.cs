@@ -7,12 +7,17 @@ namespace Lantedor.Configuration
     /// Reads configuration sections. This stand-in reads no file: every section has its default
     /// values.
     /// </summary>
-    public partial class GlobalConfigurationManager
+    public class GlobalConfigurationManager
     {
         public static GlobalConfigurationManager Instance { get; } = new GlobalConfigurationManager();
 
         public static T GetConfigurationSection<T>(string sectionName) where T : class, new() => new T();
 
         public SectionContainer<T> GetSectionContainer<T>(string sectionName) where T : class, new() => new SectionContainer<T>(new T());
+
+        /// <summary>
+        /// The section of the program's own configuration file; this stand-in gives its defaults.
+        /// </summary>
+        public T GetExeConfigurationSection<T>() where T : class, new() => new T();
     }
 }

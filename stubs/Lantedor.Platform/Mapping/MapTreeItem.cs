@@ -15,7 +15,7 @@ namespace Lantedor.Mapping
     /// <summary>
     /// An entry of the layer tree (a map, a folder or a layer).
     /// </summary>
-    public partial class MapTreeItem : DependencyObject, IMapTreeItem
+    public class MapTreeItem : DependencyObject, IMapTreeItem
     {
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(nameof(IsChecked), typeof(bool), typeof(MapTreeItem), new PropertyMetadata(false));
 

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public partial struct EnabledLogger
+    public struct EnabledLogger
     {
         public void Trace(string message)
         {
@@ -14,6 +14,14 @@ namespace Lantedor.Diagnostics.Logging
         }
 
         public void TraceMethod(string message)
+        {
+        }
+
+        public void Trace(string message, Exception exception)
+        {
+        }
+
+        public void Trace(Exception exception)
         {
         }
     }

@@ -4,7 +4,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public static partial class GlobalLogManager
+    public static class GlobalLogManager
     {
         public static ILogger CreateInstanceLogger(object owner, string friendlyName = null) => new SilentLogger();
 
@@ -12,7 +12,7 @@ namespace Lantedor.Diagnostics.Logging
 
         public static ILogger GetClassLogger(Type type) => new SilentLogger();
 
-        private sealed partial class SilentLogger : ILogger
+        private sealed class SilentLogger : ILogger
         {
             public EnabledLogger? Debug => null;
             public EnabledLogger? Info => null;
@@ -29,6 +29,8 @@ namespace Lantedor.Diagnostics.Logging
             public void TraceError(Exception exception, string message) { }
             public void Fail(string message) { }
             public void Dispose() { }
+            public void TraceInformation(Exception exception, string message) { }
+            public void TraceError(string message) { }
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Logging
 {
-    public partial interface ILogger : IDisposable
+    public interface ILogger : IDisposable
     {
         /// <summary>Each level is null while it is disabled.</summary>
         EnabledLogger? Debug { get; }
@@ -33,5 +33,9 @@ namespace Lantedor.Diagnostics.Logging
         void TraceError(Exception exception, string message);
 
         void Fail(string message);
+
+        void TraceInformation(Exception exception, string message);
+
+        void TraceError(string message);
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Interop.PInvoke
 {
-    public static partial class WindowsAPI
+    public static class WindowsAPI
     {
         public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags) => false;
 
@@ -40,5 +40,7 @@ namespace Lantedor.Interop.PInvoke
         public static IntPtr FindWindowEx(IntPtr parent, IntPtr childAfter, string className, string windowTitle) => IntPtr.Zero;
 
         public static bool SetForegroundWindow(IntPtr hWnd) => false;
+
+        public static int GetMonitorCount() => 1;
     }
 }

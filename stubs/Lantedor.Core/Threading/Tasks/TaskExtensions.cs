@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Lantedor.Threading.Tasks
 {
-    public static partial class TaskExtensions
+    public static class TaskExtensions
     {
         /// <summary>Waits for the task, or throws OperationCanceledException when the token is cancelled first.</summary>
         public static async Task<T> WithCancellation<T>(this Task<T> task, CancellationToken cancellationToken)
@@ -20,6 +20,12 @@ namespace Lantedor.Threading.Tasks
             }
 
             return await task.ConfigureAwait(false);
+        }
+
+        /// <summary>Waits for the task, or throws OperationCanceledException when the token is cancelled first.</summary>
+        public static async Task WithCancellation(this Task task, CancellationToken cancellationToken)
+        {
+            await WithCancellation(task.ContinueWith(t => { t.GetAwaiter().GetResult(); return true; }, TaskScheduler.Default), cancellationToken).ConfigureAwait(false);
         }
     }
 }

@@ -4,7 +4,8 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A map view that shows an alarm state.
     /// </summary>
-    public partial interface IAlarmSupport
+    public interface IAlarmSupport
     {
+        int AlarmState { get; }
     }
 }

@@ -4,7 +4,8 @@ namespace Lantedor.Mapping.Controls
     /// <summary>
     /// A map view that shows content.
     /// </summary>
-    public partial interface IContentSupport
+    public interface IContentSupport
     {
+        void ShowContent();
     }
 }

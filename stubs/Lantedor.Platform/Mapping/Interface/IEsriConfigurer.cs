@@ -4,7 +4,14 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// Configures an Esri map server.
     /// </summary>
-    public partial interface IEsriConfigurer
+    public interface IEsriConfigurer
     {
+        string Name { get; set; }
+
+        bool UseWebTokenAuthentication { get; set; }
+
+        bool IsInDesignMode { get; set; }
+
+        void Initialize(string serverUrl, string username, string password, bool useTokenAuthentication);
     }
 }

@@ -4,7 +4,10 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A map engine that pans.
     /// </summary>
-    public partial interface IMapPanningSupport
+    public interface IMapPanningSupport
     {
+        void StartPanning();
+
+        void EndPanning();
     }
 }

@@ -9,7 +9,7 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// An entry of the layer tree (a map, a folder or a layer).
     /// </summary>
-    public partial interface IMapTreeItem : IDisposable
+    public interface IMapTreeItem : IDisposable
     {
         Guid Configurer { get; }
 

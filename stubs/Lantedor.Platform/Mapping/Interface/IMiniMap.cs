@@ -6,10 +6,12 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A zoomed-out copy of a map showing the area its owner shows.
     /// </summary>
-    public partial interface IMiniMap
+    public interface IMiniMap
     {
         bool IsVisible { get; }
 
         Visibility Visibility { get; }
+
+        bool IsMapSupported { get; }
     }
 }

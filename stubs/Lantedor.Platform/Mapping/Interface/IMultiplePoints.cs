@@ -4,7 +4,8 @@ namespace Lantedor.Mapping.Interface
     /// <summary>
     /// A geometry made of several points.
     /// </summary>
-    public partial interface IMultiplePoints
+    public interface IMultiplePoints
     {
+        bool IsPartOfArea(LatLngRectangle area);
     }
 }

@@ -4,7 +4,8 @@ namespace Lantedor.Mapping.Layers
     /// <summary>
     /// An Esri layer entry of the layer tree.
     /// </summary>
-    public partial interface IEsriLayerMapTreeItem
+    public interface IEsriLayerMapTreeItem
     {
+        EsriLayerType LayerType { get; }
     }
 }

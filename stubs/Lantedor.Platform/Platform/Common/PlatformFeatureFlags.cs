@@ -3,12 +3,13 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.Platform.Common
 {
-    public static partial class PlatformFeatureFlags
+    public static class PlatformFeatureFlags
     {
-        public partial class AccessRightsFlags : FeatureFlagCategory
+        public class AccessRightsFlags : FeatureFlagCategory
         {
             [FeatureFlag("Access rights are given per workstation.")]
             public bool WorkstationBasedAccessRightsEnabled => GetValue();
+            public static AccessRightsFlags Instance { get; } = new AccessRightsFlags();
         }
     }
 }

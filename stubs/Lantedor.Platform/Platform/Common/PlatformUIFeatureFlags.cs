@@ -3,7 +3,7 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.Platform.Common
 {
-    public static partial class PlatformUIFeatureFlags
+    public static class PlatformUIFeatureFlags
     {
         public class CorrelationFlags : FeatureFlagCategory
         {
@@ -38,9 +38,10 @@ namespace Lantedor.Platform.Common
             public bool IngestionAddData => GetValue();
         }
 
-        public partial class MapFlags : FeatureFlagCategory
+        public class MapFlags : FeatureFlagCategory
         {
             public bool MapEntitiesImport => GetValue();
+            public bool ReadersOnMapFlag => GetValue();
         }
     }
 }

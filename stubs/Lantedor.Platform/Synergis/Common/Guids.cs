@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Synergis.Common
 {
-    public static partial class Guids
+    public static class Guids
     {
         public static readonly Guid SystemConfiguration = new Guid("00000000-0000-0000-0000-000000000007");
 
@@ -20,5 +20,7 @@ namespace Lantedor.Synergis.Common
         public static readonly Guid LicenseCategory_SecurityCenter = new Guid("00000000-0000-0000-0000-000000000103");
 
         public static readonly Guid LicenseCategory_Synergis = new Guid("00000000-0000-0000-0000-000000000104");
+
+        public static readonly Guid DefaultMapId = new Guid("1CC883F2-6BF8-4EBB-9AE2-2FFB9F563EF0");
     }
 }

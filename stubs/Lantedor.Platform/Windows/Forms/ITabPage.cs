@@ -6,10 +6,15 @@ namespace Lantedor.Windows.Forms
     /// <summary>
     /// A page of a tab control.
     /// </summary>
-    public partial interface ITabPage
+    public interface ITabPage : IDisposable
     {
         Guid Identifier { get; }
 
         bool IsActive { get; set; }
+
+        /// <summary>
+        /// False when the page's tab is hidden.
+        /// </summary>
+        bool IsTabVisible { get; }
     }
 }

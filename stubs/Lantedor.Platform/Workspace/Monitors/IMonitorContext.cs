@@ -4,7 +4,8 @@ namespace Lantedor.Workspace.Monitors
     /// <summary>
     /// The context of a monitor.
     /// </summary>
-    public partial interface IMonitorContext
+    public interface IMonitorContext
     {
+        IMonitor Monitor { get; }
     }
 }

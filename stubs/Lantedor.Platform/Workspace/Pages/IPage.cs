@@ -4,7 +4,8 @@ namespace Lantedor.Workspace.Pages
     /// <summary>
     /// A page (task) open in the workspace.
     /// </summary>
-    public partial interface IPage
+    public interface IPage
     {
+        bool IsActive { get; }
     }
 }

@@ -10,8 +10,16 @@ namespace Lantedor.Directory.Proxy.Helpers
     /// <summary>
     /// Loads the standard data of entities before they are read.
     /// </summary>
-    public static partial class PrefetchHelper
+    public static class PrefetchHelper
     {
         public static Task PrefetchEntitiesStandardAsync(IDatastoreProxy proxy, IEnumerable<Guid> entityGuids, ValidFlags validFlags) => Task.CompletedTask;
+
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entityGuids, ValidFlags validFlags)
+        {
+        }
+
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entityGuids, EntityType entityType, ValidFlags validFlags)
+        {
+        }
     }
 }

@@ -3,7 +3,7 @@ using Lantedor.FeatureManagement;
 
 namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
 {
-    public static partial class LicensePlateManagementFeatureFlags
+    public static class LicensePlateManagementFeatureFlags
     {
         public class SharpBatchUpdater : FeatureFlagCategory
         {
@@ -11,6 +11,22 @@ namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
 
             [FeatureFlag("Readings from fielded LPR units are updated in batches.")]
             public bool IsSharpBatchUpdaterEnabled => GetValue();
+        }
+
+        /// <summary>
+        /// Annotation fields promoted as search filters in the reads reports (off here).
+        /// </summary>
+        public static class EnhancedSharpAnalyticsInReports
+        {
+            public static bool EnhancedSharpAnalyticsInReportsEnabled { get; set; }
+        }
+
+        /// <summary>
+        /// Enhanced (nested criteria) search in the reports (off here).
+        /// </summary>
+        public static class EnhancedSearchReports
+        {
+            public static bool IsEnhancedSearchReportsEnabled { get; set; }
         }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Mapping.Interface;
+using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Interfaces.Maps;
 
 namespace Lantedor.Mapping.Interface.Layers
@@ -10,7 +11,7 @@ namespace Lantedor.Mapping.Interface.Layers
     /// <summary>
     /// A layer of a map.
     /// </summary>
-    public partial interface IMapLayer
+    public interface IMapLayer
     {
         Guid Id { get; }
 
@@ -23,5 +24,15 @@ namespace Lantedor.Mapping.Interface.Layers
         void Initialize(IMapEngine mapEngine);
 
         void Update(IMapContext context);
+
+        string DisplayName { get; }
+
+        bool IsDisplayable { get; }
+
+        bool IsPrintable { get; }
+
+        string Title { get; }
+
+        System.Windows.Visibility VisibilityMode { get; }
     }
 }

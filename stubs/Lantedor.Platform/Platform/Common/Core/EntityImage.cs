@@ -9,7 +9,7 @@ namespace Lantedor.Platform.Common.Core
     /// <summary>
     /// The images of the entities. This stand-in has no image files: there is no image to give.
     /// </summary>
-    public static partial class EntityImage
+    public static class EntityImage
     {
         public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entity, bool useCustomIcon)
         {

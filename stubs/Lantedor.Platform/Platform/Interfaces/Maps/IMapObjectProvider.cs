@@ -4,7 +4,9 @@ namespace Lantedor.Platform.Interfaces.Maps
     /// <summary>
     /// The owner that provides map objects (a map host, a layer builder).
     /// </summary>
-    public partial interface IMapObjectProvider
+    public interface IMapObjectProvider
     {
+        /// <summary>Tells the owner that a map object changed.</summary>
+        void Invalidate(MapUpdate update);
     }
 }

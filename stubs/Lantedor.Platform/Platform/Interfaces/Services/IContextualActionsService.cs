@@ -8,10 +8,15 @@ namespace Lantedor.Platform.Interfaces.Services
     /// <summary>
     /// The workspace service that gives the contextual actions of a context and builds their menu items.
     /// </summary>
-    public partial interface IContextualActionsService
+    public interface IContextualActionsService
     {
         IList<ContextualActionItem> GetActionItems(ContextualActionGroups group, ContextualActionContext context);
 
         IList<MenuItem> BuildMenuItems(IList<ContextualActionItem> actionItems, ContextualActionContext context);
+
+        /// <summary>
+        /// The menu items of every action available in the context.
+        /// </summary>
+        IList<MenuItem> BuildMenuItems(ContextualActionContext context);
     }
 }

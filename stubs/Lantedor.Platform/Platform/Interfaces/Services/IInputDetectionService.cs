@@ -1,7 +1,8 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.Services.IInputDetectionService; the host is not shipped.
 namespace Lantedor.Platform.Interfaces.Services
 {
-    public partial interface IInputDetectionService
+    public interface IInputDetectionService
     {
+        void ResumeFromIdle();
     }
 }

@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public partial class EntityTypeCollection : IEntityTypeCollection
+    public class EntityTypeCollection : IEntityTypeCollection, IList<EntityType>
     {
         readonly List<EntityType> m_types = new List<EntityType>();
 
@@ -36,5 +36,29 @@ namespace Lantedor.Synergis.Common.Config
         public IEnumerator<EntityType> GetEnumerator() => m_types.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public EntityType this[int index]
+        {
+            get => m_types[index];
+            set => m_types[index] = value;
+        }
+
+        public bool IsReadOnly => false;
+
+        /// <summary>
+        /// The type, accepted only with the listed sub-types.
+        /// </summary>
+        public void Add(EntityType type, byte[] subTypes)
+        {
+            Add(type);
+        }
+
+        public int IndexOf(EntityType type) => m_types.IndexOf(type);
+
+        public void Insert(int index, EntityType type) => m_types.Insert(index, type);
+
+        public void RemoveAt(int index) => m_types.RemoveAt(index);
+
+        public void CopyTo(EntityType[] array, int arrayIndex) => m_types.CopyTo(array, arrayIndex);
     }
 }

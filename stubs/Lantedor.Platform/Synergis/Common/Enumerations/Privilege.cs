@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     /// <summary>
     /// A privilege a user can be granted; each one is a single shared instance.
     /// </summary>
-    public sealed partial class Privilege
+    public sealed class Privilege
     {
         public static readonly Privilege ModifyVideoUnits = new Privilege(nameof(ModifyVideoUnits));
         public static readonly Privilege ActivityTrailsReport = new Privilege(nameof(ActivityTrailsReport));
@@ -69,5 +69,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         public static Dictionary<Privilege, AssociatedFeatureFlagAttribute[]> GetPrivilegesFeatureFlags() => new Dictionary<Privilege, AssociatedFeatureFlagAttribute[]>();
 
         public override string ToString() => Name;
+
+        public static readonly Privilege MapEditLayers = new Privilege(nameof(MapEditLayers));
     }
 }

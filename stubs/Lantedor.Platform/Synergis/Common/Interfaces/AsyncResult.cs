@@ -1,7 +1,12 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.AsyncResult; the host is not shipped.
+using System;
+
 namespace Lantedor.Synergis.Common.Interfaces
 {
-    public partial class AsyncResult
+    public class AsyncResult
     {
+        public AsyncResult(AsyncCallback callback, object state)
+        {
+        }
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     /// <summary>
     /// The settings of the running client application.
     /// </summary>
-    public partial class ApplicationConfigurationBase
+    public class ApplicationConfigurationBase
     {
         /// <summary>
         /// Null when no configuration was loaded.

@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Routables.Events
     /// <summary>
     /// One entity of an entity event: what changed in it.
     /// </summary>
-    public partial class EventUpdateData
+    public class EventUpdateData
     {
         public EventUpdateData(Guid entityGuid, EntityType entityType, ValidFlags validFlag)
         {
@@ -23,5 +23,7 @@ namespace Lantedor.Synergis.Routables.Events
         public ValidFlags ValidFlag { get; }
 
         public bool IsFlagSet(ValidFlags flag) => (ValidFlag & flag) == flag;
+
+        public int ExtraData { get; set; }
     }
 }

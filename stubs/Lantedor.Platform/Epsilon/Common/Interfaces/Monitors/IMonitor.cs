@@ -1,9 +1,13 @@
 // Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitor; the host is not shipped.
+using System;
+using System.Linq;
 using System.Windows;
+using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
+using Lantedor.Workspace.Pages;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Monitors
 {
-    public partial interface IMonitor
+    public interface IMonitor
     {
         Window Window { get; }
 
@@ -16,5 +20,14 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
         MonitorContext Context { get; }
 
         MonitorPages Pages { get; }
+
+        event EventHandler<ActivePageChangedEventArgs> ActivePageChanged;
+
+        /// <summary>The components the monitor shares with its pages, by kind (see SharedComponents).</summary>
+        ILookup<Guid, ISharedComponent> SharedComponents { get; }
+
+        int LogicalId { get; }
+
+        bool IsActive { get; }
     }
 }

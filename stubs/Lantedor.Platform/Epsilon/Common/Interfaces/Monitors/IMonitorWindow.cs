@@ -8,7 +8,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
     /// <summary>
     /// The main window of the workspace on one monitor.
     /// </summary>
-    public partial interface IMonitorWindow
+    public interface IMonitorWindow
     {
         bool IsActive { get; }
 
@@ -25,5 +25,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
         void Close();
 
         void Show();
+
+        Rect TaskbarBounds { get; }
     }
 }

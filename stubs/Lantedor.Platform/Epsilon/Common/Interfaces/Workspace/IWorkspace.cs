@@ -1,16 +1,18 @@
 // Stand-in for the host's Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace (the client workspace); the host is not shipped.
 using System;
+using System.Collections.Generic;
+using Lantedor.Epsilon.Common.Interfaces.Commands;
+using Lantedor.Epsilon.Common.Interfaces.Monitors;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.Components;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Workspace.Options;
 using Lantedor.Workspace.Services;
-using System.Collections.Generic;
-using Lantedor.Epsilon.Common.Interfaces.Monitors;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public partial interface IWorkspace
+    public interface IWorkspace
     {
         IDatastoreProxy Proxy { get; }
 
@@ -41,5 +43,9 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         bool IsIdleMode { get; }
 
         event EventHandler<Lantedor.Platform.Setup.InitializedEventArgs> Initialized;
+
+        ICommandManager CommandManager { get; }
+
+        IComponentManager Components { get; }
     }
 }

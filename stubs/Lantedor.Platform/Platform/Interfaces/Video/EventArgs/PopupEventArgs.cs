@@ -1,7 +1,8 @@
 // Stand-in for the host's Lantedor.Platform.Interfaces.Video.EventArgs.PopupEventArgs; the host is not shipped.
 namespace Lantedor.Platform.Interfaces.Video.EventArgs
 {
-    public partial class PopupEventArgs
+    public class PopupEventArgs
     {
+        public bool IsVisible { get; set; }
     }
 }

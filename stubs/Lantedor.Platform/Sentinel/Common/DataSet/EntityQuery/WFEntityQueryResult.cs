@@ -7,10 +7,12 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
     /// <summary>
     /// The entities an entity query found.
     /// </summary>
-    public partial class WFEntityQueryResult
+    public class WFEntityQueryResult
     {
         public List<Guid> Results { get; } = new List<Guid>();
 
         public int ResultCount => Results.Count;
+
+        public bool Successful { get; set; }
     }
 }

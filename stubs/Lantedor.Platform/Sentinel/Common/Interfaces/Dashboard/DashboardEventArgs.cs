@@ -1,7 +1,15 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Dashboard.DashboardEventArgs; the host is not shipped.
+using System;
+
 namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
 {
-    public partial class DashboardEventArgs
+    public class DashboardEventArgs
     {
+        public DashboardEventArgs(Guid dashboardId)
+        {
+            DashboardId = dashboardId;
+        }
+
+        public Guid DashboardId { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Services.IEventService; the host is not shipped.
+using Lantedor.Synergis.Common.Interfaces.Fields;
+
 namespace Lantedor.Sentinel.Common.Interfaces.Services
 {
     /// <summary>
     /// The event service of the workspace.
     /// </summary>
-    public partial interface IEventService
+    public interface IEventService
     {
+        bool CanBeDisplayedInTile(FieldsCollection fields);
     }
 }

@@ -4,8 +4,13 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.Components
 {
-    public partial interface IComponentManager
+    public interface IComponentManager
     {
         IEnumerable<object> this[Guid componentType] { get; }
+
+        /// <summary>
+        /// The components of that kind which are a T.
+        /// </summary>
+        IEnumerable<T> Get<T>(Guid componentType);
     }
 }

@@ -6,7 +6,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     /// <summary>
     /// Raised when the selection of map elements changed.
     /// </summary>
-    public partial class ElementSelectedEventArgs : System.EventArgs
+    public class ElementSelectedEventArgs : System.EventArgs
     {
+        public Guid SelectedElementUniqueId { get; set; }
     }
 }

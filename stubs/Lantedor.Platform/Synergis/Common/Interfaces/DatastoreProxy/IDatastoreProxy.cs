@@ -3,13 +3,14 @@ using System;
 using Lantedor.FeatureManagement;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.FileChache;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     /// <summary>
     /// The client's connection to the directory.
     /// </summary>
-    public partial interface IDatastoreProxy
+    public interface IDatastoreProxy
     {
         IEntityManager EntityManager { get; }
 
@@ -40,5 +41,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         event EventHandler<LoggingOffEventArgs> LoggingOff;
 
         event EventHandler<LoggedOffEventArgs> LoggedOff;
+
+        Guid CurrentUserGuid { get; }
+
+        bool IsLoggedOn { get; }
+
+        event EventHandler<LogonStatusEventArgs> LogonStatus;
+
+        IFileCacheManager FileCacheManager { get; }
+
+        ISecurityManager SecurityManager { get; }
     }
 }

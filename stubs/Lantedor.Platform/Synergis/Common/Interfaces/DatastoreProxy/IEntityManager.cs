@@ -1,14 +1,15 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager; the host is not shipped.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using System.Collections.Generic;
-using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
-    public partial interface IEntityManager
+    public interface IEntityManager
     {
         IBOSystemConfiguration SystemConfiguration { get; }
 
@@ -54,5 +55,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// Sends the pending entity changes to the directory.
         /// </summary>
         void SafeUpdateDS();
+
+        /// <summary>
+        /// Runs the query, loading its entities into the cache; false when it could not run.
+        /// </summary>
+        bool EntityQuery(IEntityQuery query);
+
+        /// <summary>
+        /// The entity of that logical id; null when unknown or not of that type.
+        /// </summary>
+        T GetEntity<T>(int logicalId, EntityType type, bool forceServerQuery) where T : class;
     }
 }

@@ -7,10 +7,15 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.AsyncResults;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
-    public partial interface IReportManager
+    public interface IReportManager
     {
         Task<ReportQueryAsyncResult> QueryAsync(IReportQuery query, TimeSpan? queryTimeout = null, CancellationToken cancellation = default(CancellationToken));
 
         Task<ReportQueryAsyncResult> QueryAsync(IReportQuery query, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Starts the query; its results come back under the returned cookie.
+        /// </summary>
+        Guid BeginReportQuery(IReportQuery query, TimeSpan timeout);
     }
 }

@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     /// <summary>
     /// What the logged-on user may see and do.
     /// </summary>
-    public partial interface ISecurityManager
+    public interface ISecurityManager
     {
         bool IsEntityTypeDisplayed(EntityType entityType);
 

@@ -4,7 +4,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Mapping
     /// <summary>
     /// The ids of the tools of a map control.
     /// </summary>
-    public static partial class MapToolIds
+    public static class MapToolIds
     {
+        public const string MapPolygonTool = "MapPolygonTool";
     }
 }

@@ -6,10 +6,20 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// The time zone the workspace shows times in.
     /// </summary>
-    public partial interface ITimeZoneService
+    public interface ITimeZoneService
     {
         DateTime ToLocal(DateTime utcTime);
 
         DateTime ToUtc(DateTime localTime);
+
+        /// <summary>
+        /// Converts a UTC time to the local time of the given entity.
+        /// </summary>
+        DateTime ConvertTimeToLocal(DateTime utcTime, Guid entityGuid);
+
+        /// <summary>
+        /// Raised when the time zone shown changes.
+        /// </summary>
+        event EventHandler Modified;
     }
 }

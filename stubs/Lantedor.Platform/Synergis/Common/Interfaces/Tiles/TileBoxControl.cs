@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     /// <summary>
     /// The box that shows a tile for a map view.
     /// </summary>
-    public partial class TileBoxControl
+    public class TileBoxControl : Control
     {
         public ContentControl Tile { get; } = new ContentControl();
 

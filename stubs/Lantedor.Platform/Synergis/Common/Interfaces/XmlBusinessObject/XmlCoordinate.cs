@@ -1,10 +1,12 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.XmlBusinessObject.XmlCoordinate; the host is not shipped.
+using System.Globalization;
+
 namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
 {
     /// <summary>
     /// A coordinate as the directory stores it (X longitude, Y latitude).
     /// </summary>
-    public partial class XmlCoordinate
+    public class XmlCoordinate
     {
         public XmlCoordinate()
         {
@@ -19,5 +21,15 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public double X { get; set; }
 
         public double Y { get; set; }
+
+        public double Latitude => Y;
+
+        public double Longitude => X;
+
+        /// <summary>The coordinate as text, "x;y" in the invariant culture.</summary>
+        public string Serialize()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0};{1}", X, Y);
+        }
     }
 }

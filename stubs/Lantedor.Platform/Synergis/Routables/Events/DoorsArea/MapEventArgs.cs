@@ -6,7 +6,8 @@ namespace Lantedor.Synergis.Routables.Events.DoorsArea
     /// <summary>
     /// Carries a map.
     /// </summary>
-    public partial class MapEventArgs : EventArgs
+    public class MapEventArgs : EventArgs
     {
+        public Guid MapId { get; set; }
     }
 }

@@ -4,7 +4,11 @@ namespace Lantedor.Platform.Interfaces.Maps.Logic.SmartClick
     /// <summary>
     /// A view that reacts to a smart click (a PTZ camera).
     /// </summary>
-    public partial interface ISmartClickCapable
+    public interface ISmartClickCapable
     {
+        /// <summary>
+        /// Moves to the PTZ values a smart click computed for this view.
+        /// </summary>
+        void OnSmartClick(object ptzValues);
     }
 }

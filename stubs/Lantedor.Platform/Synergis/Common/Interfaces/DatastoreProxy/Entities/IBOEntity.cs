@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public partial interface IBOEntity
+    public interface IBOEntity
     {
         RunningState RunningState { get; }
 
@@ -50,5 +50,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool HasState(States state);
 
         bool LoggedOnUserHasPrivilege(Privilege privilege);
+
+        bool SupportsMembership { get; }
     }
 }

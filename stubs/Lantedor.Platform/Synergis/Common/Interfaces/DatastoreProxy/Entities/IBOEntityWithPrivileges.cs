@@ -3,10 +3,12 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public partial interface IBOEntityWithPrivileges : IBOEntity
+    public interface IBOEntityWithPrivileges : IBOEntity
     {
         bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel);
 
         PrivilegeState HasPrivilege(Privilege privilege);
+
+        void SetPrivilege(Privilege privilege, PrivilegeStates state, bool applyToChildren, bool isInherited);
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public partial interface IBOPartition : IBOEntity
+    public interface IBOPartition : IBOEntity
     {
         List<Guid> ChildPartitions { get; }
 
@@ -19,5 +19,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool IsAccessibleFrom(Guid user);
 
         PartitionAccessInfo GetPartitionInfoForUser(Guid user);
+
+        PartitionAccessInfo GetPartitionInfoForWorkstation(Guid workstation);
     }
 }

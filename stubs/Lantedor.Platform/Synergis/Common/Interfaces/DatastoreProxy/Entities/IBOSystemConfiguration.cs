@@ -1,14 +1,15 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOSystemConfiguration; the host is not shipped.
 using System;
+using System.Collections.Generic;
 using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Config;
+using Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
-using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public partial interface IBOSystemConfiguration : IBOEntity
+    public interface IBOSystemConfiguration : IBOEntity
     {
         Guid UnitAssistantId { get; }
 
@@ -40,5 +41,20 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         CustomEntityTypeDescriptor GetCustomEntityTypeDescriptor(Guid customEntityType);
 
         CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType);
+
+        /// <summary>
+        /// The XML of one owner's element of the system configuration, or null.
+        /// </summary>
+        string GetSystemConfigElement(SystemConfigurationType type, Guid owner);
+
+        /// <summary>
+        /// Every owner's element of that type, or null.
+        /// </summary>
+        List<SystemConfigData> GetSystemConfigElements(SystemConfigurationType type);
+
+        /// <summary>
+        /// The role that manages the maps.
+        /// </summary>
+        Guid MapManagerId { get; }
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.PartitionAccessInfo; the host is not shipped.
-using System.Collections.Generic;
 using System;
+using System.Collections.Generic;
+
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public partial class PartitionAccessInfo
+    public class PartitionAccessInfo
     {
         public bool HasAccess { get; set; }
 
@@ -13,5 +14,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// The user groups the access comes from.
         /// </summary>
         public List<Guid> AccessStateFromUserGroups { get; } = new List<Guid>();
+
+        public bool CanEditState { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     /// <summary>
     /// The entity a map was asked to show, with the event fields that came with the request.
     /// </summary>
-    public partial class RequestedEntityContext
+    public class RequestedEntityContext
     {
         public RequestedEntityContext(Guid entityId, FieldsCollection fields)
         {
@@ -18,5 +18,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         public Guid EntityGuid { get; }
 
         public FieldsCollection Fields { get; }
+
+        /// <summary>
+        /// The map object asked for, when one in particular is; null otherwise.
+        /// </summary>
+        public IMapObject MapObject { get; set; }
     }
 }

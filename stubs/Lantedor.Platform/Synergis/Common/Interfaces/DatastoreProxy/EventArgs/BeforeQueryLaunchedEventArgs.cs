@@ -1,7 +1,12 @@
 // Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.BeforeQueryLaunchedEventArgs; the host is not shipped.
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
-    public partial class BeforeQueryLaunchedEventArgs
+    public class BeforeQueryLaunchedEventArgs
     {
+        public BeforeQueryLaunchedEventArgs(IEntityQuery query)
+        {
+        }
     }
 }

@@ -1,9 +1,0 @@
-// Stand-in for the host's Lantedor.Platform.Interfaces.Maps.IMapObjectProvider; the host is not shipped.
-namespace Lantedor.Platform.Interfaces.Maps
-{
-    public partial interface IMapObjectProvider
-    {
-        /// <summary>Tells the owner that a map object changed.</summary>
-        void Invalidate(MapUpdate update);
-    }
-}

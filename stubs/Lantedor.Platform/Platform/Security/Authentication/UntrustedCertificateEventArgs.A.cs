@@ -1,8 +1,0 @@
-// Stand-in for the host's Lantedor.Platform.Security.Authentication.UntrustedCertificateEventArgs; the host is not shipped.
-namespace Lantedor.Platform.Security.Authentication
-{
-    public partial class UntrustedCertificateEventArgs
-    {
-        public string Url { get; set; }
-    }
-}

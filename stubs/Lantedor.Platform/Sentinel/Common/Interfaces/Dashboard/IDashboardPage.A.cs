@@ -1,8 +1,0 @@
-// Stand-in for the host's Lantedor.Sentinel.Common.Interfaces.Dashboard.IDashboardPage; the host is not shipped.
-namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
-{
-    public partial interface IDashboardPage
-    {
-        bool ModifyTaskPrivilegeGranted { get; }
-    }
-}

@@ -1,8 +1,0 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOPrivilegedEntity; the host is not shipped.
-namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
-{
-    public partial interface IBOPrivilegedEntity
-    {
-        bool IsAdministrator { get; }
-    }
-}

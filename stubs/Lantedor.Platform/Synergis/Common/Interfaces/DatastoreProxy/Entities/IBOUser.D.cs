@@ -1,9 +1,0 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOUser; the host is not shipped.
-using System;
-
-namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
-{
-    public partial interface IBOUser : IBOPrivilegedEntity
-    {
-    }
-}

@@ -1,9 +1,0 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Interfaces.Tiles.ITileProperty; the host is not shipped.
-using System;
-
-namespace Lantedor.Synergis.Common.Interfaces.Tiles
-{
-    public partial interface ITileProperty : IDisposable
-    {
-    }
-}
