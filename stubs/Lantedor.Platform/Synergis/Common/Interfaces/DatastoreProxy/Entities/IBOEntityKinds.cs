@@ -101,7 +101,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid RoleId { get; }
     }
 
-    public interface IBOUser : IBOEntityWithPrivileges, IBOPrivilegedEntity
+    public interface IBOUser : IBOPrivilegedEntity
     {
         string XmlLayouts { get; }
 
