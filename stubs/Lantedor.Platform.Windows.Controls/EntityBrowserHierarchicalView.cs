@@ -11,7 +11,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// An entity browser view shown as a tree: root items, then each entity under its parents.
     /// </summary>
-    public abstract partial class EntityBrowserHierarchicalView : EntityBrowserProvider
+    public abstract class EntityBrowserHierarchicalView : EntityBrowserProvider
     {
         readonly Dictionary<Guid, IList<BrowserItem>> m_items = new Dictionary<Guid, IList<BrowserItem>>();
 
@@ -71,5 +71,9 @@ namespace Lantedor.Platform.Windows.Controls
         protected virtual List<Guid> GetParents(IBOEntity entity) => new List<Guid>();
 
         protected virtual List<Guid> GetChildren(IBOEntity entity) => new List<Guid>();
+
+        public void StartRefresh() => OnRefreshing();
+
+        public void StopRefresh() => OnRefreshed();
     }
 }

@@ -12,7 +12,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// An entity browser view shown as a flat list read page by page from the directory.
     /// </summary>
-    public abstract partial class EntityBrowserVirtualView : EntityBrowserProvider
+    public abstract class EntityBrowserVirtualView : EntityBrowserProvider
     {
         readonly List<BrowserItem> m_items = new List<BrowserItem>();
 
@@ -54,5 +54,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// How many entities the list has.
         /// </summary>
         public virtual int FetchCount() => m_items.Count;
+
+        /// <summary>
+        /// The filter of the last refresh.
+        /// </summary>
+        protected EntityBrowserFilter Filter { get; private set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// <summary>
     /// A browser item whose children are read one page at a time.
     /// </summary>
-    public partial class PageBrowserItem : BrowserItem
+    public class PageBrowserItem : BrowserItem
     {
         public PageBrowserItem(IWorkspace workspace, IEntityBrowserPresenter presenter, IBOEntity boEntity)
             : base(workspace, presenter, boEntity)
@@ -24,6 +24,25 @@ namespace Lantedor.Platform.Windows.Controls
         protected virtual Task<HashSet<System.Guid>> QueryCurrentPageAsync(CancellationToken ct)
         {
             return Task.FromResult(new HashSet<System.Guid>());
+        }
+
+        /// <summary>
+        /// The page shown, from 1.
+        /// </summary>
+        public int CurrentPage { get; protected set; } = 1;
+
+        public int PageSize { get; set; } = 50;
+
+        /// <summary>
+        /// True when more children remain after the current page.
+        /// </summary>
+        public bool CanShowMore { get; protected set; }
+
+        /// <summary>
+        /// Asks for the children to be read again.
+        /// </summary>
+        public void RequestRefresh()
+        {
         }
     }
 }

@@ -1,12 +1,13 @@
 // Stand-in for the platform's Lantedor.Windows.Controls.EmoMessageBox (the message box of the workspace); the control library is not shipped.
 using System;
+using System.Windows;
 
 namespace Lantedor.Windows.Controls
 {
     /// <summary>
     /// The platform's message box. This stand-in shows nothing.
     /// </summary>
-    public static partial class EmoMessageBox
+    public static class EmoMessageBox
     {
         public static void ShowException(Exception exception)
         {
@@ -15,6 +16,8 @@ namespace Lantedor.Windows.Controls
         public static EmoMessageBoxResult Show(string message, string details, string caption, EmoMessageBoxImage image) => new EmoMessageBoxResult();
 
         public static EmoMessageBoxResult Show(string message, string details, string caption, string checkBoxText, EmoMessageBoxImage image, EmoMessageBoxInput input) => new EmoMessageBoxResult();
+
+        public static EmoMessageBoxResult Show(string message, string details, string caption, EmoMessageBoxImage image, Window owner) => new EmoMessageBoxResult();
     }
 
     public enum EmoMessageBoxImage

@@ -7,7 +7,22 @@ namespace Lantedor.Platform.Maps.Common
     /// The color an enumeration value is shown with.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed partial class ColorAttribute : Attribute
+    public sealed class ColorAttribute : Attribute
     {
+        public ColorAttribute(byte a, byte r, byte g, byte b)
+        {
+            A = a;
+            R = r;
+            G = g;
+            B = b;
+        }
+
+        public byte A { get; }
+
+        public byte R { get; }
+
+        public byte G { get; }
+
+        public byte B { get; }
     }
 }

@@ -22,7 +22,7 @@ namespace Lantedor.Platform.Maps.Controls
     /// <summary>
     /// The map canvas of a geographic (or image) map: the map control, its engine, its layers and the views over it.
     /// </summary>
-    public partial class GeographicMapCanvas : MapCanvas, IDisposable
+    public class GeographicMapCanvas : MapCanvas, IDisposable, ILayerSelection
     {
         internal MapControl m_mapCtl;
 
@@ -173,6 +173,11 @@ namespace Lantedor.Platform.Maps.Controls
 
         public void Dispose()
         {
+        }
+
+        public Task InitializeLayersAsync()
+        {
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the map module's own Lantedor.Platform.Maps.Items.Cluster, which was not shipped with the part.
 using System;
+using System.Collections.Generic;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.MapObjects;
+using Lantedor.Synergis.Common.Interfaces.Fields;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Items
@@ -9,7 +11,7 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// The view of a cluster: several map items grouped under one marker.
     /// </summary>
-    public partial class Cluster : MapItem
+    public class Cluster : MapItem
     {
         private readonly MOCluster m_cluster;
 
@@ -24,5 +26,22 @@ namespace Lantedor.Platform.Maps.Items
         {
             return m_cluster;
         }
+
+        /// <summary>
+        /// The map objects grouped under the cluster.
+        /// </summary>
+        public List<IMapObject> Items => m_cluster.Items;
+
+        /// <summary>
+        /// Whether the events of the clustered entities are monitored.
+        /// </summary>
+        public bool MonitorEvents { get; set; }
+
+        /// <summary>
+        /// The event fields the cluster's tile shows, or null.
+        /// </summary>
+        public FieldsCollection Fields { get; set; }
+
+        public bool HasAlarmNotification() => false;
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.Fields;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Items
@@ -9,19 +10,19 @@ namespace Lantedor.Platform.Maps.Items
     /// <summary>
     /// Base of the map items that show an entity.
     /// </summary>
-    public abstract partial class EntityMapItem : MapItem
+    public abstract class EntityMapItem : MapItem
     {
         protected Guid m_entityId;
 
-    protected EntityMapItem(Guid entityId)
-    {
-        m_entityId = entityId;
-    }
+        protected EntityMapItem(Guid entityId)
+        {
+            m_entityId = entityId;
+        }
 
-    protected EntityMapItem(IMapObject mapObject)
-        : base(mapObject)
-    {
-    }
+        protected EntityMapItem(IMapObject mapObject)
+            : base(mapObject)
+        {
+        }
 
         public Guid EntityId
         {
@@ -43,5 +44,12 @@ namespace Lantedor.Platform.Maps.Items
         protected virtual void OnEntityIdChanged()
         {
         }
+
+        protected EntityMapItem()
+        {
+        }
+
+        /// <summary>The event fields the entity's bubble shows.</summary>
+        public FieldsCollection BubbleEntityFields { get; set; }
     }
 }

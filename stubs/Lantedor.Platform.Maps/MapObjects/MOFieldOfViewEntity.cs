@@ -4,7 +4,7 @@ namespace Lantedor.Platform.Maps.MapObjects
     /// <summary>
     /// Base of the map objects that show an entity with a field of view (a camera).
     /// </summary>
-    public abstract partial class MOFieldOfViewEntity : MOEntity
+    public abstract class MOFieldOfViewEntity : MOEntity
     {
         /// <summary>
         /// The serialized data of a field-of-view entity map object.
@@ -20,5 +20,7 @@ namespace Lantedor.Platform.Maps.MapObjects
             {
             }
         }
+
+        public bool ShowFieldOfView { get; set; }
     }
 }

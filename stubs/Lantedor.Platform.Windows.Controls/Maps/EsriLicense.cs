@@ -4,7 +4,14 @@ namespace Lantedor.Platform.Windows.Controls.Maps
     /// <summary>
     /// The Esri licence of the client.
     /// </summary>
-    public partial class EsriLicense
+    public class EsriLicense
     {
+        public string License { get; set; }
+
+        public string ClientId { get; set; }
+
+        public string LicenseCode { get; set; }
+
+        public string LicenseParameters { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
     /// <summary>
     /// A layer of visuals drawn by the timeline.
     /// </summary>
-    public partial class VisualsLayer : FrameworkElement
+    public class VisualsLayer : FrameworkElement
     {
         readonly VisualCollection m_children;
 
@@ -28,6 +28,10 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         public void Clear()
         {
             m_children.Clear();
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

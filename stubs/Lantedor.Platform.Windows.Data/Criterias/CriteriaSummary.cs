@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Windows.Data.Criterias
     /// <summary>
     /// The text that sums a filter's criteria up, with an optional title.
     /// </summary>
-    public partial class CriteriaSummary
+    public class CriteriaSummary
     {
         public CriteriaSummary()
         {
@@ -19,5 +19,10 @@ namespace Lantedor.Synergis.Windows.Data.Criterias
         public string Title { get; }
 
         public string Text { get; }
+
+        public CriteriaSummary(string text)
+            : this(null, text)
+        {
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the host's Lantedor.Synergis.Windows.Data.FeatureManager.FeatureAvailabilityManager; the host is not shipped.
 using System;
 using System.Collections.Generic;
+using Lantedor.FeatureManagement;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Workspace.Interfaces;
 
 namespace Lantedor.Synergis.Windows.Data.FeatureManager
@@ -8,7 +10,7 @@ namespace Lantedor.Synergis.Windows.Data.FeatureManager
     /// <summary>
     /// The features known to the client, by feature id.
     /// </summary>
-    public partial class FeatureAvailabilityManager
+    public class FeatureAvailabilityManager
     {
         readonly Dictionary<Guid, FeatureItem> m_features = new Dictionary<Guid, FeatureItem>();
 
@@ -32,5 +34,47 @@ namespace Lantedor.Synergis.Windows.Data.FeatureManager
         {
             m_features[new Guid(featureGuid)] = item;
         }
+
+        /// <summary>
+        /// Whether every feature of the ids is available.
+        /// </summary>
+        public bool IsAvailable(params string[] featureGuids)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// A feature the manager does not know counts as available.
+        /// </summary>
+        public bool IsAvailable(Guid featureGuid)
+        {
+            FeatureItem item;
+            return !m_features.TryGetValue(featureGuid, out item) || item.IsAvailable;
+        }
+
+        public bool IsAvailable(string featureGuid)
+        {
+            return IsAvailable(new Guid(featureGuid));
+        }
+
+        public bool IsAvailable(ActionType actionType)
+        {
+            return true;
+        }
+
+        public void ChangeAvailability(Guid featureGuid, bool isAvailable)
+        {
+            m_features[featureGuid] = new FeatureItem { IsAvailable = isAvailable };
+        }
+
+        public bool IsFeatureFlagEnabled(AssociatedFeatureFlagAttribute flag)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// True when the features that entities of this type need are available (every type here).
+        /// </summary>
+        public bool IsAvailable(EntityType entityType) => true;
     }
 }

@@ -6,7 +6,10 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that opens the advanced map settings.
     /// </summary>
-    public partial class AdvancedSettingsMenuItem : MenuItem
+    public class AdvancedSettingsMenuItem : MenuItem
     {
+        public AdvancedSettingsMenuItem(MapHost mapHost)
+        {
+        }
     }
 }

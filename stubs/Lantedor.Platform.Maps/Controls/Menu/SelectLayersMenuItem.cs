@@ -6,7 +6,10 @@ namespace Lantedor.Platform.Maps.Controls.Menu
     /// <summary>
     /// The menu item that opens the layer selection.
     /// </summary>
-    public partial class SelectLayersMenuItem : MenuItem
+    public class SelectLayersMenuItem : MenuItem
     {
+        public SelectLayersMenuItem(MapHost mapHost)
+        {
+        }
     }
 }

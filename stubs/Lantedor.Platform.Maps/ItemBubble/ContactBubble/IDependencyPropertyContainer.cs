@@ -4,7 +4,11 @@ namespace Lantedor.Platform.Maps.ItemBubble.ContactBubble
     /// <summary>
     /// A bubble content made of dependency properties.
     /// </summary>
-    public partial interface IDependencyPropertyContainer
+    public interface IDependencyPropertyContainer
     {
+        /// <summary>
+        /// The value of the named property, or null.
+        /// </summary>
+        object this[string name] { get; }
     }
 }

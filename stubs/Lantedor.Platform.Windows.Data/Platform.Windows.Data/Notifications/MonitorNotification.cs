@@ -1,7 +1,10 @@
 // Stand-in for the host's Lantedor.Platform.Windows.Data.Notifications.MonitorNotification; the host is not shipped.
+using System;
+
 namespace Lantedor.Platform.Windows.Data.Notifications
 {
-    public partial class MonitorNotification
+    public class MonitorNotification
     {
+        public Guid Id { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace Lantedor.Platform.Maps.View.Items.Tracking
     /// <summary>
     /// A wall of a map, which blocks the fields of view.
     /// </summary>
-    public partial class WallItem : IFieldOfViewBlockingItem
+    public class WallItem : IFieldOfViewBlockingItem
     {
         public WallItem(List<Point> points)
         {
@@ -16,5 +16,10 @@ namespace Lantedor.Platform.Maps.View.Items.Tracking
         }
 
         public List<Point> Points { get; }
+
+        /// <summary>A wall is drawn from its points and does not rotate.</summary>
+        public bool CanRotate { get; }
+
+        public double Rotation { get; }
     }
 }

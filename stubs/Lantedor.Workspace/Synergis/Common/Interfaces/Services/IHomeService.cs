@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     /// <summary>
     /// The home page's task folders.
     /// </summary>
-    public partial interface IHomeService
+    public interface IHomeService
     {
         IList<IFolderItem> PublicTaskGroup { get; }
 
@@ -19,5 +19,16 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         void Refresh();
 
         bool RetrieveSortedByPublic();
+
+        IList<IFolderItem> PrivateTaskGroup { get; }
+
+        void BuildPrivateTreeViewHierarchy();
+
+        void BuildPublicTreeViewHierarchy();
+
+        /// <summary>
+        /// Moves the saved task from one folder to another; false when it could not be moved.
+        /// </summary>
+        bool MoveUserTask(Guid taskId, Guid destinationFolder, Guid sourceFolder);
     }
 }
