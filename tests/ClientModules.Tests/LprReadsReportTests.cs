@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Lantedor;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
@@ -44,29 +42,14 @@ namespace ClientModules.Tests
                 .Returns(m_cookie);
         }
 
-        private static T RoundTrip<T>(T criteria, out string xml)
-        {
-            var serializer = new XmlSerializer(typeof(T));
-            using (var writer = new StringWriter())
-            {
-                serializer.Serialize(writer, criteria);
-                xml = writer.ToString();
-            }
-
-            using (var reader = new StringReader(xml))
-            {
-                return (T)serializer.Deserialize(reader);
-            }
-        }
-
         [Fact]
         public void Durations_AreSavedAsIso8601Text()
         {
-            var duration = RoundTrip(new DurationCriteria(TimeSpan.FromMinutes(90)), out var xml);
+            var duration = TestXml.RoundTrip(new DurationCriteria(TimeSpan.FromMinutes(90)), out var xml);
             Assert.Contains("Duration=\"PT1H30M\"", xml);
             Assert.Equal(TimeSpan.FromMinutes(90), duration.Duration);
 
-            var duplicate = RoundTrip(new DuplicatePlateCriteria { Distance = 250, MeasurementUnitType = 1, TravelTime = TimeSpan.FromSeconds(45) }, out xml);
+            var duplicate = TestXml.RoundTrip(new DuplicatePlateCriteria { Distance = 250, MeasurementUnitType = 1, TravelTime = TimeSpan.FromSeconds(45) }, out xml);
             Assert.Contains("TravelTime=\"PT45S\"", xml);
             Assert.Equal((250, 1, TimeSpan.FromSeconds(45)), (duplicate.Distance, duplicate.MeasurementUnitType, duplicate.TravelTime));
 
@@ -82,7 +65,7 @@ namespace ClientModules.Tests
             child.Children = new List<EnhancedCriteria> { new EnhancedCriteria { Name = "colour", Id = Guid.NewGuid() } };
             var root = new EnhancedCriteria { Name = "vehicle", Children = new List<EnhancedCriteria> { child, new EnhancedCriteria { Name = "type" } } };
 
-            var read = RoundTrip(root, out var xml);
+            var read = TestXml.RoundTrip(root, out var xml);
 
             Assert.Contains("Children=\"&lt;?xml", xml);
             Assert.Equal(new[] { "make", "type" }, read.Children.Select(c => c.Name));
@@ -101,17 +84,17 @@ namespace ClientModules.Tests
             reasons.AcceptReasons.Add(new MetaFieldFilter { KeyName = "Reason", Values = { "Towed", "Warned" } });
             reasons.AcceptReasons.Add(new MetaFieldFilter { KeyName = "Officer" });
 
-            var read = RoundTrip(reasons, out _);
+            var read = TestXml.RoundTrip(reasons, out _);
 
             Assert.Equal(new[] { "Reason", "Officer" }, read.AcceptReasons.Select(r => r.KeyName));
             Assert.Equal(new[] { "Towed", "Warned" }, read.AcceptReasons[0].Values);
             // A group saved without values (the whole group) stays without values.
             Assert.Empty(read.AcceptReasons[1].Values);
 
-            Assert.Equal("Red,Blue", RoundTrip(new VehicleColorCriteria { Colors = "Red,Blue" }, out var xml).Colors);
+            Assert.Equal("Red,Blue", TestXml.RoundTrip(new VehicleColorCriteria { Colors = "Red,Blue" }, out var xml).Colors);
             Assert.Contains("Colors=\"Red,Blue\"", xml);
-            Assert.Equal("Ford", RoundTrip(new VehicleMakerCriteria { Makers = "Ford" }, out _).Makers);
-            Assert.Equal("Truck", RoundTrip(new VehicleTypeCriteria { Types = "Truck" }, out _).Types);
+            Assert.Equal("Ford", TestXml.RoundTrip(new VehicleMakerCriteria { Makers = "Ford" }, out _).Makers);
+            Assert.Equal("Truck", TestXml.RoundTrip(new VehicleTypeCriteria { Types = "Truck" }, out _).Types);
         }
 
         private LprReadsReport NewReport(Action<LprReadsReportFilter> setFilter)

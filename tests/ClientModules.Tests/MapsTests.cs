@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using System.Xml.Serialization;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Maps.Helpers;
@@ -72,11 +71,7 @@ namespace ClientModules.Tests
                 IsInverted = true,
                 Regions = new List<Wkt.Polygon> { WktSquare(0), WktSquare(10) },
             };
-            var serializer = new XmlSerializer(typeof(LocationCriteria));
-            var xml = new StringWriter();
-            serializer.Serialize(xml, criteria);
-
-            var read = (LocationCriteria)serializer.Deserialize(new StringReader(xml.ToString()));
+            var read = TestXml.RoundTrip(criteria, out _);
 
             Assert.StartsWith("MULTIPOLYGON", read.SerializedRegions);
             Assert.True(read.IsInverted);

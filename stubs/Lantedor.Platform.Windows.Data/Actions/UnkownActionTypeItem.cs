@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Windows.Data.Actions
     /// <summary>
     /// The item of a loaded custom action whose type is not in the list of actions.
     /// </summary>
-    public partial class UnkownActionTypeItem : ActionTypeItem
+    public class UnkownActionTypeItem : ActionTypeItem
     {
         public UnkownActionTypeItem(CustomAction action, IDatastoreProxy proxy)
             : base(action.CustomActionType, action.CustomActionType.ToString(), null)
