@@ -100,22 +100,17 @@ namespace Microsoft.Owin.Hosting
 
             var environment = new Dictionary<string, object>(StringComparer.Ordinal)
             {
-                { "owin.Version", "1.0" },
                 { OwinKeys.RequestMethod, request.HttpMethod },
                 { OwinKeys.RequestScheme, request.Url.Scheme },
                 { OwinKeys.RequestPathBase, string.Empty },
                 { OwinKeys.RequestPath, Uri.UnescapeDataString(request.Url.AbsolutePath) },
                 { OwinKeys.RequestQueryString, request.Url.Query.TrimStart('?') },
-                { "owin.RequestProtocol", "HTTP/" + request.ProtocolVersion },
                 { OwinKeys.RequestHeaders, headers },
                 { OwinKeys.RequestBody, request.InputStream },
                 { OwinKeys.ResponseHeaders, new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase) },
                 { OwinKeys.CallCancelled, CancellationToken.None },
                 { OwinKeys.IsLocal, request.IsLocal },
                 { OwinKeys.RemoteIpAddress, request.RemoteEndPoint?.Address.ToString() },
-                { OwinKeys.RemotePort, request.RemoteEndPoint?.Port.ToString() },
-                { OwinKeys.LocalIpAddress, request.LocalEndPoint?.Address.ToString() },
-                { OwinKeys.LocalPort, request.LocalEndPoint?.Port.ToString() },
             };
             if (request.IsSecureConnection)
             {

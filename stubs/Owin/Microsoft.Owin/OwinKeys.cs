@@ -18,9 +18,6 @@ namespace Microsoft.Owin
         public const string User = "server.User";
         public const string IsLocal = "server.IsLocal";
         public const string RemoteIpAddress = "server.RemoteIpAddress";
-        public const string RemotePort = "server.RemotePort";
-        public const string LocalIpAddress = "server.LocalIpAddress";
-        public const string LocalPort = "server.LocalPort";
         public const string ClientCertificate = "ssl.ClientCertificate";
     }
 }

@@ -42,18 +42,17 @@ namespace System.Web.Http.Owin
                 }
 
                 request.Properties["MS_OwinContext"] = context as OwinContext ?? new OwinContext(context.Environment);
-                request.Properties["MS_OwinEnvironment"] = context.Environment;
                 request.SetRequestContext(new HttpRequestContext
                 {
                     Configuration = _configuration,
                     Principal = owinRequest.User,
-                    ClientCertificate = owinRequest.Get<X509Certificate2>("ssl.ClientCertificate"),
-                    IsLocal = owinRequest.Get<bool>("server.IsLocal"),
+                    ClientCertificate = owinRequest.Get<X509Certificate2>(OwinKeys.ClientCertificate),
+                    IsLocal = owinRequest.Get<bool>(OwinKeys.IsLocal),
                     VirtualPathRoot = "/",
                     Url = new UrlHelper(request),
                 });
 
-                var cancellation = owinRequest.Get<CancellationToken>("owin.CallCancelled");
+                var cancellation = owinRequest.Get<CancellationToken>(OwinKeys.CallCancelled);
                 using (var response = await _invoker.SendAsync(request, cancellation).ConfigureAwait(false))
                 {
                     await SendAsync(context.Response, response).ConfigureAwait(false);
