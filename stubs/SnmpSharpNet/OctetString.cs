@@ -59,10 +59,6 @@ namespace SnmpSharpNet
         /// <summary>Text when every byte is printable, otherwise hex bytes separated by spaces.</summary>
         public override string ToString()
         {
-            if (_data.All(b => b >= 0x20 && b < 0x7F || b == '\r' || b == '\n' || b == '\t'))
-            {
-                return Encoding.ASCII.GetString(_data);
-            }
             if (_data.All(b => b >= 0x20 || b == '\r' || b == '\n' || b == '\t'))
             {
                 try

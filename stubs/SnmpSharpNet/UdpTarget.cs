@@ -37,12 +37,13 @@ namespace SnmpSharpNet
             }
             AgentParameters parameters = (AgentParameters)agentParameters;
             pdu.NewRequestId();
-            SnmpCommunityPacket packet = parameters.Version == SnmpVersion.Ver1 ? (SnmpCommunityPacket)new SnmpV1Packet() : new SnmpV2Packet();
+            Func<SnmpCommunityPacket> newPacket = () => parameters.Version == SnmpVersion.Ver1 ? (SnmpCommunityPacket)new SnmpV1Packet() : new SnmpV2Packet();
+            SnmpCommunityPacket packet = newPacket();
             packet.Community = parameters.Community;
             packet.Pdu = pdu;
             return Exchange(packet.encode(), (buffer, length) =>
             {
-                SnmpCommunityPacket reply = parameters.Version == SnmpVersion.Ver1 ? (SnmpCommunityPacket)new SnmpV1Packet() : new SnmpV2Packet();
+                SnmpCommunityPacket reply = newPacket();
                 reply.decode(buffer, length);
                 return reply.Pdu.RequestId == pdu.RequestId ? reply : null;
             });
