@@ -1,27 +1,19 @@
 // Stand-in for the OWIN libraries' validating contexts of the OAuth provider (not served here): what the
 // token endpoint asks the provider, and the provider's answer (validated, or an error and its description).
-using System.Collections.Generic;
 using System.Security.Claims;
 
 namespace Microsoft.Owin.Security.OAuth
 {
     public abstract class BaseValidatingContext
     {
-        protected BaseValidatingContext(IOwinContext context, OAuthAuthorizationServerOptions options)
+        protected BaseValidatingContext(OAuthAuthorizationServerOptions options)
         {
-            OwinContext = context;
             Options = options;
         }
-
-        public IOwinContext OwinContext { get; }
-
-        public IOwinRequest Request => OwinContext.Request;
 
         public OAuthAuthorizationServerOptions Options { get; }
 
         public bool IsValidated { get; private set; }
-
-        public bool HasError => Error != null;
 
         public string Error { get; private set; }
 
@@ -50,30 +42,24 @@ namespace Microsoft.Owin.Security.OAuth
 
     public class OAuthValidateClientAuthenticationContext : BaseValidatingContext
     {
-        public OAuthValidateClientAuthenticationContext(IOwinContext context, OAuthAuthorizationServerOptions options, string clientId)
-            : base(context, options)
+        public OAuthValidateClientAuthenticationContext(OAuthAuthorizationServerOptions options)
+            : base(options)
         {
-            ClientId = clientId;
         }
-
-        public string ClientId { get; }
     }
 
     public class OAuthGrantResourceOwnerCredentialsContext : BaseValidatingContext
     {
-        public OAuthGrantResourceOwnerCredentialsContext(IOwinContext context, OAuthAuthorizationServerOptions options, string userName, string password, IList<string> scope)
-            : base(context, options)
+        public OAuthGrantResourceOwnerCredentialsContext(OAuthAuthorizationServerOptions options, string userName, string password)
+            : base(options)
         {
             UserName = userName;
             Password = password;
-            Scope = scope;
         }
 
         public string UserName { get; }
 
         public string Password { get; }
-
-        public IList<string> Scope { get; }
 
         /// <summary>The identity the token will carry, once validated.</summary>
         public ClaimsIdentity Identity { get; private set; }

@@ -3,7 +3,6 @@
 // resource owner credentials), and gets a JSON answer holding a bearer token or an OAuth error.
 using System;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
@@ -43,7 +42,7 @@ namespace Microsoft.Owin.Security.OAuth
             }
 
             var form = HttpUtility.ParseQueryString(body);
-            var client = new OAuthValidateClientAuthenticationContext(context, _options, form["client_id"]);
+            var client = new OAuthValidateClientAuthenticationContext(_options);
             await _options.Provider.ValidateClientAuthentication(client).ConfigureAwait(false);
             if (!client.IsValidated)
             {
@@ -57,8 +56,7 @@ namespace Microsoft.Owin.Security.OAuth
                 return;
             }
 
-            var scope = (form["scope"] ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-            var grant = new OAuthGrantResourceOwnerCredentialsContext(context, _options, form["username"], form["password"], scope);
+            var grant = new OAuthGrantResourceOwnerCredentialsContext(_options, form["username"], form["password"]);
             await _options.Provider.GrantResourceOwnerCredentials(grant).ConfigureAwait(false);
             if (!grant.IsValidated || grant.Identity == null)
             {

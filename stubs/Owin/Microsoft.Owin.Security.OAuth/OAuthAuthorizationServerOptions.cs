@@ -22,6 +22,5 @@ namespace Microsoft.Owin.Security.OAuth
 
     public class OAuthBearerAuthenticationOptions
     {
-        public string AuthenticationType { get; set; } = "Bearer";
     }
 }

@@ -18,8 +18,6 @@ namespace Microsoft.Owin
 
         public string Value { get; }
 
-        public bool HasValue => !string.IsNullOrEmpty(Value);
-
         /// <summary>
         /// True when this path is <paramref name="other"/> or lies below it, segment-wise and ignoring case;
         /// <paramref name="remaining"/> is then the rest ("" or "/...").
