@@ -38,8 +38,6 @@ namespace Microsoft.Owin
         IPrincipal User { get; set; }
 
         T Get<T>(string key);
-
-        IOwinRequest Set<T>(string key, T value);
     }
 
     public class OwinRequest : IOwinRequest
@@ -85,10 +83,9 @@ namespace Microsoft.Owin
             return Environment.TryGetValue(key, out value) && value is T ? (T)value : default(T);
         }
 
-        public IOwinRequest Set<T>(string key, T value)
+        private void Set<T>(string key, T value)
         {
             Environment[key] = value;
-            return this;
         }
 
         internal string GetHeader(string name)

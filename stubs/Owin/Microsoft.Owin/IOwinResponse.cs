@@ -2,8 +2,6 @@
 // response side of the OWIN environment.
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
-using System.Threading.Tasks;
 
 namespace Microsoft.Owin
 {
@@ -20,8 +18,6 @@ namespace Microsoft.Owin
         long? ContentLength { get; set; }
 
         Stream Body { get; }
-
-        Task WriteAsync(string text);
     }
 
     public class OwinResponse : IOwinResponse
@@ -70,11 +66,5 @@ namespace Microsoft.Owin
         }
 
         public Stream Body => (Stream)_environment[OwinKeys.ResponseBody];
-
-        public Task WriteAsync(string text)
-        {
-            var bytes = Encoding.UTF8.GetBytes(text);
-            return Body.WriteAsync(bytes, 0, bytes.Length);
-        }
     }
 }
