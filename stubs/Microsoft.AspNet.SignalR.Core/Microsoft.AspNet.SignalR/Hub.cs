@@ -15,19 +15,14 @@ namespace Microsoft.AspNet.SignalR
         public virtual Task OnConnected() => Task.FromResult(0);
 
         public virtual Task OnReconnected() => Task.FromResult(0);
-
-        public virtual Task OnDisconnected(bool stopCalled) => Task.FromResult(0);
     }
 
     public class HubCallerContext
     {
-        public HubCallerContext(string connectionId, NameValueCollection queryString)
+        public HubCallerContext(NameValueCollection queryString)
         {
-            ConnectionId = connectionId;
             QueryString = queryString;
         }
-
-        public string ConnectionId { get; }
 
         public NameValueCollection QueryString { get; }
     }

@@ -11,35 +11,19 @@ namespace Microsoft.AspNet.SignalR
         object GetService(Type serviceType);
 
         IEnumerable<object> GetServices(Type serviceType);
-
-        void Register(Type serviceType, Func<object> activator);
     }
 
+    /// <summary>Nothing registers services with this stand-in, so it has none of its own to give.</summary>
     public class DefaultDependencyResolver : IDependencyResolver
     {
-        private readonly Dictionary<Type, List<Func<object>>> _activators = new Dictionary<Type, List<Func<object>>>();
-
         public virtual object GetService(Type serviceType)
         {
-            List<Func<object>> activators;
-            return _activators.TryGetValue(serviceType, out activators) ? activators.Last()() : null;
+            return null;
         }
 
         public virtual IEnumerable<object> GetServices(Type serviceType)
         {
-            List<Func<object>> activators;
-            return _activators.TryGetValue(serviceType, out activators) ? activators.Select(activator => activator()).ToList() : Enumerable.Empty<object>();
-        }
-
-        public virtual void Register(Type serviceType, Func<object> activator)
-        {
-            List<Func<object>> activators;
-            if (!_activators.TryGetValue(serviceType, out activators))
-            {
-                _activators[serviceType] = activators = new List<Func<object>>();
-            }
-
-            activators.Add(activator);
+            return Enumerable.Empty<object>();
         }
 
         public void Dispose()
