@@ -33,5 +33,14 @@ namespace Lantedor.Sdk
             Entity entity;
             return _entities.TryGetValue(guid, out entity) ? entity : null;
         }
+
+        /// <summary>
+        /// Adds an entity to the system, as the Config Tool does when an administrator creates one (for a plug-in,
+        /// a CustomEntity of its registered type with its settings text); an entity with the same GUID is replaced.
+        /// </summary>
+        public void AddEntity(Entity entity)
+        {
+            _entities[entity.Guid] = entity;
+        }
     }
 }

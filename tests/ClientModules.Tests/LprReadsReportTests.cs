@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Lantedor;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
@@ -10,6 +11,7 @@ using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.Filters;
@@ -163,6 +165,30 @@ namespace ClientModules.Tests
             }));
 
             Assert.Equal(new[] { patroller, rule }, query.QueryEntities);
+        }
+
+        /// <summary>
+        /// The README's example, line for line: the host finds the report by its Report attribute, fills its filter and
+        /// runs it over the report manager of its proxy.
+        /// </summary>
+        [Fact]
+        public void ReadmeExample_TheHostFindsTheReportByItsAttributeAndRunsIt()
+        {
+            var proxy = m_proxy.Object;
+
+            var assembly = Assembly.Load("Lantedor.Synergis.Reporting.AutoVu.Filters");
+            Type[] types;
+            try { types = assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }   // under Mono the WPF filter controls don't load
+            var report = (ReportBase)Activator.CreateInstance(types.Single(t => t?.GetCustomAttribute<ReportAttribute>() != null));
+            report.Proxy = proxy;
+            report.Timeout = TimeSpan.FromSeconds(30);
+            ((LprReadsReportFilter)report.Filter).Plate = new PlateCriteria { Plate = "ABC123" };
+            report.Execute();   // starts a ReadsReportQuery for plate ABC123 on proxy.ReportManager; report.Cookie is its cookie
+
+            Assert.IsType<LprReadsReport>(report);
+            Assert.Equal(m_cookie, report.Cookie);
+            Assert.Equal(new[] { "ABC123" }, (IEnumerable<string>)FilterOn(Assert.IsType<ReadsReportQuery>(m_started), ReadFilter.LicensePlate).Value);
         }
 
         [Fact]

@@ -6,5 +6,7 @@ namespace Lantedor.Sdk.Entities
     public class Entity
     {
         public Guid Guid { get; set; }
+
+        public string Name { get; set; }
     }
 }
