@@ -30,7 +30,6 @@ namespace TelroTo.Business
     /// </summary>
     public partial class UpdateServiceBehavior
     {
-        private const string ProductsAndUpdates = "Products and updates";
         private const string Peers = "Peers";
         private const string MasterAndSlaves = "Master and slaves";
         private const string SecurityCenterIntegration = "Security Center integration";
@@ -41,63 +40,6 @@ namespace TelroTo.Business
         {
             return new NotImplementedException($"{area}: {member} is not implemented yet.");
         }
-
-        #region Products and updates
-
-        /// <summary>
-        /// Never a null task: the host's timer waits on it.
-        /// </summary>
-        public Task<bool> AutoOnlineCheck() => Task.FromException<bool>(NotYet(ProductsAndUpdates));
-
-        public void ExecuteBackgroundActions() => throw NotYet(ProductsAndUpdates);
-
-        public void RaiseProducts() => throw NotYet(ProductsAndUpdates);
-
-        public GusState GetGusState() => throw NotYet(ProductsAndUpdates);
-
-        public GusVersionComparison GetGusVersionComparison(Version version) => throw NotYet(ProductsAndUpdates);
-
-        public DateTime? GetLastOnlineCheck() => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<Update> CheckForUpdate() => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<Product> GetProducts(Func<Product, bool> filter) => throw NotYet(ProductsAndUpdates);
-
-        public Product GetProduct(Guid id) => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<Product> GetUpdatableProducts() => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<Update> GetCachedUpdates(Func<Update, bool> filter = null) => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<Update> GetValidUpdates(IEnumerable<Product> products, IEnumerable<Product> compatibilityProducts, bool includePrerequisites) => throw NotYet(ProductsAndUpdates);
-
-        public Guid StartUpdateDownloads(int[] gpackIds) => throw NotYet(ProductsAndUpdates);
-
-        public Guid StartUpdateInstallations(int[] gpackIds) => throw NotYet(ProductsAndUpdates);
-
-        public UpdateRequest GetUpdateRequest(Guid id) => throw NotYet(ProductsAndUpdates);
-
-        public ProductRelease GetProductRelease(Guid productId, Version version) => throw NotYet(ProductsAndUpdates);
-
-        public IDictionary<GpackItemType, string> GetProductNotes() => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<ProductWarnings> GetUpdateWarnings(List<ProductSelectedUpdate> selectedProducts) => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<GpackItem> GetCurrentUpdateItems() => throw NotYet(ProductsAndUpdates);
-
-        public InstallationRequests GetLatestInstallationResults() => throw NotYet(ProductsAndUpdates);
-
-        public void LocalGusUpdateRequired() => throw NotYet(ProductsAndUpdates);
-
-        public IEnumerable<ProductUpdateInformation> RequireAdditionalInformation(List<ProductUpdateInformation> selectedProducts) => throw NotYet(ProductsAndUpdates);
-
-        public void DownloadAndInstall(ProductUpdateInformations productsToUpdate) => throw NotYet(ProductsAndUpdates);
-
-        public void SendLegacyProductsAndUpdates(LocalProductsAndUpdatesResults localProductsAndUpdates) => throw NotYet(ProductsAndUpdates);
-
-        public void SendLegacyProducts(LocalProductsAndUpdatesResults localProductsAndUpdates) => throw NotYet(ProductsAndUpdates);
-
-        #endregion
 
         #region Peers
 

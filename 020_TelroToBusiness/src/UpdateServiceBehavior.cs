@@ -10,11 +10,14 @@ using TelroTo.Business.Authentication;
 using TelroTo.Business.Authentication.Exceptions;
 using TelroTo.Business.Exceptions;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.Initialization;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
+using TelroTo.Business.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Exceptions;
+using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
 using TelroTo.Core;
@@ -25,8 +28,10 @@ namespace TelroTo.Business
 {
     /// <summary>
     /// The update service behind the web proxy. Its state lives in the data folder: the settings
-    /// (<see cref="SettingsStore"/>) and the password (<see cref="PasswordStore"/>). This part holds
-    /// the start, the sign-in and the settings; the other areas are in the .Areas file.
+    /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
+    /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
+    /// the products and updates are in the .ProductsAndUpdates file, the other areas in the .Areas
+    /// file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -41,26 +46,24 @@ namespace TelroTo.Business
         private readonly ILoggerHelper _logger;
         private readonly SettingsStore _settings;
         private readonly PasswordStore _passwords;
-        private readonly IUpdateWebService _updateWebService;
-        private readonly IAuthenticationService _authenticationService;
-        private readonly IBlobService _blobService;
         private readonly INetworkService _networkService;
         private readonly IGusService _gusService;
         private readonly IMasterService _masterService;
         private readonly ISlaveService _slaveService;
         private readonly Func<IMasterSignalRProxy> _masterSignalRProxy;
 
-        public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords,
-            IUpdateWebService updateWebService, IAuthenticationService authenticationService, IBlobService blobService,
-            INetworkService networkService, IGusService gusService, IMasterService masterService, ISlaveService slaveService,
-            Func<IMasterSignalRProxy> masterSignalRProxy)
+        public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords, UpdateStore updates,
+            IRegistryManager registryManager, Func<Token, IUpdateWebService> updateWebService, Func<IAuthenticationService> authenticationService,
+            Func<IBlobService> blobService, INetworkService networkService, IGusService gusService, IMasterService masterService,
+            ISlaveService slaveService, Func<IMasterSignalRProxy> masterSignalRProxy)
         {
             _logger = logHelperFactory.CreateLoggerHelper(nameof(UpdateServiceBehavior));
             _settings = settings;
             _passwords = passwords;
-            _updateWebService = updateWebService;
-            _authenticationService = authenticationService;
-            _blobService = blobService;
+            _updates = updates;
+            _registryManager = registryManager;
+            _onlineSession = new OnlineSession(logHelperFactory, authenticationService, updateWebService, settings.Options.SecurityCenterSystemId);
+            _gpackDownloader = new GpackDownloader(blobService);
             _networkService = networkService;
             _gusService = gusService;
             _masterService = masterService;

@@ -23,6 +23,7 @@ using TelroTo.OnlineServiceProxy.Security;
 using TelroTo.Web.Proxy;
 using TelroTo.WebApi;
 using Unity;
+using Unity.Resolution;
 using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
 namespace TelroTo.Service
@@ -110,6 +111,7 @@ namespace TelroTo.Service
             options.LogFolder = Folder("LogPath", Path.Combine(options.DataFolder, "Logs"));
             options.OnlineServiceAddress = Address("OnlineServiceAddress");
             options.DownloadCentreAddress = Address("DownloadCentreAddress");
+            options.SecurityCenterSystemId = ServiceSettings.GetString("SecurityCenterSystemId");
             options.FirstCheckWaitTime = ServiceSettings.GetInt("FirstCheckWaitTime", options.FirstCheckWaitTime);
             options.FirstEnrollWaitTime = ServiceSettings.GetInt("FirstEnrollWaitTime", options.FirstEnrollWaitTime);
             options.MaxRequestForwards = ServiceSettings.GetInt("MaxRequestForwards", options.MaxRequestForwards);
@@ -151,6 +153,7 @@ namespace TelroTo.Service
             }));
             container.RegisterInstance(settings);
             container.RegisterInstance(new PasswordStore(settings.DataStore));
+            container.RegisterInstance(new UpdateStore(settings.DataStore));
             container.RegisterType<IMediator, Mediator>();
             container.RegisterRequestHandlers();
             container.RegisterType<IRegistryManager, RegistryManager>();
@@ -164,11 +167,13 @@ namespace TelroTo.Service
             container.RegisterInstance(new SlaveServiceOptions());
             container.RegisterInstance(new MasterSignalRProxyOptions { MasterAddress = masterAddress, GusId = gusId });
             container.RegisterInstance<IEnumerable<ICertificateValidator>>(new ICertificateValidator[0]);
-            container.RegisterInstance(new Token(null, null));
-            container.RegisterSingleton<IUpdateWebService, UpdateWebService>();
-            container.RegisterSingleton<IAuthenticationService, AuthenticationService>();
+            // A token makes its own update web service; the authentication and blob services end
+            // their proxy after each call, so each call takes a new one.
+            container.RegisterType<IUpdateWebService, UpdateWebService>();
+            container.RegisterInstance<Func<Token, IUpdateWebService>>(token => container.Resolve<IUpdateWebService>(new ParameterOverride("token", token)));
+            container.RegisterType<IAuthenticationService, AuthenticationService>();
             container.RegisterSingleton<INetworkService, NetworkService>();
-            container.RegisterSingleton<IBlobService, BlobService>();
+            container.RegisterType<IBlobService, BlobService>();
             container.RegisterSingleton<IGusService, GusService>();
             container.RegisterSingleton<IMasterService, MasterService>();
             container.RegisterSingleton<ISlaveService, SlaveService>();

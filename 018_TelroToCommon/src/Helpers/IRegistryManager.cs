@@ -12,5 +12,11 @@ namespace TelroTo.Common.Helpers
         /// installed.
         /// </summary>
         Version GetProductVersionByProductName(string productName);
+
+        /// <summary>
+        /// The installed version of the first product whose display name matches the pattern (a
+        /// regular expression, case ignored), or null when none is installed.
+        /// </summary>
+        Version GetProductVersionByProductNamePattern(string productNamePattern);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 using Microsoft.Win32;
 
@@ -14,6 +15,16 @@ namespace TelroTo.Common.Helpers
 
         public Version GetProductVersionByProductName(string productName)
         {
+            return GetProductVersion(displayName => string.Equals(displayName, productName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Version GetProductVersionByProductNamePattern(string productNamePattern)
+        {
+            return GetProductVersion(displayName => displayName != null && Regex.IsMatch(displayName, productNamePattern, RegexOptions.IgnoreCase));
+        }
+
+        private static Version GetProductVersion(Func<string, bool> isProduct)
+        {
             using (var uninstall = Registry.LocalMachine.OpenSubKey(UninstallKey))
             {
                 if (uninstall == null)
@@ -25,7 +36,7 @@ namespace TelroTo.Common.Helpers
                 {
                     using (var product = uninstall.OpenSubKey(name))
                     {
-                        if (string.Equals(product?.GetValue("DisplayName") as string, productName, StringComparison.OrdinalIgnoreCase)
+                        if (product != null && isProduct(product.GetValue("DisplayName") as string)
                             && Version.TryParse(product.GetValue("DisplayVersion") as string, out var version))
                         {
                             return version;

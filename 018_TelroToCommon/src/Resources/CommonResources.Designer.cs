@@ -102,6 +102,7 @@ namespace TelroTo.Common.Resources
         public static string STE_UNABLE_TO_RECRUIT_MACHINE_DUE_TO_UNKNOWN_ERROR => ResourceManager.GetString(nameof(STE_UNABLE_TO_RECRUIT_MACHINE_DUE_TO_UNKNOWN_ERROR), Culture);
         public static string STE_UPDATE_USING_BUILT_IN_WINDOWS_UPDATE_SERVICE => ResourceManager.GetString(nameof(STE_UPDATE_USING_BUILT_IN_WINDOWS_UPDATE_SERVICE), Culture);
         public static string STE_UP_TO_DATE => ResourceManager.GetString(nameof(STE_UP_TO_DATE), Culture);
+        public static string STE_WARNING_PREREQUISITE_REQUIRED => ResourceManager.GetString(nameof(STE_WARNING_PREREQUISITE_REQUIRED), Culture);
         public static string SignalRRefreshPage => ResourceManager.GetString(nameof(SignalRRefreshPage), Culture);
         public static string WebProxyNullReferenceException => ResourceManager.GetString(nameof(WebProxyNullReferenceException), Culture);
     }

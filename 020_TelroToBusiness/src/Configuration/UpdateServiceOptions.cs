@@ -30,6 +30,12 @@ namespace TelroTo.Business.Configuration
         public Uri DownloadCentreAddress { get; set; }
 
         /// <summary>
+        /// The Security Center system whose machines this update service updates, by which the
+        /// online service issues its tokens and selects its updates; none outside a system.
+        /// </summary>
+        public string SecurityCenterSystemId { get; set; }
+
+        /// <summary>
         /// Address of the main update service; empty for a standalone one, this machine's own for
         /// the main one.
         /// </summary>

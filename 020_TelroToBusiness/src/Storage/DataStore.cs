@@ -1,5 +1,6 @@
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace TelroTo.Business.Storage
 {
@@ -8,6 +9,16 @@ namespace TelroTo.Business.Storage
     /// </summary>
     public class DataStore
     {
+        /// <summary>
+        /// Versions as text, and the class of a value kept where its base class is declared (the
+        /// kinds of updates).
+        /// </summary>
+        private static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            Converters = { new VersionConverter() }
+        };
+
         private readonly object _lock = new object();
         private readonly string _folder;
 
@@ -25,7 +36,7 @@ namespace TelroTo.Business.Storage
             lock (_lock)
             {
                 var path = Path.Combine(_folder, fileName);
-                return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) ?? new T() : new T();
+                return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path), JsonSettings) ?? new T() : new T();
             }
         }
 
@@ -37,7 +48,7 @@ namespace TelroTo.Business.Storage
             lock (_lock)
             {
                 var path = Path.Combine(_folder, fileName);
-                File.WriteAllText(path + ".new", JsonConvert.SerializeObject(value, Formatting.Indented));
+                File.WriteAllText(path + ".new", JsonConvert.SerializeObject(value, Formatting.Indented, JsonSettings));
                 if (File.Exists(path))
                 {
                     File.Delete(path);

@@ -69,8 +69,9 @@ namespace TelroTo.WebApi.Controllers.Api
                 return new SeeOtherResult(Request);
             }
 
+            // Under Mono a path that starts with '/' would read as an absolute file URI.
             Uri uri;
-            if (!Uri.TryCreate(location, UriKind.RelativeOrAbsolute, out uri))
+            if (!Uri.TryCreate(location, location.StartsWith("/") ? UriKind.Relative : UriKind.RelativeOrAbsolute, out uri))
             {
                 throw new ArgumentException("Invalid location.", nameof(location));
             }
