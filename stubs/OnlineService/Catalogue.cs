@@ -83,9 +83,12 @@ namespace OnlineService
 
                 gpack.Size = gpack.Size ?? file.Length;
                 gpack.Hash = gpack.Hash ?? ComputeHash(file.FullName);
-                if (catalogue.Products.All(product => product.Id != gpack.ProductId))
+                if (catalogue.Products.All(product => product.Id != gpack.ProductId)
+                    || (gpack.Prerequisite is int prerequisite && catalogue.FindGpack(prerequisite) == null)
+                    || !Version.TryParse(gpack.Version, out _)
+                    || gpack.Compatibility.Any(compatibility => !Version.TryParse(compatibility.MinimumVersion, out _)))
                 {
-                    throw new InvalidDataException($"Gpack {gpack.Id}: no product {gpack.ProductId} in the catalogue.");
+                    throw new InvalidDataException($"Gpack {gpack.Id}: a product or prerequisite that the catalogue lacks, or a version that is none.");
                 }
             }
 

@@ -417,7 +417,7 @@ namespace OnlineService
         {
             using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
             {
-                return JsonConvert.DeserializeObject<T>(reader.ReadToEnd(), JsonSettings);
+                return JsonConvert.DeserializeObject<T>(reader.ReadToEnd(), JsonSettings) ?? throw new JsonSerializationException("No request body.");
             }
         }
 
