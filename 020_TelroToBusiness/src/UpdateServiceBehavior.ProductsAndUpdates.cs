@@ -122,7 +122,7 @@ namespace TelroTo.Business
 
         public GusState GetGusState()
         {
-            return new GusState { UpdateState = _updateServiceState, Version = GetType().Assembly.GetName().Version };
+            return new GusState { UpdateState = _updateServiceState, Version = typeof(UpdateServiceBehavior).Assembly.GetName().Version };
         }
 
         public GusVersionComparison GetGusVersionComparison(Version version)
@@ -292,7 +292,7 @@ namespace TelroTo.Business
                     ProductType = group.Key,
                     Warnings = group.Select(update => GetPrerequisite(updates, update))
                         .Where(prerequisite => prerequisite != null && !checkedIds.Contains(prerequisite.Id) && IsNewer(prerequisite, products))
-                        .Select(prerequisite => string.Format(CommonResources.STE_WARNING_PREREQUISITE_REQUIRED, prerequisite.Name))
+                        .Select(prerequisite => string.Format(CommonResources.STE_WARNING_PREREQUISITE_REQUIRED, prerequisite.DisplayName ?? prerequisite.Name))
                         .ToList()
                 })
                 .Where(warnings => warnings.Warnings.Any())
@@ -431,7 +431,7 @@ namespace TelroTo.Business
 
         private bool Download(GpackItem item, Update update, bool isDownloadOnly)
         {
-            SetProgress(item, update, InstallationProgress.InProgress, UpdateOperation.Download, UpdateStatus.Started, UpdateResult.None);
+            Begin(item, update, UpdateOperation.Download);
             var error = _gpackDownloader.Download(update.DownloadUrl, update.FileSize, update.Hash, item.GpackLocation,
                 percentage => _updates.Update(updates => updates.Updates.Where(u => u.Id == update.Id).ToList().ForEach(u => u.State.ProgressPercentage = percentage)), out var detail);
             return End(item, update, UpdateOperation.Download, error, detail, isDownloadOnly ? InstallationProgress.Success : InstallationProgress.Waiting);
@@ -439,17 +439,17 @@ namespace TelroTo.Business
 
         private bool Install(GpackItem item, Update update)
         {
-            SetProgress(item, update, InstallationProgress.InProgress, UpdateOperation.Install, UpdateStatus.Started, UpdateResult.None);
+            Begin(item, update, UpdateOperation.Install);
             var error = _gpackInstaller.Install(item.GpackLocation, (update as GenericUpdate)?.InstallationInstructions, out var detail);
             return End(item, update, UpdateOperation.Install, error, detail, InstallationProgress.Success);
         }
 
-        private void SetProgress(GpackItem item, Update update, InstallationProgress progress, UpdateOperation operation, UpdateStatus status, UpdateResult result)
+        private void Begin(GpackItem item, Update update, UpdateOperation operation)
         {
             _updates.Update(updates =>
             {
-                item.InstallationState = progress;
-                updates.Updates.Where(u => u.Id == update.Id).ToList().ForEach(u => u.State = new UpdateState { Operation = operation, Status = status, Result = result });
+                item.InstallationState = InstallationProgress.InProgress;
+                updates.Updates.Where(u => u.Id == update.Id).ToList().ForEach(u => u.State = new UpdateState { Operation = operation, Status = UpdateStatus.Started });
             });
         }
 

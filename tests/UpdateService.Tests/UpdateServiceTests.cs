@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Sockets;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -27,30 +24,19 @@ namespace UpdateService.Tests
         private const string Password = "Secret-123";
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "UpdateServiceTests-" + Guid.NewGuid());
-        private readonly int _httpPort = FreePort();
-        private readonly int _httpsPort = FreePort();
+        private readonly ServiceProcess _service;
         private readonly HttpClient _client;
-        private Process _service;
 
         public UpdateServiceTests()
         {
             Directory.CreateDirectory(_folder);
-            var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => true };
-            _client = new HttpClient(handler) { BaseAddress = new Uri($"https://127.0.0.1:{_httpsPort}/") };
+            _service = new ServiceProcess(_folder);
+            _client = _service.Client;
         }
 
         public void Dispose()
         {
-            _client.Dispose();
-            Stop();
-            var settings = Path.Combine(_folder, "data", "settings.json");
-            using (var store = new X509Store(StoreName.My, StoreLocation.LocalMachine))
-            {
-                // The certificate the service made for itself.
-                store.Open(OpenFlags.ReadWrite);
-                store.RemoveRange(store.Certificates.Find(X509FindType.FindByThumbprint, File.Exists(settings) ? JObject.Parse(File.ReadAllText(settings))["GusCertificateThumbprint"].Value<string>() ?? "" : "", false));
-            }
-
+            _service.Dispose();
             Directory.Delete(_folder, true);
         }
 
@@ -94,7 +80,7 @@ namespace UpdateService.Tests
             using (var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
             {
                 // After a sign-in too, plain HTTP is sent to the HTTPS port of the settings file.
-                Assert.Equal(_httpsPort, (await http.GetAsync($"http://127.0.0.1:{_httpPort}/api/v5/settings")).Headers.Location.Port);
+                Assert.Equal(_service.HttpsPort, (await http.GetAsync($"http://127.0.0.1:{_service.HttpPort}/api/v5/settings")).Headers.Location.Port);
             }
 
             var settings = await GetJsonAsync("api/v5/settings");
@@ -107,57 +93,20 @@ namespace UpdateService.Tests
             Assert.Equal(0, (await GetJsonAsync("Web/Login/GusInitialization"))["GusInitializationType"].Value<int>());
         }
 
-        private async Task StartAsync(string logLevel)
+        private Task StartAsync(string logLevel)
         {
-            var settingsFile = Path.Combine(_folder, "service.config");
-            File.WriteAllText(settingsFile, $@"<configuration><appSettings>
-  <add key=""WebApiPort"" value=""{_httpPort}"" /><add key=""HttpsWebApiPort"" value=""{_httpsPort}"" />
-  <add key=""DataFolder"" value=""data"" /><add key=""LogLevel"" value=""{logLevel}"" /><add key=""MasterAddress"" value=""127.0.0.1"" />
-  <add key=""OnlineServiceAddress"" value=""http://127.0.0.1:{_httpPort}/"" /><add key=""DownloadCentreAddress"" value=""http://127.0.0.1:{_httpPort}/"" />
-</appSettings></configuration>");
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelroTo.Service.exe");
-            _service = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{settingsFile}\"") { UseShellExecute = false, RedirectStandardInput = true });
-            for (var attempt = 0; attempt < 360; attempt++)
-            {
-                try
-                {
-                    if ((await _client.GetAsync("Web/Login/GusInitialization")).IsSuccessStatusCode)
-                    {
-                        return;
-                    }
-                }
-                catch (HttpRequestException)
-                {
-                }
-
-                Assert.False(_service.HasExited, "The update service ended.");
-                await Task.Delay(500);
-            }
-
-            throw new TimeoutException("The update service did not answer.");
+            _service.Settings["LogLevel"] = logLevel;
+            return _service.StartAsync();
         }
 
-        /// <summary>The end of its standard input stops the service.</summary>
         private void Stop()
         {
-            if (_service == null)
-            {
-                return;
-            }
-
-            _service.StandardInput.Close();
-            if (!_service.WaitForExit(30000))
-            {
-                _service.Kill();
-            }
-
-            _service = null;
+            _service.Stop();
         }
 
-        private async Task<string> SignInAsync(string password)
+        private Task<string> SignInAsync(string password)
         {
-            var response = await _client.PostAsync("Token", new StringContent($"grant_type=password&username=admin&password={password}", Encoding.UTF8, "application/x-www-form-urlencoded"));
-            return response.IsSuccessStatusCode ? JObject.Parse(await response.Content.ReadAsStringAsync())["access_token"].Value<string>() : null;
+            return _service.SignInAsync(password);
         }
 
         private async Task<JObject> GetJsonAsync(string path)
