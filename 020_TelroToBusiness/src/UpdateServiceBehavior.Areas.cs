@@ -124,53 +124,5 @@ namespace TelroTo.Business
         public Task<IEnumerable<CertificateResult>> GetCertificates(CertificatesRequest certificatesRequest) => throw NotYet(Certificates);
 
         #endregion
-
-        #region Security Center integration
-
-        public ClaimsIdentity Authenticate(string securityCenterWebToken) => throw NotYet(SecurityCenterIntegration);
-
-        public void ValidateAllCredentials(Dictionary<int, string> errors) => throw NotYet(SecurityCenterIntegration);
-
-        public DateTime? GetLatestSuccessfulLicenseRefresh() => throw NotYet(SecurityCenterIntegration);
-
-        public void ScInstallationComplete() => throw NotYet(SecurityCenterIntegration);
-
-        public void ScInstallationComplete(ScInstallationArguments arguments) => throw NotYet(SecurityCenterIntegration);
-
-        public void SoftwareInstallationCompleted(SoftwareInstallationArguments arguments) => throw NotYet(SecurityCenterIntegration);
-
-        public MasterGusEndpoints GetMasterGusEndpoints(Uri requestUri) => throw NotYet(SecurityCenterIntegration);
-
-        public void UpdateSecurityCenterAdditionalInformation(Dictionary<string, string> additionalInformation) => throw NotYet(SecurityCenterIntegration);
-
-        public void VerifySystem() => throw NotYet(SecurityCenterIntegration);
-
-        public SystemVerificationResult GetSystemVerificationResult() => throw NotYet(SecurityCenterIntegration);
-
-        #endregion
-
-        #region Notifications and diagnostics
-
-        public ClaimsIdentity Authenticate(string userName, string password, string debugApiKey) => throw NotYet(NotificationsAndDiagnostics);
-
-        public IEnumerable<Notification> GetNotifications() => throw NotYet(NotificationsAndDiagnostics);
-
-        public IEnumerable<DiagnosticEntry> GetDiagnostics() => throw NotYet(NotificationsAndDiagnostics);
-
-        public IEnumerable<DiagnosticAlert> GetDiagnosticAlerts(IEnumerable<DiagnosticType> diagnosticTypes) => throw NotYet(NotificationsAndDiagnostics);
-
-        public IEnumerable<CompatibilityAlert> GetCompatibilityAlerts(IEnumerable<AlertLevel> alertLevels) => throw NotYet(NotificationsAndDiagnostics);
-
-        public bool DisableInternet(string token) => throw NotYet(NotificationsAndDiagnostics);
-
-        public bool EnableInternet(string token) => throw NotYet(NotificationsAndDiagnostics);
-
-        public bool DeleteGpackFolder(string token) => throw NotYet(NotificationsAndDiagnostics);
-
-        public UpdateServiceState GetUpdateServiceState(string token) => throw NotYet(NotificationsAndDiagnostics);
-
-        public bool IsCheckForUpdateTokenValid(string token) => throw NotYet(NotificationsAndDiagnostics);
-
-        #endregion
     }
 }

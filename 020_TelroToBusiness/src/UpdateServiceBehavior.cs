@@ -30,8 +30,9 @@ namespace TelroTo.Business
     /// The update service behind the web proxy. Its state lives in the data folder: the settings
     /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
     /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
-    /// the products and updates are in the .ProductsAndUpdates file, the other areas in the .Areas
-    /// file.
+    /// the products and updates are in the .ProductsAndUpdates file, the Security Center integration
+    /// in the .SecurityCenter file, the notifications and diagnostics in the .Diagnostics file, the
+    /// other areas in the .Areas file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -63,7 +64,7 @@ namespace TelroTo.Business
             _updates = updates;
             _registryManager = registryManager;
             _onlineSession = new OnlineSession(logHelperFactory, authenticationService, updateWebService, settings.Options.SecurityCenterSystemId);
-            _gpackDownloader = new GpackDownloader(blobService);
+            _gpackDownloader = new GpackDownloader(() => _onlineSession.IsInternetDisabled ? throw new WebException(CommonResources.CannotConnectToServer) : blobService());
             _networkService = networkService;
             _gusService = gusService;
             _masterService = masterService;
@@ -401,8 +402,7 @@ namespace TelroTo.Business
             Apply(errors, ConfigurationErrors.WebProxy, configuration.WebProxyChange?.Modify == true ? configuration.WebProxyChange : null, SaveWebProxy);
             Apply(errors, ConfigurationErrors.Workstations, configuration.WorkstationsToAdd?.Count > 0 || configuration.WorkstationsToDelete?.Count > 0 ? configuration : null, change =>
                 throw new NotImplementedException("Master and slaves: the workstations of the main update service."));
-            Apply(errors, ConfigurationErrors.SecurityCenterCredentials, configuration.SecurityCenterCredentials?.ModifyServerAdminPassword == true ? configuration.SecurityCenterCredentials : null, change =>
-                throw new NotImplementedException("Security Center integration: the Server Admin password."));
+            Apply(errors, ConfigurationErrors.SecurityCenterCredentials, configuration.SecurityCenterCredentials?.ModifyServerAdminPassword == true ? configuration.SecurityCenterCredentials : null, SaveServerAdminPassword);
             return errors;
         }
 

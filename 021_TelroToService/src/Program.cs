@@ -112,6 +112,7 @@ namespace TelroTo.Service
             options.OnlineServiceAddress = Address("OnlineServiceAddress");
             options.DownloadCentreAddress = Address("DownloadCentreAddress");
             options.SecurityCenterSystemId = ServiceSettings.GetString("SecurityCenterSystemId");
+            options.DebugApiKey = ServiceSettings.GetString("DebugApiKey");
             options.FirstCheckWaitTime = ServiceSettings.GetInt("FirstCheckWaitTime", options.FirstCheckWaitTime);
             options.FirstEnrollWaitTime = ServiceSettings.GetInt("FirstEnrollWaitTime", options.FirstEnrollWaitTime);
             options.MaxRequestForwards = ServiceSettings.GetInt("MaxRequestForwards", options.MaxRequestForwards);

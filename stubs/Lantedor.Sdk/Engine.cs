@@ -1,6 +1,7 @@
 // Stand-in for the SDK's engine (Workspace.Sdk), the client's link to the system's entities and actions (the host SDK is not shipped).
 using System;
 using System.Collections.Generic;
+using System.Text;
 using Lantedor.Sdk.Entities;
 
 namespace Lantedor.Sdk
@@ -25,6 +26,28 @@ namespace Lantedor.Sdk
         public bool LogOn(string directory, string userName, string password)
         {
             return !string.IsNullOrEmpty(userName);
+        }
+
+        /// <summary>
+        /// The user to whom the system's directory gave this web token (the token of a signed-in user for the
+        /// system's web services), or null when the directory did not give it. The stand-in has no directory to
+        /// ask: its tokens name their user and directory (the Base64 of the UTF-8 text "user@directory"), and a
+        /// token is taken as given by the directory it names.
+        /// </summary>
+        public string GetWebTokenUserName(string directory, string webToken)
+        {
+            string text;
+            try
+            {
+                text = Encoding.UTF8.GetString(Convert.FromBase64String(webToken ?? string.Empty));
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+
+            int at = text.LastIndexOf('@');
+            return at > 0 && string.Equals(text.Substring(at + 1), directory, StringComparison.OrdinalIgnoreCase) ? text.Substring(0, at) : null;
         }
 
         /// <summary>The entity with this GUID, or null when the system has none.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelroTo.Business;
@@ -40,43 +38,30 @@ namespace UpdateService.Tests
         private const int Completed = 3;
         private const int Failed = 4;
 
-        /// <summary>The stand-in's build, beside this one: stubs/OnlineService/bin/{configuration}.</summary>
-        private static readonly string OnlineServiceFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
-            "stubs", "OnlineService", "bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name));
-
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ProductsAndUpdatesTests-" + Guid.NewGuid());
-        private readonly string _catalogue;
-        private readonly string _onlineServiceAddress = $"http://127.0.0.1:{UpdateServiceTests.FreePort()}/";
+        private readonly OnlineServiceProcess _onlineService;
         private readonly ServiceProcess _service;
-        private Process _onlineService;
 
         public ProductsAndUpdatesTests()
         {
-            _catalogue = Path.Combine(_folder, "catalogue");
-            Directory.CreateDirectory(_catalogue);
-            foreach (var file in Directory.GetFiles(Path.Combine(OnlineServiceFolder, "catalogue")))
-            {
-                File.Copy(file, Path.Combine(_catalogue, Path.GetFileName(file)));
-            }
-
+            _onlineService = new OnlineServiceProcess(_folder);
             _service = new ServiceProcess(_folder);
-            _service.Settings["OnlineServiceAddress"] = _onlineServiceAddress;
-            _service.Settings["DownloadCentreAddress"] = _onlineServiceAddress;
-            _service.Environment["MONO_REGISTRY_PATH"] = Path.Combine(_folder, "registry");
+            _service.Settings["OnlineServiceAddress"] = _onlineService.Address;
+            _service.Settings["DownloadCentreAddress"] = _onlineService.Address;
         }
 
         public void Dispose()
         {
             _service.Dispose();
-            StopOnlineService();
+            _onlineService.Dispose();
             Directory.Delete(_folder, true);
         }
 
         [Fact]
         public async Task ProductsAreTheUninstallEntriesThatTheOnlineServiceNames()
         {
-            Register(DoorPlugin, "Lantedor Door Plugin", "1.1.0");
-            Register("another", "Another Program", "3.0");
+            _service.RegisterProduct(DoorPlugin, "Lantedor Door Plugin", "1.1.0");
+            _service.RegisterProduct("another", "Another Program", "3.0");
             await StartAsync();
 
             var product = Assert.Single(await GetJsonAsync<JArray>("api/v5/products"));
@@ -91,7 +76,7 @@ namespace UpdateService.Tests
             await StartAsync();
             foreach (var (installed, gpackIds) in new[] { ("1.0.0", new[] { 1101, 1102 }), ("1.1.0", new[] { 1102 }), ("1.2.0", new int[0]) })
             {
-                Register(DoorPlugin, "Lantedor Door Plugin", installed);
+                _service.RegisterProduct(DoorPlugin, "Lantedor Door Plugin", installed);
                 var refresh = await PostJsonAsync("api/v5/product-updates/refresh", null);
 
                 Assert.Equal(HttpStatusCode.SeeOther, refresh.StatusCode);
@@ -103,10 +88,10 @@ namespace UpdateService.Tests
         [Fact]
         public async Task DownloadPutsTheCheckedFileInTheDownloadFolder()
         {
-            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_catalogue, "catalogue.json")));
+            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json")));
             catalogue["Gpacks"].Single(gpack => gpack["Id"].Value<int>() == 1101)["Hash"] = new string('0', 64);
-            File.WriteAllText(Path.Combine(_catalogue, "catalogue.json"), catalogue.ToString());
-            Register(DoorPlugin, "Lantedor Door Plugin", "1.0.0");
+            File.WriteAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json"), catalogue.ToString());
+            _service.RegisterProduct(DoorPlugin, "Lantedor Door Plugin", "1.0.0");
             await StartAsync();
             await PostJsonAsync("api/v5/product-updates/refresh", null);
 
@@ -115,7 +100,7 @@ namespace UpdateService.Tests
 
             var downloadFolder = Path.Combine(_folder, "data", "gpacks");
             Assert.Equal(Completed, downloaded);
-            Assert.Equal(File.ReadAllBytes(Path.Combine(_catalogue, "door-plugin-1.2.0.zip")), File.ReadAllBytes(Path.Combine(downloadFolder, "door-plugin-1.2.0.zip")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_onlineService.Catalogue, "door-plugin-1.2.0.zip")), File.ReadAllBytes(Path.Combine(downloadFolder, "door-plugin-1.2.0.zip")));
             Assert.Equal(Failed, wrongHash);
             Assert.False(File.Exists(Path.Combine(downloadFolder, "door-plugin-1.1.0.zip")));
         }
@@ -124,13 +109,13 @@ namespace UpdateService.Tests
         public async Task InstallationRunsTheSetupAndTheVersionChanges()
         {
             // A package whose setup can't read what it installs.
-            using (var package = ZipFile.Open(Path.Combine(_catalogue, "door-plugin-1.1.0.zip"), ZipArchiveMode.Update))
+            using (var package = ZipFile.Open(Path.Combine(_onlineService.Catalogue, "door-plugin-1.1.0.zip"), ZipArchiveMode.Update))
             using (var productFile = new StreamWriter(package.GetEntry("product.txt").Open()))
             {
                 productFile.Write("Version=none");
             }
 
-            Register(DoorPlugin, "Lantedor Door Plugin", "1.0.0");
+            _service.RegisterProduct(DoorPlugin, "Lantedor Door Plugin", "1.0.0");
             await StartAsync();
             await PostJsonAsync("api/v5/product-updates/refresh", null);
 
@@ -144,14 +129,14 @@ namespace UpdateService.Tests
         [Fact]
         public async Task AnOnlineServiceThatRefusesTheTokenOrIsDownFailsTheRefresh()
         {
-            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_catalogue, "catalogue.json")));
+            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json")));
             catalogue["Systems"] = new JArray("ANOTHER-SYSTEM");
-            File.WriteAllText(Path.Combine(_catalogue, "catalogue.json"), catalogue.ToString());
+            File.WriteAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json"), catalogue.ToString());
             _service.Settings["SecurityCenterSystemId"] = "THIS-SYSTEM";
             await StartAsync();
 
             var refused = await PostJsonAsync("api/v5/product-updates/refresh", null);
-            StopOnlineService();
+            _onlineService.Stop();
             var down = await PostJsonAsync("api/v5/product-updates/refresh", null);
 
             Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
@@ -171,13 +156,13 @@ namespace UpdateService.Tests
         [InlineData("THIS-SYSTEM", "e1f0d5a2-31b4-4c07-9d58-0c2f7e6a9b11", 3)]
         public async Task ValidUpdatesRefusedAreGenericExceptionsWithTheirCode(string systemId, string productId, int errorCode)
         {
-            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_catalogue, "catalogue.json")));
+            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json")));
             catalogue["SupportManagedSystems"] = new JArray("SUPPORT-SYSTEM");
-            File.WriteAllText(Path.Combine(_catalogue, "catalogue.json"), catalogue.ToString());
-            await StartOnlineServiceAsync();
+            File.WriteAllText(Path.Combine(_onlineService.Catalogue, "catalogue.json"), catalogue.ToString());
+            await _onlineService.StartAsync();
             var logs = new LogHelperFactory(Path.Combine(_folder, "logs"));
             var settings = new SettingsStore(new UpdateServiceOptions { DataFolder = Path.Combine(_folder, "data"), SecurityCenterSystemId = systemId });
-            var online = new Uri(_onlineServiceAddress);
+            var online = new Uri(_onlineService.Address);
             var behavior = new UpdateServiceBehavior(logs, settings, new PasswordStore(settings.DataStore), new UpdateStore(settings.DataStore), new RegistryManager(),
                 token => new UpdateWebService(logs, Mapping.Helper, new UpdateWebServiceOptions { BaseAddress = online }, token),
                 () => new AuthenticationService(logs, Mapping.Helper, new AuthenticationServiceOptions { BaseAddress = online }),
@@ -190,71 +175,14 @@ namespace UpdateService.Tests
         }
 
         /// <summary>
-        /// The uninstall entry of a product as Mono's file registry keeps it, under the key of the
-        /// product's id as the setups write it.
-        /// </summary>
-        private void Register(string key, string displayName, string displayVersion)
-        {
-            var folder = Path.Combine(_folder, "registry", "LocalMachine", "software", "microsoft", "windows", "currentversion", "uninstall", $"{{{key}}}");
-            Directory.CreateDirectory(folder);
-            new XElement("values",
-                new XElement("value", new XAttribute("name", "DisplayName"), new XAttribute("type", "string"), displayName),
-                new XElement("value", new XAttribute("name", "DisplayVersion"), new XAttribute("type", "string"), displayVersion)).Save(Path.Combine(folder, "values.xml"));
-        }
-
-        /// <summary>
         /// The online service, then the update service with its main password set, signed in.
         /// </summary>
         private async Task StartAsync()
         {
-            await StartOnlineServiceAsync();
+            await _onlineService.StartAsync();
             await _service.StartAsync();
             await PostJsonAsync("api/v5/settings/initialize-main-password", new { Password, SecurityCenterUsername = "admin", SecurityCenterPassword = "" });
             _service.Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await _service.SignInAsync(Password));
-        }
-
-        private async Task StartOnlineServiceAsync()
-        {
-            var exe = Path.Combine(OnlineServiceFolder, "OnlineService.exe");
-            _onlineService = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{_catalogue}\" {_onlineServiceAddress} {_onlineServiceAddress}") { UseShellExecute = false, RedirectStandardInput = true });
-            using (var client = new HttpClient())
-            {
-                for (var attempt = 0; attempt < 120; attempt++)
-                {
-                    try
-                    {
-                        if ((await client.GetAsync(_onlineServiceAddress + "api/version")).IsSuccessStatusCode)
-                        {
-                            return;
-                        }
-                    }
-                    catch (HttpRequestException)
-                    {
-                    }
-
-                    Assert.False(_onlineService.HasExited, "The online service ended.");
-                    await Task.Delay(500);
-                }
-            }
-
-            throw new TimeoutException("The online service did not answer.");
-        }
-
-        /// <summary>The end of its standard input stops the online service.</summary>
-        private void StopOnlineService()
-        {
-            if (_onlineService == null)
-            {
-                return;
-            }
-
-            _onlineService.StandardInput.Close();
-            if (!_onlineService.WaitForExit(30000))
-            {
-                _onlineService.Kill();
-            }
-
-            _onlineService = null;
         }
 
         /// <summary>

@@ -37,6 +37,7 @@ namespace UpdateService.Tests
                 { "OnlineServiceAddress", $"http://127.0.0.1:{HttpPort}/" },
                 { "DownloadCentreAddress", $"http://127.0.0.1:{HttpPort}/" }
             };
+            Environment["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry");
         }
 
         public string Folder { get; }
@@ -54,7 +55,7 @@ namespace UpdateService.Tests
         public Dictionary<string, string> Settings { get; }
 
         /// <summary>
-        /// Environment variables of the service's process.
+        /// Environment variables of the service's process; its registry is a folder of the test.
         /// </summary>
         public Dictionary<string, string> Environment { get; } = new Dictionary<string, string>();
 
@@ -105,6 +106,19 @@ namespace UpdateService.Tests
             }
 
             _service = null;
+        }
+
+        /// <summary>
+        /// The uninstall entry of a product as Mono's file registry of the service (MONO_REGISTRY_PATH)
+        /// keeps it, under the key of the product's id as the setups write it.
+        /// </summary>
+        public void RegisterProduct(string key, string displayName, string displayVersion)
+        {
+            var folder = Path.Combine(Environment["MONO_REGISTRY_PATH"], "LocalMachine", "software", "microsoft", "windows", "currentversion", "uninstall", $"{{{key}}}");
+            Directory.CreateDirectory(folder);
+            new XElement("values",
+                new XElement("value", new XAttribute("name", "DisplayName"), new XAttribute("type", "string"), displayName),
+                new XElement("value", new XAttribute("name", "DisplayVersion"), new XAttribute("type", "string"), displayVersion)).Save(Path.Combine(folder, "values.xml"));
         }
 
         public async Task<string> SignInAsync(string password)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using TelroTo.Web.Proxy;
@@ -6,6 +7,7 @@ using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.OAuth;
 using TelroTo.Common;
+using TelroTo.Common.Authentication;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Logging;
 using TelroTo.Web.Model.Api.V1.Authentication;
@@ -32,11 +34,14 @@ namespace TelroTo.WebApi.Middleware
         public override async Task GrantResourceOwnerCredentials(OAuthGrantResourceOwnerCredentialsContext context)
         {
             var password = context.Password ?? string.Empty;
+            var debugApiKey = context.Request.Headers != null && context.Request.Headers.TryGetValue(Constants.DebugApiKeyHeader, out var debugApiKeys) ? debugApiKeys.FirstOrDefault() : null;
 
             ClaimsIdentity authenticatedIdentity;
             try
             {
-                authenticatedIdentity = _webProxy.Authenticate(context.UserName, password);
+                authenticatedIdentity = string.IsNullOrEmpty(debugApiKey)
+                    ? _webProxy.Authenticate(context.UserName, password)
+                    : _webProxy.Authenticate(context.UserName, password, debugApiKey);
             }
             catch (AuthenticationException exception)
             {

@@ -8,6 +8,18 @@ namespace TelroTo.Common.Authentication
     public static class Constants
     {
         /// <summary>
+        /// Header of a request that carries the Security Center web token of its user, which the
+        /// Security Center directory gave that user.
+        /// </summary>
+        public const string SecurityCenterWebTokenHeader = "SecurityCenterWebToken";
+
+        /// <summary>
+        /// Header of a /Token request that asks for the debug privilege with the service's debug
+        /// API key.
+        /// </summary>
+        public const string DebugApiKeyHeader = "DebugApiKey";
+
+        /// <summary>
         /// The privileges a caller can be granted.
         /// </summary>
         public static class Privileges

@@ -24,6 +24,11 @@ namespace TelroTo.Common.Resources
         public static string STE_BAD_REQUEST_TO_MACHINE => ResourceManager.GetString(nameof(STE_BAD_REQUEST_TO_MACHINE), Culture);
         public static string STE_CONFIG_TOOL_CREDENTIALS_VALIDATION_FAILED => ResourceManager.GetString(nameof(STE_CONFIG_TOOL_CREDENTIALS_VALIDATION_FAILED), Culture);
         public static string STE_CONTAINER_ARGUMENT_EXCEPTION => ResourceManager.GetString(nameof(STE_CONTAINER_ARGUMENT_EXCEPTION), Culture);
+        public static string STE_DIAGNOSTIC_CERTIFICATE_EXPIRES_SOON => ResourceManager.GetString(nameof(STE_DIAGNOSTIC_CERTIFICATE_EXPIRES_SOON), Culture);
+        public static string STE_DIAGNOSTIC_CERTIFICATE_NOT_VALID => ResourceManager.GetString(nameof(STE_DIAGNOSTIC_CERTIFICATE_NOT_VALID), Culture);
+        public static string STE_DIAGNOSTIC_DISK_SPACE => ResourceManager.GetString(nameof(STE_DIAGNOSTIC_DISK_SPACE), Culture);
+        public static string STE_DIAGNOSTIC_MAIN_GUS_UNREACHABLE => ResourceManager.GetString(nameof(STE_DIAGNOSTIC_MAIN_GUS_UNREACHABLE), Culture);
+        public static string STE_DIAGNOSTIC_UPDATES_NEVER_CHECKED => ResourceManager.GetString(nameof(STE_DIAGNOSTIC_UPDATES_NEVER_CHECKED), Culture);
         public static string STE_ERROR_INVALID_REQUEST => ResourceManager.GetString(nameof(STE_ERROR_INVALID_REQUEST), Culture);
         public static string STE_ERROR_UNABLE_TO_FIND_MACHINE => ResourceManager.GetString(nameof(STE_ERROR_UNABLE_TO_FIND_MACHINE), Culture);
         public static string STE_EXTERNAL_PROXY_SET_CLIENT_HEADER => ResourceManager.GetString(nameof(STE_EXTERNAL_PROXY_SET_CLIENT_HEADER), Culture);
@@ -92,6 +97,9 @@ namespace TelroTo.Common.Resources
         public static string STE_MESSAGE_INVALID_FOLDER_PATH => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_FOLDER_PATH), Culture);
         public static string STE_MESSAGE_INVALID_PORT => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_PORT), Culture);
         public static string STE_MESSAGE_INVALID_WEB_PROXY_ADDRESS => ResourceManager.GetString(nameof(STE_MESSAGE_INVALID_WEB_PROXY_ADDRESS), Culture);
+        public static string STE_NOTIFICATION_DOWNLOAD_FAILED => ResourceManager.GetString(nameof(STE_NOTIFICATION_DOWNLOAD_FAILED), Culture);
+        public static string STE_NOTIFICATION_INSTALLATION_FAILED => ResourceManager.GetString(nameof(STE_NOTIFICATION_INSTALLATION_FAILED), Culture);
+        public static string STE_NOTIFICATION_SECURITY_CENTER_INSTALLATION_FAILED => ResourceManager.GetString(nameof(STE_NOTIFICATION_SECURITY_CENTER_INSTALLATION_FAILED), Culture);
         public static string STE_NOT_AVAILABLE => ResourceManager.GetString(nameof(STE_NOT_AVAILABLE), Culture);
         public static string STE_SUCCESFULLY_RECRUITED_THIS_MACHINE => ResourceManager.GetString(nameof(STE_SUCCESFULLY_RECRUITED_THIS_MACHINE), Culture);
         public static string STE_TOKEN_MISSING => ResourceManager.GetString(nameof(STE_TOKEN_MISSING), Culture);

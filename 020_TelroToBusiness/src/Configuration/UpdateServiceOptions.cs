@@ -42,6 +42,12 @@ namespace TelroTo.Business.Configuration
         public string MasterAddress { get; set; }
 
         /// <summary>
+        /// The key that a debug sign-in must give to be granted the debug privilege (the test
+        /// routes); none refuses every debug sign-in.
+        /// </summary>
+        public string DebugApiKey { get; set; }
+
+        /// <summary>
         /// Seconds before the first automatic online check.
         /// </summary>
         public int FirstCheckWaitTime { get; set; } = 300;

@@ -97,12 +97,11 @@ namespace TelroTo.Business.RequestHandlers
         }
 
         /// <summary>
-        /// Logs on to the Security Center directory: the one of the settings, else the main update
-        /// service's machine.
+        /// Logs on to the Security Center directory.
         /// </summary>
         private void ValidateConfigToolUser(string userName, string password)
         {
-            var directory = _settings.Read(settings => settings.SecurityCenterDirectory) ?? _settings.GetMasterAddress();
+            var directory = _settings.GetSecurityCenterDirectory();
             if (string.IsNullOrWhiteSpace(directory))
             {
                 throw new ScDirectoryUnreachableException(CommonResources.STE_CONFIG_TOOL_CREDENTIALS_VALIDATION_FAILED);

@@ -61,6 +61,15 @@ namespace TelroTo.Business.Storage
         }
 
         /// <summary>
+        /// The Security Center directory: the one of the settings, else the main update service's
+        /// machine.
+        /// </summary>
+        public string GetSecurityCenterDirectory()
+        {
+            return Read(settings => settings.SecurityCenterDirectory) ?? GetMasterAddress();
+        }
+
+        /// <summary>
         /// Standalone without a main update service, the main one when the main address names this
         /// machine, else a slave of the main one.
         /// </summary>

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Authentication.UpdateService;
+using TelroTo.Common;
 
 namespace TelroTo.Business.Storage
 {
@@ -57,5 +60,37 @@ namespace TelroTo.Business.Storage
         /// The account the service runs as; null for the machine's own (Local System).
         /// </summary>
         public string ServiceUsername { get; set; }
+
+        /// <summary>
+        /// The Server Admin password of the Security Center, protected for this machine.
+        /// </summary>
+        public string ServerAdminPassword { get; set; }
+
+        /// <summary>
+        /// The options of the next Security Center installations (collection policy, SQL upgrade...).
+        /// </summary>
+        public Dictionary<string, string> SecurityCenterAdditionalInformation { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The last installation that a Security Center or add-on installer reported.
+        /// </summary>
+        public StoredInstallation LastInstallation { get; set; }
+
+        public DateTime? LatestSuccessfulLicenseRefresh { get; set; }
+
+        /// <summary>
+        /// The last verification of the system with the online service; null before the first.
+        /// </summary>
+        public SystemVerificationResult SystemVerificationResult { get; set; }
+    }
+
+    /// <summary>
+    /// An installation of Security Center or of one of its add-ons, as its installer reported it.
+    /// </summary>
+    public class StoredInstallation
+    {
+        public DateTime Timestamp { get; set; }
+
+        public InstallationErrorCode InstallationError { get; set; }
     }
 }

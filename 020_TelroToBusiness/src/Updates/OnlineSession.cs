@@ -37,8 +37,19 @@ namespace TelroTo.Business.Updates
             _securityCenterSystemId = securityCenterSystemId;
         }
 
+        /// <summary>
+        /// Whether the outgoing online calls are cut (by the test routes): a call then fails as
+        /// with an online service that is down.
+        /// </summary>
+        public bool IsInternetDisabled { get; set; }
+
         public T Call<T>(Func<IUpdateWebService, T> call)
         {
+            if (IsInternetDisabled)
+            {
+                throw new CustomException(CommonResources.CannotConnectToServer, new CustomFault(CommonResources.CannotConnectToServer));
+            }
+
             try
             {
                 try
@@ -58,6 +69,20 @@ namespace TelroTo.Business.Updates
                 _logger.TraceWarning(exception, $"The online update service failed ({exception.StatusCode}).");
                 throw new CustomException(message, new CustomFault(message));
             }
+        }
+
+        /// <summary>
+        /// Takes a new token of this system, which the online service gives only to a system it
+        /// knows; fails as Call does.
+        /// </summary>
+        public void Verify()
+        {
+            lock (_lock)
+            {
+                _token = null;
+            }
+
+            Call(updateWebService => true);
         }
 
         private T CallWith<T>(Token token, Func<IUpdateWebService, T> call)

@@ -50,12 +50,16 @@ namespace Microsoft.Owin.Security.OAuth
 
     public class OAuthGrantResourceOwnerCredentialsContext : BaseValidatingContext
     {
-        public OAuthGrantResourceOwnerCredentialsContext(OAuthAuthorizationServerOptions options, string userName, string password)
+        public OAuthGrantResourceOwnerCredentialsContext(OAuthAuthorizationServerOptions options, IOwinRequest request, string userName, string password)
             : base(options)
         {
+            Request = request;
             UserName = userName;
             Password = password;
         }
+
+        /// <summary>The token request, with its headers.</summary>
+        public IOwinRequest Request { get; }
 
         public string UserName { get; }
 

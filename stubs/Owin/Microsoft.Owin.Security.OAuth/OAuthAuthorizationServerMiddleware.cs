@@ -56,7 +56,7 @@ namespace Microsoft.Owin.Security.OAuth
                 return;
             }
 
-            var grant = new OAuthGrantResourceOwnerCredentialsContext(_options, form["username"], form["password"]);
+            var grant = new OAuthGrantResourceOwnerCredentialsContext(_options, request, form["username"], form["password"]);
             await _options.Provider.GrantResourceOwnerCredentials(grant).ConfigureAwait(false);
             if (!grant.IsValidated || grant.Identity == null)
             {

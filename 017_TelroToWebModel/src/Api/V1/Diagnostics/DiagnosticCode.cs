@@ -11,6 +11,8 @@ namespace TelroTo.Web.Model.Api.V1.Diagnostics
         // System related
         DiskSpace = 200001,
         GusPasswordInitialized = 200002,
+        GusCertificate = 200003,
+        MainGusConnection = 200004,
 
         // Update related
         UpdatesCheck = 300001,
