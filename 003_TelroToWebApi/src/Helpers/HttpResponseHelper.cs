@@ -164,7 +164,7 @@ namespace TelroTo.WebApi.Helpers
         private static string ReadViewContent(string controller, string action)
         {
             var assemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) ?? Directory.GetCurrentDirectory();
-            var relativePath = string.Format("Views\\{0}\\{1}.html", controller, action);
+            var relativePath = Path.Combine("Views", controller, action + ".html");
             var viewPath = Path.Combine(assemblyLocation, relativePath);
 
             var viewContent = string.Empty;
@@ -255,6 +255,7 @@ namespace TelroTo.WebApi.Helpers
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
                     case (int)PartialView._LocalProducts:
+                    case (int)PartialView._ErrorNotFound:
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
                 }

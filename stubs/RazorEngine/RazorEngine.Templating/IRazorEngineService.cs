@@ -1,6 +1,8 @@
 // Stand-in for RazorEngine's RazorEngine.Templating service types (RazorEngine is not served here): the template
 // service that 003's HttpResponseHelper creates once and renders its views with.
 using System;
+using System.Net;
+using System.Text.RegularExpressions;
 
 namespace RazorEngine.Templating
 {
@@ -13,16 +15,21 @@ namespace RazorEngine.Templating
     public class RazorEngineService : IRazorEngineService
     {
         /// <summary>
-        /// Puts the model's public property values in place of "@Model.Name"; the other Razor syntax is not
-        /// part of this stand-in yet.
+        /// Renders the Razor syntax that 003's views use: "@if (Model.Flag) { markup }" gives the markup when the flag
+        /// is true (markup without braces), "@Raw(Model.Name)" the value as it is, "@Model.Name" the value HTML-encoded.
         /// </summary>
         public string RunCompile(string templateSource, string name, Type modelType, object model)
         {
-            return System.Text.RegularExpressions.Regex.Replace(templateSource ?? string.Empty, @"@Model\.(\w+)", match =>
+            Func<Match, int, string> value = (match, group) =>
             {
-                var property = (modelType ?? model?.GetType())?.GetProperty(match.Groups[1].Value);
-                return property == null || model == null ? match.Value : Convert.ToString(property.GetValue(model));
-            });
+                var property = (modelType ?? model?.GetType())?.GetProperty(match.Groups[group].Value);
+                return property == null || model == null ? null : Convert.ToString(property.GetValue(model));
+            };
+            var source = Regex.Replace(templateSource ?? string.Empty, @"@if\s*\(Model\.(\w+)\)\s*\{([^{}]*)\}", match =>
+                value(match, 1) == bool.TrueString ? match.Groups[2].Value : string.Empty);
+            return Regex.Replace(source, @"@Raw\(Model\.(\w+)\)|@Model\.(\w+)", match => match.Groups[1].Success
+                ? value(match, 1) ?? match.Value
+                : value(match, 2) is string text ? WebUtility.HtmlEncode(text) : match.Value);
         }
     }
 

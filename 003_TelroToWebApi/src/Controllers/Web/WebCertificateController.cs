@@ -18,8 +18,8 @@ using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 namespace TelroTo.WebApi.Controllers.Web
 {
     /// <summary>
-    /// These endpoints skip authorization and instead serve only local callers, and only once the
-    /// Gus certificate is set.
+    /// These endpoints skip authorization and instead serve only local callers, and only while no
+    /// Gus certificate is set (the state in which the certificates page is served).
     /// </summary>
     public class WebCertificateController : ApiController
     {
@@ -55,11 +55,11 @@ namespace TelroTo.WebApi.Controllers.Web
                     return ResponseMessage(result);
                 }
 
-                //if gus certificate is not set, don't show the certificates since we need gus authentication
+                //if gus certificate is set, don't show the certificates since changing it needs gus authentication
                 var isGusCertificateSet = await IsGusCertificateSet(cancellationToken);
                 // Both refusals return the same 403 text, so a caller cannot tell a remote request
-                // from an unset certificate.
-                if (!isGusCertificateSet)
+                // from a set certificate.
+                if (isGusCertificateSet)
                 {
                     string content = "Missing authorization. Unable to view this resource.";
                     HttpResponseMessage result = Request.CreateResponse(HttpStatusCode.Forbidden, content);
@@ -100,11 +100,11 @@ namespace TelroTo.WebApi.Controllers.Web
                     return ResponseMessage(result);
                 }
 
-                //if gus certificate is not set, don't show the certificates since we need gus authentication
+                //if gus certificate is set, don't change it since that needs gus authentication
                 var isGusCertificateSet = await IsGusCertificateSet(cancellationToken);
                 // Same order as the GET: locality is checked first, so a remote caller is refused
                 // without the certificate lookup.
-                if (!isGusCertificateSet)
+                if (isGusCertificateSet)
                 {
                     string content = "Missing authorization. Unable to view this resource.";
                     HttpResponseMessage result = Request.CreateResponse(HttpStatusCode.Forbidden, content);
@@ -134,7 +134,7 @@ namespace TelroTo.WebApi.Controllers.Web
 
         /// <summary>
         /// Asks the business layer whether the Gus certificate exists. Both endpoints refuse to
-        /// serve until it does.
+        /// serve once it does.
         /// </summary>
         private async Task<bool> IsGusCertificateSet(CancellationToken cancellationToken)
         {
