@@ -240,7 +240,10 @@ namespace TelroTo.Web.Proxy
 				.ConvertUsing(ProductIdToGpackItemType);
 
 			//Configurations
-			CreateMap<Model.Web.Settings.GusConfiguration, Business.Model.GusConfiguration>();
+			// A null list stays null, so that the stored one is kept; an empty one clears it.
+			CreateMap<Model.Web.Settings.GusConfiguration, Business.Model.GusConfiguration>()
+				.ForMember(x => x.PeerConfiguration, opt => opt.Condition(x => x.PeerConfiguration != null))
+				.ForMember(x => x.ServerAddresses, opt => opt.Condition(x => x.ServerAddresses != null));
 			CreateMap<Model.Web.Settings.DownloadSettings, Business.Model.DownloadSettings>();
 			CreateMap<Model.Web.Settings.LogSettings, Business.Model.LogSettings>();
 			// Active is not accepted from the web model.

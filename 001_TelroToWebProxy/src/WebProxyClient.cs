@@ -1522,9 +1522,9 @@ namespace TelroTo.Web.Proxy
 
         public IEnumerable<SupportedProductType> GetSupportedProductTypes()
         {
-            // Every enum value except Plugin, ordered by the shared product-type comparer, whether
-            // or not it is installed.
-            return ((SupportedProductType[])Enum.GetValues(typeof(SupportedProductType))).Where(x => x != SupportedProductType.Plugin).OrderBy(x => x, new SupportedProductTypeComparer());
+            // Every enum value except Plugin, once each (aliases share a value), ordered by the shared
+            // product-type comparer, whether or not it is installed.
+            return ((SupportedProductType[])Enum.GetValues(typeof(SupportedProductType))).Distinct().Where(x => x != SupportedProductType.Plugin).OrderBy(x => x, new SupportedProductTypeComparer());
         }
 
         public string GetGusServiceUsername()
@@ -1551,7 +1551,7 @@ namespace TelroTo.Web.Proxy
 
             // Addresses entered through the configuration call are always stored as manual,
             // whatever type the client sent.
-            foreach (var address in configuration.ServerAddresses)
+            foreach (var address in configuration.ServerAddresses ?? Enumerable.Empty<Business.Model.ServerAddress>())
             {
                 address.Type = Business.Model.ServerAddressTypes.Manual;
             }

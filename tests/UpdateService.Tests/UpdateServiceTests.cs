@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelroTo.Common.Resources;
+using TelroTo.Web.Model.Api;
 using Xunit;
 
 namespace UpdateService.Tests
@@ -64,6 +65,20 @@ namespace UpdateService.Tests
             // First run: the password policy, the wrong mode, then the main password once only.
             var tooShort = await PostJsonAsync("Web/Login/Master/InitializePassword", new { Password = "short", ConfigToolUsername = "admin", ConfigToolUserPassword = "" });
             Assert.Equal(CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_MINIMUM_LENGTH, JArray.Parse(await tooShort.Content.ReadAsStringAsync()).Single().Value<string>());
+            var badCharacter = await AnswerAsync(HttpStatusCode.OK, "Web/Login/Master/InitializePassword", new { Password = "Secret\u0007123", ConfigToolUsername = "admin", ConfigToolUserPassword = "" });
+            Assert.Equal(CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_VALID_CHARACTERS, badCharacter.Single().Value<string>());
+            // A weak password: 400 with 017's code from v5, 400 with the message from v1.
+            foreach (var (weak, code, message) in new[]
+            {
+                ("short", InitializeMainPasswordErrorCode.PasswordPolicyErrorMinimumLength, CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_MINIMUM_LENGTH),
+                ("Secret\u0007123", InitializeMainPasswordErrorCode.PasswordPolicyErrorUseValidCharacters, CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_VALID_CHARACTERS)
+            })
+            {
+                var v5 = await AnswerAsync(HttpStatusCode.BadRequest, "api/v5/settings/initialize-main-password", new { Password = weak, SecurityCenterUsername = "admin", SecurityCenterPassword = "" });
+                Assert.Equal((int)code, v5["Errors"].Single()["Code"].Value<int>());
+                Assert.Equal(message, (await AnswerAsync(HttpStatusCode.BadRequest, "api/v1/settings/InitializePassword", new { Password = weak, ConfigToolUsername = "admin", ConfigToolUserPassword = "" })).Single().Value<string>());
+            }
+
             Assert.Equal(422, (int)(await PostJsonAsync("api/v5/settings/initialize-password", new { Password, WindowsUsername = "root", WindowsPassword = "x" })).StatusCode);
             var mainPassword = new { Password, SecurityCenterUsername = "admin", SecurityCenterPassword = "" };
             Assert.Equal(HttpStatusCode.NoContent, (await PostJsonAsync("api/v5/settings/initialize-main-password", mainPassword)).StatusCode);
@@ -76,6 +91,22 @@ namespace UpdateService.Tests
             Assert.Equal(HttpStatusCode.BadRequest, (await _client.PutAsync("api/v5/settings/serviceuser", Json(new { Username = "nobody", Password = "x" }))).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await _client.PutAsync("api/v5/settings/serviceuser", Json(new { Username = "root", Password = "x" }))).StatusCode);
 
+            // A weak or recently used new password: 400 with the message from v1.
+            foreach (var (weak, message) in new[]
+            {
+                ("short", CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_MINIMUM_LENGTH),
+                ("Secret\u0007123", CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_VALID_CHARACTERS),
+                (Password, CommonResources.STE_MESSAGE_GUS_PASSWORD_POLICY_USE_DIFFERENT_PASSWORD)
+            })
+            {
+                Assert.Equal(message, (await AnswerAsync(HttpStatusCode.BadRequest, "api/v1/settings/ChangePassword", new { CurrentPassword = Password, NewPassword = weak })).Value<string>());
+            }
+
+            // The product types come once each, and a save without the lists keeps them.
+            var productTypes = JArray.Parse(await _client.GetStringAsync("Web/Settings/SupportedProductTypes")).Values<int>().ToList();
+            Assert.Equal(productTypes.Distinct(), productTypes);
+            await _client.PutAsync("Web/Settings/Save", Json(new { PeerConfiguration = new[] { new { Identifier = "peer1" } }, ServerAddresses = new[] { new { Address = "gus.example" } } }));
+
             // The web page's save: a refused password change does not keep the log settings from being saved.
             var logFolder = Path.Combine(_folder, "logs2");
             var errors = JsonConvert.DeserializeObject<Dictionary<int, string>>(await (await _client.PutAsync("Web/Settings/Save", Json(new
@@ -84,6 +115,8 @@ namespace UpdateService.Tests
                 GusPasswordChange = new { CurrentPassword = Password, NewPassword = "Secret-456", NewPasswordRepeat = "Secret-789" }
             }))).Content.ReadAsStringAsync());
             Assert.Equal(CommonResources.STE_MESSAGE_FAILED_TO_CHANGE_GUS_PASSWORD_NEWPASSWORD_MISMATCH, errors.Single(e => e.Key == 1).Value);
+            Assert.Equal("PEER1", JArray.Parse(await _client.GetStringAsync("Web/Settings/Proxy")).Single()["Identifier"].Value<string>());
+            Assert.Equal("gus.example", JArray.Parse(await _client.GetStringAsync("Web/Settings/ServerAddresses")).Single()["Address"].Value<string>());
             var wrongPassword = await _client.PostAsync("api/v1/settings/ChangePassword", Json(new { CurrentPassword = "wrong-pass", NewPassword = "Secret-456" }));
             Assert.Equal(CommonResources.STE_MESSAGE_FAILED_TO_CHANGE_GUS_PASSWORD_WRONG_PASSWORD, JToken.Parse(await wrongPassword.Content.ReadAsStringAsync()).Value<string>());
             Assert.DoesNotContain("[INFO]", File.ReadAllText(Directory.GetFiles(Path.Combine(_folder, "data", "Logs")).Single()));
@@ -163,6 +196,13 @@ namespace UpdateService.Tests
         private async Task<JObject> GetJsonAsync(string path)
         {
             return JObject.Parse(await _client.GetStringAsync(path));
+        }
+
+        private async Task<JToken> AnswerAsync(HttpStatusCode status, string path, object body)
+        {
+            var response = await PostJsonAsync(path, body);
+            Assert.Equal(status, response.StatusCode);
+            return JToken.Parse(await response.Content.ReadAsStringAsync());
         }
 
         private Task<HttpResponseMessage> PostJsonAsync(string path, object body)

@@ -2,7 +2,9 @@ namespace TelroTo.Business.Exceptions
 {
     /// <summary>
     /// Rule of the password policy a new password breaks. The names that differ between code
-    /// generations are aliases.
+    /// generations are aliases: the v5 routes give codes 2, 3 and 4 (017's
+    /// InitializeMainPasswordErrorCode) under ConfirmationDoesNotMatch, InvalidPasswordStrenght and
+    /// FailedPasswordManagerValidationPolicy.
     /// </summary>
     public enum PasswordPolicies
     {
@@ -14,10 +16,10 @@ namespace TelroTo.Business.Exceptions
         MinimumLength = 3,
         MinimumLengthViolation = MinimumLength,
         LengthInsufficient = MinimumLength,
-        ConfirmationDoesNotMatch = 4,
-        InvalidPasswordStrenght = 5,
-        FailedPasswordManagerValidationPolicy = 6,
-        InvalidNewPassword = 7,
-        RequireDigitOrSpecialCharacter = 8
+        ConfirmationDoesNotMatch = PasswordUsedRecently,
+        InvalidPasswordStrenght = UseOfValidCharactersIsMandatory,
+        FailedPasswordManagerValidationPolicy = MinimumLength,
+        InvalidNewPassword = PasswordUsedRecently,
+        RequireDigitOrSpecialCharacter = UseOfValidCharactersIsMandatory
     }
 }

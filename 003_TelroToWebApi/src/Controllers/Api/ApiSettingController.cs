@@ -287,8 +287,8 @@ namespace TelroTo.WebApi.Controllers.Api
             {
                 LogWarning(e, "Invalid password initialization");
 
-                // Error codes in the 400 body are fixed per cause: 1 invalid user, 2 confirmation
-                // mismatch, 3 password strength, 4 password manager policy.
+                // Error codes in the 400 body are fixed per cause, as 017's InitializeMainPasswordErrorCode
+                // names them: 1 invalid user, 2 recently used password, 3 invalid characters, 4 too short.
                 // InitializePasswordAsync uses the same numbering.
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
