@@ -34,7 +34,7 @@ namespace TelroTo.WebApi.Middleware
         public override async Task GrantResourceOwnerCredentials(OAuthGrantResourceOwnerCredentialsContext context)
         {
             var password = context.Password ?? string.Empty;
-            var debugApiKey = context.Request.Headers != null && context.Request.Headers.TryGetValue(Constants.DebugApiKeyHeader, out var debugApiKeys) ? debugApiKeys.FirstOrDefault() : null;
+            var debugApiKey = context.Request.Headers.TryGetValue(Constants.DebugApiKeyHeader, out var debugApiKeys) ? debugApiKeys.FirstOrDefault() : null;
 
             ClaimsIdentity authenticatedIdentity;
             try
