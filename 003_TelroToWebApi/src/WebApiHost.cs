@@ -204,7 +204,7 @@ namespace TelroTo.WebApi
 
         private void ConfigureClientCertificateAuthenticationOptions(IAppBuilder appBuilder)
         {
-            var options = new ClientCertificateAuthenticationOptions { Paths = new string[] { ClientCertificateSecuredRoutes.SecuredApiUri } };
+            var options = new ClientCertificateAuthenticationOptions { Paths = new string[] { ClientCertificateSecuredRoutes.SecuredApiUri, ClientCertificateSecuredRoutes.SignalRUri } };
             appBuilder.UseClientCertificateAuthentication(options, _logHelperFactory, _webProxy);
         }
 

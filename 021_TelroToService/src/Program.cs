@@ -9,6 +9,7 @@ using TelroTo.Business.Authentication;
 using TelroTo.Business.Configuration;
 using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.ServiceOptions;
+using TelroTo.Business.Model.SignalR;
 using TelroTo.Business.RequestHandlers;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
@@ -22,6 +23,7 @@ using TelroTo.OnlineServiceProxy;
 using TelroTo.OnlineServiceProxy.Security;
 using TelroTo.Web.Proxy;
 using TelroTo.WebApi;
+using TelroTo.WebApi.SignalR;
 using Unity;
 using IWebProxy = TelroTo.Web.Proxy.IWebProxy;
 
@@ -173,6 +175,9 @@ namespace TelroTo.Service
             container.RegisterSingleton<IMasterService, MasterService>();
             container.RegisterSingleton<ISlaveService, SlaveService>();
             container.RegisterSingleton<IMasterSignalRProxy, MasterSignalRProxy>();
+            var slaveConnections = new SlaveConnections();
+            container.RegisterInstance(slaveConnections);
+            container.RegisterInstance<ISlaveConnections>(slaveConnections);
 
             container.RegisterSingleton<IUpdateServiceBehavior, UpdateServiceBehavior>();
             container.RegisterSingleton<IWebProxy, WebProxyClient>();

@@ -35,6 +35,7 @@ namespace UpdateService.Tests
     /// The web API as WebApiHost sets it up (its private startup, run on a recording builder), in
     /// memory through Web API's HttpServer, and once through the OWIN host on a free 127.0.0.1 port.
     /// </summary>
+    [Collection(MasterHubTests.WebApiHostCollection)]
     public class WebApiTests : IDisposable
     {
         private const string PrivilegeClaim = UpdateServiceBehavior.PrivilegeClaimType;

@@ -1,7 +1,9 @@
-// Stand-in for the SignalR 2 server's Microsoft.AspNet.SignalR.Hub and IHubContext (the SignalR server is not
-// served here): a hub's connection events, its caller's query string and its dynamic clients. The transport
-// that connects clients to hubs is not part of this stand-in yet.
+// Stand-in for the SignalR 2 server's Microsoft.AspNet.SignalR.Hub, HubCallerContext, IRequest, IHubContext and
+// the hub client contexts (the SignalR server is not served here): a hub's connection events, its caller's
+// context and its dynamic clients. One hub instance serves one call or connection event.
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Security.Principal;
 using System.Threading.Tasks;
 
 namespace Microsoft.AspNet.SignalR
@@ -15,25 +17,55 @@ namespace Microsoft.AspNet.SignalR
         public virtual Task OnConnected() => Task.FromResult(0);
 
         public virtual Task OnReconnected() => Task.FromResult(0);
+
+        /// <param name="stopCalled">True when the client stopped the connection, false when it was gone longer than the disconnect timeout.</param>
+        public virtual Task OnDisconnected(bool stopCalled) => Task.FromResult(0);
     }
 
+    /// <summary>The connection and the request (headers, query string, user) that a hub call comes with.</summary>
     public class HubCallerContext
     {
-        public HubCallerContext(NameValueCollection queryString)
+        public HubCallerContext(IRequest request, string connectionId)
         {
-            QueryString = queryString;
+            Request = request;
+            ConnectionId = connectionId;
         }
 
-        public NameValueCollection QueryString { get; }
+        public string ConnectionId { get; }
+
+        public IRequest Request { get; }
+
+        public NameValueCollection Headers => Request.Headers;
+
+        public NameValueCollection QueryString => Request.QueryString;
+
+        public IPrincipal User => Request.User;
+    }
+
+    public interface IRequest
+    {
+        NameValueCollection Headers { get; }
+
+        NameValueCollection QueryString { get; }
+
+        IPrincipal User { get; }
+
+        /// <summary>The OWIN environment of the request (its client certificate under "ssl.ClientCertificate").</summary>
+        IDictionary<string, object> Environment { get; }
     }
 
     public interface IHubConnectionContext
     {
+        /// <summary>Every connection of the hub; a method called on it is called on each of their clients.</summary>
         dynamic All { get; }
+
+        /// <summary>The connection of that id.</summary>
+        dynamic Client(string connectionId);
     }
 
     public interface IHubCallerConnectionContext : IHubConnectionContext
     {
+        /// <summary>The connection the call comes from.</summary>
         dynamic Caller { get; }
     }
 

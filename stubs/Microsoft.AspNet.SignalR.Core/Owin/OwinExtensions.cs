@@ -1,12 +1,15 @@
-// Stand-in for the SignalR 2 server's MapSignalR extension (the SignalR server is not served here). The
-// "/signalr" endpoint and its protocol are not part of this stand-in yet: the pipeline goes on unchanged.
+// Stand-in for the SignalR 2 server's MapSignalR extension (the SignalR server is not served here): the hubs'
+// endpoint "/signalr", with the dependency resolver that GlobalHost has at that moment.
+using Microsoft.AspNet.SignalR;
+using Microsoft.AspNet.SignalR.Hubs;
+
 namespace Owin
 {
     public static class OwinExtensions
     {
         public static IAppBuilder MapSignalR(this IAppBuilder builder)
         {
-            return builder;
+            return builder.Use(typeof(HubDispatcher), GlobalHost.DependencyResolver, GlobalHost.ConnectionManager);
         }
     }
 }

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
@@ -16,6 +18,8 @@ namespace Microsoft.Owin.Hosting
 
     internal sealed class ListenerServer : IDisposable
     {
+        private static readonly PropertyInfo ConnectionProperty = typeof(HttpListenerContext).GetProperty("Connection", BindingFlags.Instance | BindingFlags.NonPublic);
+
         private readonly HttpListener _listener;
         private readonly AppFunc _app;
 
@@ -68,7 +72,7 @@ namespace Microsoft.Owin.Hosting
         {
             var request = context.Request;
             var response = context.Response;
-            var environment = CreateEnvironment(request);
+            var environment = CreateEnvironment(context);
             var body = new ResponseBody(response.OutputStream, () => SendHeaders(response, environment));
             environment[OwinKeys.ResponseBody] = body;
             try
@@ -90,8 +94,9 @@ namespace Microsoft.Owin.Hosting
             }
         }
 
-        private static Dictionary<string, object> CreateEnvironment(HttpListenerRequest request)
+        private static Dictionary<string, object> CreateEnvironment(HttpListenerContext context)
         {
+            var request = context.Request;
             var headers = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
             foreach (var name in request.Headers.AllKeys)
             {
@@ -114,7 +119,7 @@ namespace Microsoft.Owin.Hosting
             };
             if (request.IsSecureConnection)
             {
-                environment[OwinKeys.ClientCertificate] = GetClientCertificate(request);
+                environment[OwinKeys.ClientCertificate] = GetClientCertificate(context);
             }
 
             return environment;
@@ -123,11 +128,27 @@ namespace Microsoft.Owin.Hosting
         /// <summary>
         /// The client certificate of the TLS connection, or null. Mono 6.8's HttpListener hands out the
         /// certificate object after the TLS layer has released it (every member throws "Certificate instance
-        /// is empty"): such a certificate counts as none.
+        /// is empty"), while the connection's SslStream keeps a valid one on every request of the connection:
+        /// it is reached through Mono's non-public HttpListenerContext.Connection and its SslStream. Where those
+        /// are missing, the request's own certificate, which counts as none once released.
         /// </summary>
-        private static X509Certificate2 GetClientCertificate(HttpListenerRequest request)
+        private static X509Certificate2 GetClientCertificate(HttpListenerContext context)
         {
-            var certificate = request.GetClientCertificate();
+            try
+            {
+                var connection = ConnectionProperty?.GetValue(context);
+                var sslStreamProperty = connection?.GetType().GetProperty("SslStream", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (sslStreamProperty != null)
+                {
+                    var remoteCertificate = (sslStreamProperty.GetValue(connection) as SslStream)?.RemoteCertificate;
+                    return remoteCertificate == null ? null : new X509Certificate2(remoteCertificate.GetRawCertData());
+                }
+            }
+            catch (Exception exception) when (exception is TargetInvocationException || exception is CryptographicException || exception is ObjectDisposedException)
+            {
+            }
+
+            var certificate = context.Request.GetClientCertificate();
             try
             {
                 return certificate != null && certificate.RawData.Length > 0 ? certificate : null;
