@@ -41,26 +41,6 @@ namespace TelroTo.Business
             return new NotImplementedException($"{area}: {member} is not implemented yet.");
         }
 
-        #region Peers
-
-        public void DownloadGpackItemForPeer(GpackItemAndRegexWrapper item) => throw NotYet(Peers);
-
-        public bool HasInternet() => throw NotYet(Peers);
-
-        public bool HasDiskSpace(string fileUrl) => throw NotYet(Peers);
-
-        public CurrentDownloadInfo GetCurrentDownloadInformation() => throw NotYet(Peers);
-
-        public Guid? GetLegacyDownloadToken() => throw NotYet(Peers);
-
-        public Guid QueueDownloadRequest(DownloadRequest downloadRequest) => throw NotYet(Peers);
-
-        public DownloadRequest GetDownloadRequest(Guid id) => throw NotYet(Peers);
-
-        public string GetDownloadFilePath(Guid id) => throw NotYet(Peers);
-
-        #endregion
-
         #region Master and slaves
 
         public void AutoEnroll() => throw NotYet(MasterAndSlaves);

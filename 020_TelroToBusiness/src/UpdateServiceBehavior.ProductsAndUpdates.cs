@@ -432,7 +432,7 @@ namespace TelroTo.Business
         private bool Download(GpackItem item, Update update, bool isDownloadOnly)
         {
             Begin(item, update, UpdateOperation.Download);
-            var error = _gpackDownloader.Download(update.DownloadUrl, update.FileSize, update.Hash, item.GpackLocation,
+            var error = DownloadGpack(update.Id, update.DownloadUrl, update.FileSize, update.Hash, item.GpackLocation, null,
                 percentage => _updates.Update(updates => updates.Updates.Where(u => u.Id == update.Id).ToList().ForEach(u => u.State.ProgressPercentage = percentage)), out var detail);
             return End(item, update, UpdateOperation.Download, error, detail, isDownloadOnly ? InstallationProgress.Success : InstallationProgress.Waiting);
         }

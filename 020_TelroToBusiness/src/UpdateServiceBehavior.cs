@@ -30,8 +30,8 @@ namespace TelroTo.Business
     /// The update service behind the web proxy. Its state lives in the data folder: the settings
     /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
     /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
-    /// the products and updates are in the .ProductsAndUpdates file, the other areas in the .Areas
-    /// file.
+    /// the products and updates are in the .ProductsAndUpdates file, the downloads for peers in the
+    /// .Peers file, the other areas in the .Areas file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -47,14 +47,14 @@ namespace TelroTo.Business
         private readonly SettingsStore _settings;
         private readonly PasswordStore _passwords;
         private readonly INetworkService _networkService;
-        private readonly IGusService _gusService;
+        private readonly Func<IEnumerable<string>, IGusService> _gusService;
         private readonly IMasterService _masterService;
         private readonly ISlaveService _slaveService;
         private readonly Func<IMasterSignalRProxy> _masterSignalRProxy;
 
         public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords, UpdateStore updates,
             IRegistryManager registryManager, Func<Token, IUpdateWebService> updateWebService, Func<IAuthenticationService> authenticationService,
-            Func<IBlobService> blobService, INetworkService networkService, IGusService gusService, IMasterService masterService,
+            Func<IBlobService> blobService, INetworkService networkService, Func<IEnumerable<string>, IGusService> gusService, IMasterService masterService,
             ISlaveService slaveService, Func<IMasterSignalRProxy> masterSignalRProxy)
         {
             _logger = logHelperFactory.CreateLoggerHelper(nameof(UpdateServiceBehavior));

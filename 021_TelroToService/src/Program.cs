@@ -12,6 +12,7 @@ using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Business.RequestHandlers;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
+using TelroTo.Common;
 using TelroTo.Common.Configuration;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
@@ -141,6 +142,9 @@ namespace TelroTo.Service
             var webProxy = settings.Read(stored => stored.WebProxy);
             var masterAddress = settings.GetMasterAddress();
             var masterBaseAddress = string.IsNullOrWhiteSpace(masterAddress) ? null : new Uri($"https://{masterAddress}:{GlobalConstants.GetHttpsWebApiPort()}/");
+            // A slave that uses its main update service as proxy sends its online calls there, which
+            // forwards them (RequestForwardingHandler).
+            var onlineProxyAddress = settings.GetGusType() == GusType.Slave && settings.Read(stored => stored.UseMainAsProxy) ? masterBaseAddress : null;
 
             var container = new UnityContainer();
             container.RegisterInstance(logHelperFactory);
@@ -158,11 +162,10 @@ namespace TelroTo.Service
             container.RegisterRequestHandlers();
             container.RegisterType<IRegistryManager, RegistryManager>();
 
-            container.RegisterInstance(new UpdateWebServiceOptions { BaseAddress = options.OnlineServiceAddress, WebProxy = webProxy });
-            container.RegisterInstance(new AuthenticationServiceOptions { BaseAddress = options.OnlineServiceAddress, WebProxy = webProxy });
+            container.RegisterInstance(new UpdateWebServiceOptions { BaseAddress = options.OnlineServiceAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
+            container.RegisterInstance(new AuthenticationServiceOptions { BaseAddress = options.OnlineServiceAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
             container.RegisterInstance(new NetworkServiceOptions { BaseAddress = options.OnlineServiceAddress, WebProxy = webProxy });
-            container.RegisterInstance(new BlobServiceOptions { BaseAddress = options.DownloadCentreAddress, WebProxy = webProxy });
-            container.RegisterInstance(new GusServiceOptions { BaseAddress = masterBaseAddress, GusId = gusId });
+            container.RegisterInstance(new BlobServiceOptions { BaseAddress = options.DownloadCentreAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
             container.RegisterInstance(new MasterServiceOptions { BaseAddress = masterBaseAddress, GusId = gusId });
             container.RegisterInstance(new SlaveServiceOptions());
             container.RegisterInstance(new MasterSignalRProxyOptions { MasterAddress = masterAddress, GusId = gusId });
@@ -174,7 +177,10 @@ namespace TelroTo.Service
             container.RegisterType<IAuthenticationService, AuthenticationService>();
             container.RegisterSingleton<INetworkService, NetworkService>();
             container.RegisterType<IBlobService, BlobService>();
-            container.RegisterSingleton<IGusService, GusService>();
+            // A GUS service is good for one call, with the update services the request came through.
+            container.RegisterType<IGusService, GusService>();
+            container.RegisterInstance<Func<IEnumerable<string>, IGusService>>(routeIds => container.Resolve<IGusService>(
+                new ParameterOverride("gusServiceOptions", new GusServiceOptions { BaseAddress = masterBaseAddress, GusId = gusId, GusRouteIds = routeIds })));
             container.RegisterSingleton<IMasterService, MasterService>();
             container.RegisterSingleton<ISlaveService, SlaveService>();
             container.RegisterSingleton<IMasterSignalRProxy, MasterSignalRProxy>();

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -40,24 +39,16 @@ namespace UpdateService.Tests
         private const int Completed = 3;
         private const int Failed = 4;
 
-        /// <summary>The stand-in's build, beside this one: stubs/OnlineService/bin/{configuration}.</summary>
-        private static readonly string OnlineServiceFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
-            "stubs", "OnlineService", "bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name));
-
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ProductsAndUpdatesTests-" + Guid.NewGuid());
         private readonly string _catalogue;
         private readonly string _onlineServiceAddress = $"http://127.0.0.1:{UpdateServiceTests.FreePort()}/";
         private readonly ServiceProcess _service;
-        private Process _onlineService;
+        private readonly OnlineServiceProcess _onlineService;
 
         public ProductsAndUpdatesTests()
         {
-            _catalogue = Path.Combine(_folder, "catalogue");
-            Directory.CreateDirectory(_catalogue);
-            foreach (var file in Directory.GetFiles(Path.Combine(OnlineServiceFolder, "catalogue")))
-            {
-                File.Copy(file, Path.Combine(_catalogue, Path.GetFileName(file)));
-            }
+            _onlineService = new OnlineServiceProcess(_folder, _onlineServiceAddress);
+            _catalogue = _onlineService.Catalogue;
 
             _service = new ServiceProcess(_folder);
             _service.Settings["OnlineServiceAddress"] = _onlineServiceAddress;
@@ -68,7 +59,7 @@ namespace UpdateService.Tests
         public void Dispose()
         {
             _service.Dispose();
-            StopOnlineService();
+            _onlineService.Dispose();
             Directory.Delete(_folder, true);
         }
 
@@ -151,7 +142,7 @@ namespace UpdateService.Tests
             await StartAsync();
 
             var refused = await PostJsonAsync("api/v5/product-updates/refresh", null);
-            StopOnlineService();
+            _onlineService.Stop();
             var down = await PostJsonAsync("api/v5/product-updates/refresh", null);
 
             Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
@@ -174,7 +165,7 @@ namespace UpdateService.Tests
             var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(_catalogue, "catalogue.json")));
             catalogue["SupportManagedSystems"] = new JArray("SUPPORT-SYSTEM");
             File.WriteAllText(Path.Combine(_catalogue, "catalogue.json"), catalogue.ToString());
-            await StartOnlineServiceAsync();
+            await _onlineService.StartAsync();
             var logs = new LogHelperFactory(Path.Combine(_folder, "logs"));
             var settings = new SettingsStore(new UpdateServiceOptions { DataFolder = Path.Combine(_folder, "data"), SecurityCenterSystemId = systemId });
             var online = new Uri(_onlineServiceAddress);
@@ -207,54 +198,10 @@ namespace UpdateService.Tests
         /// </summary>
         private async Task StartAsync()
         {
-            await StartOnlineServiceAsync();
+            await _onlineService.StartAsync();
             await _service.StartAsync();
             await PostJsonAsync("api/v5/settings/initialize-main-password", new { Password, SecurityCenterUsername = "admin", SecurityCenterPassword = "" });
             _service.Client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await _service.SignInAsync(Password));
-        }
-
-        private async Task StartOnlineServiceAsync()
-        {
-            var exe = Path.Combine(OnlineServiceFolder, "OnlineService.exe");
-            _onlineService = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{_catalogue}\" {_onlineServiceAddress} {_onlineServiceAddress}") { UseShellExecute = false, RedirectStandardInput = true });
-            using (var client = new HttpClient())
-            {
-                for (var attempt = 0; attempt < 120; attempt++)
-                {
-                    try
-                    {
-                        if ((await client.GetAsync(_onlineServiceAddress + "api/version")).IsSuccessStatusCode)
-                        {
-                            return;
-                        }
-                    }
-                    catch (HttpRequestException)
-                    {
-                    }
-
-                    Assert.False(_onlineService.HasExited, "The online service ended.");
-                    await Task.Delay(500);
-                }
-            }
-
-            throw new TimeoutException("The online service did not answer.");
-        }
-
-        /// <summary>The end of its standard input stops the online service.</summary>
-        private void StopOnlineService()
-        {
-            if (_onlineService == null)
-            {
-                return;
-            }
-
-            _onlineService.StandardInput.Close();
-            if (!_onlineService.WaitForExit(30000))
-            {
-                _onlineService.Kill();
-            }
-
-            _onlineService = null;
         }
 
         /// <summary>

@@ -20,13 +20,25 @@ namespace UpdateService.Tests
     /// </summary>
     internal sealed class ServiceProcess : IDisposable
     {
+        private readonly string _networkNamespace;
         private Process _service;
 
-        public ServiceProcess(string folder)
+        public ServiceProcess(string folder) : this(folder, "127.0.0.1", UpdateServiceTests.FreePort(), UpdateServiceTests.FreePort(), null)
+        {
+        }
+
+        /// <summary>
+        /// The update service on those ports, started in that network namespace (ip netns exec)
+        /// unless null, its client calling it at that address.
+        /// </summary>
+        public ServiceProcess(string folder, string address, int httpPort, int httpsPort, string networkNamespace)
         {
             Folder = folder;
+            HttpPort = httpPort;
+            HttpsPort = httpsPort;
+            _networkNamespace = networkNamespace;
             var handler = new HttpClientHandler { AllowAutoRedirect = false, ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => true };
-            Client = new HttpClient(handler) { BaseAddress = new Uri($"https://127.0.0.1:{HttpsPort}/") };
+            Client = new HttpClient(handler) { BaseAddress = new Uri($"https://{address}:{HttpsPort}/") };
             Settings = new Dictionary<string, string>
             {
                 { "WebApiPort", HttpPort.ToString() },
@@ -41,9 +53,9 @@ namespace UpdateService.Tests
 
         public string Folder { get; }
 
-        public int HttpPort { get; } = UpdateServiceTests.FreePort();
+        public int HttpPort { get; }
 
-        public int HttpsPort { get; } = UpdateServiceTests.FreePort();
+        public int HttpsPort { get; }
 
         public HttpClient Client { get; }
 
@@ -63,7 +75,10 @@ namespace UpdateService.Tests
             var settingsFile = Path.Combine(Folder, "service.config");
             new XElement("configuration", new XElement("appSettings", Settings.Select(setting => new XElement("add", new XAttribute("key", setting.Key), new XAttribute("value", setting.Value))))).Save(settingsFile);
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelroTo.Service.exe");
-            var startInfo = new ProcessStartInfo("mono", $"\"{exe}\" \"{settingsFile}\"") { UseShellExecute = false, RedirectStandardInput = true };
+            var arguments = $"\"{exe}\" \"{settingsFile}\"";
+            var startInfo = _networkNamespace == null ? new ProcessStartInfo("mono", arguments) : new ProcessStartInfo("ip", $"netns exec {_networkNamespace} mono {arguments}");
+            startInfo.UseShellExecute = false;
+            startInfo.RedirectStandardInput = true;
             foreach (var variable in Environment)
             {
                 startInfo.EnvironmentVariables[variable.Key] = variable.Value;

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http.Headers;
+using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using TelroTo.Web.Proxy;
 
@@ -231,7 +232,7 @@ namespace TelroTo.WebApi.Handlers
                     var proxyHostNames = this._webProxy.GetProxyHostNames();
                     foreach (var proxyHostName in proxyHostNames)
                     {
-                        var isValid = senderAuthority.EndsWith($"{proxyHostName}:{4595}", StringComparison.InvariantCultureIgnoreCase);
+                        var isValid = senderAuthority.EndsWith($"{proxyHostName}:{GlobalConstants.GetHttpsWebApiPort()}", StringComparison.InvariantCultureIgnoreCase);
                         if (isValid)
                         {
                             _logger.TraceDebug($"Valid proxy detected %%({senderAuthority})%%");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.Alerts;
+using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Business.Model.ProductReleases;
 using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.Updates;
@@ -32,6 +33,11 @@ namespace TelroTo.Business.Storage
         public List<CompatibilityAlert> CompatibilityAlerts { get; set; } = new List<CompatibilityAlert>();
 
         public List<StoredUpdateRequest> Requests { get; set; } = new List<StoredUpdateRequest>();
+
+        /// <summary>
+        /// The gpack downloads that peers and applications asked for, in the order they came.
+        /// </summary>
+        public List<StoredDownloadRequest> DownloadRequests { get; set; } = new List<StoredDownloadRequest>();
     }
 
     /// <summary>
@@ -52,5 +58,22 @@ namespace TelroTo.Business.Storage
         /// Whether the online service was sent the run's results.
         /// </summary>
         public bool IsReported { get; set; }
+    }
+
+    /// <summary>
+    /// A download request of a peer or an application, with the gpack as the online service gives
+    /// it and where its file goes.
+    /// </summary>
+    public class StoredDownloadRequest
+    {
+        public DownloadRequest Request { get; set; }
+
+        public string DownloadUrl { get; set; }
+
+        public long FileSize { get; set; }
+
+        public string Hash { get; set; }
+
+        public string FilePath { get; set; }
     }
 }

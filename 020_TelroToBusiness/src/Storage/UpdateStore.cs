@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 
@@ -22,7 +23,7 @@ namespace TelroTo.Business.Storage
             _dataStore = dataStore;
             _updates = dataStore.Read<StoredUpdates>(FileName);
 
-            // A run the service stopped in does not go on after a restart.
+            // A run or download the service stopped in does not go on after a restart.
             var interrupted = _updates.Requests.Where(request => request.Status == UpdateRequestStatus.Waiting || request.Status == UpdateRequestStatus.Started || request.Status == UpdateRequestStatus.Downloaded).ToList();
             if (interrupted.Any())
             {
@@ -31,6 +32,12 @@ namespace TelroTo.Business.Storage
                     request.Status = UpdateRequestStatus.Failed;
                     request.Run.Items.Items.Where(item => item.InstallationState == InstallationProgress.InProgress).ToList().ForEach(item => item.InstallationState = InstallationProgress.Failure);
                 }));
+            }
+
+            var interruptedDownloads = _updates.DownloadRequests.Where(download => download.Request.State.Status != DownloadStatus.Completed).ToList();
+            if (interruptedDownloads.Any())
+            {
+                Update(updates => interruptedDownloads.ForEach(download => download.Request.State = new DownloadState { Status = DownloadStatus.Completed, Result = DownloadResult.Failure }));
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using TelroTo.Business.Model;
@@ -10,9 +11,10 @@ using TelroTo.OnlineServiceProxy.Models.Online.Events;
 namespace TelroTo.Business.Updates
 {
     /// <summary>
-    /// Downloads the package (gpack) files from the download centre into a folder, under a
-    /// temporary name until the file has the size and the hash (SHA-256) that the online service
-    /// gives; only a checked file takes its name there.
+    /// Downloads the package (gpack) files from the download centre, or from another update
+    /// service's shared gpacks, into a folder, under a temporary name until the file has the size
+    /// and the hash (SHA-256) that the online service gives; only a checked file takes its name
+    /// there.
     /// </summary>
     public class GpackDownloader
     {
@@ -43,18 +45,26 @@ namespace TelroTo.Business.Updates
                 return null;
             }
 
-            try
+            var size = GetFileSize(downloadUrl);
+            if (size != fileSize)
             {
-                if (_blobService().GetFileSizeFromUrl(downloadUrl) != fileSize)
-                {
-                    detail = CommonResources.OnlineGpackSizeValidationFailed;
-                    return GusErrorCode.PreDownloadValidationFailed;
-                }
-            }
-            catch (Exception)
-            {
-                detail = CommonResources.OnlineGpackSizeValidationConnectionFailed;
+                detail = size == null ? CommonResources.OnlineGpackSizeValidationConnectionFailed : CommonResources.OnlineGpackSizeValidationFailed;
                 return GusErrorCode.PreDownloadValidationFailed;
+            }
+
+            return Fetch(downloadUrl, fileSize, hash, filePath, progress, out detail);
+        }
+
+        /// <summary>
+        /// Downloads the file from that address and checks it, without asking the download centre
+        /// for its size first; null once the checked file is in place.
+        /// </summary>
+        public GusErrorCode? Fetch(string sourceUrl, long fileSize, string hash, string filePath, Action<double> progress, out string detail)
+        {
+            detail = null;
+            if (File.Exists(filePath) && Check(filePath, fileSize, hash, out _) == null)
+            {
+                return null;
             }
 
             Directory.CreateDirectory(Path.GetDirectoryName(filePath));
@@ -62,7 +72,7 @@ namespace TelroTo.Business.Updates
             var blobService = _blobService();
             void OnProgress(object sender, DownloadProgressChanged e) => progress(e.BytesToDownload > 0 ? 100.0 * e.BytesDownloaded / e.BytesToDownload : 0);
             blobService.DownloadProgressChanged += OnProgress;
-            var downloaded = blobService.TryDownloadAsync(downloadUrl, partPath).Result;
+            var downloaded = blobService.TryDownloadAsync(sourceUrl, partPath).Result;
             blobService.DownloadProgressChanged -= OnProgress;
 
             var error = downloaded ? Check(partPath, fileSize, hash, out detail) : GusErrorCode.DownloadOperationFailed;
@@ -76,6 +86,35 @@ namespace TelroTo.Business.Updates
             File.Delete(filePath);
             File.Move(partPath, filePath);
             return null;
+        }
+
+        /// <summary>
+        /// The size of the file at that address as the download centre gives it; null when it can't
+        /// tell.
+        /// </summary>
+        public long? GetFileSize(string downloadUrl)
+        {
+            try
+            {
+                return _blobService().GetFileSizeFromUrl(downloadUrl);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The free space of the disk that holds the folder (the mounted one nearest to it).
+        /// </summary>
+        public static long GetFreeSpace(string folder)
+        {
+            var path = Path.GetFullPath(folder);
+            return DriveInfo.GetDrives()
+                .Where(drive => path.StartsWith(drive.RootDirectory.FullName, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(drive => drive.RootDirectory.FullName.Length)
+                .First()
+                .AvailableFreeSpace;
         }
 
         private static GusErrorCode? Check(string path, long fileSize, string hash, out string detail)

@@ -39,7 +39,7 @@ namespace TelroTo.WebApi.Controllers.Api.V1
         [HttpPost]
         public bool HasDiskSpace([FromBody] string fileUrl)
         {
-            return true;
+            return _webProxy.HasDiskSpace(fileUrl);
         }
 
         [AllowAnonymous]
@@ -47,7 +47,7 @@ namespace TelroTo.WebApi.Controllers.Api.V1
         [HttpGet]
         public CurrentDownloadInfo GetCurrentDownloadInformation()
         {
-            return null;
+            return _webProxy.GetCurrentDownloadInformation();
         }
 
         [AllowAnonymous]
