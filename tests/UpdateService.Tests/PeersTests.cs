@@ -216,9 +216,16 @@ namespace UpdateService.Tests
 
             public Task DisposeAsync()
             {
-                Instances.Dispose();
-                OnlineService.Dispose();
-                Directory.Delete(_folder, true);
+                try
+                {
+                    Instances.Dispose();
+                }
+                finally
+                {
+                    OnlineService.Dispose();
+                    Directory.Delete(_folder, true);
+                }
+
                 return Task.CompletedTask;
             }
 

@@ -137,7 +137,7 @@ namespace UpdateService.Tests
             {
                 // The certificate the service made for itself.
                 store.Open(OpenFlags.ReadWrite);
-                store.RemoveRange(store.Certificates.Find(X509FindType.FindByThumbprint, File.Exists(settings) ? JObject.Parse(File.ReadAllText(settings))["GusCertificateThumbprint"].Value<string>() ?? "" : "", false));
+                store.RemoveRange(store.Certificates.Find(X509FindType.FindByThumbprint, File.Exists(settings) ? (string)JObject.Parse(File.ReadAllText(settings))["GusCertificateThumbprint"] ?? "" : "", false));
             }
         }
     }

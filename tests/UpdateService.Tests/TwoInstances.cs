@@ -68,17 +68,23 @@ namespace UpdateService.Tests
 
         public void Dispose()
         {
-            Slave?.Dispose();
-            Main?.Dispose();
-            foreach (var arguments in new[] { $"link del {_hostLink}", $"netns del {Namespace}" })
+            try
             {
-                try
+                Slave?.Dispose();
+                Main?.Dispose();
+            }
+            finally
+            {
+                foreach (var arguments in new[] { $"link del {_hostLink}", $"netns del {Namespace}" })
                 {
-                    Ip(arguments);
-                }
-                catch (InvalidOperationException)
-                {
-                    // Not made, or gone with the namespace.
+                    try
+                    {
+                        Ip(arguments);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // Not made, or gone with the namespace.
+                    }
                 }
             }
         }
