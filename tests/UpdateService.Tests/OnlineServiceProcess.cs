@@ -8,37 +8,44 @@ using Xunit;
 namespace UpdateService.Tests
 {
     /// <summary>
-    /// The online service and download centre stand-in (stubs/OnlineService) from its own build,
-    /// on a free 127.0.0.1 port, with a copy of its sample catalogue in a folder of the test.
+    /// The online service stand-in (stubs/OnlineService) as its start command runs it, from its build
+    /// beside this one, on a copy of its sample catalogue in a folder of the test.
     /// </summary>
     internal sealed class OnlineServiceProcess : IDisposable
     {
         /// <summary>The stand-in's build, beside this one: stubs/OnlineService/bin/{configuration}.</summary>
-        private static readonly string OnlineServiceFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
+        private static readonly string BuildFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
             "stubs", "OnlineService", "bin", new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name));
 
-        private Process _onlineService;
+        private Process _process;
 
-        public OnlineServiceProcess(string folder)
+        /// <summary>
+        /// The online service at that address (else on a free 127.0.0.1 port), its download centre at
+        /// the other one (the same unless given); the stand-in serves every route at both.
+        /// </summary>
+        public OnlineServiceProcess(string folder, string address = null, string downloadCentreAddress = null)
         {
+            Address = address ?? $"http://127.0.0.1:{UpdateServiceTests.FreePort()}/";
+            DownloadCentreAddress = downloadCentreAddress ?? Address;
             Catalogue = Path.Combine(folder, "catalogue");
             Directory.CreateDirectory(Catalogue);
-            foreach (var file in Directory.GetFiles(Path.Combine(OnlineServiceFolder, "catalogue")))
+            foreach (var file in Directory.GetFiles(Path.Combine(BuildFolder, "catalogue")))
             {
                 File.Copy(file, Path.Combine(Catalogue, Path.GetFileName(file)));
             }
         }
 
-        /// <summary>The folder of the catalogue, which the test may change before the start.</summary>
-        public string Catalogue { get; }
+        public string Address { get; }
 
-        /// <summary>Both the online service's and the download centre's.</summary>
-        public string Address { get; } = $"http://127.0.0.1:{UpdateServiceTests.FreePort()}/";
+        public string DownloadCentreAddress { get; }
+
+        /// <summary>The catalogue folder that it serves, a copy of the sample.</summary>
+        public string Catalogue { get; }
 
         public async Task StartAsync()
         {
-            var exe = Path.Combine(OnlineServiceFolder, "OnlineService.exe");
-            _onlineService = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{Catalogue}\" {Address} {Address}") { UseShellExecute = false, RedirectStandardInput = true });
+            var exe = Path.Combine(BuildFolder, "OnlineService.exe");
+            _process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{Catalogue}\" {Address} {DownloadCentreAddress}") { UseShellExecute = false, RedirectStandardInput = true });
             using (var client = new HttpClient())
             {
                 for (var attempt = 0; attempt < 120; attempt++)
@@ -54,7 +61,7 @@ namespace UpdateService.Tests
                     {
                     }
 
-                    Assert.False(_onlineService.HasExited, "The online service ended.");
+                    Assert.False(_process.HasExited, "The online service ended.");
                     await Task.Delay(500);
                 }
             }
@@ -65,18 +72,18 @@ namespace UpdateService.Tests
         /// <summary>The end of its standard input stops the online service.</summary>
         public void Stop()
         {
-            if (_onlineService == null)
+            if (_process == null)
             {
                 return;
             }
 
-            _onlineService.StandardInput.Close();
-            if (!_onlineService.WaitForExit(30000))
+            _process.StandardInput.Close();
+            if (!_process.WaitForExit(30000))
             {
-                _onlineService.Kill();
+                _process.Kill();
             }
 
-            _onlineService = null;
+            _process = null;
         }
 
         public void Dispose()
