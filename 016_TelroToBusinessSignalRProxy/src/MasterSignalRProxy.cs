@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using TelroTo.Business.Model.MasterMessages;
@@ -9,6 +10,7 @@ using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
 using Microsoft.AspNet.SignalR.Client;
+using Microsoft.AspNet.SignalR.Client.Http;
 using SM = TelroTo.Business.SignalRProxy.Models;
 
 namespace TelroTo.Business.SignalRProxy
@@ -70,7 +72,7 @@ namespace TelroTo.Business.SignalRProxy
             try
             {
                 _logger.TraceDebug("Starting SignalR connection with Main GUS...");
-                _connection.Start()
+                _connection.Start(new ClientCertificateHttpClient(_options.ClientCertificate))
                             .ContinueWith(t =>
                                           {
                                               // Start can complete without the link being
@@ -248,6 +250,32 @@ namespace TelroTo.Business.SignalRProxy
         private void ConnectionOnError(Exception ex)
         {
             _logger.TraceError(ex, CommonResources.STE_LOG_MAIN_SIGNALR_CONNECTION_ERROR);
+        }
+
+        /// <summary>
+        /// The client's requests with the client certificate: under Mono neither the client's default
+        /// handler nor a WebRequestHandler sends it, a plain HttpClientHandler does. The master's
+        /// certificate is self-signed, as the host accepts it.
+        /// </summary>
+        private class ClientCertificateHttpClient : DefaultHttpClient
+        {
+            private readonly X509Certificate2 _certificate;
+
+            public ClientCertificateHttpClient(X509Certificate2 certificate)
+            {
+                _certificate = certificate;
+            }
+
+            protected override HttpMessageHandler CreateHandler()
+            {
+                var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => true };
+                if (_certificate != null)
+                {
+                    handler.ClientCertificates.Add(_certificate);
+                }
+
+                return handler;
+            }
         }
     }
 }

@@ -68,6 +68,15 @@ namespace TelroTo.Business.SignalRProxy
             CreateMap<SR.EnrollmentStateMessage, AM.EnrollmentStateMessage>()
                .IncludeBase<SR.Message, AM.Message>();
 
+            // product update messages
+            CreateMap<SR.ProductUpdate, AM.ProductUpdate>();
+            CreateMap<SR.ProductUpdateMessage, AM.ProductUpdateMessage>()
+                .IncludeBase<SR.Message, AM.Message>();
+            CreateMap<SR.DownloadProductUpdateMessage, AM.DownloadProductUpdateMessage>()
+                .IncludeBase<SR.ProductUpdateMessage, AM.ProductUpdateMessage>();
+            CreateMap<SR.InstallProductUpdateMessage, AM.InstallProductUpdateMessage>()
+                .IncludeBase<SR.ProductUpdateMessage, AM.ProductUpdateMessage>();
+
             // update messages
             CreateMap<SR.UpdateMessage, AM.UpdateMessage>()
                 .IncludeBase<SR.Message, AM.Message>();

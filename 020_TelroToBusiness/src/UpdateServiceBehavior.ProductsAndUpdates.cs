@@ -116,7 +116,7 @@ namespace TelroTo.Business
             }
             else if (_settings.Read(settings => settings.IsEnrollmentInitialized))
             {
-                _masterService.SendProducts(GetProducts(product => true));
+                MasterService.SendProducts(GetProducts(product => true));
             }
         }
 

@@ -12,6 +12,8 @@ using TelroTo.Business.Exceptions;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.Initialization;
+using TelroTo.Business.Model.ServiceOptions;
+using TelroTo.Business.Model.SignalR;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
 using TelroTo.Business.Updates;
@@ -22,6 +24,7 @@ using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
 using TelroTo.Core;
 using TelroTo.OnlineServiceProxy;
+using TelroTo.OnlineServiceProxy.Security;
 using WebProxy = TelroTo.Business.Model.WebProxy;
 
 namespace TelroTo.Business
@@ -30,8 +33,8 @@ namespace TelroTo.Business
     /// The update service behind the web proxy. Its state lives in the data folder: the settings
     /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
     /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
-    /// the products and updates are in the .ProductsAndUpdates file, the other areas in the .Areas
-    /// file.
+    /// the products and updates are in the .ProductsAndUpdates file, the master and slaves in the
+    /// .Slaves file, the other areas in the .Areas file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -48,14 +51,17 @@ namespace TelroTo.Business
         private readonly PasswordStore _passwords;
         private readonly INetworkService _networkService;
         private readonly IGusService _gusService;
-        private readonly IMasterService _masterService;
-        private readonly ISlaveService _slaveService;
-        private readonly Func<IMasterSignalRProxy> _masterSignalRProxy;
+        private readonly Func<MasterServiceOptions, IMasterService> _masterService;
+        private readonly Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> _slaveService;
+        private readonly Func<MasterSignalRProxyOptions, IMasterSignalRProxy> _masterSignalRProxy;
+        private readonly SlaveStore _slaves;
+        private readonly ISlaveConnections _slaveConnections;
 
         public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords, UpdateStore updates,
             IRegistryManager registryManager, Func<Token, IUpdateWebService> updateWebService, Func<IAuthenticationService> authenticationService,
-            Func<IBlobService> blobService, INetworkService networkService, IGusService gusService, IMasterService masterService,
-            ISlaveService slaveService, Func<IMasterSignalRProxy> masterSignalRProxy)
+            Func<IBlobService> blobService, INetworkService networkService, IGusService gusService, Func<MasterServiceOptions, IMasterService> masterService,
+            Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> slaveService, Func<MasterSignalRProxyOptions, IMasterSignalRProxy> masterSignalRProxy,
+            SlaveStore slaves, ISlaveConnections slaveConnections)
         {
             _logger = logHelperFactory.CreateLoggerHelper(nameof(UpdateServiceBehavior));
             _settings = settings;
@@ -69,6 +75,8 @@ namespace TelroTo.Business
             _masterService = masterService;
             _slaveService = slaveService;
             _masterSignalRProxy = masterSignalRProxy;
+            _slaves = slaves;
+            _slaveConnections = slaveConnections;
             _logger.TraceInformation("Update service {0} started as {1}, data in {2}", GusId, GetGusType(), settings.Options.DataFolder);
         }
 
@@ -207,7 +215,7 @@ namespace TelroTo.Business
         {
             if (GetGusType() == GusType.Slave && _settings.Read(settings => settings.IsEnrollmentInitialized))
             {
-                _masterService.SendGusState(GetGusState());
+                MasterService.SendGusState(GetGusState());
             }
         }
 
@@ -399,8 +407,7 @@ namespace TelroTo.Business
                 }
             });
             Apply(errors, ConfigurationErrors.WebProxy, configuration.WebProxyChange?.Modify == true ? configuration.WebProxyChange : null, SaveWebProxy);
-            Apply(errors, ConfigurationErrors.Workstations, configuration.WorkstationsToAdd?.Count > 0 || configuration.WorkstationsToDelete?.Count > 0 ? configuration : null, change =>
-                throw new NotImplementedException("Master and slaves: the workstations of the main update service."));
+            Apply(errors, ConfigurationErrors.Workstations, configuration.WorkstationsToAdd?.Count > 0 || configuration.WorkstationsToDelete?.Count > 0 ? configuration : null, SetWorkstations);
             Apply(errors, ConfigurationErrors.SecurityCenterCredentials, configuration.SecurityCenterCredentials?.ModifyServerAdminPassword == true ? configuration.SecurityCenterCredentials : null, change =>
                 throw new NotImplementedException("Security Center integration: the Server Admin password."));
             return errors;

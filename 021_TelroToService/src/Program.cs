@@ -165,9 +165,6 @@ namespace TelroTo.Service
             container.RegisterInstance(new NetworkServiceOptions { BaseAddress = options.OnlineServiceAddress, WebProxy = webProxy });
             container.RegisterInstance(new BlobServiceOptions { BaseAddress = options.DownloadCentreAddress, WebProxy = webProxy });
             container.RegisterInstance(new GusServiceOptions { BaseAddress = masterBaseAddress, GusId = gusId });
-            container.RegisterInstance(new MasterServiceOptions { BaseAddress = masterBaseAddress, GusId = gusId });
-            container.RegisterInstance(new SlaveServiceOptions());
-            container.RegisterInstance(new MasterSignalRProxyOptions { MasterAddress = masterAddress, GusId = gusId });
             container.RegisterInstance<IEnumerable<ICertificateValidator>>(new ICertificateValidator[0]);
             // A token makes its own update web service; the authentication and blob services end
             // their proxy after each call, so each call takes a new one.
@@ -177,9 +174,16 @@ namespace TelroTo.Service
             container.RegisterSingleton<INetworkService, NetworkService>();
             container.RegisterType<IBlobService, BlobService>();
             container.RegisterSingleton<IGusService, GusService>();
-            container.RegisterSingleton<IMasterService, MasterService>();
-            container.RegisterSingleton<ISlaveService, SlaveService>();
-            container.RegisterSingleton<IMasterSignalRProxy, MasterSignalRProxy>();
+            // The main update service's address and the GUS certificate change while the service
+            // runs (enrollment, recruitment): the business layer gives them to each new service.
+            container.RegisterType<IMasterService, MasterService>();
+            container.RegisterInstance<Func<MasterServiceOptions, IMasterService>>(serviceOptions => container.Resolve<IMasterService>(new ParameterOverride("masterServiceOptions", serviceOptions)));
+            container.RegisterType<ISlaveService, SlaveService>();
+            container.RegisterInstance<Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService>>((serviceOptions, validators) =>
+                container.Resolve<ISlaveService>(new ParameterOverride("slaveServiceOptions", serviceOptions), new ParameterOverride("certificateValidators", validators)));
+            container.RegisterType<IMasterSignalRProxy, MasterSignalRProxy>();
+            container.RegisterInstance<Func<MasterSignalRProxyOptions, IMasterSignalRProxy>>(proxyOptions => container.Resolve<IMasterSignalRProxy>(new ParameterOverride("options", proxyOptions)));
+            container.RegisterInstance(new SlaveStore(settings.DataStore));
             var slaveConnections = new SlaveConnections();
             container.RegisterInstance(slaveConnections);
             container.RegisterInstance<ISlaveConnections>(slaveConnections);

@@ -181,7 +181,7 @@ namespace UpdateService.Tests
             var behavior = new UpdateServiceBehavior(logs, settings, new PasswordStore(settings.DataStore), new UpdateStore(settings.DataStore), new RegistryManager(),
                 token => new UpdateWebService(logs, Mapping.Helper, new UpdateWebServiceOptions { BaseAddress = online }, token),
                 () => new AuthenticationService(logs, Mapping.Helper, new AuthenticationServiceOptions { BaseAddress = online }),
-                null, null, null, null, null, null);
+                null, null, null, null, null, null, null, null);
 
             var products = new Product[] { new GenericProduct { Id = Guid.Parse(productId), Version = new Version(1, 0, 0) } };
             var exception = Assert.Throws<GenericException>(() => behavior.GetValidUpdates(products, new Product[0], true));

@@ -18,7 +18,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
     internal class MasterProxy : ProxyBase, IMasterProxy
     {
         private readonly MasterProxyOptions _masterProxyOptions;
-        private WebRequestHandler _requestHandler;
+        private HttpClientHandler _requestHandler;
 
         public MasterProxy(
             ILogHelperFactory logHelperFactory,
@@ -95,8 +95,9 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
         protected override HttpClient CreateHttpClient()
         {
-            _requestHandler = new WebRequestHandler { UseProxy = false };
-            _requestHandler.ServerCertificateValidationCallback += (sender, certificate, chain, errors) =>
+            // A plain HttpClientHandler: under Mono a WebRequestHandler sends no client certificate.
+            _requestHandler = new HttpClientHandler { UseProxy = false };
+            _requestHandler.ServerCertificateCustomValidationCallback = (sender, certificate, chain, errors) =>
             {
                 if (!CertificateValidators.IsNullOrEmpty())
                 {

@@ -15,7 +15,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 	/// </summary>
 	internal class SlaveProxy : ProxyBase, ISlaveProxy
 	{
-		private WebRequestHandler _webRequestHandler;
+		private HttpClientHandler _webRequestHandler;
 
 		public SlaveProxy(ILogHelperFactory logHelperFactory, SlaveProxyOptions slaveProxyOptions, IEnumerable<ICertificateValidator> certificateValidators) :
 			base(logHelperFactory, slaveProxyOptions, certificateValidators)
@@ -38,10 +38,11 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
 		protected override HttpClient CreateHttpClient()
 		{
-			_webRequestHandler = new WebRequestHandler()
+			// A plain HttpClientHandler: under Mono a WebRequestHandler sends no client certificate.
+			_webRequestHandler = new HttpClientHandler()
 			{
 				UseProxy = false,
-				ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+				ServerCertificateCustomValidationCallback = (sender, certificate, chain, errors) =>
 				{
 					// Without validators, the default rule applies: no SSL policy errors.
 					if (CertificateValidators.IsNullOrEmpty())

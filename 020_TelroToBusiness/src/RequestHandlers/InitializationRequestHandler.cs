@@ -9,6 +9,7 @@ using TelroTo.Common;
 using TelroTo.Common.Logging;
 using TelroTo.Common.RequestHandlers;
 using TelroTo.Common.Resources;
+using TelroTo.Core;
 
 namespace TelroTo.Business.RequestHandlers
 {
@@ -27,11 +28,13 @@ namespace TelroTo.Business.RequestHandlers
         private readonly SettingsStore _settings;
         private readonly PasswordStore _passwords;
         private readonly ILoggerHelper _logger;
+        private readonly IUpdateServiceBehavior _updateServiceBehavior;
 
-        public InitializationRequestHandler(SettingsStore settings, PasswordStore passwords, ILogHelperFactory logHelperFactory)
+        public InitializationRequestHandler(SettingsStore settings, PasswordStore passwords, ILogHelperFactory logHelperFactory, IUpdateServiceBehavior updateServiceBehavior)
         {
             _settings = settings;
             _passwords = passwords;
+            _updateServiceBehavior = updateServiceBehavior;
             _logger = logHelperFactory.CreateLoggerHelper(nameof(InitializationRequestHandler));
         }
 
@@ -83,8 +86,8 @@ namespace TelroTo.Business.RequestHandlers
         }
 
         /// <summary>
-        /// The slave enrolls with the main update service given (or the one it knows) on its next
-        /// enrollment round.
+        /// The slave enrolls with the main update service given (or the one it knows); when it
+        /// can't, the enrollment stays to be initialized.
         /// </summary>
         private void InitializeEnrollment(InitializeEnrollmentRequest request)
         {
@@ -93,6 +96,16 @@ namespace TelroTo.Business.RequestHandlers
                 settings.MasterAddress = string.IsNullOrWhiteSpace(request.MainGusAddress) ? settings.MasterAddress : request.MainGusAddress.Trim();
                 settings.IsEnrollmentInitialized = true;
             });
+            try
+            {
+                _updateServiceBehavior.AutoEnroll();
+            }
+            catch
+            {
+                _settings.Update(settings => settings.IsEnrollmentInitialized = false);
+                throw;
+            }
+
             _logger.TraceInformation($"The enrollment with {_settings.GetMasterAddress()} was initialized.");
         }
 

@@ -24,6 +24,11 @@ namespace TelroTo.Business.Storage
 
         public bool IsEnrollmentInitialized { get; set; }
 
+        /// <summary>
+        /// What the main update service last answered to this slave's enrollment.
+        /// </summary>
+        public SlaveEnrollmentState EnrollmentState { get; set; }
+
         public int SecurityCenterRestPort { get; set; }
 
         public DownloadSettings DownloadSettings { get; set; }
