@@ -666,9 +666,9 @@ namespace TelroTo.Business
                 Name = slave.Name,
                 LastSync = slave.LastSync,
                 State = slave.State,
-                Products = slave.Products,
-                Updates = slave.Updates,
-                Alerts = slave.Alerts,
+                Products = slave.Products ?? new List<Product>(),
+                Updates = slave.Updates ?? new List<Update>(),
+                Alerts = slave.Alerts ?? new List<Alert>(),
                 EnrollmentState = slave.EnrollmentState,
                 ConnectionState = session == null ? ConnectionState.Disconnected : ConnectionState.Connected,
                 ConnectionStatus = session?.ConnectionStatus ?? ConnectionStatus.None

@@ -307,6 +307,11 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
 				if (x is HttpRequestException)
 				{
+					// A plain HttpClientHandler under Mono reports these without a WebException.
+					if (x.InnerException is AuthenticationException) throw x.InnerException;
+					if (x.InnerException is System.Net.Sockets.SocketException)
+						throw new ProxyHttpException(HttpStatusCode.RequestTimeout, null, HttpStatusCode.RequestTimeout.ToString("G"));
+
 					if (x.InnerException is WebException webException)
 					{
 						// TLS handshake failures pass through unchanged so callers can tell them
