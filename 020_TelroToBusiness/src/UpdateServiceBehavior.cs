@@ -33,8 +33,8 @@ namespace TelroTo.Business
     /// The update service behind the web proxy. Its state lives in the data folder: the settings
     /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
     /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
-    /// the products and updates are in the .ProductsAndUpdates file, the master and slaves in the
-    /// .Slaves file, the other areas in the .Areas file.
+    /// the products and updates are in the .ProductsAndUpdates file, the downloads for peers in the
+    /// .Peers file, the master and slaves in the .Slaves file, the other areas in the .Areas file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -50,7 +50,7 @@ namespace TelroTo.Business
         private readonly SettingsStore _settings;
         private readonly PasswordStore _passwords;
         private readonly INetworkService _networkService;
-        private readonly IGusService _gusService;
+        private readonly Func<IEnumerable<string>, IGusService> _gusService;
         private readonly Func<MasterServiceOptions, IMasterService> _masterService;
         private readonly Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> _slaveService;
         private readonly Func<MasterSignalRProxyOptions, IMasterSignalRProxy> _masterSignalRProxy;
@@ -59,7 +59,7 @@ namespace TelroTo.Business
 
         public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords, UpdateStore updates,
             IRegistryManager registryManager, Func<Token, IUpdateWebService> updateWebService, Func<IAuthenticationService> authenticationService,
-            Func<IBlobService> blobService, INetworkService networkService, IGusService gusService, Func<MasterServiceOptions, IMasterService> masterService,
+            Func<IBlobService> blobService, INetworkService networkService, Func<IEnumerable<string>, IGusService> gusService, Func<MasterServiceOptions, IMasterService> masterService,
             Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> slaveService, Func<MasterSignalRProxyOptions, IMasterSignalRProxy> masterSignalRProxy,
             SlaveStore slaves, ISlaveConnections slaveConnections)
         {
