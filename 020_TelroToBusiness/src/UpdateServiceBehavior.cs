@@ -12,6 +12,8 @@ using TelroTo.Business.Exceptions;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.Initialization;
+using TelroTo.Business.Model.ServiceOptions;
+using TelroTo.Business.Model.SignalR;
 using TelroTo.Business.SignalRProxy;
 using TelroTo.Business.Storage;
 using TelroTo.Business.Updates;
@@ -22,6 +24,7 @@ using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
 using TelroTo.Core;
 using TelroTo.OnlineServiceProxy;
+using TelroTo.OnlineServiceProxy.Security;
 using WebProxy = TelroTo.Business.Model.WebProxy;
 
 namespace TelroTo.Business
@@ -31,8 +34,8 @@ namespace TelroTo.Business
     /// (<see cref="SettingsStore"/>), the password (<see cref="PasswordStore"/>) and the products and
     /// updates (<see cref="UpdateStore"/>). This part holds the start, the sign-in and the settings;
     /// the products and updates are in the .ProductsAndUpdates file, the downloads for peers in the
-    /// .Peers file, the Security Center integration in the .SecurityCenter file, the notifications and
-    /// diagnostics in the .Diagnostics file, the other areas in the .Areas file.
+    /// .Peers file, the master and slaves in the .Slaves file, the Security Center integration in the
+    /// .SecurityCenter file, the notifications and diagnostics in the .Diagnostics file.
     /// </summary>
     public partial class UpdateServiceBehavior : IUpdateServiceBehavior
     {
@@ -49,14 +52,17 @@ namespace TelroTo.Business
         private readonly PasswordStore _passwords;
         private readonly INetworkService _networkService;
         private readonly Func<IEnumerable<string>, IGusService> _gusService;
-        private readonly IMasterService _masterService;
-        private readonly ISlaveService _slaveService;
-        private readonly Func<IMasterSignalRProxy> _masterSignalRProxy;
+        private readonly Func<MasterServiceOptions, IMasterService> _masterService;
+        private readonly Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> _slaveService;
+        private readonly Func<MasterSignalRProxyOptions, IMasterSignalRProxy> _masterSignalRProxy;
+        private readonly SlaveStore _slaves;
+        private readonly ISlaveConnections _slaveConnections;
 
         public UpdateServiceBehavior(ILogHelperFactory logHelperFactory, SettingsStore settings, PasswordStore passwords, UpdateStore updates,
             IRegistryManager registryManager, Func<Token, IUpdateWebService> updateWebService, Func<IAuthenticationService> authenticationService,
-            Func<IBlobService> blobService, INetworkService networkService, Func<IEnumerable<string>, IGusService> gusService, IMasterService masterService,
-            ISlaveService slaveService, Func<IMasterSignalRProxy> masterSignalRProxy)
+            Func<IBlobService> blobService, INetworkService networkService, Func<IEnumerable<string>, IGusService> gusService, Func<MasterServiceOptions, IMasterService> masterService,
+            Func<SlaveServiceOptions, IEnumerable<ICertificateValidator>, ISlaveService> slaveService, Func<MasterSignalRProxyOptions, IMasterSignalRProxy> masterSignalRProxy,
+            SlaveStore slaves, ISlaveConnections slaveConnections)
         {
             _logger = logHelperFactory.CreateLoggerHelper(nameof(UpdateServiceBehavior));
             _settings = settings;
@@ -70,6 +76,8 @@ namespace TelroTo.Business
             _masterService = masterService;
             _slaveService = slaveService;
             _masterSignalRProxy = masterSignalRProxy;
+            _slaves = slaves;
+            _slaveConnections = slaveConnections;
             _logger.TraceInformation("Update service {0} started as {1}, data in {2}", GusId, GetGusType(), settings.Options.DataFolder);
         }
 
@@ -208,7 +216,7 @@ namespace TelroTo.Business
         {
             if (GetGusType() == GusType.Slave && _settings.Read(settings => settings.IsEnrollmentInitialized))
             {
-                _masterService.SendGusState(GetGusState());
+                MasterService.SendGusState(GetGusState());
             }
         }
 
@@ -400,8 +408,7 @@ namespace TelroTo.Business
                 }
             });
             Apply(errors, ConfigurationErrors.WebProxy, configuration.WebProxyChange?.Modify == true ? configuration.WebProxyChange : null, SaveWebProxy);
-            Apply(errors, ConfigurationErrors.Workstations, configuration.WorkstationsToAdd?.Count > 0 || configuration.WorkstationsToDelete?.Count > 0 ? configuration : null, change =>
-                throw new NotImplementedException("Master and slaves: the workstations of the main update service."));
+            Apply(errors, ConfigurationErrors.Workstations, configuration.WorkstationsToAdd?.Count > 0 || configuration.WorkstationsToDelete?.Count > 0 ? configuration : null, SetWorkstations);
             Apply(errors, ConfigurationErrors.SecurityCenterCredentials, configuration.SecurityCenterCredentials?.ModifyServerAdminPassword == true ? configuration.SecurityCenterCredentials : null, SaveServerAdminPassword);
             return errors;
         }
@@ -418,8 +425,7 @@ namespace TelroTo.Business
                 apply(change);
             }
             catch (Exception exception) when (exception is ValidationException || exception is WrongPasswordException ||
-                                              exception is PasswordMismatchException || exception is PasswordPolicyException ||
-                                              exception is NotImplementedException)
+                                              exception is PasswordMismatchException || exception is PasswordPolicyException)
             {
                 _logger.TraceWarning(exception, $"The {part} configuration was refused.");
                 errors[(int)part] = exception.Message;
