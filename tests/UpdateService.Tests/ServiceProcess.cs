@@ -11,6 +11,10 @@ using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+// The service tests start several mono processes each; run side by side on a small machine, their
+// starts outlast the waits, so the test classes run one after the other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace UpdateService.Tests
 {
     /// <summary>
