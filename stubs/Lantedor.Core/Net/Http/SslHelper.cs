@@ -3,6 +3,7 @@
 // key as {port}.cer and {port}.pvk in the .mono/httplistener folder of the user's application data, read when
 // a listener on that port starts.
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -22,8 +23,10 @@ namespace Lantedor.Net.Http
         /// </summary>
         public static void BindCertificate(string ipAddress, int port, byte[] certificateHash, StoreName storeName)
         {
+            // As the system's binding does, a certificate missing, or without a private key the service can use, is a Win32 error
+            // (1312, no such logon session).
             var certificate = FindCertificate(certificateHash, storeName)
-                ?? throw new InvalidOperationException($"No certificate with the hash {BitConverter.ToString(certificateHash)} in the {storeName} store.");
+                ?? throw new Win32Exception(1312, $"No certificate with the hash {BitConverter.ToString(certificateHash)} and its private key in the {storeName} store.");
             var rsa = certificate.GetRSAPrivateKey() ?? throw new CryptographicException("The certificate has no RSA private key.");
 
             var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "httplistener");
