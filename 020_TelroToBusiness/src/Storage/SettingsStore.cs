@@ -10,50 +10,23 @@ namespace TelroTo.Business.Storage
 {
     /// <summary>
     /// The settings of the update service: those of its data folder over those of its settings
-    /// file. Every change is written at once, so a restart reads it back.
+    /// file.
     /// </summary>
-    public class SettingsStore
+    public class SettingsStore : StateStore<StoredSettings>
     {
         private const string FileName = "settings.json";
         private const int DefaultLogRetentionDays = 30;
 
-        private readonly object _lock = new object();
-        private readonly StoredSettings _settings;
-
-        public SettingsStore(UpdateServiceOptions options)
+        public SettingsStore(UpdateServiceOptions options) : base(new DataStore(options.DataFolder), FileName)
         {
             Options = options;
-            DataStore = new DataStore(options.DataFolder);
-            _settings = DataStore.Read<StoredSettings>(FileName);
-            if (string.IsNullOrEmpty(_settings.GusId))
+            if (string.IsNullOrEmpty(Read(settings => settings.GusId)))
             {
                 Update(settings => settings.GusId = Guid.NewGuid().ToString());
             }
         }
 
         public UpdateServiceOptions Options { get; }
-
-        /// <summary>
-        /// The data folder, where the other kinds of state are kept too.
-        /// </summary>
-        public DataStore DataStore { get; }
-
-        public T Read<T>(Func<StoredSettings, T> read)
-        {
-            lock (_lock)
-            {
-                return read(_settings);
-            }
-        }
-
-        public void Update(Action<StoredSettings> change)
-        {
-            lock (_lock)
-            {
-                change(_settings);
-                DataStore.Write(FileName, _settings);
-            }
-        }
 
         public string GetMasterAddress()
         {
