@@ -8,38 +8,10 @@ using System.Linq;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using TelroTo.OnlineServiceProxy.Models.Online.Updates;
 
 namespace OnlineService
 {
-    /// <summary>
-    /// The update types, as the online service's updates and gpacks name them (002's Online.Updates.UpdateType;
-    /// GpackType has the same values).
-    /// </summary>
-    public enum UpdateType
-    {
-        None = 0,
-        LantedorUpdateService = 100000,
-        SystemAvailabilityMonitor = 200000,
-        SecurityCenterSr = 300000,
-        SecurityCenterCu = 300001,
-        SecurityCenterSdk = 400000,
-        SecurityCenterMobile = 500000,
-        Patroller = 600000,
-        Talrorix = 700000,
-        Plugin = 800000,
-        Windows = 900000,
-        Firmware = 1000000,
-        StreamvaultControlPanel = 1100000,
-    }
-
-    public enum UpdateSeverity
-    {
-        None = 0,
-        Optional = 1,
-        Recommended = 2,
-        Critical = 3,
-    }
-
     /// <summary>
     /// catalogue.json: the products with their releases (the blueprints), the gpacks with their package files,
     /// and the systems the service serves.

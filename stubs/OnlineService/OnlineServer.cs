@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
+using TelroTo.OnlineServiceProxy.Models.Online.Updates;
 
 namespace OnlineService
 {
