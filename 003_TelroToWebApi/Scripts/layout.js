@@ -8,20 +8,28 @@ var gus = {
     var headers = { 'Content-Type': 'application/json' };
     if (gus.token) headers.Authorization = 'Bearer ' + gus.token;
     var response = await fetch('/' + path, { method: method, headers: headers, body: body === undefined ? undefined : JSON.stringify(body) });
-    var text = await response.text(), json = null;
+    var text = await response.text(), json = text || null;
     try { json = JSON.parse(text); } catch (e) { }
     if (response.status === 401 && gus.token) gus.signOut();
     if (!response.ok) throw new Error(response.status + ' ' + response.statusText + ': ' + (json && (json.Message || json.error_description) || (typeof json === 'string' ? json : text)));
-    return json !== null || !text ? json : text;
+    return json;
+  },
+
+  // A System.Version as the Web routes give it ({ _Major, _Minor, _Build, _Revision }), then the release name suffix (' - name').
+  version: function (version, suffix) {
+    var parts = version ? [version._Major, version._Minor, version._Build, version._Revision].filter(function (part) { return part >= 0; }) : [];
+    return parts.join('.') + (suffix || '');
   },
 
   say: function (text) { document.getElementById('message').textContent = text; },
 
-  // Fills the table body of that id with a row per item that the route gives, or with the error.
-  rows: async function (id, path, cells) {
-    var body = document.getElementById(id);
+  // Fills the table body of that id with a row per item that the route gives (or that pick takes from its answer), or with
+  // the error; gives the items.
+  rows: async function (id, path, cells, pick) {
+    var body = document.getElementById(id), items = [];
     try {
-      var items = await gus.call('GET', path) || [];
+      var answer = await gus.call('GET', path);
+      items = (pick && answer ? pick(answer) : answer) || [];
       body.replaceChildren.apply(body, items.map(function (item) {
         var row = document.createElement('tr');
         cells(item).forEach(function (cell) { row.insertCell().append(cell === null || cell === undefined ? '' : cell); });
@@ -31,6 +39,7 @@ var gus = {
       body.replaceChildren();
       body.insertRow().insertCell().textContent = error.message;
     }
+    return items;
   },
 
   show: function (id) {

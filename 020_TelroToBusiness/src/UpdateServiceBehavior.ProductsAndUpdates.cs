@@ -440,7 +440,7 @@ namespace TelroTo.Business
         private bool Install(GpackItem item, Update update)
         {
             Begin(item, update, UpdateOperation.Install);
-            var error = _gpackInstaller.Install(item.GpackLocation, (update as GenericUpdate)?.InstallationInstructions, out var detail);
+            var error = _gpackInstaller.Install(item.GpackLocation, update is LantedorUpdate ? GpackInstaller.LantedorPackage : (update as GenericUpdate)?.InstallationInstructions, out var detail);
             return End(item, update, UpdateOperation.Install, error, detail, InstallationProgress.Success);
         }
 

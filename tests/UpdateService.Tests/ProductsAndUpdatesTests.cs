@@ -106,6 +106,26 @@ namespace UpdateService.Tests
         }
 
         [Fact]
+        public async Task HomePageDownloadsTheUpdateAsWebUpdatesLocalGivesIt()
+        {
+            _service.RegisterProduct(DoorPlugin, "Lantedor Door Plugin", "1.1.0");
+            await StartAsync();
+            await _service.Client.GetAsync("Web/Updates/Refresh");
+            var update = Assert.Single(await GetJsonAsync<JArray>("Web/Updates/Local"));
+
+            var selected = new { ProductUpdateInformation = new[] { new { Id = update["Id"], Type = update["ProductType"] } }, Install = false };
+            var download = await _service.Client.PutAsync("Web/Updates/Update", new StringContent(JsonConvert.SerializeObject(selected), Encoding.UTF8, "application/json"));
+            for (var attempt = 0; attempt < 240 && (await GetJsonAsync<JArray>("Web/Updates/Current")).Any(); attempt++)
+            {
+                await Task.Delay(500);
+            }
+
+            Assert.Equal(HttpStatusCode.NoContent, download.StatusCode);
+            Assert.True(File.Exists(Path.Combine(_folder, "data", "gpacks", "door-plugin-1.2.0.zip")));
+            Assert.True(Assert.Single(await GetJsonAsync<JArray>("Web/Updates/Local"))["IsProductDownloaded"].Value<bool>());
+        }
+
+        [Fact]
         public async Task InstallationRunsTheSetupAndTheVersionChanges()
         {
             // A package whose setup can't read what it installs.

@@ -96,9 +96,9 @@ namespace UpdateService.Tests
         }
 
         [Fact]
-        public async Task DiagnosticsReportAMainServiceThatIsDown()
+        public async Task DiagnosticsAndAlertsReportAMainServiceThatIsDown()
         {
-            const int mainGus = 200004, error = 2;
+            const int mainGus = 200004, error = 2, critical = 1;
             await StartSignedInAsync(null);
             var asMain = await GetJsonAsync<JArray>("api/v1/Diagnostics");
 
@@ -107,6 +107,7 @@ namespace UpdateService.Tests
 
             Assert.DoesNotContain(asMain, diagnostic => diagnostic["Code"].Value<int>() == mainGus);
             Assert.Equal(error, (await GetJsonAsync<JArray>("api/v1/Diagnostics")).Single(diagnostic => diagnostic["Code"].Value<int>() == mainGus)["Type"].Value<int>());
+            Assert.Equal(critical, (await GetJsonAsync<JArray>("Web/Home/Alerts")).Single(alert => alert["Id"].Value<int>() == mainGus)["Level"].Value<int>());
         }
 
         [Theory]

@@ -15,6 +15,12 @@ namespace TelroTo.Business.Updates
     public class GpackInstaller
     {
         /// <summary>
+        /// The online service gives instructions with a generic update only: a Lantedor product's
+        /// package holds its setup at its root and takes the silent switches of the maker's setups.
+        /// </summary>
+        public static readonly InstallationInstructions LantedorPackage = new InstallationInstructions { SetupRelativeFilePath = "Setup.exe", SilentInstallArguments = "/quiet /norestart" };
+
+        /// <summary>
         /// Null when the setup ended with 0, else the step that failed; the detail tells what ran.
         /// </summary>
         public GusErrorCode? Install(string packagePath, InstallationInstructions instructions, out string detail)
