@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Serialization;
 using Lantedor;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.Platform.Reporting.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
+using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
+using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
@@ -189,6 +194,48 @@ namespace ClientModules.Tests
             Assert.IsType<LprReadsReport>(report);
             Assert.Equal(m_cookie, report.Cookie);
             Assert.Equal(new[] { "ABC123" }, (IEnumerable<string>)FilterOn(Assert.IsType<ReadsReportQuery>(m_started), ReadFilter.LicensePlate).Value);
+        }
+
+        /// <summary>
+        /// The README's second example, line for line on a report made here, then the same criteria with settings that don't list the vehicle
+        /// field and with no settings at all.
+        /// </summary>
+        [Fact]
+        public void VehicleAndMetadataCriteria_ReachTheQueryOnlyForTheFieldsTheLicensePlateSettingsList()
+        {
+            var systemConfiguration = new Mock<IBOSystemConfiguration>();
+            m_entities.SetupGet(e => e.SystemConfiguration).Returns(systemConfiguration.Object);
+            var report = NewReport(filter => { });
+
+            var settings = new SystemConfigurationXml { ReportSettings = new ReportSettingsXml { MetadataValues = new List<Metadata>
+            {
+                new Metadata { FieldName = "Vehicle Make" },
+                new Metadata { FieldName = "Zone" },
+            } } };
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(SystemConfigurationXml)).Serialize(xml, settings);
+            systemConfiguration.Setup(c => c.GetSystemConfigElement(SystemConfigurationType.LicensePlateManagement)).Returns(xml.ToString());
+
+            var filter = (LprReadsReportFilter)report.Filter;
+            filter.VehicleMake = new VehicleMakerCriteria { Makers = "Ford" };
+            filter.Metadata = new MetadataCriteria { Values = { new MetadataItem("Zone", "North", Guid.Empty) } };
+            report.Execute();   // the query also filters on the annotations "Vehicle Make" = "Ford" and "Zone" = "North"
+
+            IEnumerable<object> Annotations() => ((ReadsReportQuery)m_started).FilterManager.Filters.Where(f => f.Filter.Equals(ReadFilter.Annotation)).Select(f => f.Value);
+            Assert.Equal(new object[] { new KeyValuePair<string, string>("Vehicle Make", "Ford"), new KeyValuePair<string, string>("Zone", "North") }, Annotations());
+
+            // Settings that list only the metadata field leave the vehicle filter out.
+            settings.ReportSettings.MetadataValues.RemoveAt(0);
+            xml = new StringWriter();
+            new XmlSerializer(typeof(SystemConfigurationXml)).Serialize(xml, settings);
+            systemConfiguration.Setup(c => c.GetSystemConfigElement(SystemConfigurationType.LicensePlateManagement)).Returns(xml.ToString());
+            report.Execute();
+            Assert.Equal(new object[] { new KeyValuePair<string, string>("Zone", "North") }, Annotations());
+
+            // A system without licence plate settings leaves both out.
+            systemConfiguration.Setup(c => c.GetSystemConfigElement(SystemConfigurationType.LicensePlateManagement)).Returns((string)null);
+            report.Execute();
+            Assert.Empty(Annotations());
         }
 
         [Fact]

@@ -4,6 +4,7 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     public enum SystemConfigurationType
     {
         AdvancedSettings,
-        MapManagement
+        MapManagement,
+        LicensePlateManagement
     }
 }

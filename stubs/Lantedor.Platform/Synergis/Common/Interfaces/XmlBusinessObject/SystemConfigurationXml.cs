@@ -10,6 +10,6 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
     {
         public ReportSettingsXml ReportSettings { get; set; }
 
-        public AcceptReasonsSettingsXml AcceptReasonsSettings { get; set; }
+        public AcceptReasonsSettingsXml AcceptReasonsSettings { get; set; } = new AcceptReasonsSettingsXml();
     }
 }
