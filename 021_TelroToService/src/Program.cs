@@ -167,7 +167,7 @@ namespace TelroTo.Service
 
             container.RegisterInstance(new UpdateWebServiceOptions { BaseAddress = options.OnlineServiceAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
             container.RegisterInstance(new AuthenticationServiceOptions { BaseAddress = options.OnlineServiceAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
-            container.RegisterInstance(new NetworkServiceOptions { BaseAddress = options.OnlineServiceAddress, WebProxy = webProxy });
+            container.RegisterInstance(new NetworkServiceOptions { BaseAddress = options.OnlineServiceAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
             container.RegisterInstance(new BlobServiceOptions { BaseAddress = options.DownloadCentreAddress, ProxyBaseAddress = onlineProxyAddress, WebProxy = webProxy });
             container.RegisterInstance<IEnumerable<ICertificateValidator>>(new ICertificateValidator[0]);
             // A token makes its own update web service; the authentication and blob services end

@@ -85,18 +85,26 @@ namespace UpdateService.Tests
             Directory.Delete(_folder, true);
         }
 
+        /// <summary>
+        /// The slave's execute messages reach it; a connection without its certificate that names its
+        /// GUS id (in a domain of its own, so that it shares none of the slave's connections) takes
+        /// neither its session nor its messages, nor gets one once the slave is gone.
+        /// </summary>
         [Fact]
         public void SlaveProxyConnectsToTheMasterHubAndReceivesExecuteMessages()
         {
             var settings = Path.Combine(_folder, "slave.config");
             File.WriteAllText(settings, $@"<configuration><appSettings><add key=""HttpsWebApiPort"" value=""{_port}"" /></appSettings></configuration>");
-            var domain = AppDomain.CreateDomain("Slave", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = settings });
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = settings };
+            var domain = AppDomain.CreateDomain("Slave", null, setup);
+            var otherDomain = AppDomain.CreateDomain("Other", null, setup);
             try
             {
-                var slave = (Slave)domain.CreateInstanceAndUnwrap(typeof(Slave).Assembly.FullName, typeof(Slave).FullName);
-                slave.Start(_gusId, _clientCertificate.Thumbprint, Path.Combine(_folder, "SlaveLogs"));
-                Assert.True(slave.WaitConnected());
-                Assert.NotNull(_slaves.GetSession(_gusId));
+                var slave = Connect(domain, _clientCertificate.Thumbprint);
+                var session = _slaves.GetSession(_gusId);
+                Assert.True(session.IsAuthenticated);
+                Connect(otherDomain, string.Empty);
+                Assert.Same(session, _slaves.GetSession(_gusId));
 
                 var requestId = Guid.NewGuid();
                 var message = new SM.EnrollmentStateMessage { Id = new Guid("D5990773-8A1D-4554-9DB4-5FC5A5F5EA68"), RequestId = requestId, EnrollmentState = SM.SlaveEnrollmentState.Approved };
@@ -106,10 +114,14 @@ namespace UpdateService.Tests
                 slave.Stop();
                 Assert.Null(_slaves.GetSession(_gusId));
                 Assert.False(_slaves.Execute(_gusId, message));
+                Connect(otherDomain, string.Empty);
+                Assert.False(_slaves.GetSession(_gusId).IsAuthenticated);
+                Assert.False(_slaves.Execute(_gusId, message));
             }
             finally
             {
                 AppDomain.Unload(domain);
+                AppDomain.Unload(otherDomain);
             }
         }
 
@@ -118,6 +130,18 @@ namespace UpdateService.Tests
         {
             Assert.Equal(HttpStatusCode.OK, (await PostSlaveStateAsync(_clientCertificate)).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, (await PostSlaveStateAsync(null)).StatusCode);
+        }
+
+        /// <summary>
+        /// A slave's MasterSignalRProxy in that domain, connected with the certificate of that
+        /// thumbprint (none when empty) and the slave's GUS id.
+        /// </summary>
+        private Slave Connect(AppDomain domain, string certificateThumbprint)
+        {
+            var slave = (Slave)domain.CreateInstanceAndUnwrap(typeof(Slave).Assembly.FullName, typeof(Slave).FullName);
+            slave.Start(_gusId, certificateThumbprint, Path.Combine(_folder, domain.FriendlyName + "Logs"));
+            Assert.True(slave.WaitConnected());
+            return slave;
         }
 
         private async Task<HttpResponseMessage> PostSlaveStateAsync(X509Certificate2 certificate)

@@ -81,7 +81,8 @@ namespace UpdateService.Tests
 
         /// <summary>
         /// A peer asks the slave, which has its main update service download the gpack and takes the
-        /// file from it; its online calls reach the online service only through the main.
+        /// file from it; its online calls reach the online service only through the main, and so does
+        /// its check of the internet.
         /// </summary>
         [Fact]
         public async Task SlaveUsingItsMainAsProxyGetsTheFileThroughIt()
@@ -93,6 +94,7 @@ namespace UpdateService.Tests
             var package = _services.PackageBytes("plugin-runtime-1.0.0.zip");
             Assert.Equal(package, await slave.GetByteArrayAsync("api/SharedGpacks/plugin-runtime-1.0.0.zip"));
             Assert.Equal(package, File.ReadAllBytes(Path.Combine(_services.Instances.Main.Folder, "data", "gpacks", "plugin-runtime-1.0.0.zip")));
+            Assert.True(await GetAsync<bool>(slave, "api/v1/Proxy/HasInternet"));
         }
 
         [Fact]
@@ -175,7 +177,8 @@ namespace UpdateService.Tests
 
         /// <summary>
         /// The online service stand-in with a copy of the sample catalogue and one large gpack more,
-        /// and the two update services, the slave set to use its main as proxy.
+        /// and the two update services, the slave set to use its main as proxy, its online service and
+        /// download centre at 127.0.0.1, which it reaches only through the main.
         /// </summary>
         public sealed class Services : IAsyncLifetime
         {
@@ -236,7 +239,7 @@ namespace UpdateService.Tests
                 Instances.Main.Settings["OnlineServiceAddress"] = OnlineService.Address;
                 Instances.Main.Settings["DownloadCentreAddress"] = OnlineService.DownloadCentreAddress;
                 Instances.Slave.Settings["OnlineServiceAddress"] = OnlineService.Address;
-                Instances.Slave.Settings["DownloadCentreAddress"] = OnlineService.DownloadCentreAddress;
+                Instances.Slave.Settings["DownloadCentreAddress"] = OnlineService.Address;
                 Directory.CreateDirectory(Path.Combine(Instances.Slave.Folder, "data"));
                 File.WriteAllText(Path.Combine(Instances.Slave.Folder, "data", "settings.json"), "{\"UseMainAsProxy\":true}");
 

@@ -37,7 +37,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
             {
                 try
                 {
-                    var response = Get(url, null);
+                    var response = ProxyBaseAddress == null ? Get(url, null) : GetThroughProxy(new Uri(url));
                     if (!response.IsSuccessStatusCode)
                     {
                         response.Dispose();
@@ -51,6 +51,19 @@ namespace TelroTo.OnlineServiceProxy.Proxies
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The URL as a path of the proxy site, which forwards it to the server that the
+        /// X-Forwarded-* headers name: the URL's own, where Get would name BaseAddress's.
+        /// </summary>
+        private HttpResponseMessage GetThroughProxy(Uri uri)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, new Uri(ProxyBaseAddress, uri.PathAndQuery));
+            request.Headers.Add("X-Forwarded-Host", uri.Host);
+            request.Headers.Add("X-Forwarded-Port", uri.Port.ToString());
+            request.Headers.Add("X-Forwarded-Proto", uri.Scheme);
+            return Client.SendAsync(request).Result;
         }
 
         public bool Ping(IEnumerable<string> hosts, TimeSpan timeout)

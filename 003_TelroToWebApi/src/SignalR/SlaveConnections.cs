@@ -22,7 +22,7 @@ namespace TelroTo.WebApi.SignalR
         public bool Execute(string gusId, object message)
         {
             var session = GetSession(gusId);
-            if (session == null)
+            if (session == null || !session.IsAuthenticated)
             {
                 return false;
             }
@@ -32,11 +32,12 @@ namespace TelroTo.WebApi.SignalR
         }
 
         /// <summary>
-        /// Keeps the session, in place of an older one of the same slave.
+        /// Keeps the session, in place of an older one of the same slave unless that one is
+        /// authenticated and this one awaits trust.
         /// </summary>
         internal void Connected(Session session)
         {
-            _sessions[session.GusId] = session;
+            _sessions.AddOrUpdate(session.GusId, session, (gusId, current) => current.IsAuthenticated && !session.IsAuthenticated ? current : session);
         }
 
         /// <summary>

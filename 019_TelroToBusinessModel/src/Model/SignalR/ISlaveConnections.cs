@@ -13,7 +13,7 @@ namespace TelroTo.Business.Model.SignalR
 
         /// <summary>
         /// Sends the message (serialized as JSON) to the slave's "execute"; false when the slave is not
-        /// connected.
+        /// connected with its certificate (its session awaits trust, or there is none).
         /// </summary>
         bool Execute(string gusId, object message);
     }
