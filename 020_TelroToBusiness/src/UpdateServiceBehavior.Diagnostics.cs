@@ -114,7 +114,7 @@ namespace TelroTo.Business
             {
                 Id = check.Entry.Code,
                 Timestamp = check.Entry.Timestamp,
-                Level = check.Entry.Type == DiagnosticType.Error ? AlertLevel.Critical : check.Entry.Type == DiagnosticType.Warning ? AlertLevel.Warning : AlertLevel.Information,
+                Level = check.Entry.Type == DiagnosticType.Error ? AlertLevel.Error : check.Entry.Type == DiagnosticType.Warning ? AlertLevel.Warning : AlertLevel.Information,
                 Message = check.Message
             }).ToList();
         }
