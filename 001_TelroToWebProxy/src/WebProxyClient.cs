@@ -1240,8 +1240,11 @@ namespace TelroTo.Web.Proxy
 
             // Enrollment lists compare the update-service version but do not build products or
             // updates.
-            var gusVersionComparison = _updateServiceBehavior.GetGusVersionComparison(slave.State.Version);
-            mappedSlave.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Web.Model.Web.Slaves.GusVersionComparison>(gusVersionComparison);
+            var gusVersionComparison = _updateServiceBehavior.GetGusVersionComparison(slave.State?.Version);
+            if (mappedSlave.State != null)
+            {
+                mappedSlave.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Web.Model.Web.Slaves.GusVersionComparison>(gusVersionComparison);
+            }
 
             return mappedSlave;
         }
