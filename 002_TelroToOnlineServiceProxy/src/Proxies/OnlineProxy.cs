@@ -67,7 +67,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
         #region Protected methods
 
-        protected override void CreateHttpClient()
+        protected override HttpClient CreateHttpClient()
         {
             var webRequestHandler = new System.Net.Http.WebRequestHandler();
             webRequestHandler.ServerCertificateValidationCallback += (sender, certificate, chain, errors) =>
@@ -77,6 +77,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
             };
 
             Client = new HttpClient(webRequestHandler);     
+            return Client;
         } 
         #endregion
 
