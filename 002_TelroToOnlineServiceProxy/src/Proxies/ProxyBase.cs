@@ -380,10 +380,10 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 			var baseAddress = GetBaseUriAddress();
 
 			// With no base address, actionUri must be absolute or the Uri constructor throws.
-			var uriBuilder = new UriBuilder(baseAddress != null ? new Uri(baseAddress, actionUri) : new Uri(actionUri))
-			{
-				Query = parameters != null ? string.Join("&", parameters.AllKeys.Select(key => string.Format("{0}={1}", HttpUtility.UrlEncode(key), HttpUtility.UrlEncode(parameters[key])))) : string.Empty
-			};
+			var uriBuilder = new UriBuilder(baseAddress != null ? new Uri(baseAddress, actionUri) : new Uri(actionUri));
+			var query = parameters != null ? string.Join("&", parameters.AllKeys.Select(key => string.Format("{0}={1}", HttpUtility.UrlEncode(key), HttpUtility.UrlEncode(parameters[key])))) : string.Empty;
+			var existingQuery = uriBuilder.Query.TrimStart('?');
+			uriBuilder.Query = existingQuery.Length == 0 ? query : (query.Length == 0 ? existingQuery : existingQuery + "&" + query);
 
 			return uriBuilder.Uri;
 		}
@@ -402,9 +402,8 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 					SetProxyHeaders();
 
 				var result = Client.DeleteAsync(uri).Result;
-				// Default headers are cleared after every call, which also drops the LanguageCode
-				// header set by the constructor; the headers are shared by every request on this
-				// client.
+				// Default headers other than LanguageCode are cleared after every call; the headers
+				// are shared by every request on this client.
 				ClearHeaders();
 				EnsureSuccessStatusCode(result);
 				return result;
@@ -657,7 +656,8 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 				var result = Client.PostAsync(uri, value).Result;
 				// Called for its side effect: a non-success status throws with the parsed error
 				// body, so the EnsureSuccessStatusCode after it only sees successes.
-				GetResponseContent<JToken>(result);
+				if (!result.IsSuccessStatusCode)
+					GetResponseContent<JToken>(result);
 				ClearHeaders();
 				EnsureSuccessStatusCode(result);
 
@@ -809,7 +809,10 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
 		protected void ClearHeaders()
 		{
+			var languageCode = LanguageCode;
 			Client.DefaultRequestHeaders.Clear();
+			if (languageCode != null)
+				LanguageCode = languageCode;
 		}
 
 		/// <summary>
