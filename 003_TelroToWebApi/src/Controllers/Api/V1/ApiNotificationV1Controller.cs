@@ -22,7 +22,7 @@ namespace TelroTo.WebApi.Controllers.Api.V1
         /// Get all notifications
         /// </summary>
         //NOTE: SHOULD NOT BE ANONYMOUS
-        [AllowAnonymous]
+        [Authorize]
         [RedirectToHttps]
         [Route("api/v1/Notifications")]
         [HttpGet]
