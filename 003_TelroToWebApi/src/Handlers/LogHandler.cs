@@ -17,7 +17,7 @@ namespace TelroTo.WebApi.Handlers
             _registryManager = registryManager;
             _logger = logHelperFactory.CreateLoggerHelper("LogHandler");
         }
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             var requestLog = LogHelper.GetRequestLog(request);
             var requestDetailLog = LogHelper.GetRequestDetailLog(request);
@@ -27,18 +27,18 @@ namespace TelroTo.WebApi.Handlers
 
             var response = base.SendAsync(request, cancellationToken);
 
-            var result = response.Result;
+            var result = await response;
             var responseDetailLog = requestDetailLog;
 
             var responseInfo =  LogHelper.GetRequestLog(request) + "%%" + responseDetailLog + "%%";
             _logger.TraceDebug(responseInfo);
 
-            return AddGusVersionToResponse(response, cancellationToken);
+            return await AddGusVersionToResponse(response, cancellationToken);
         }
 
         private Task<HttpResponseMessage> AddGusVersionToResponse(Task<HttpResponseMessage> responseTask, CancellationToken cancellationToken)
         {
-            responseTask.ContinueWith(t =>
+            responseTask = responseTask.ContinueWith(t =>
             {
                 if (!t.IsFaulted)
                 {
