@@ -15,7 +15,7 @@ namespace TelroTo.WebApi.Helpers
             IPAddress result;
             try
             {
-                result = ipAddress.MapToIPv4();
+                result = ipAddress.IsIPv4MappedToIPv6 ? ipAddress.MapToIPv4() : ipAddress;
             }
             catch (Exception ex)
             {
