@@ -42,9 +42,9 @@ namespace TelroTo.WebApi
                     // AssignOAuth2SecurityRequirements puts in each operation's security list.
                     c.OAuth2("oauth2").Description("OAuth2 Password Grant").Flow("password").TokenUrl("/token");
                     c.IncludeAllXmlComments(thisAssembly, AppDomain.CurrentDomain.BaseDirectory);
-                    // Drops the generic arity suffix, so "Ns.Page`1[[...]]" becomes "Ns.Page" and
-                    // every closed form of one generic type gets the same schema id.
-                    c.SchemaId(t => (t.FullName.Contains('`') ? t.FullName.Substring(0, t.FullName.IndexOf('`')) : t.FullName));
+                    // Drops the generic arity suffix and appends the type arguments, so
+                    // "Ns.Page`1[[Ns.A, ...]]" becomes "Ns.PageOfNs.A".
+                    c.SchemaId(t => GetSchemaId(t));
                     c.OperationFilter<AssignOAuth2SecurityRequirements>();
                     c.OperationFilter<IgnorePrefixParamsName>();
                     // Registered after IgnorePrefixParamsName, so the version parameter already
@@ -59,6 +59,17 @@ namespace TelroTo.WebApi
                     c.EnableDiscoveryUrlSelector();
                     c.EnableOAuth2Support("", "", "");
                 });
+        }
+
+        private static string GetSchemaId(Type t)
+        {
+            if (!t.IsGenericType)
+            {
+                return t.FullName.Contains('`') ? t.FullName.Substring(0, t.FullName.IndexOf('`')) : t.FullName;
+            }
+            var baseName = t.GetGenericTypeDefinition().FullName;
+            baseName = baseName.Contains('`') ? baseName.Substring(0, baseName.IndexOf('`')) : baseName;
+            return baseName + "Of" + string.Join("And", t.GetGenericArguments().Select(GetSchemaId));
         }
 
         /// <summary>
