@@ -128,8 +128,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         }
 
         /// <summary>
-        /// A group whose filter has no values restores with none of its children checked, even
-        /// though it was saved as the whole group.
+        /// A group whose filter has no values restores with all of its children checked, since
+        /// it was saved as the whole group.
         /// </summary>
         private void SetSelectedItems(AcceptReasonCriteria criteria)
         {
@@ -146,7 +146,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                         // check only the item in filter
                         foreach (var value in item.Children)
                         {
-                            var isChecked = filter.Values.Contains(value.Value);
+                            var isChecked = !filter.Values.Any() || filter.Values.Contains(value.Value);
                             value.IsSelected = isChecked;
                             if (isChecked)
                                 isExpanded = true;
