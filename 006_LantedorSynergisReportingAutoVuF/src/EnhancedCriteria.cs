@@ -86,6 +86,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             {
                 // Each read builds a new object from SerializedCriteria, so changes must be
                 // written back through the setter to persist.
+                if (SerializedCriteria == null)
+                {
+                    return null;
+                }
+
                 using (TextReader textReader = new StringReader(SerializedCriteria))
                 {
                     var xmlSerializer = new XmlSerializer(typeof(Criteria));
@@ -120,9 +125,14 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         public override void InitializeFromFields(IDatastoreProxy proxy, string fieldName, object value, FieldsCollection fields)
         {
             base.InitializeFromFields(proxy, fieldName, value, fields);
-            // The wrapped criteria is rebuilt from XML on each access, so what it initializes here
-            // is not stored back.
-            Criteria?.InitializeFromFields(proxy, fieldName, value, fields);
+            // The wrapped criteria is rebuilt from XML on each access, so it is written back
+            // after it initializes.
+            var criteria = Criteria;
+            if (criteria != null)
+            {
+                criteria.InitializeFromFields(proxy, fieldName, value, fields);
+                Criteria = criteria;
+            }
         }
 
     }
