@@ -333,7 +333,7 @@ namespace Lantedor.Platform.Maps.Controls.Floors
 
                                 menuItem.Click += (o, args) =>
                                     {
-                                        currentKey = data.Key;
+                                        CurrentFloorsArea = data.Key;
                                         ChangeFloorRequested?.Invoke(this, floor.MapId);
                                     };
 
