@@ -186,7 +186,7 @@ namespace Lantedor.Platform.Maps.Controls
 
         private void OnExportMapDataButtonClick(object sender, RoutedEventArgs e)
         {
-            var mapName = m_mapHost.GetMap().Name ?? "";
+            var mapName = (m_mapHost != null && m_mapHost.GetMap() != null ? m_mapHost.GetMap().Name : null) ?? "";
             var path = GetFilePath(mapName);
 
             // A cancelled dialog returns null, and nothing is built or written.
