@@ -380,11 +380,12 @@ namespace Lantedor.Platform.Maps.Controls
             // run.
             var allItems = new List<IMapObject>(m_mapObjects.Values);
 
-            if (FilterMapObjects(allItems) != null)
+            var filteredItems = FilterMapObjects(allItems);
+            if (filteredItems != null)
             {
-                // Whatever the filter chain returns, the copied list is what gets passed to
+                // Objects from the copied list that the filter chain did not keep are passed to
                 // Remove.
-                var hiddenObjects = allItems?.Distinct().ToList();
+                var hiddenObjects = allItems.Except(filteredItems).Distinct().ToList();
                 if (hiddenObjects != null)
                 {
                     Remove(hiddenObjects);
@@ -472,10 +473,9 @@ namespace Lantedor.Platform.Maps.Controls
                 LockZoom = newMap.LockZoom;
             }
 
-            // The reload runs only when exactly one of these holds: the resolved id equals the
-            // current one, or a map service is set. When both hold, or neither does, nothing is
-            // reloaded.
-            if ((validMapId == m_mapId) != (m_mapService != null))
+            // The reload runs when the resolved id differs from the current one, or when a map
+            // service is set.
+            if ((validMapId != m_mapId) || (m_mapService != null))
             {
                 m_mapId = validMapId;
                 // Read before CurrentMap is set, so the test on AssociatedArea further down
