@@ -701,7 +701,7 @@ namespace Lantedor.Platform.Maps.Controls
             // where the user moved it.
             availableBubble.Bubble.MovedOffset = previousBubbleControl.MovedPixelLocation;
             availableBubble.Bubble.MovedCoordinateLocation = previousBubbleControl.MovedCoordinateLocation;
-            availableBubble.TileBox.IsPinned = !previousBubbleControl.IsPinned;
+            availableBubble.TileBox.IsPinned = previousBubbleControl.IsPinned;
             availableBubble.Bubble.IsPinned = previousBubbleControl.IsPinned;
             // A restored bubble also reselects its view.
             SelectItem(currentView, keepCurrentSelection: true);
