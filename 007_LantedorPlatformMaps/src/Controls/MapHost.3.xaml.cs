@@ -125,11 +125,14 @@ namespace Lantedor.Platform.Maps.Controls
                             Point point = new Point(Canvas.GetLeft(mapItem) + mapItem.ActualWidth / 2.0, Canvas.GetTop(mapItem) + mapItem.ActualHeight / 2.0);
                             if (point.X >= Canvas.GetLeft(LassoRectangle) && point.X <= Canvas.GetLeft(LassoRectangle) + LassoRectangle.ActualWidth && point.Y >= Canvas.GetTop(LassoRectangle) && point.Y <= Canvas.GetTop(LassoRectangle) + LassoRectangle.ActualHeight)
                             {
-                                // When a layout is already in layoutsHit, control falls to the
-                                // else branch, so its id can also be added to itemsHit.
-                                if (entity is MOTileLayout && layoutsHit.All((Guid x) => x != entityId))
+                                // A layout goes only to layoutsHit, even when it is already
+                                // listed there, so its id is never added to itemsHit.
+                                if (entity is MOTileLayout)
                                 {
-                                    layoutsHit.Add(entityId);
+                                    if (layoutsHit.All((Guid x) => x != entityId))
+                                    {
+                                        layoutsHit.Add(entityId);
+                                    }
                                 }
                                 else if (itemsHit.All((Guid x) => x != entityId))
                                 {
