@@ -58,11 +58,11 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
     {
         if (view != null)
         {
-            // The check uses UniqueId, but Remove uses the list's own equality. A different
-            // instance with the same id may therefore stay in the list.
+            // The entry is found by UniqueId, so a different instance with the same id is removed
+            // as well.
             if (m_hiddenEventsItems.Any((IMapObjectView i) => i.UniqueId == view.UniqueId))
             {
-                m_hiddenEventsItems.Remove(view);
+                m_hiddenEventsItems.Remove(m_hiddenEventsItems.First((IMapObjectView i) => i.UniqueId == view.UniqueId));
             }
 
             // Bubbles are refreshed so events suppressed while hidden can show again.
@@ -609,6 +609,7 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
         }
         catch
         {
+            throw;
         }
 
         if (!needsRefresh)
