@@ -427,17 +427,17 @@ namespace Lantedor.Platform.Maps.Controls
                                     }
                                 }
                                 double num5 = num4 - num3;
-                                // Height is measured south minus north, so it is negative when the
+                                // Height is measured north minus south, so it is positive when the
                                 // top edge lies north of the bottom one; the padding steps below
                                 // rely on that sign.
-                                double num6 = num2 - num;
+                                double num6 = num - num2;
                                 // Each side is padded by its span times m_viewAreaZoomRatio. With
                                 // a ratio of 0.1 and a width of 0.02, each side moves out by
                                 // 0.002, so the visible width becomes 0.024.
                                 num3 -= num5 * m_viewAreaZoomRatio;
                                 num4 += num5 * m_viewAreaZoomRatio;
-                                // Because the height is negative, adding to the north edge and
-                                // subtracting from the south edge still push both edges outward.
+                                // Because the height is positive, adding to the north edge and
+                                // subtracting from the south edge push both edges outward.
                                 num += num6 * m_viewAreaZoomRatio;
                                 num2 -= num6 * m_viewAreaZoomRatio;
                                 value = new LatLngRectangle(num, num3, num2, num4);
