@@ -768,7 +768,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         private void UpdateMiniMap()
         {
-            // An empty id leaves IsMapSupported and MapImage as they were.
+            // An empty id marks the map as unsupported and clears MapImage.
             if (m_mapId != Guid.Empty)
             {
                 var mapEntity = m_workspace.Proxy.EntityManager.GetEntity<IBOMap>(m_mapId);
@@ -796,6 +796,11 @@ namespace Lantedor.Platform.Maps.Controls
                 {
                     IsMapSupported = false;
                 }
+            }
+            else
+            {
+                IsMapSupported = false;
+                MapImage = null;
             }
         }
 
