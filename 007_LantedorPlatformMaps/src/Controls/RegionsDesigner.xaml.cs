@@ -256,9 +256,9 @@ namespace Lantedor.Platform.Maps.Controls
             if (Map != null)
             {
                 MapSurfaceEditor = Map.Overlay.FindFirstVisualChildOfType<MapSurfaceEditor>();
-                MapSurfaceEditor.IsEditable = true;
                 if (MapSurfaceEditor != null)
                 {
+                    MapSurfaceEditor.IsEditable = true;
                     MapSurfaceEditor.ItemOpacity = 0.7;
                     MapSurfaceEditor.FillColor = System.Windows.Media.Colors.Green;
                     MapSurfaceEditor.StrokeColor = System.Windows.Media.Colors.Blue;
@@ -335,7 +335,9 @@ namespace Lantedor.Platform.Maps.Controls
             // They are copied from the stored polygon, and this changes the passed instance too.
             polygon.Name = currentPolygon.Name;
             polygon.Capacity = currentPolygon.Capacity;
-            m_polygons.Add(new Polygon(polygon));
+            var modifiedPolygon = new Polygon(polygon);
+            m_polygons.Add(modifiedPolygon);
+            m_dicPolygons[polygonId] = modifiedPolygon;
         }
         private void ResetToSelectionTool()
         {
