@@ -589,8 +589,8 @@ namespace Lantedor.Platform.Maps.Filters
         /// </summary>
         private void UnsubscribeFromReportPage()
         {
-            // Looks up the active page at call time.
-            var page = Workspace.ActiveMonitor.ActivePage as IMappingPage;
+            // Uses the page captured in Initialize, the one SubscribeToReportPage attached to.
+            var page = m_page as IMappingPage;
 
             if (page != null)
             {
