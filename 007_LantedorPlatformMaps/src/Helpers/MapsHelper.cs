@@ -158,20 +158,20 @@ namespace Lantedor.Platform.Maps.Helpers
 					double num5 = 0.0;
 					// flag starts false and only the first pair can set it, so a malformed first
 					// pair disables auto-scaling even if the second parses. A malformed second
-					// pair does not clear it, and its values are then left at 0. Parsing uses the
-					// current culture.
+					// pair does not clear it, and its values are then left at 0. Decimal values
+					// use a point as separator.
 					bool flag = false;
 					string[] array2 = array[0].Split('=');
 					if (array2.Length == 2)
 					{
 						flag = true;
-						flag &= double.TryParse(array2[0], out num);
+						flag &= double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num);
 						flag &= int.TryParse(array2[1], out num2);
 					}
 					array2 = array[1].Split('=');
 					if (array2.Length == 2)
 					{
-						flag &= double.TryParse(array2[0], out num3);
+						flag &= double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num3);
 						flag &= int.TryParse(array2[1], out num4);
 					}
 					if (array.Length >= 3)
@@ -179,7 +179,7 @@ namespace Lantedor.Platform.Maps.Helpers
 						array2 = array[2].Split('=');
 						// A failed parse leaves ScaleHide at 0, and a bad value here never
 						// disables auto-scaling.
-						double.TryParse(array2[0], out num5);
+						double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num5);
 					}
 					if (flag)
 					{
@@ -894,10 +894,9 @@ namespace Lantedor.Platform.Maps.Helpers
 		{
 			HashSet<Guid> hashSet = new HashSet<Guid>(new FairGuidComparer());
 			IBOMap entity = proxy.EntityManager.GetEntity<IBOMap>(map);
-			if (entity != null)
+			if (entity != null && entity.FloorInfo != null)
 			{
-				// FloorInfo is dereferenced without a check, so a map without floor data throws
-				// here.
+				// A map without floor data gives an empty set.
 				PrefetchHelper.PrefetchEntitiesStandard(proxy, entity.FloorInfo.Keys, ValidFlags.IsFloorplan);
 				foreach (KeyValuePair<Guid, MapFloorData> item in entity.FloorInfo)
 				{
@@ -1473,18 +1472,17 @@ namespace Lantedor.Platform.Maps.Helpers
 							{
 								double latitude = mORectangle.Latitude;
 								double longitude = mORectangle.Longitude;
-								double relativeHeight = mORectangle.RelativeHeight;
-								double relativeWidth = mORectangle.RelativeWidth;
-								// The corners are built as centre plus or minus the relative size,
-								// so the box covered is twice RelativeWidth by twice
-								// RelativeHeight. They are listed top-left, top-right,
-								// bottom-left, bottom-right, which is not perimeter order, and the
-								// hit test sees them in that order.
+								double relativeHeight = mORectangle.RelativeHeight / 2.0;
+								double relativeWidth = mORectangle.RelativeWidth / 2.0;
+								// The relative sizes are full extents, so they are halved and the
+								// corners are built as centre plus or minus the half size. They are
+								// listed top-left, top-right, bottom-right, bottom-left, which is
+								// perimeter order.
 								List<Point> list2 = new List<Point>(4);
 								list2.Add(new Point(longitude - relativeWidth, latitude + relativeHeight));
 								list2.Add(new Point(longitude + relativeWidth, latitude + relativeHeight));
-								list2.Add(new Point(longitude - relativeWidth, latitude - relativeHeight));
 								list2.Add(new Point(longitude + relativeWidth, latitude - relativeHeight));
+								list2.Add(new Point(longitude - relativeWidth, latitude - relativeHeight));
 								foreach (int item2 in GeofenceFromPoints(list, list2))
 								{
 									array[item2].Item2.Add(mOShape);
