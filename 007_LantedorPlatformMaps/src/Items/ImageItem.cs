@@ -214,9 +214,9 @@ namespace Lantedor.Platform.Maps.Items
 		protected override void OnInvalidated(MapObjectValidFlags flags, bool isLocalUpdate)
 		{
 			base.OnInvalidated(flags, isLocalUpdate);
-			// A new file is fetched only while no image has been shown yet, because
-			// OnSourceChanged clears the flag once a source is set.
-			if (flags.GetFlags().Contains(MapObjectValidFlags.File) && base.MapObject.File.HasValue && IsFetchingImage)
+			// A new file is fetched whenever the map object's file changes, even after an
+			// image has already been shown.
+			if (flags.GetFlags().Contains(MapObjectValidFlags.File) && base.MapObject.File.HasValue)
 			{
 				m_imageId = base.MapObject.File.Value;
 				FetchImage();
