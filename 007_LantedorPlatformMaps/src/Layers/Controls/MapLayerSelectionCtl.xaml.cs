@@ -797,7 +797,7 @@ namespace Lantedor.Platform.Maps.Layers.Controls
                     // layer 2 and 3 were already checked, we do not want to continue the "check" behavior on the parent
                     if ((layer.Parent.Items.Count == 1) || // Nothing else has the same parent
                         (!isEnabled && !layer.Parent.IsChecked) || // on unchecking
-                        (isEnabled && layer.Parent.IsChecked && !(layer.Parent.IsCheckedOrPartialChecked))) // on checking
+                        (isEnabled && !layer.Parent.IsChecked && !(layer.Parent.IsCheckedOrPartialChecked))) // on checking
                     {
                         EnableLayer(layer.Parent as MapTreeItem, isEnabled, true);
                     }
@@ -1814,7 +1814,7 @@ namespace Lantedor.Platform.Maps.Layers.Controls
             }
 
             // this gets the names of the visible layers
-            var visibleLayers = m_mapConfigurationCached.SelectMany(i => i.Layers.Select(j => j.Title)).Select(i => i).Where(j => supportedServerNames.Contains(j)).ToList();
+            var visibleLayers = m_mapConfigurationCached.Where(i => i.Layers != null).SelectMany(i => i.Layers.Select(j => j.Title)).Select(i => i).Where(j => supportedServerNames.Contains(j)).ToList();
             var layers = provider.GetLayers().Where(x => IsPartOfWmsLayers(x, visibleLayers));
             var temp = new List<IMapTreeItem>();
             foreach (var layer in layers)
@@ -1879,12 +1879,11 @@ namespace Lantedor.Platform.Maps.Layers.Controls
 
             foreach (var layer in layers)
             {
-                // Stops at the first child with no saved entry, so that child and all siblings
-                // after it are left out.
+                // A child with no saved entry is left out; its siblings are still processed.
                 if (existingItems.All(i => i.Title != layer.Name))
                 {
                     // hide the item
-                    break;
+                    continue;
                 }
                 var layerItem = new MapTreeItem(layer.Id, item)
                 {
