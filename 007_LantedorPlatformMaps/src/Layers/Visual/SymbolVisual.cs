@@ -149,8 +149,8 @@ namespace Lantedor.Platform.Maps.Layers.Visual
             Rect desiredPosition = DesiredPosition;
             if (!desiredPosition.IsEmpty)
             {
-                RenderVisual(new Point(desiredPosition.X, desiredPosition.Y), true);
                 Visibility = Visibility.Visible;
+                RenderVisual(new Point(desiredPosition.X, desiredPosition.Y), true);
                 VisualOpacity = 1;
             }
             else
@@ -265,9 +265,10 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                         {
                             // A hit can be a null entry stored after a failed download. That null
                             // is returned as is until the cleanup timer clears it.
-                            if (s_bufferUri.TryGetValue(mapIcon.IconUri, out imageSource))
+                            ImageSource cachedImage;
+                            if (s_bufferUri.TryGetValue(mapIcon.IconUri, out cachedImage))
                             {
-                                return imageSource;
+                                return cachedImage;
                             }
                         }
 
