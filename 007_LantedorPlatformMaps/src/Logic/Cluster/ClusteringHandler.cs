@@ -221,7 +221,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
         {
             #region Constructors
 
-            public Item(IMapObject mapObject, Point? coordinates, sbyte line, sbyte column)
+            public Item(IMapObject mapObject, Point? coordinates, int line, int column)
             {
                 if (coordinates != null)
                 {
@@ -243,7 +243,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
 
             #region Public properties
 
-            public sbyte Column
+            public int Column
             {
                 get;
                 private set;
@@ -266,7 +266,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
                 get;
             }
 
-            public sbyte Line
+            public int Line
             {
                 get;
                 private set;
@@ -421,9 +421,9 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
             // Calculate the total of boxes that we need to have 
             var boxCount = await ConfigureBoxCount(mapControlSize, mapEngine, dispatcher);
 
-            // The check only returns when both sides are non-positive. A zero on one side alone
-            // still reaches the divisions below.
-            if (mapControlSize.Height <= 0 && mapControlSize.Width <= 0)
+            // The check returns when either side is non-positive, so a zero side never reaches
+            // the divisions below.
+            if (mapControlSize.Height <= 0 || mapControlSize.Width <= 0)
             {
                 return mapObjects;
             }
@@ -589,7 +589,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
                     continue;
                 }
 
-                sbyte line, col;
+                int line, col;
                 // Objects whose extent does not intersect the view get no Item, and they are not
                 // added to result either, so they are dropped from the output.
                 if (BoxFromMapObject(mapObject, mapControlBounds, lonBoxWidth, latBoxHeight, totalColumns, totalLines, out line, out col))
@@ -830,7 +830,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
         // Gets the box coordinate from a map object and boxes
         //
         private static bool BoxFromMapObject(IMapObject mapObject, LatLngRectangle currentView, double boxWidth, double boxHeight, 
-                                             int totalColumns, int totalLines, out sbyte line, out sbyte column)
+                                             int totalColumns, int totalLines, out int line, out int column)
         {
             line = 0;
             column = 0;
@@ -862,13 +862,12 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
 
             // The line index is measured up from the bottom of the view using the object's top
             // edge, and the column index uses its right edge. Both are clamped to the grid.
-            // Casting to sbyte means the grid cannot go past 127 cells per side.
             double latitude = Math.Max((topLeftCoordinate.Latitude - currentView.BottomRight.Latitude) / boxHeight, 0);
             double longitude = Math.Max((bottomRightCoordinate.Longitude - currentView.TopLeft.Longitude) / boxWidth, 0);
 
             // size is limited to the total of boxes            
-            line = (sbyte)Math.Min(latitude, totalLines - 1);
-            column = (sbyte)Math.Min(longitude, totalColumns - 1);
+            line = (int)Math.Min(latitude, totalLines - 1);
+            column = (int)Math.Min(longitude, totalColumns - 1);
             return true;
             
         }
@@ -974,12 +973,11 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
                         // This will fill the cluster with all the item clustered and flag them has clusterized
                         ExpandCluster(item, GetItemsFromMatchingIds(itemsInRange, items).ToList(), items, cluster, density);
 
-                        // If the expansion gathered fewer members than the density, the seed
-                        // object is returned alone. Any neighbours it marked as CorePoint are then
-                        // left out of the output.
+                        // If the expansion gathered fewer members than the density, the gathered
+                        // objects are returned individually, without a cluster.
                         if (cluster.Items.Count < density)
                         {
-                            clusters.Add(item.MapObject);
+                            clusters.AddRange(cluster.Items);
                         }
                         else
                         {
