@@ -100,7 +100,8 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
             {
                 // Clustering runs on a worker thread and only over items whose layer panel is
                 // visible, so items on hidden layers are never clustered.
-                clusterItems = await Task.Run(() => ClusteringHandler.Clusterize(Dispatcher, FilterItems(itemsToClusterize), m_mapCanvas?.MapEngine, token));
+                var filteredItems = FilterItems(itemsToClusterize);
+                clusterItems = await Task.Run(() => ClusteringHandler.Clusterize(Dispatcher, filteredItems, m_mapCanvas?.MapEngine, token));
             }
 
             if (token.IsCancellationRequested)
@@ -176,9 +177,9 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
                 {
                     var clusteredItemGuids = clusteredItems.Keys.Select(item => item.UniqueId);
                     var visibleItems = itemsToClusterize.Where(item => !clusteredItemGuids.Contains(item.Guid));
-                    // When clustering is off or the zoom is at maximum, an empty list is passed so
-                    // no view is marked as unclustered here.
-                    ShowViewAreaItems(visibleItems, showViewsAction, shouldClusterize ? clusterItems : new List<IMapObject>());
+                    // When clustering is off or the zoom is at maximum, the unclustered item list is
+                    // passed so every view is marked as unclustered here.
+                    ShowViewAreaItems(visibleItems, showViewsAction, clusterItems);
 
                     createViewsAction.Invoke(newItems);
 
