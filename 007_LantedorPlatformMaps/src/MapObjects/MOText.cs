@@ -110,8 +110,8 @@ namespace Lantedor.Platform.Maps.MapObjects
 
                 BorderThickness = text.BorderThickness;
 
-                // A null family leaves FontFamily null in the data, which loading passes to the
-                // FontFamily constructor.
+                // A null family leaves FontFamily null in the data, which loading reads back as
+                // the default family.
                 if (text.FontFamily != null)
                     FontFamily = text.FontFamily.Source;
                 FontSize = text.FontSize;
@@ -179,8 +179,8 @@ namespace Lantedor.Platform.Maps.MapObjects
                 Background = d.Background.FromArgb();
                 BorderColor = d.BorderColor.FromArgb();
                 BorderThickness = d.BorderThickness;
-                // Builds a family from the saved name.
-                FontFamily = new FontFamily(d.FontFamily);
+                // Builds a family from the saved name, if any; the view cannot take a null family.
+                FontFamily = d.FontFamily != null ? new FontFamily(d.FontFamily) : SystemFonts.MessageFontFamily;
                 FontSize = d.FontSize;
                 FontStyle = d.FontIsItalic ? FontStyles.Italic : FontStyles.Normal;
                 FontWeight = d.FontIsBold ? FontWeights.Bold : FontWeights.Normal;
