@@ -28,7 +28,7 @@ namespace Lantedor.Platform.Maps.Monitoring.Controls
             }
 
             // The event colour is used only when no rule colour was found.
-            if (backroundColor == null && (string)Event.Fields["EventColor"] != string.Empty)
+            if (backroundColor == null && !string.IsNullOrEmpty((string)Event.Fields["EventColor"]))
             {
                 backroundColor = (SolidColorBrush)new BrushConverter().ConvertFrom(Event.Fields["EventColor"]);
             }
