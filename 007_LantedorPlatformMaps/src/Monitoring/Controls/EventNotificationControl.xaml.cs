@@ -126,7 +126,7 @@ namespace Lantedor.Platform.Maps.Monitoring.Controls
                 {
                     // Forces full opacity while keeping RGB, so a translucent event colour still
                     // paints a solid card and is read correctly for contrast.
-                    brush.Color = new Color() {A = 255, B = brush.Color.B, R = brush.Color.R, G = brush.Color.G};
+                    brush = new SolidColorBrush(new Color() {A = 255, B = brush.Color.B, R = brush.Color.R, G = brush.Color.G});
                 }
 
                 Background = brush ?? Brushes.Transparent;
