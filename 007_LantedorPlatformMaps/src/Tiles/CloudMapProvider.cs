@@ -119,9 +119,11 @@ namespace Lantedor.Platform.Maps.Tiles
 
             try
             {
-                Stream stream = m_storage.GetStream(quadKey, FileAccess.Read);
-                PureImage image = GMapImageProxy.Instance.FromStream(stream);
-                return image;
+                using (Stream stream = m_storage.GetStream(quadKey, FileAccess.Read))
+                {
+                    PureImage image = GMapImageProxy.Instance.FromStream(stream);
+                    return image;
+                }
             }
             catch (Exception)
             {
