@@ -248,9 +248,10 @@ namespace Lantedor.Platform.Windows.Controls
 
                     if (m_actionCtl != null)
                     {
-                        // A loaded action of the same type is kept so its settings reach the new
-                        // control; otherwise a blank action of the new type is built.
-                        if (m_action == null || m_action.ActionType != ActionType)
+                        // A loaded action of the same type (and custom type) is kept so its settings
+                        // reach the new control; otherwise a blank action of the new type is built.
+                        if (m_action == null || m_action.ActionType != ActionType
+                            || (m_action is CustomAction customAction && customAction.CustomActionType != SelectedActionTypeItem.CustomActionType))
                         {
                             m_action = ActionBuilder.Build(ActionType);
                         }
@@ -306,10 +307,10 @@ namespace Lantedor.Platform.Windows.Controls
             else
             {
                 // Same type already shown, so the existing config control takes the action without
-                // being rebuilt; this relies on m_actionCtl having been created for that type.
+                // being rebuilt; when no control exists only the stored action is updated.
                 if (ActionType == m_action.ActionType)
                 {
-                    m_actionCtl.UpdateAction(action);
+                    m_actionCtl?.UpdateAction(action);
                 }
                 else
                 {
@@ -445,13 +446,11 @@ namespace Lantedor.Platform.Windows.Controls
                                 ActionTypeItem item;
                                 if (actionTypeDescriptor.ActionType == ActionType.CustomAction)
                                 {
-                                    // The icon lookup dereferences this descriptor before the null
-                                    // check below, so the fallback item is only reached if that
-                                    // call succeeds.
+                                    // The icon lookup is skipped when no descriptor is found, and
+                                    // the fallback item is used instead.
                                     var customActionTypeDescriptor = ActionBuilder.GetCustomActionTypeDescriptor(actionTypeDescriptor.CustomActionType);
 
-                                    var iconId = customActionTypeDescriptor.GetIconGuid();
-                                    var fileInfo = Workspace.Proxy.FileCacheManager.GetFile(iconId);
+                                    var fileInfo = customActionTypeDescriptor != null ? Workspace.Proxy.FileCacheManager.GetFile(customActionTypeDescriptor.GetIconGuid()) : null;
                                     var image = fileInfo?.GetImage();
 
                                     var iconImage = image != null ? image.ToBitmapSource(null) : null;
