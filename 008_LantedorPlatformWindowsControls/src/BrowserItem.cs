@@ -619,7 +619,7 @@ namespace Lantedor.Platform.Windows.Controls
 				BrowserItem.AutoExpandEmptyItems = uiApplicationConfigurationBase.Presentation.AutoExpandEmptyItems;
 				BrowserItem.s_areAnimationsActive = !uiApplicationConfigurationBase.Animations.Disabled;
 			}
-			BrowserItem.AutoExpandEmptyItems = FeatureManager.FeatureAvailabilityManager.IsSecurityCenterCompact;
+			BrowserItem.AutoExpandEmptyItems |= FeatureManager.FeatureAvailabilityManager.IsSecurityCenterCompact;
 		}
 
 		public BrowserItem(IWorkspace workspace, IEntityBrowserPresenter presenter, IBOEntity boEntity) : base(workspace.Proxy, boEntity)
@@ -1264,32 +1264,38 @@ namespace Lantedor.Platform.Windows.Controls
 				// The timer starts before loading. If loading finishes first, the timer is stopped
 				// and no busy state is shown.
 				this.m_isExpandingTimer?.Start();
-				// The placeholder is removed before loading so it is neither kept among real
-				// children nor registered with the presenter.
-				this.RemoveChild(BrowserItem.Empty);
-				if (this.IsVirtual)
+				try
 				{
-					await this.InsertChildrenAsync(ct);
-					ct.ThrowIfCancellationRequested();
-				}
-				// Children already in the collection, for example kept after Collapse, are
-				// registered with the presenter again. Those that were expanded at collapse time
-				// are expanded again.
-				foreach (BrowserItem child in this.Children)
-				{
-					if (!this.m_presenter.ContainsMember(child))
+					// The placeholder is removed before loading so it is neither kept among real
+					// children nor registered with the presenter.
+					this.RemoveChild(BrowserItem.Empty);
+					if (this.IsVirtual)
 					{
-						this.m_presenter.CheckItemIfNeeded(child);
-						this.m_presenter.AddMember(child);
-						if (child.ShouldExpandWithParent)
+						await this.InsertChildrenAsync(ct);
+						ct.ThrowIfCancellationRequested();
+					}
+					// Children already in the collection, for example kept after Collapse, are
+					// registered with the presenter again. Those that were expanded at collapse time
+					// are expanded again.
+					foreach (BrowserItem child in this.Children)
+					{
+						if (!this.m_presenter.ContainsMember(child))
 						{
-							child.ShouldExpandWithParent = false;
-							child.BeginExpand();
+							this.m_presenter.CheckItemIfNeeded(child);
+							this.m_presenter.AddMember(child);
+							if (child.ShouldExpandWithParent)
+							{
+								child.ShouldExpandWithParent = false;
+								child.BeginExpand();
+							}
 						}
 					}
 				}
-				this.m_isExpandingTimer?.Stop();
-				this.IsExpanding = false;
+				finally
+				{
+					this.m_isExpandingTimer?.Stop();
+					this.IsExpanding = false;
+				}
 				this.IsExpanded = true;
 			}
 		}
