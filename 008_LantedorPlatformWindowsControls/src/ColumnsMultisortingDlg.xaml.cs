@@ -85,6 +85,12 @@ namespace Lantedor.Platform.Windows.Controls
 
 						CanStillSortNewColumns = false;
 					}
+					else
+					{
+						CanStillSortNewColumns =
+							!SelectedColumnsSorting.Any(x => x.IsBlank) &&
+							SelectedColumnsSorting.Count < AllAvailableColumns.Count;
+					}
 				}
 				catch (Exception ex)
 				{
