@@ -885,8 +885,8 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
 
 
         /// <summary>
-        /// Previous plugin pages are disposed first. New ones are inserted from index 1 onward, so
-        /// an empty list would throw on the first insert.
+        /// Previous plugin pages are disposed first. New ones are inserted from index 1 onward, or
+        /// appended when the list is shorter than that.
         /// </summary>
         private void InsertPluginPages(IBOEntity boEntity, ref List<IConfigurationTabPage> pages)
         {
@@ -906,7 +906,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                         m_pluginPages.Add(tabPage);
                         m_configurationService.SubscribePage(tabPage);
                         tabPage.SetContent((IEntityConfigurationPage)page);
-                        pages.Insert(priority++, tabPage);
+                        pages.Insert(Math.Min(priority++, pages.Count), tabPage);
                     }
                 }
             }
