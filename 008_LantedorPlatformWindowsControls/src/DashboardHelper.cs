@@ -39,6 +39,10 @@ public static class DashboardHelper
 				}
 				// A private task is created with no partition (Guid.Empty).
 				IUserTask parentTask = userTaskHelper.CreateTask(newName, TaskGuids.Dashboard, userTask.Context, Guid.Empty, isPrivate: true);
+				if (parentTask == null)
+				{
+					return Guid.Empty;
+				}
 				userTaskHelper.DeleteTask(userTask.Guid);
 				return parentTask.Guid;
 			}
@@ -55,6 +59,10 @@ public static class DashboardHelper
 					partition = Guids.RootPartition;
 				}
 				IUserTask parentTask = userTaskHelper.CreateTask(newName, TaskGuids.Dashboard, userTask.Context, partition, isPrivate: false);
+				if (parentTask == null)
+				{
+					return Guid.Empty;
+				}
 				userTaskHelper.DeleteTask(userTask.Guid);
 				return parentTask.Guid;
 			}
