@@ -305,6 +305,7 @@ namespace Lantedor.Platform.Windows.Controls
             lock (this.m_privateTasks)
             {
                 this.m_privateTasks.Clear();
+                this.m_createdTasks.Clear();
                 foreach (UserTask task in layouts.PrivateTasks)
                 {
                     this.m_privateTasks.Add(task);
@@ -518,15 +519,21 @@ namespace Lantedor.Platform.Windows.Controls
         /// <returns></returns>
         public IUserHomeItem GetItem(Guid itemId)
         {
-            // Only the first displayed section is searched. When the private section is shown that
-            // is the private one, and the public section is never reached. An empty
-            // DisplayedFolders throws here.
-            if (DisplayedFolders[0].Id == itemId)
+            // Every displayed section is searched in order. An empty DisplayedFolders returns null.
+            foreach (var folder in DisplayedFolders)
             {
-                return DisplayedFolders[0];
+                if (folder.Id == itemId)
+                {
+                    return folder;
+                }
+                List<IUserHomeItem> items = GetChildOfChild(folder);
+                var match = items.FirstOrDefault(item => item.Id == itemId);
+                if (match != null)
+                {
+                    return match;
+                }
             }
-            List<IUserHomeItem> items = GetChildOfChild(DisplayedFolders[0]);
-            return items.FirstOrDefault(item => item.Id == itemId);
+            return null;
         }
 
         /// <summary>
