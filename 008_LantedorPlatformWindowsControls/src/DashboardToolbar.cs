@@ -234,7 +234,10 @@ public partial class DashboardToolbar : UserControl, IDisposable
 			{
 				if (update.EntityType == EntityType.UserTask && update.ValidFlag.HasFlag(ValidFlags.NameChange))
 				{
-					this.DashboardPanel.UserTask = update.EntityGuid;
+					if (this.m_dashboardPage != null && update.EntityGuid == this.m_dashboardPage.UserTask)
+					{
+						this.DashboardPanel.UserTask = update.EntityGuid;
+					}
 					flag = true;
 					break;
 				}
