@@ -535,14 +535,14 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
             var item = sender as SettingItem;
             if (item != null)
             {
-                // no name, we remove the item from the list
-                if (string.IsNullOrEmpty(item.Name))
+                // no name and no value outside edit mode, we remove the item from the list
+                if (string.IsNullOrEmpty(item.Name) && string.IsNullOrEmpty(item.Value) && !item.IsInEditMode)
                 {
                     RemoveItem(item);
                 }
 
-                // Empty rows are kept here; they are removed only by Validate(true), when editing
-                // ends or on load.
+                // Rows in edit mode or holding a value are kept here; those left empty are removed
+                // by Validate(true), when editing ends or on load.
                 OnModified();
                 Validate();
             }
