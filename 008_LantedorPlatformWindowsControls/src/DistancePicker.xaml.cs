@@ -132,8 +132,8 @@ namespace Lantedor.Platform.Windows.Controls
                 }
                 else if (DefaultMeasurementSystem.Value == MeasurementSystem.Imperial)
                 {
-                    EnsureUnit(DistanceUnit.Kilometer);
-                    SelectedUnit = DistanceUnit.Kilometer;
+                    EnsureUnit(DistanceUnit.Feet);
+                    SelectedUnit = DistanceUnit.Feet;
                 }
             }
         }
@@ -148,9 +148,17 @@ namespace Lantedor.Platform.Windows.Controls
         {
             // Only the displayed number changes; Value itself stays the same. Example: 100 m shown
             // in Kilometer becomes 0.1.
-            Distance distance = Value;
-            Distance newDistance = distance.ToUnitType(SelectedUnit);
-            m_input.Value = Convert.ToDecimal(newDistance.Value);
+            try
+            {
+                m_settingValue = true;
+                Distance distance = Value;
+                Distance newDistance = distance.ToUnitType(SelectedUnit);
+                m_input.Value = Convert.ToDecimal(newDistance.Value);
+            }
+            finally
+            {
+                m_settingValue = false;
+            }
         }
 
         private void OnValueChanged()
