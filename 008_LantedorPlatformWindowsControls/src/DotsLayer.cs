@@ -53,9 +53,9 @@ internal class DotsLayer : Canvas, IDisposable
 		int count = this.m_colVisuals.Count;
 		if (visual is UIElement element)
 		{
-			// The index is mirrored against the plain-visual count. With 3 plain visuals, index 1
-			// becomes Children index 2. Out-of-range results append.
-			index = count - index;
+			// The index is shifted down by the plain-visual count. With 3 plain visuals, index 4
+			// becomes Children index 1. Out-of-range results append.
+			index -= count;
 			if (index < 0 || index > base.Children.Count)
 			{
 				base.Children.Add(element);
