@@ -569,6 +569,10 @@ public class EntityBrowserAccessRightsView : EntityBrowserHierarchicalView
         // Refreshes the access of all these partitions
         result = await Proxy.EntityManager.EntityQueryAsync(explicitAccessQuery).NoCapture();
         ct.ThrowIfCancellationRequested();
+        if (result is null)
+        {
+            return false;
+        }
         // Starting from explicitly granted partitions, each leaf below them walks up and marks
         // every ancestor whose access differs.
         FillKnownPartialChecks(new List<Guid>(result.Results));
