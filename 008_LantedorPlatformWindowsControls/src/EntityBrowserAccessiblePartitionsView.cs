@@ -90,12 +90,11 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         protected override System.Collections.Generic.List<BrowserItem> CreateRootItems()
         {
-            // A single root built from the system configuration. It becomes an
-            // AccessibleRootPartitionBrowserItem only when its type is RootPartitionBrowserItem;
-            // otherwise the entry is null.
+            // A single root built from the system configuration, always as an
+            // AccessibleRootPartitionBrowserItem.
             return new List<BrowserItem>()
             {
-                this.CreateBrowserItem(Proxy.EntityManager.SystemConfiguration)
+                new AccessibleRootPartitionBrowserItem(Workspace, Presenter, Proxy.EntityManager.SystemConfiguration, PrivilegedEntity)
             };
         }
 
