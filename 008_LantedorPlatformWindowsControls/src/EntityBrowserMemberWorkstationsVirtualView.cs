@@ -31,7 +31,10 @@ namespace Lantedor.Platform.Windows.Controls
             // Deleted entities and the member itself are removed from the page query, as
             // FetchCount also does, so counts and pages agree.
             query.State.StateMustBeOff(States.Deleted);
-            query.ExcludedGuids.Add(Member.EntityGuid);
+            if (Member != null)
+            {
+                query.ExcludedGuids.Add(Member.EntityGuid);
+            }
         }
 
         /// <summary>
