@@ -56,6 +56,7 @@ public class EntityBrowserPartitionMembersView : EntityBrowserPartitionView
                         {
                               if (entityType == EntityType.Role)
                               {
+                                    if (EntityTypes.RoleTypes != null)
                                     foreach (var roleTypeGuid in EntityTypes.RoleTypes)
                                     {
                                           if (SystemPartitionExternalSystemTypes.Contains(roleTypeGuid.GetExternalSystemType()))
