@@ -125,7 +125,7 @@ namespace Lantedor.Platform.Windows.Controls
                     {
                         entityGuidQuery.AddQuery(
                             parent,
-                            EntityType.User,
+                            EntityType.UserGroup,
                             ValidFlags.Description | ValidFlags.Parents | ValidFlags.RelatedObject | ValidFlags.ActualState
                         );
                     }
