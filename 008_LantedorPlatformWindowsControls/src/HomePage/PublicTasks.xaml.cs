@@ -218,11 +218,13 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
       var breadcrumbFolders = new Dictionary<Guid, string>();
       var headerItem        = taskGroupToLoad;
       var taskGroups        = SafeCopy(m_publicTaskGroups);
-      // Walks up the parents from the selected folder to the root. Each id must be present in the
-      // groups, because Find returns null for a missing one; a repeated id makes Add throw.
+      // Walks up the parents from the selected folder to the root. The walk stops at an id that
+      // is missing from the groups; a repeated id makes Add throw.
       while (headerItem != Guid.Empty)
       {
         var context = taskGroups.Find(x => x.Guid == headerItem);
+        if (context == null)
+          break;
         breadcrumbFolders.Add(context.Guid, context.Name);
         headerItem = context.Parent;
       }
@@ -425,7 +427,8 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
           // is missing here would give a null currentFolder.
           currentFolder = taskGroupsList.Find(x => x.Guid == CurrentFolderGuid);
 
-          AddExistingTasks(currentFolder.Children);
+          if (currentFolder != null)
+            AddExistingTasks(currentFolder.Children);
         }
 
         foreach (var item in taskGroupsList)
