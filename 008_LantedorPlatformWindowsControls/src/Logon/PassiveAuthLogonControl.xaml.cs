@@ -499,6 +499,12 @@ namespace Lantedor.Platform.Windows.Controls.Logon
                 {
                     try
                     {
+                        if (PassiveAuthClient == null)
+                        {
+                            TransitionToError(TLanguage.GetString(196));
+                            break;
+                        }
+
                         PassiveAuthClient.Browser = m_browser;
                         PassiveAuthClient.ConfigureForDirectory(DirectoryHostName, DirectoryPort, DirectoryHttpsPort, m_directoryCert);
 
