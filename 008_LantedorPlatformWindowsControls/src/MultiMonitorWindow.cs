@@ -229,7 +229,7 @@ namespace Lantedor.Platform.Windows.Controls
                                 Point topLeft = PointFromScreen(new Point(taskbarWindowRect.X, taskbarWindowRect.Y));
                                 Point bottomRight = PointFromScreen(new Point(taskbarWindowRect.Right, taskbarWindowRect.Bottom));
 
-                                IntPtr taskbarHandle = Interop.WindowsAPI.CreateRectRgn((int)topLeft.X, (int)topLeft.Y, (int)bottomRight.X, (int)bottomRight.Y);
+                                IntPtr taskbarHandle = Interop.WindowsAPI.CreateRectRgn((int)(topLeft.X * m_dpiRatioX), (int)(topLeft.Y * m_dpiRatioY), (int)(bottomRight.X * m_dpiRatioX), (int)(bottomRight.Y * m_dpiRatioY));
                                 m_handles.Add(taskbarHandle);
 
                                 Interop.WindowsAPI.CombineRgn(
@@ -282,6 +282,11 @@ namespace Lantedor.Platform.Windows.Controls
 
             // Passing true redraws the window with the new region at once.
             bool result = Interop.WindowsAPI.SetWindowRgn(m_hwnd, desktopHandle, true);
+            if (result)
+            {
+                // The system owns the region once it is set on the window.
+                m_handles.Remove(desktopHandle);
+            }
         }
 
         /// <summary>
