@@ -250,7 +250,8 @@ namespace Lantedor.Platform.Windows.Controls
         {
             // This is called before the property is modified. Unsubscribtion of the collection changed should be made here
             // even if the incoming collection is not valid.
-            (d as MultiTextBox)?.UnSubscribeTextEntries();
+            if (!ReferenceEquals((d as MultiTextBox)?.TextEntries, baseValue))
+                (d as MultiTextBox)?.UnSubscribeTextEntries();
             return baseValue;
         }
         
