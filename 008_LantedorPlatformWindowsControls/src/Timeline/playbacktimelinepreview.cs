@@ -43,6 +43,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         private PlaybackTimelinePresenter m_presenter = new PlaybackTimelinePresenter();
 
         private readonly List<ITimelineEvent> m_lstCleanupEvents = new List<ITimelineEvent>();
+        private readonly List<ITimelineEvent> m_lstLongTermEvents = new List<ITimelineEvent>();
         private TickInterval m_tickInterval;
 
         public DateTime BeginTime { get; set; }
@@ -247,6 +248,15 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         {
             m_layerSequences.Clear();
 
+            //Release the long-term events created by the previous pass
+            foreach (var oldEvent in m_lstLongTermEvents)
+            {
+                UnsubscribeEvent(oldEvent);
+                m_lstCleanupEvents.Remove(oldEvent);
+                oldEvent.Dispose();
+            }
+            m_lstLongTermEvents.Clear();
+
             //Check all the ranges in sourceRange not present in compareRanges. If the range was not present, call insertFunc.
             bool InsertSequenceEvent(IDateTimeRange sourceRange, IEnumerable<IDateTimeRange> compareRanges, Action<IDateTimeRange> insertFunc)
             {
@@ -276,6 +286,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
             {
                 SubscribeEvent(sequenceEvent);
                 m_lstCleanupEvents.Add(sequenceEvent);
+                m_lstLongTermEvents.Add(sequenceEvent);
                 InsertEvent(sequenceEvent);
             }
 
