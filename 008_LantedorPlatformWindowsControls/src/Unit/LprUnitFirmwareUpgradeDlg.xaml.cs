@@ -214,7 +214,7 @@ namespace Lantedor.Platform.Windows.Controls.Unit
                     sharpConnectionInfos));
             }
 
-            // Assigned once with the full list, since LoadRecommendedFirmware reads Units.
+            // Assigned with the full list before LoadRecommendedFirmware, which reads Units.
             Units = tempUnits;
             SetFileFilter();
             LoadRecommendedFirmware();
@@ -264,6 +264,13 @@ namespace Lantedor.Platform.Windows.Controls.Unit
                             // A null or empty version shows the localized fallback text instead.
                             unit.RecommendedFirmwareVersion = !string.IsNullOrEmpty(firmwareVersion) ? firmwareVersion : TLanguage.GetString(570);
                         }
+
+                        // A new list reference makes the upgrade-enabled converter evaluate again.
+                        if (gpackId > 0)
+                        {
+                            StoreTypedPasswords();
+                            Units = Units.ToList();
+                        }
                     });
                 }
             }, CancellationTokenSource.Token);
@@ -283,6 +290,24 @@ namespace Lantedor.Platform.Windows.Controls.Unit
         {
             // The format is description|pattern, and only .gpack files are offered.
             FileFilter = "Update Package (*.gpack)|*.gpack";
+        }
+
+        private void StoreTypedPasswords()
+        {
+            var upgradeDialog = DependencyObjectHelper.FindVisualChildren<ListBox>(this).FirstOrDefault(control => control.Name == "UnitListBox");
+            if (upgradeDialog == null)
+            {
+                return;
+            }
+
+            foreach (var passwordBox in DependencyObjectHelper.FindVisualChildren<Lantedor.Windows.Controls.Password.PasswordBox>(upgradeDialog))
+            {
+                var unit = Units.FirstOrDefault(item => item.EntityGuid == (string)passwordBox.Tag);
+                if (unit != null && unit.NeedCredentials)
+                {
+                    unit.SharpCredentials.Password = passwordBox.Password;
+                }
+            }
         }
     }
 
