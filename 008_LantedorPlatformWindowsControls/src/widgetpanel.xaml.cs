@@ -33,6 +33,11 @@ namespace Lantedor.Platform.Windows.Controls
 		{
 			InitializeComponent();
 			Logger = GlobalLogManager.CreateInstanceLogger(this);
+
+			m_searchBox.QuerySuggested += OnSearchQuerySuggested;
+			m_searchBox.FilterCleared += OnSearchCleared;
+			m_searchBox.SearchExpanded += OnSearchExpanded;
+			m_searchBox.SearchCollapsed += OnSearchCollapsed;
 		}
 
 		#endregion Constructors
@@ -221,7 +226,7 @@ namespace Lantedor.Platform.Windows.Controls
 			var widgetsToDisplay = new List<WidgetTool>();
 			foreach (WidgetTool widget in widgets)
 			{
-				if (widget.Category == null)
+				if (widget.Category == null && widget.HasPrivilege(m_workspace))
 				{
 					widgetsToDisplay.Add(widget);
 				}
