@@ -103,7 +103,7 @@ namespace Lantedor.Playback
 
         public static explicit operator GuidId<T>?(Guid? g)
         {
-            var id = g.HasValue ? new GuidId<T>(g.Value) : default(GuidId<T>);
+            var id = g.HasValue ? new GuidId<T>(g.Value) : (GuidId<T>?)null;
             return id;
         }
 
