@@ -323,7 +323,7 @@ namespace AlbeLix.TileViews
             try
             {
                 // The first call creates and starts the listener. Later calls restart it only from
-                // Unstarted or Aborted; any other state shows a message.
+                // Unstarted or once it has ended or is ending; any other state shows a message.
                 if (listenThread == null)
                 {
                     // The listener is not a background thread, unlike the scan thread.
@@ -339,12 +339,14 @@ namespace AlbeLix.TileViews
                             strReceiveMsg = "";
                             listenThread.Start();
                         }
-                        else if (listenThread.ThreadState == ThreadState.Aborted)
+                        else if ((listenThread.ThreadState & (ThreadState.Aborted | ThreadState.Stopped | ThreadState.AbortRequested)) != 0)
                         {
                             strReceiveMsg = "";
-                            // An aborted thread cannot be restarted, so a new one is made. The one
-                            // second pause gives the old socket time to be freed.
-                            listenThread = new Thread(ListenTrapServer);
+                            // An ended thread cannot be restarted, so a new one is made. It waits
+                            // for the old one to finish, and so to close its socket, before it
+                            // listens. The one second pause gives the old socket time to be freed.
+                            Thread previousThread = listenThread;
+                            listenThread = new Thread(() => { previousThread.Join(); ListenTrapServer(); });
                             Thread.Sleep(1000);
                             listenThread.Start();
                         }
@@ -370,8 +372,7 @@ namespace AlbeLix.TileViews
             {
                 if (listenThread != null)
                 {
-                    // Thread.Abort ends the loop; the socket is not closed here and is left to
-                    // finalization.
+                    // Thread.Abort ends the loop; the listener closes its socket as it ends.
                     listenThread.Abort();
                 }
             }
@@ -618,13 +619,14 @@ namespace AlbeLix.TileViews
         /// </summary>
         void ListenTrapServer()
         {
+            Socket socket = null;
             try
             {
                 // A non-numeric port throws here and the outer catch logs it, so the thread ends
                 // without binding.
                 int tTrapPort = Convert.ToInt32(gTrapPort);
 
-                Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 EndPoint g_ep = new IPEndPoint(IPAddress.Any, tTrapPort);
                 /* Bind the socket to the IP address and port */
                 try
@@ -796,6 +798,13 @@ namespace AlbeLix.TileViews
             catch (Exception eLog)
             {
                 m_logger.TraceError(eLog.ToString());
+            }
+            finally
+            {
+                if (socket != null)
+                {
+                    socket.Close();
+                }
             }
         }
 
