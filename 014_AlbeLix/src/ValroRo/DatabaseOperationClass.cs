@@ -759,11 +759,9 @@ namespace ValroRo {
             SqlConnection sql_connection = null;
 
             try {
-                // The time goes in as a literal with whole seconds only. It therefore matches only
-                // rows whose stored date_time has no fractional part. A row saved at 10:15:30.500
-                // is not found by passing 10:15:30.500, because the literal says 10:15:30.
-                // Exact-time lookups are only reliable for snapshots stored on whole seconds.
-                string sql = "select address, guid, date_time, date_time_string, status, version, enclosure_temperature, external_temperature, current_sense1, current_sense2, adc1_reading, adc2_reading, external_event, control1, control2, system_version, current_sense3, current_sense4, group_name, device_detect_cnt, next_service_due, site_id from mcu_manage_table where address = @Address and  date_time = '" + date_time.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                // The time is sent as a DateTime parameter, rounded the same way as on insert, so
+                // a DateTime read back from a query matches its row.
+                string sql = "select address, guid, date_time, date_time_string, status, version, enclosure_temperature, external_temperature, current_sense1, current_sense2, adc1_reading, adc2_reading, external_event, control1, control2, system_version, current_sense3, current_sense4, group_name, device_detect_cnt, next_service_due, site_id from mcu_manage_table where address = @Address and  date_time = @DateTime";
 
                 getSQL_Connection(ref sql_connection);
 
@@ -774,6 +772,7 @@ namespace ValroRo {
                 SqlCommand sql_command = new SqlCommand(sql, sql_connection);
                 // A null address is searched as an empty string.
                 sql_command.Parameters.Add("@Address", SqlDbType.VarChar, 64).Value = address ?? "";
+                sql_command.Parameters.Add("@DateTime", SqlDbType.DateTime).Value = date_time;
 
                 SqlDataReader data_reader = sql_command.ExecuteReader();
 
@@ -1776,9 +1775,9 @@ namespace ValroRo {
             SqlConnection sql_connection = null;
 
             try {
-                // The time literal keeps whole seconds only, so rows stored with fractional
-                // seconds are not matched.
-                string sql = "select address, guid, date_time, date_time_string, model_number, version, system_fault_status, system_fault_description, ac_fault_status, fai_status, output_latching_on_fai, output_voltage, output_current, input_ac_voltage, battery_voltage, battery_charge_current, battery_fault_detect, total_power_up_time, battery_installed_time, number_of_ac_fault_detected, number_of_system_fault_detected, rated_battery_life, rated_battery_capacity, battery_state_of_charge, battery_status, battery_test_status, battery_last_test_date, battery_last_test_time, battery_runtime_test_total, repeat_test_interval, battery_tests_performed, battery_tests_failed, required_battery_runtime, required_actual_standby, reset_status, battery_schedule_test_date_time, output_reset_delay from fp" + table_num.ToString() + "_manage_table where address = @Address and  date_time = '" + date_time.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                // The time is sent as a DateTime parameter, rounded like the stored value, so a
+                // DateTime read back from a query matches its row.
+                string sql = "select address, guid, date_time, date_time_string, model_number, version, system_fault_status, system_fault_description, ac_fault_status, fai_status, output_latching_on_fai, output_voltage, output_current, input_ac_voltage, battery_voltage, battery_charge_current, battery_fault_detect, total_power_up_time, battery_installed_time, number_of_ac_fault_detected, number_of_system_fault_detected, rated_battery_life, rated_battery_capacity, battery_state_of_charge, battery_status, battery_test_status, battery_last_test_date, battery_last_test_time, battery_runtime_test_total, repeat_test_interval, battery_tests_performed, battery_tests_failed, required_battery_runtime, required_actual_standby, reset_status, battery_schedule_test_date_time, output_reset_delay from fp" + table_num.ToString() + "_manage_table where address = @Address and  date_time = @DateTime";
 
                 getSQL_Connection(ref sql_connection);
 
@@ -1789,6 +1788,7 @@ namespace ValroRo {
                 SqlCommand sql_command = new SqlCommand(sql, sql_connection);
                 // A null address is searched as an empty string.
                 sql_command.Parameters.Add("@Address", SqlDbType.VarChar, 64).Value = address ?? "";
+                sql_command.Parameters.Add("@DateTime", SqlDbType.DateTime).Value = date_time;
 
                 SqlDataReader data_reader = sql_command.ExecuteReader();
 
@@ -3594,9 +3594,9 @@ namespace ValroRo {
                     sql += ", reset_statue" + i;
                 }
 
-                // The time literal keeps whole seconds only, so rows stored with fractional
-                // seconds are not matched.
-                sql += " from m8_" + table_num.ToString() + "_manage_table where address = @Address and  date_time = '" + date_time.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                // The time is sent as a DateTime parameter, rounded like the stored value, so a
+                // DateTime read back from a query matches its row.
+                sql += " from m8_" + table_num.ToString() + "_manage_table where address = @Address and  date_time = @DateTime";
 
                 getSQL_Connection(ref sql_connection);
 
@@ -3607,6 +3607,7 @@ namespace ValroRo {
                 SqlCommand sql_command = new SqlCommand(sql, sql_connection);
                 // A null address is searched as an empty string.
                 sql_command.Parameters.Add("@Address", SqlDbType.VarChar, 64).Value = address ?? "";
+                sql_command.Parameters.Add("@DateTime", SqlDbType.DateTime).Value = date_time;
 
                 SqlDataReader data_reader = sql_command.ExecuteReader();
 
