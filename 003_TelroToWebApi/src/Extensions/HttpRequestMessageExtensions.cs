@@ -88,7 +88,7 @@ namespace TelroTo.WebApi.Extensions
             var ipAddress = IPAddress.Parse(ownerContext.Request.RemoteIpAddress);
             try
             {
-                return ipAddress.MapToIPv4();
+                return ipAddress.IsIPv4MappedToIPv6 ? ipAddress.MapToIPv4() : ipAddress;
             }
             catch (Exception)
             {
