@@ -79,7 +79,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
         #endregion
 
         #region Protected Methods
-        protected override void CreateHttpClient()
+        protected override HttpClient CreateHttpClient()
         {
             var webRequestHandler = new WebRequestHandler();
             var certificateValidator = new CertificateValidator(_logHelperFactory);
@@ -90,6 +90,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
                 return certificateValidator.ValidateCertificateHandler(sender, certificate, errors);
             };
             Client = new HttpClient(webRequestHandler);
+            return Client;
         } 
         #endregion
 
