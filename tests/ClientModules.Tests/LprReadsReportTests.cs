@@ -85,6 +85,17 @@ namespace ClientModules.Tests
         }
 
         [Fact]
+        public void EnhancedCriteria_WithoutWrappedCriteria_HasNoSummary()
+        {
+            var read = TestXml.RoundTrip(new EnhancedCriteria { Name = "vehicle" }, out _);
+
+            Assert.Null(read.Criteria);
+            Assert.Null(read.GetSummary(m_proxy.Object));
+            read.InitializeFromFields(m_proxy.Object, "Plate", "ABC123", null);
+            Assert.Null(read.SerializedCriteria);
+        }
+
+        [Fact]
         public void AcceptReasonsAndVehicleCriteria_ReadBackAsSaved()
         {
             var reasons = new AcceptReasonCriteria();
