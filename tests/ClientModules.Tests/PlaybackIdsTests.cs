@@ -47,6 +47,14 @@ namespace ClientModules.Tests
         }
 
         [Fact]
+        public void GuidId_FromNullableGuid_KeepsNullAndValue()
+        {
+            var guid = Guid.NewGuid();
+            Assert.Null((GuidId<CameraId>?)(Guid?)null);
+            Assert.Equal((GuidId<CameraId>)guid, (GuidId<CameraId>?)(Guid?)guid);
+        }
+
+        [Fact]
         public void StringId_TreatsDefaultAsEmpty_AndRejectsNull()
         {
             Assert.Equal(StringId<StreamId>.Empty, default(StringId<StreamId>));
