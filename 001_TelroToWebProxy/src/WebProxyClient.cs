@@ -1116,7 +1116,10 @@ namespace TelroTo.Web.Proxy
             // an update-tool entry pairing the slave's version with the local version. Any other
             // result leaves both lists empty.
             var gusVersionComparison = _updateServiceBehavior.GetGusVersionComparison(slave.State?.Version);
-            mappedSlave.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Web.Model.Web.Slaves.GusVersionComparison>(gusVersionComparison);
+            if (mappedSlave.State != null)
+            {
+                mappedSlave.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Web.Model.Web.Slaves.GusVersionComparison>(gusVersionComparison);
+            }
 
             var products = new List<LocalProductsAndUpdatesResult>();
             var updates = new List<CheckForUpdateProductResult>();
