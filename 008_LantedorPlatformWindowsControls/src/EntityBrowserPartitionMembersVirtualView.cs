@@ -15,8 +15,10 @@ public sealed class EntityBrowserPartitionMembersVirtualView : EntityBrowserVirt
       public override void OnBeforeSearchQueryLaunched(EntityPageQuery query)
       {
             base.OnBeforeSearchQueryLaunched(query);
-            // This assumes Partition is set; a null Partition throws here, unlike FetchCount and
-            // CreatePageQuery.
+            // Without a partition the query is left as it is, as FetchCount and CreatePageQuery
+            // do.
+            if (Partition is null)
+                  return;
             query.Partition = Partition.EntityGuid.ObjectToList();
             query.State.StateMustBeOff(States.PrivatePartition | States.Deleted);
             query.ExcludedGuids.Add(Partition.EntityGuid);
