@@ -70,7 +70,7 @@ public class PartitionMembersViewItem : PageBrowserItem
             query.PageSize = PageSize;
             query.Page = CurrentPage;
 
-            if (query.EntityTypes.Contains(EntityType.Role))
+            if (query.EntityTypes.Contains(EntityType.Role) && view.EntityTypes.RoleTypes != null)
             {
                   foreach(var roleTypeGuid in view.EntityTypes.RoleTypes) {
                         // Each requested role type adds a Role entry keyed by one byte, its
