@@ -124,6 +124,13 @@ namespace UpdateService.Tests
             _webProxy.Verify(p => p.GetSettings(), Times.Once);
         }
 
+        [Fact]
+        public async Task NotificationsWantASignedInCaller()
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, (await SendAsync(HttpMethod.Get, "api/v1/Notifications")).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await SendAsync(HttpMethod.Get, "api/v1/Notifications", "Web")).StatusCode);
+        }
+
         [Theory]
         [InlineData("?gpackIds=1,2", null, new[] { 1, 2 })]
         [InlineData("?gpackIds=1&GPACKIDS=2", null, new[] { 1, 2 })]
