@@ -1358,19 +1358,19 @@ namespace Lantedor.Platform.Windows.Controls
 				// View refresh is suspended during the bulk insert; RefreshHasChildren refreshes
 				// the view once at the end.
 				this.m_allowRefresh = false;
-				HashSet<Guid> hashSet = new HashSet<Guid>();
+				HashSet<Guid> createdChildren = new HashSet<Guid>();
 				// A snapshot of current child Guids, so items already present are not created
 				// again.
 				HashSet<Guid> other = new HashSet<Guid>(this.m_setChildren);
-				foreach (Guid item2 in children)
+				foreach (Guid childGuid in children)
 				{
 					if (this.IsDisposed)
 					{
 						return;
 					}
-					if (!other.Contains(item2) && (this.Presenter.ExcludedEntities == null || !this.Presenter.ExcludedEntities.Contains(item2)))
+					if (!other.Contains(childGuid) && (this.Presenter.ExcludedEntities == null || !this.Presenter.ExcludedEntities.Contains(childGuid)))
 					{
-						IBOEntity entity = this.m_proxy.EntityManager.GetEntity<IBOEntity>(item2);
+						IBOEntity entity = this.m_proxy.EntityManager.GetEntity<IBOEntity>(childGuid);
 						// An entity becomes a child only when all of these hold: it exists; the
 						// presenter allows it if synchronised or shared; it is not hidden; it lies
 						// within the partition scope; and the provider accepts it. The partition
@@ -1382,7 +1382,7 @@ namespace Lantedor.Platform.Windows.Controls
 							if (browserItem != null)
 							{
 								this.AddChild(browserItem);
-								hashSet.Add(item2);
+								createdChildren.Add(childGuid);
 							}
 						}
 					}
@@ -1390,23 +1390,22 @@ namespace Lantedor.Platform.Windows.Controls
 				this.m_allowRefresh = true;
 				this.RefreshHasChildren();
 				// RemoveChild changes Children, so removal iterates over a copy.
-				BrowserItem[] array = new BrowserItem[this.Children.Count];
-				this.Children.CopyTo(array, 0);
-				BrowserItem[] array2 = array;
-				foreach (BrowserItem browserItem2 in array2)
+				BrowserItem[] childrenCopy = new BrowserItem[this.Children.Count];
+				this.Children.CopyTo(childrenCopy, 0);
+				foreach (BrowserItem child in childrenCopy)
 				{
 					// Children no longer reported by the entity are removed, with IsUpdating set
 					// while removal runs.
-					if (!children.Contains(browserItem2.Guid))
+					if (!children.Contains(child.Guid))
 					{
 						try
 						{
-							browserItem2.IsUpdating = true;
-							this.RemoveChild(browserItem2);
+							child.IsUpdating = true;
+							this.RemoveChild(child);
 						}
 						finally
 						{
-							browserItem2.IsUpdating = false;
+							child.IsUpdating = false;
 						}
 					}
 				}
@@ -1414,7 +1413,7 @@ namespace Lantedor.Platform.Windows.Controls
 				// refreshed.
 				foreach (BrowserItem child in this.Children)
 				{
-					if (!hashSet.Contains(child.Guid))
+					if (!createdChildren.Contains(child.Guid))
 					{
 						child.Update();
 					}
@@ -1480,10 +1479,10 @@ namespace Lantedor.Platform.Windows.Controls
 					{
 						// The Device entity type is taken to implement IBODevice; the cast throws
 						// otherwise.
-						IBODevice iBODevice = (IBODevice)entity;
-						if (iBODevice.DeviceType == DeviceType.Camera)
+						IBODevice device = (IBODevice)entity;
+						if (device.DeviceType == DeviceType.Camera)
 						{
-							devices.Add(iBODevice.EntityGuid);
+							devices.Add(device.EntityGuid);
 						}
 					}
 					if (entity.Type == EntityType.AccessPoint)
@@ -1494,30 +1493,30 @@ namespace Lantedor.Platform.Windows.Controls
 			}
 			await this.Proxy.EntityManager.EntityQueryAsync(entityGuidQuery).NoCapture();
 			ct.ThrowIfCancellationRequested();
-			EntityGuidQuery entityGuidQuery2 = new EntityGuidQuery();
-			foreach (Guid item2 in devices)
+			EntityGuidQuery relatedEntitiesQuery = new EntityGuidQuery();
+			foreach (Guid deviceGuid in devices)
 			{
-				IBOVideoEncoderDevice entity2 = this.m_proxy.EntityManager.GetEntity<IBOVideoEncoderDevice>(item2);
-				if (entity2 != null && entity2.CameraId != Guid.Empty)
+				IBOVideoEncoderDevice encoder = this.m_proxy.EntityManager.GetEntity<IBOVideoEncoderDevice>(deviceGuid);
+				if (encoder != null && encoder.CameraId != Guid.Empty)
 				{
-					entityGuidQuery2.AddQuery(entity2.CameraId, EntityType.CameraOperation, (Lantedor.Synergis.Common.Enumerations.ValidFlags)131618);
+					relatedEntitiesQuery.AddQuery(encoder.CameraId, EntityType.CameraOperation, (Lantedor.Synergis.Common.Enumerations.ValidFlags)131618);
 				}
 			}
-			foreach (Guid item3 in accessPoints)
+			foreach (Guid accessPointGuid in accessPoints)
 			{
-				IBOAccessPoint entity3 = this.m_proxy.EntityManager.GetEntity<IBOAccessPoint>(item3);
-				if (entity3 != null)
+				IBOAccessPoint accessPoint = this.m_proxy.EntityManager.GetEntity<IBOAccessPoint>(accessPointGuid);
+				if (accessPoint != null)
 				{
-					IBOEntity entity4 = this.m_proxy.EntityManager.GetEntity<IBOEntity>(entity3.GetParentAPG());
-					if (entity4 != null && entity4.Type == EntityType.AccessPointGroup)
+					IBOEntity accessPointGroup = this.m_proxy.EntityManager.GetEntity<IBOEntity>(accessPoint.GetParentAPG());
+					if (accessPointGroup != null && accessPointGroup.Type == EntityType.AccessPointGroup)
 					{
-						entityGuidQuery2.AddQuery(entity4.EntityGuid, entity4.Type, (Lantedor.Synergis.Common.Enumerations.ValidFlags)1056);
+						relatedEntitiesQuery.AddQuery(accessPointGroup.EntityGuid, accessPointGroup.Type, (Lantedor.Synergis.Common.Enumerations.ValidFlags)1056);
 					}
 				}
 			}
-			if (entityGuidQuery2.QueryData.Count > 0)
+			if (relatedEntitiesQuery.QueryData.Count > 0)
 			{
-				await this.Proxy.EntityManager.EntityQueryAsync(entityGuidQuery2).NoCapture();
+				await this.Proxy.EntityManager.EntityQueryAsync(relatedEntitiesQuery).NoCapture();
 				ct.ThrowIfCancellationRequested();
 			}
 			await TaskEx.SwitchToThread(base.Dispatcher);
@@ -1564,26 +1563,26 @@ namespace Lantedor.Platform.Windows.Controls
 					if (this.Proxy.EntityManager.EntityQuery(entityChildPresenceQuery, ref result, ref error, ref extraDataRowCount))
 					{
 						HashSet<Guid> hasChildren = new HashSet<Guid>(result);
-						foreach (BrowserItem child2 in this.Children)
+						foreach (BrowserItem child in this.Children)
 						{
-							if (!child2.PreQueryChildren)
+							if (!child.PreQueryChildren)
 							{
 								continue;
 							}
-							if (hasChildren.Contains(child2.Guid))
+							if (hasChildren.Contains(child.Guid))
 							{
-								if (child2.IsExpanded)
+								if (child.IsExpanded)
 								{
-									child2.BeginCompleteExpand();
+									child.BeginCompleteExpand();
 								}
 								else
 								{
-									child2.Children.Add(BrowserItem.Empty);
+									child.Children.Add(BrowserItem.Empty);
 								}
 							}
 							else if (BrowserItem.AutoExpandEmptyItems)
 							{
-								child2.Children.Clear();
+								child.Children.Clear();
 							}
 						}
 					}
