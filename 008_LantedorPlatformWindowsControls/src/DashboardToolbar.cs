@@ -189,16 +189,16 @@ public partial class DashboardToolbar : UserControl, IDisposable
 	/// </summary>
 	private void OnProxyEntityAdded(object sender, EntityAddedEventArgs e)
 	{
-		bool flag = false;
+		bool userTaskAdded = false;
 		foreach (EventInsertData update in e.Updates)
 		{
 			if (update.EntityType == EntityType.UserTask)
 			{
-				flag = true;
+				userTaskAdded = true;
 				break;
 			}
 		}
-		if (flag)
+		if (userTaskAdded)
 		{
 			this.m_navigationMenu?.Refresh();
 		}
@@ -206,16 +206,16 @@ public partial class DashboardToolbar : UserControl, IDisposable
 
 	private void OnProxyEntityRemoved(object sender, EntityRemovedEventArgs e)
 	{
-		bool flag = false;
+		bool userTaskRemoved = false;
 		foreach (EventInsertData update in e.Updates)
 		{
 			if (update.EntityType == EntityType.UserTask)
 			{
-				flag = true;
+				userTaskRemoved = true;
 				break;
 			}
 		}
-		if (flag)
+		if (userTaskRemoved)
 		{
 			this.m_navigationMenu?.Refresh();
 		}
@@ -227,7 +227,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 	/// </summary>
 	private void OnProxyEntityInvalidated(object sender, EntityInvalidatedEventArgs e)
 	{
-		bool flag = false;
+		bool needsRefresh = false;
 		foreach (EventUpdateData update in e.Updates)
 		{
 			if (update != null)
@@ -238,23 +238,23 @@ public partial class DashboardToolbar : UserControl, IDisposable
 					{
 						this.DashboardPanel.UserTask = update.EntityGuid;
 					}
-					flag = true;
+					needsRefresh = true;
 					break;
 				}
 				if (update.EntityType == EntityType.UserTask && update.ValidFlag.HasFlag(ValidFlags.OrderChange))
 				{
-					flag = true;
+					needsRefresh = true;
 					break;
 				}
 				if (this.m_workspace?.Proxy != null && update.EntityType == EntityType.User && update.EntityGuid == this.m_workspace.Proxy.CurrentUserGuid)
 				{
-					flag = true;
+					needsRefresh = true;
 					break;
 				}
 			}
 		}
 		// The displayed name is re-read from the page after any of those changes.
-		if (flag)
+		if (needsRefresh)
 		{
 			this.m_navigationMenu?.Refresh();
 			this.DashboardName = this.m_dashboardPage?.DashboardName;
@@ -312,10 +312,10 @@ public partial class DashboardToolbar : UserControl, IDisposable
 	{
 		this.ModifyPrivilegeGranted = this.m_workspace.Privileges.HasPrivilege(Privilege.ModifyDashboards) && this.m_dashboardPage.ModifyTaskPrivilegeGranted;
 		this.DisplayModificationRequiredMenuItems = this.ModifyPrivilegeGranted;
-		bool flag = this.m_workspace.Privileges.HasPrivilege(Privilege.PrintAndExportReports);
+		bool canPrintAndExport = this.m_workspace.Privileges.HasPrivilege(Privilege.PrintAndExportReports);
 		// Without PrintAndExportReports, Print and Export are collapsed. Nothing here makes them
 		// visible again.
-		if (!flag)
+		if (!canPrintAndExport)
 		{
 			this.m_print.Visibility = Visibility.Collapsed;
 			this.m_export.Visibility = Visibility.Collapsed;
