@@ -26,11 +26,11 @@ public partial class DashboardToolbar : UserControl, IDisposable
 	/// Defaults to true, but InitializePrivileges and InitializeDashboardSelection overwrite it
 	/// during Initialize.
 	/// </summary>
-	private static readonly DependencyProperty DisplayModificationRequiredMenuItemsProperty = DependencyProperty.Register("DisplayModificationRequiredMenuItems", typeof(bool), typeof(DashboardToolbar), new PropertyMetadata((object)true));
+	private static readonly DependencyProperty DisplayModificationRequiredMenuItemsProperty = DependencyProperty.Register("DisplayModificationRequiredMenuItems", typeof(bool), typeof(DashboardToolbar), new PropertyMetadata(true));
 
-	private static readonly DependencyProperty DashboardNameProperty = DependencyProperty.Register("DashboardName", typeof(string), typeof(DashboardToolbar), new PropertyMetadata((object)TLanguage.GetString(14486)));
+	private static readonly DependencyProperty DashboardNameProperty = DependencyProperty.Register("DashboardName", typeof(string), typeof(DashboardToolbar), new PropertyMetadata(TLanguage.GetString(14486)));
 
-	private static readonly DependencyProperty IsSelectDashboardEnableProperty = DependencyProperty.Register("IsSelectDashboardEnable", typeof(bool), typeof(DashboardToolbar), new PropertyMetadata((object)true));
+	private static readonly DependencyProperty IsSelectDashboardEnableProperty = DependencyProperty.Register("IsSelectDashboardEnable", typeof(bool), typeof(DashboardToolbar), new PropertyMetadata(true));
 
 	private static readonly DependencyProperty DashboardPanelProperty = DependencyProperty.Register("DashboardPanel", typeof(DashboardPanel), typeof(DashboardToolbar));
 
@@ -50,7 +50,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		}
 		set
 		{
-			this.SetValue(ModifyPrivilegeGrantedProperty, (object)value);
+			this.SetValue(ModifyPrivilegeGrantedProperty, value);
 		}
 	}
 
@@ -62,7 +62,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		}
 		set
 		{
-			this.SetValue(DisplayModificationRequiredMenuItemsProperty, (object)value);
+			this.SetValue(DisplayModificationRequiredMenuItemsProperty, value);
 		}
 	}
 
@@ -74,7 +74,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		}
 		set
 		{
-			this.SetValue(DashboardNameProperty, (object)value);
+			this.SetValue(DashboardNameProperty, value);
 		}
 	}
 
@@ -86,7 +86,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		}
 		set
 		{
-			this.SetValue(IsSelectDashboardEnableProperty, (object)value);
+			this.SetValue(IsSelectDashboardEnableProperty, value);
 		}
 	}
 
@@ -98,7 +98,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 		}
 		set
 		{
-			this.SetValue(DashboardPanelProperty, (object)value);
+			this.SetValue(DashboardPanelProperty, value);
 		}
 	}
 
@@ -140,7 +140,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 	{
 		// The Save and Options menu items bind without ElementName, so they resolve through this
 		// DataContext.
-		this.DataContext = (object)this;
+		this.DataContext = this;
 		this.m_workspace = workspace;
 		this.m_dashboardPage = page;
 		this.DashboardPanel = dashboard;
@@ -336,7 +336,7 @@ public partial class DashboardToolbar : UserControl, IDisposable
 			{
 				PlacementTarget = this.m_btnSelectDashboard,
 				Placement = PlacementMode.Bottom,
-				BubbleContent = (FrameworkElement)this.m_navigationMenu
+				BubbleContent = this.m_navigationMenu
 			};
 		}
 	}
