@@ -324,11 +324,10 @@ namespace Lantedor.Platform.Windows.Controls
                             // and modify rights for the logged-on user.
                             canModifyPartition = !accessInfo.HasUnavailableAncestor && accessInfo.CanEditState && this.CanUserModifyPartition;
                             //Get all user groups
-                            var ancestorRepresentation1 = GetAncestorsRepresentation(accessInfo, out firstAncestorImage); // get all user group string representation for partition (synchronous)
-                            ancestorRepresentation = ancestorRepresentation1;
+                            ancestorRepresentation = GetAncestorsRepresentation(accessInfo, out firstAncestorImage); // get all user group string representation for partition (synchronous)
                             // This is also true when the text is the unavailable-ancestor message
                             // rather than a group list.
-                            hasAncestorsRepresentation = ancestorRepresentation1.Length > 0;
+                            hasAncestorsRepresentation = ancestorRepresentation.Length > 0;
                         }
 
                         //Switch to the main thread
