@@ -328,11 +328,11 @@ namespace Lantedor.Platform.Windows.Controls
                     // gets a placeholder item added and selected so it stays visible.
                     SelectedActionTypeItem = null;
                     DisplayCustomActionNoUiComponentMessage = false;
-                    if (!(action is CustomAction customAction2))
+                    if (!(action is CustomAction unlistedCustomAction))
                     {
                         return;
                     }
-                    var customActionItem = new UnkownActionTypeItem(customAction2, Proxy);
+                    var customActionItem = new UnkownActionTypeItem(unlistedCustomAction, Proxy);
                     if (customActionItem.ActionType == ActionType.CustomAction)
                     {
                         DisplayCustomActionNoUiComponentMessage = true;

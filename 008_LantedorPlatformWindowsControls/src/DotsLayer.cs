@@ -89,9 +89,9 @@ internal class DotsLayer : Canvas, IDisposable
 		{
 			return;
 		}
-		if (element is IDisposable obj)
+		if (element is IDisposable disposable)
 		{
-			obj.Dispose();
+			disposable.Dispose();
 		}
 		base.Children.Remove(element);
 	}
@@ -100,9 +100,9 @@ internal class DotsLayer : Canvas, IDisposable
 	{
 		foreach (UIElement child in base.Children)
 		{
-			if (child is IDisposable obj)
+			if (child is IDisposable disposable)
 			{
-				obj.Dispose();
+				disposable.Dispose();
 			}
 		}
 		base.Children.Clear();

@@ -106,15 +106,15 @@ namespace Lantedor.Platform.Windows.Controls
                 ct.ThrowIfCancellationRequested();
 
                 // Check for multiple level groups
-                var result1 = new List<Guid>(result.Results);
+                var fetchedGuids = new List<Guid>(result.Results);
                 // Each pass fetches the next level of parent groups. Example: with cardholder → G1
                 // → G2 the first query loads G1, the loop loads G2, then stops when G2 has no
                 // parents. The loop has no depth limit, so it ends only when a level adds no new
                 // parents.
-                while (result1.Count != 0)
+                while (fetchedGuids.Count != 0)
                 {
-                    var query2 = new EntityGuidQuery();
-                    foreach (Guid entity in result1)
+                    var parentsQuery = new EntityGuidQuery();
+                    foreach (Guid entity in fetchedGuids)
                     {
                         var item = proxy.EntityManager.GetEntity<IBOEntity>(entity);
                         if (item != null && (item.Type == EntityType.Cardholder ||
@@ -122,18 +122,18 @@ namespace Lantedor.Platform.Windows.Controls
                         {
                             foreach (Guid guid in item.Parents)
                             {
-                                query2.AddQuery(guid, EntityType.CardholderGroup,
+                                parentsQuery.AddQuery(guid, EntityType.CardholderGroup,
                                     ValidFlags.EntityType | ValidFlags.ChildEntities | ValidFlags.ParentReference);
                             }
                         }
                     }
 
-                    if (query2.QueryData.Count <= 0)
+                    if (parentsQuery.QueryData.Count <= 0)
                         break;
 
-                    var result2 = await proxy.EntityManager.EntityQueryAsync(query2).NoCapture();
+                    var parentsResult = await proxy.EntityManager.EntityQueryAsync(parentsQuery).NoCapture();
                     ct.ThrowIfCancellationRequested();
-                    result1 = result2.Results;
+                    fetchedGuids = parentsResult.Results;
                 }
             }
 

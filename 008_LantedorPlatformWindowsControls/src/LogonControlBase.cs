@@ -1359,12 +1359,12 @@ namespace Lantedor.Platform.Windows.Controls
                     bar.Maximum = queueLength;
                 }
 
-                int val = (int)bar.Maximum - queuePos;
-                val = Math.Max((int)bar.Minimum, val);
-                val = Math.Min((int)bar.Maximum, val);
+                int progress = (int)bar.Maximum - queuePos;
+                progress = Math.Max((int)bar.Minimum, progress);
+                progress = Math.Min((int)bar.Maximum, progress);
 
-                bar.Value = val;
-                bar.ToolTip = string.Format(TLanguage.GetString(3940), val, bar.Maximum);
+                bar.Value = progress;
+                bar.ToolTip = string.Format(TLanguage.GetString(3940), progress, bar.Maximum);
             }
 
             IsBuffered = isBuffered;
