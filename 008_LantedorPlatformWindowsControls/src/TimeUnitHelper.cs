@@ -61,19 +61,19 @@ public static class TimeUnitHelper
 	{
 		int interval;
 		RelativeTimeUnit timeUnit;
-		if (seconds >= 86400 && seconds % 86400 == 0)
+		if (seconds >= SecondInADay && seconds % SecondInADay == 0)
 		{
-			interval = seconds / 86400;
+			interval = seconds / SecondInADay;
 			timeUnit = RelativeTimeUnit.Days;
 		}
-		else if (seconds >= 3600 && seconds % 3600 == 0)
+		else if (seconds >= SecondInAnHour && seconds % SecondInAnHour == 0)
 		{
-			interval = seconds / 3600;
+			interval = seconds / SecondInAnHour;
 			timeUnit = RelativeTimeUnit.Hours;
 		}
-		else if (seconds >= 60 && seconds % 60 == 0)
+		else if (seconds >= SecondInAMinute && seconds % SecondInAMinute == 0)
 		{
-			interval = seconds / 60;
+			interval = seconds / SecondInAMinute;
 			timeUnit = RelativeTimeUnit.Minutes;
 		}
 		else
