@@ -183,11 +183,11 @@ public static class DashboardHelper
 		{
 			return (int)widget.WidgetSize.Height;
 		}
-		if ((double)desiredTall < widget.MinWidgetSize.Height)
+		if (desiredTall < widget.MinWidgetSize.Height)
 		{
 			return (int)widget.MinWidgetSize.Height;
 		}
-		if ((double)desiredTall > widget.MaxWidgetSize.Height)
+		if (desiredTall > widget.MaxWidgetSize.Height)
 		{
 			return (int)widget.MaxWidgetSize.Height;
 		}
@@ -203,11 +203,11 @@ public static class DashboardHelper
 		{
 			return (int)widget.WidgetSize.Width;
 		}
-		if ((double)desiredWide < widget.MinWidgetSize.Width)
+		if (desiredWide < widget.MinWidgetSize.Width)
 		{
 			return (int)widget.MinWidgetSize.Width;
 		}
-		if ((double)desiredWide > widget.MaxWidgetSize.Width)
+		if (desiredWide > widget.MaxWidgetSize.Width)
 		{
 			return (int)widget.MaxWidgetSize.Width;
 		}
