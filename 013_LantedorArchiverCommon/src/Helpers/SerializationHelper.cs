@@ -19,7 +19,7 @@ public static class SerializationHelper
         T obj = deserialize(xml);
         // A delegate that returns null also gets a default instance, so callers never receive
         // null.
-        if ((object) obj == null)
+        if (obj == null)
           obj = new T();
         return obj;
       }

@@ -80,7 +80,7 @@ public class VSIPDiscoveryConfig
 
     public string Serialize()
     {
-      return SerializationHelper.SerializeToCompactXml((object) this, typeof (VSIPDiscoveryConfig), true);
+      return SerializationHelper.SerializeToCompactXml(this, typeof (VSIPDiscoveryConfig), true);
     }
 
     /// <summary>

@@ -70,7 +70,7 @@ public class VivotekDiscoveryConfig
 
     public string Serialize()
     {
-      return SerializationHelper.SerializeToCompactXml((object) this, typeof (VivotekDiscoveryConfig), true);
+      return SerializationHelper.SerializeToCompactXml(this, typeof (VivotekDiscoveryConfig), true);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class ProcessInstanceCleaner : Disposable
 
     public ProcessInstanceCleaner(string friendlyName)
     {
-      this.Logger = GlobalLogManager.CreateInstanceLogger((object) this, friendlyName);
+      this.Logger = GlobalLogManager.CreateInstanceLogger(this, friendlyName);
       this.CancellationTokenSource = new CancellationTokenSource();
     }
 
@@ -53,7 +53,7 @@ public class ProcessInstanceCleaner : Disposable
       {
         EnabledLogger? info = this.Logger.Info;
         if (info != null)
-          info.Value.Trace(string.Format("Will be checking for duplicate of {0} with arguments:{1} in {2} seconds. ValidProcessId:{3} Actions: {4}", (object) processName, (object) processArgumentsSubstring, (object) delay.TotalSeconds, (object) validProcessId, (object) actions.ToString()));
+          info.Value.Trace(string.Format("Will be checking for duplicate of {0} with arguments:{1} in {2} seconds. ValidProcessId:{3} Actions: {4}", processName, processArgumentsSubstring, delay.TotalSeconds, validProcessId, actions.ToString()));
         try
         {
           await Task.Delay(delay, token);
@@ -71,7 +71,7 @@ public class ProcessInstanceCleaner : Disposable
           // Skips the one process that is allowed to run, usually the caller itself.
           if (process.Id != validProcessId)
           {
-            string processCommandLineArguments = (string) null;
+            string processCommandLineArguments = null;
             try
             {
               // Failure leaves the arguments null, so the process matches only when no substring
@@ -82,15 +82,15 @@ public class ProcessInstanceCleaner : Disposable
             {
               EnabledLogger? warning = this.Logger.Warning;
               if (warning != null)
-                warning.Value.Trace(ex, string.Format("Failed to get command line arguments of {0} with PID {1}", (object) processName, (object) process.Id));
+                warning.Value.Trace(ex, string.Format("Failed to get command line arguments of {0} with PID {1}", processName, process.Id));
             }
             // An empty filter treats every other process of that name as a duplicate.
             if (string.IsNullOrEmpty(processArgumentsSubstring) || processCommandLineArguments != null && processCommandLineArguments.Contains(processArgumentsSubstring, StringComparison.InvariantCultureIgnoreCase))
             {
               EnabledLogger? warning = this.Logger.Warning;
               if (warning != null)
-                warning.Value.Trace(string.Format("Another identical instance of {0} appears to be running. Taking actions: {1} on PID {2}", (object) processName, (object) actions.ToString(), (object) process.Id));
-              if (actions.HasFlag((Enum) ProcessCleanerActions.Dump))
+                warning.Value.Trace(string.Format("Another identical instance of {0} appears to be running. Taking actions: {1} on PID {2}", processName, actions.ToString(), process.Id));
+              if (actions.HasFlag(ProcessCleanerActions.Dump))
               {
                 try
                 {
@@ -99,22 +99,22 @@ public class ProcessInstanceCleaner : Disposable
                   string outputFileOrFolder = MemoryDumpManager.DefaultManager.CreateManualDump(process, string.Empty)?.OutputFileOrFolder;
                   EnabledLogger? error = this.Logger.Error;
                   if (error != null)
-                    error.Value.Trace(string.Format("A duplicate instance of {0} has been found with PID {1}. A memory dump was saved to {2}", (object) processName, (object) process.Id, (object) outputFileOrFolder));
+                    error.Value.Trace(string.Format("A duplicate instance of {0} has been found with PID {1}. A memory dump was saved to {2}", processName, process.Id, outputFileOrFolder));
                 }
                 catch (Exception ex)
                 {
                   EnabledLogger? dumpWarning = this.Logger.Warning;
                   if (dumpWarning != null)
-                    dumpWarning.Value.Trace(ex, string.Format("Failed to create memory dump of {0} with PID {1}", (object) processName, (object) process.Id));
+                    dumpWarning.Value.Trace(ex, string.Format("Failed to create memory dump of {0} with PID {1}", processName, process.Id));
                 }
               }
-              if (actions.HasFlag((Enum) ProcessCleanerActions.Kill))
+              if (actions.HasFlag(ProcessCleanerActions.Kill))
               {
                 try
                 {
                   EnabledLogger? error = this.Logger.Error;
                   if (error != null)
-                    error.Value.Trace(string.Format("A duplicate instance of {0} has been found with PID {1}. That process will be terminated.", (object) processName, (object) process.Id));
+                    error.Value.Trace(string.Format("A duplicate instance of {0} has been found with PID {1}. That process will be terminated.", processName, process.Id));
                   // Dump and Kill are independent flags; either can run without the other.
                   process.Kill();
                 }
@@ -122,7 +122,7 @@ public class ProcessInstanceCleaner : Disposable
                 {
                   EnabledLogger? error = this.Logger.Error;
                   if (error != null)
-                    error.Value.Trace(ex, string.Format("Attempt to terminate process with PID {0} failed", (object) process.Id));
+                    error.Value.Trace(ex, string.Format("Attempt to terminate process with PID {0} failed", process.Id));
                 }
               }
             }
