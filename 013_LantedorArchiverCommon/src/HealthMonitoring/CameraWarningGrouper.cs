@@ -424,18 +424,18 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
                     int i = 0;
                     // One section per known agent, numbered by i. Agents with no current entry
                     // still increase i, so the numbering can skip values.
-                    foreach (var agentP1 in m_ConfigByAgent)
+                    foreach (var agentEntry in m_ConfigByAgent)
                     {
                         i++;
-                        Guid agent = agentP1.Key;
-                        AgentConfig agentConfig = agentP1.Value;
+                        Guid agent = agentEntry.Key;
+                        AgentConfig agentConfig = agentEntry.Value;
 
                         bool firstError = true;
 
-                        foreach (KeyValuePair<Guid, Dictionary<Guid, WarningEntry>> pairP1 in warningState.Warnings)
+                        foreach (KeyValuePair<Guid, Dictionary<Guid, WarningEntry>> cameraWarnings in warningState.Warnings)
                         {
                             WarningEntry warningEntryForAgent;
-                            if (pairP1.Value.TryGetValue(agent, out warningEntryForAgent))
+                            if (cameraWarnings.Value.TryGetValue(agent, out warningEntryForAgent))
                             {
                                 if (firstError)
                                 {
@@ -454,7 +454,7 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
                                 // One row per camera: camera guid, latest event value, and days
                                 // over retention, or "Unknown" for a plain WarningEntry.
                                 sb.AppendFormat("{0} | {1} | {2}",
-                                    pairP1.Key,
+                                    cameraWarnings.Key,
                                     warningEntryForAgent.LatestValue,
                                     (warningEntryForAgent as SuspiciousRetentionWarningEntry)?.daysExceedRetentionBy.ToString() ?? "Unknown");
                                 sb.AppendLine();

@@ -16,12 +16,12 @@ public static class SerializationHelper
         return new T();
       try
       {
-        T obj = deserialize(xml);
+        T result = deserialize(xml);
         // A delegate that returns null also gets a default instance, so callers never receive
         // null.
-        if (obj == null)
-          obj = new T();
-        return obj;
+        if (result == null)
+          result = new T();
+        return result;
       }
       catch (Exception ex)
       {

@@ -63,9 +63,9 @@ public class ProcessInstanceCleaner : Disposable
           // Cancellation is a normal exit, not an error, so nothing is logged.
           return;
         }
-        EnabledLogger? info1 = this.Logger.Info;
-        if (info1 != null)
-          info1.Value.Trace("Checking for duplicate of " + processName + " with arguments:" + processArgumentsSubstring);
+        EnabledLogger? checkingInfo = this.Logger.Info;
+        if (checkingInfo != null)
+          checkingInfo.Value.Trace("Checking for duplicate of " + processName + " with arguments:" + processArgumentsSubstring);
         foreach (Process process in Process.GetProcessesByName(processName))
         {
           // Skips the one process that is allowed to run, usually the caller itself.
