@@ -103,8 +103,7 @@ namespace Lantedor.Playback
 
         public static explicit operator GuidId<T>?(Guid? g)
         {
-            var id = g.HasValue ? new GuidId<T>(g.Value) : (GuidId<T>?)null;
-            return id;
+            return g.HasValue ? new GuidId<T>(g.Value) : (GuidId<T>?)null;
         }
 
         /// <summary>
