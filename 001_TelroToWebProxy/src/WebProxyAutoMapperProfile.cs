@@ -10,7 +10,7 @@ namespace TelroTo.Web.Proxy
             {
                 if (version == null)
                 {
-                    return (string)null;
+                    return null;
                 }
 
                 return version.ToString();
@@ -23,7 +23,7 @@ namespace TelroTo.Web.Proxy
                 // yields a null Version instead of an exception.
                 if (!Version.TryParse(s, out result))
                 {
-                    return (Version)null;
+                    return null;
                 }
 
                 return result;
