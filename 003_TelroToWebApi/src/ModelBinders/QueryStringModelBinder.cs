@@ -282,10 +282,10 @@ namespace TelroTo.WebApi.ModelBinders
 
         private static object Parse(Type dataType, string valueToConvert)
         {
-            TypeConverter obj = TypeDescriptor.GetConverter(dataType);
+            TypeConverter converter = TypeDescriptor.GetConverter(dataType);
             // Invariant culture makes decimals use "." whatever the server locale, e.g. "1.5"
             // parses as 1.5.
-            return obj.ConvertFromString(null, CultureInfo.InvariantCulture, valueToConvert);
+            return converter.ConvertFromString(null, CultureInfo.InvariantCulture, valueToConvert);
         }
     }
 }
