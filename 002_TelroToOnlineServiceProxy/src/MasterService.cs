@@ -52,8 +52,7 @@ namespace TelroTo.OnlineServiceProxy
             using (IMasterProxy masterProxy = CreateMasterProxy())
             {
                 var slaveEnrollmentState = masterProxy.Enroll(request);
-                var result = _mappingHelper.Map<Models.Master.SlaveEnrollmentState, SlaveEnrollmentState>(slaveEnrollmentState);
-                return result;
+                return _mappingHelper.Map<Models.Master.SlaveEnrollmentState, SlaveEnrollmentState>(slaveEnrollmentState);
             }
         }
 
