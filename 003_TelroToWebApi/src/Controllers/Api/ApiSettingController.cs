@@ -292,7 +292,7 @@ namespace TelroTo.WebApi.Controllers.Api
                 // InitializePasswordAsync uses the same numbering.
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {1, e.Message}
+                    {(int)InitializeMainPasswordErrorCode.InvalidConfigToolUser, e.Message}
                 });
             }
             catch (PasswordPolicyException e)
@@ -305,7 +305,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {2, e.Message}
+                    {(int)InitializeMainPasswordErrorCode.PasswordPolicyErrorUseDifferentPassword, e.Message}
                 });
             }
             catch (PasswordPolicyException e)
@@ -315,7 +315,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {3, e.Message}
+                    {(int)InitializeMainPasswordErrorCode.PasswordPolicyErrorUseValidCharacters, e.Message}
                 });                
             }
             catch (PasswordPolicyException e)
@@ -325,7 +325,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {4, e.Message}
+                    {(int)InitializeMainPasswordErrorCode.PasswordPolicyErrorMinimumLength, e.Message}
                 });
             }
             catch (Exception e)
@@ -389,7 +389,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {1, e.Message}
+                    {(int)InitializeGusPasswordErrorCode.InvalidWindowsUser, e.Message}
                 });
             }
             catch (PasswordPolicyException e)
@@ -399,7 +399,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {2, e.Message}
+                    {(int)InitializeGusPasswordErrorCode.PasswordPolicyErrorUseDifferentPassword, e.Message}
                 });
             }
             catch (PasswordPolicyException e)
@@ -409,7 +409,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {3, e.Message}
+                    {(int)InitializeGusPasswordErrorCode.PasswordPolicyErrorUseValidCharacters, e.Message}
                 });
             }
             catch (PasswordPolicyException e)
@@ -419,7 +419,7 @@ namespace TelroTo.WebApi.Controllers.Api
 
                 return BadRequest("Invalid password initialization", new Dictionary<int, string>
                 {
-                    {4, e.Message}
+                    {(int)InitializeGusPasswordErrorCode.PasswordPolicyErrorMinimumLength, e.Message}
                 });
             }
             catch (Exception e)
