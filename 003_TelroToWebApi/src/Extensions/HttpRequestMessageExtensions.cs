@@ -34,8 +34,8 @@ namespace TelroTo.WebApi.Extensions
                 return null;
 
             const int size = 1;
-            var enumerable = headerValues as string[] ?? headerValues.ToArray();
-            return enumerable.Count() > size ? null : enumerable.SingleOrDefault();
+            var values = headerValues as string[] ?? headerValues.ToArray();
+            return values.Count() > size ? null : values.SingleOrDefault();
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace TelroTo.WebApi.Extensions
             if (!request.Headers.TryGetValues("CallbackId", out headerValues))
                 return Guid.Empty;
             const int size = 1;
-            var enumerable = headerValues as string[] ?? headerValues.ToArray();
-            return enumerable.Count() <= size ? Guid.Parse(enumerable.SingleOrDefault()) : Guid.Empty;
+            var values = headerValues as string[] ?? headerValues.ToArray();
+            return values.Count() <= size ? Guid.Parse(values.SingleOrDefault()) : Guid.Empty;
         }
 
         public static string TryGetGusVersion(this HttpRequestMessage request)
@@ -59,8 +59,8 @@ namespace TelroTo.WebApi.Extensions
                 return null;
 
             const int size = 1;
-            var enumerable = headerValues as string[] ?? headerValues.ToArray();
-            return enumerable.Count() > size ? null : enumerable.SingleOrDefault();
+            var values = headerValues as string[] ?? headerValues.ToArray();
+            return values.Count() > size ? null : values.SingleOrDefault();
         }
 
         public static string TryGetGusTraceRoute(this HttpRequestMessage request)
@@ -70,8 +70,8 @@ namespace TelroTo.WebApi.Extensions
                 return null;
 
             const int size = 1;
-            var enumerable = headerValues as string[] ?? headerValues.ToArray();
-            return enumerable.Count() > size ? null : enumerable.SingleOrDefault();
+            var values = headerValues as string[] ?? headerValues.ToArray();
+            return values.Count() > size ? null : values.SingleOrDefault();
         }
 
         public static IPAddress GetClientIpAddress(this HttpRequestMessage request)
