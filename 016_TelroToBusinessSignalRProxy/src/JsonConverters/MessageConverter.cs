@@ -30,15 +30,15 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var jt = JToken.Load(reader);
+            var jObject = JToken.Load(reader);
 
             // Missing or blank Id fails outright instead of falling back to a default type.
-            var jtoken = jt[_idTokenName];
-            if (jtoken == null)
+            var idToken = jObject[_idTokenName];
+            if (idToken == null)
             {
                 throw new InvalidOperationException($"Unable to parse {objectType}, {_idTokenName} was not found.");
             }
-            var idValue = jtoken.Value<string>();
+            var idValue = idToken.Value<string>();
 
             if (string.IsNullOrWhiteSpace(idValue))
             {
@@ -86,7 +86,7 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
                 throw new InvalidOperationException($"Unable to instanciate object type. (Type={realType})");
 
             // populate properties
-            using (var jsonReader = jt.CreateReader())
+            using (var jsonReader = jObject.CreateReader())
                 serializer.Populate(jsonReader, existingValue);
 
             return existingValue;

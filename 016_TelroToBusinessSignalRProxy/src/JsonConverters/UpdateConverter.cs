@@ -25,15 +25,15 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var jt = JToken.Load(reader);
+            var jObject = JToken.Load(reader);
 
             // load this first
-            var jtoken = jt[_classNameTokenName];
-            if (jtoken == null)
+            var classNameToken = jObject[_classNameTokenName];
+            if (classNameToken == null)
             {
                 throw new InvalidOperationException($"Unable to parse {objectType}, {_classNameTokenName} was not found.");
             }
-            var classNameValue = jtoken.Value<string>();
+            var classNameValue = classNameToken.Value<string>();
 
             if (string.IsNullOrWhiteSpace(classNameValue))
             {
@@ -70,7 +70,7 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
                 throw new InvalidOperationException($"Unable to instanciate object type. (Type={realType})");
 
             // populate properties
-            using (var jsonReader = jt.CreateReader())
+            using (var jsonReader = jObject.CreateReader())
                 serializer.Populate(jsonReader, existingValue);
 
             return existingValue;
