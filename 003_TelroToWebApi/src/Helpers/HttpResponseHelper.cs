@@ -224,43 +224,43 @@ namespace TelroTo.WebApi.Helpers
         {
             var partials = Enum.GetValues(typeof(PartialView));
             var partialViewDictioanry = new Dictionary<PartialView,string>();
-            foreach (var partial in partials)
+            foreach (PartialView partial in partials)
             {
                 var viewContent = string.Empty;
-                switch ((int) partial)
+                switch (partial)
                 {
-                    case (int)PartialView._CredentialsMaster:
+                    case PartialView._CredentialsMaster:
                         if(gusType == GusType.Master)
                             viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._CredentialsStandaloneAndMaster:
+                    case PartialView._CredentialsStandaloneAndMaster:
                         if(gusType == GusType.Master || gusType == GusType.Standalone)
                             viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._Credentials:
+                    case PartialView._Credentials:
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._MasterConnectionString:
+                    case PartialView._MasterConnectionString:
                         if(gusType == GusType.Master )
                             viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._IsScGusIntegrationDisabled:
+                    case PartialView._IsScGusIntegrationDisabled:
                         if(gusType != GusType.Master)
                             viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._Modals:
+                    case PartialView._Modals:
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._ServersWorkstations:
+                    case PartialView._ServersWorkstations:
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
-                    case (int)PartialView._LocalProducts:
-                    case (int)PartialView._ErrorNotFound:
+                    case PartialView._LocalProducts:
+                    case PartialView._ErrorNotFound:
                         viewContent = RenderViewWithoutModel(folder, partial.ToString());
                         break;
                 }
 
-                partialViewDictioanry.Add((PartialView) partial, viewContent);
+                partialViewDictioanry.Add(partial, viewContent);
             }
 
             return partialViewDictioanry;
