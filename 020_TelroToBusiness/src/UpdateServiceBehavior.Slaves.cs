@@ -623,7 +623,7 @@ namespace TelroTo.Business
                 return false;
             }
 
-            Send(slaveId, new SM.EnrollmentStateMessage { EnrollmentState = (SM.SlaveEnrollmentState)(int)state });
+            Send(slaveId, new SM.EnrollmentStateMessage { EnrollmentState = (SM.SlaveEnrollmentState)state });
             if (state == SlaveEnrollmentState.Enrolled)
             {
                 SendConfiguration(slaveId);
