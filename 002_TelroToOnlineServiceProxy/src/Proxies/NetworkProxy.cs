@@ -102,7 +102,7 @@ namespace TelroTo.OnlineServiceProxy.Proxies
 
         private static IEnumerable<IPAddress> Resolve(IEnumerable<string> hostNames)
         {
-            var adresses = new List<IPAddress>();
+            var addresses = new List<IPAddress>();
 
             foreach (var hostName in hostNames)
             {
@@ -110,16 +110,16 @@ namespace TelroTo.OnlineServiceProxy.Proxies
                 {
                     // Only InterNetwork (IPv4) addresses are kept, matching the MapToIPv4 call in
                     // Ping.
-                    var addresse =
+                    var hostAddresses =
                         Dns.GetHostEntry(hostName).AddressList.Where(x => x.AddressFamily == AddressFamily.InterNetwork);
-                    adresses.AddRange(addresse);
+                    addresses.AddRange(hostAddresses);
                 }
                 catch
                 {
                 }
             }
 
-            return adresses;
+            return addresses;
         }
 
         protected override HttpClient CreateHttpClient()
