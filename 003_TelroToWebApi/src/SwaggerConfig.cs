@@ -104,7 +104,7 @@ namespace TelroTo.WebApi
             public void Apply(Operation operation, SchemaRegistry schemaRegistry, ApiDescription apiDescription)
             {
                 // Lookup for all privillage attributes on this action (method)
-                var privillages = apiDescription.ActionDescriptor.GetFilterPipeline()
+                var privileges = apiDescription.ActionDescriptor.GetFilterPipeline()
                     .Select(filterInfo => filterInfo.Instance)
                     .OfType<PrivilegeAuthorization>()
                     .SelectMany(attr => attr.Privilege.Split(','))
@@ -112,14 +112,14 @@ namespace TelroTo.WebApi
 
                 // Should we add OAuth2 requirement
                 // 1. if any privillage on things
-                if (privillages.Any())
+                if (privileges.Any())
                 {
                     // Creates the list only when it is missing, so requirements added earlier for
                     // this operation are kept.
                     if (operation.security == null) operation.security = new System.Collections.Generic.List<System.Collections.Generic.IDictionary<string, System.Collections.Generic.IEnumerable<string>>>();
 
                     // oauth2 security
-                    var oAuthRequirements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>> { { "oauth2", privillages } };
+                    var oAuthRequirements = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>> { { "oauth2", privileges } };
 
                     // add it/them
                     operation.security.Add(oAuthRequirements);

@@ -223,7 +223,7 @@ namespace TelroTo.WebApi.Helpers
         private Dictionary<PartialView, string> GetPartials(GusType gusType, string folder)
         {
             var partials = Enum.GetValues(typeof(PartialView));
-            var partialViewDictioanry = new Dictionary<PartialView,string>();
+            var partialViewDictionary = new Dictionary<PartialView,string>();
             foreach (PartialView partial in partials)
             {
                 var viewContent = string.Empty;
@@ -260,10 +260,10 @@ namespace TelroTo.WebApi.Helpers
                         break;
                 }
 
-                partialViewDictioanry.Add(partial, viewContent);
+                partialViewDictionary.Add(partial, viewContent);
             }
 
-            return partialViewDictioanry;
+            return partialViewDictionary;
         }
 
         private readonly ILoggerHelper _logger;

@@ -188,23 +188,23 @@ namespace TelroTo.WebApi.ModelBinders
 
         private static Dictionary<string, List<string>> GetKeysPerObject(Dictionary<string, string> propertyValues)
         {
-            var keysPerObjedt = new Dictionary<string, List<string>>();
+            var keysPerObject = new Dictionary<string, List<string>>();
             foreach (var propertyValue in propertyValues)
             {
                 var keyIndex = GetKeyIndex(propertyValue.Key);
                 if (!string.IsNullOrEmpty(keyIndex))
                 {
-                    if (keysPerObjedt.ContainsKey(keyIndex))
+                    if (keysPerObject.ContainsKey(keyIndex))
                     {
-                        keysPerObjedt[keyIndex].Add(propertyValue.Key);
+                        keysPerObject[keyIndex].Add(propertyValue.Key);
                     }
                     else
                     {
-                        keysPerObjedt[keyIndex] = new List<string> { propertyValue.Key };
+                        keysPerObject[keyIndex] = new List<string> { propertyValue.Key };
                     }
                 }
             }
-            return keysPerObjedt;
+            return keysPerObject;
         }
 
         private static string GetKeyIndex(string key)

@@ -93,8 +93,8 @@ namespace TelroTo.WebApi.Controllers.Api.V1
             try
             {
                 var gusId = id;
-                var sucess = _webProxy.UpdateSlaveCertificate(gusId, slaveCertificate);
-                if (!sucess)
+                var success = _webProxy.UpdateSlaveCertificate(gusId, slaveCertificate);
+                if (!success)
                 {
                     return NotFound();
                 }
