@@ -223,7 +223,7 @@ namespace AlbeLix.TileViews
 
             string jsonString = "";
 
-            if (entity == (CustomEntity)null)
+            if (entity == null)
             {
                 return jsonString;
             }
@@ -1891,9 +1891,9 @@ namespace AlbeLix.TileViews
                     param.Version = SnmpVersion.Ver1;
 
                     // Make SNMP request
-                    SnmpV1Packet result = (SnmpV1Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV1Packet result = (SnmpV1Packet)target.Request(pdu, param);
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // ErrorStatus other then 0 is an error returned by 
                         // the Agent - see SnmpConstants for error definitions
@@ -1934,9 +1934,9 @@ namespace AlbeLix.TileViews
                     param.Version = SnmpVersion.Ver2;
 
                     // Make SNMP request
-                    SnmpV2Packet result = (SnmpV2Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV2Packet result = (SnmpV2Packet)target.Request(pdu, param);
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // ErrorStatus other then 0 is an error returned by 
                         // the Agent - see SnmpConstants for error definitions
@@ -1985,10 +1985,10 @@ namespace AlbeLix.TileViews
                     param.authPriv(pSNMP.UseName, AuthenticationDigests.MD5, pSNMP.PasswordMD5, PrivacyProtocols.DES, pSNMP.PasswordDES); 
 
                     // Make SNMP request
-                    SnmpV3Packet result = (SnmpV3Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV3Packet result = (SnmpV3Packet)target.Request(pdu, param);
 
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // When performing SNMP v3 discovery, report is returned instead of a response
                         // It contains error code results of the discovery
