@@ -149,8 +149,7 @@ namespace AlbeLix.TileViews
                 // If the active page is not a MonitorPage the cast gives null; the exception text
                 // is then returned instead of "True"/"False".
                 m_MonitoringPage = m_workspace.DefaultMonitor.ActivePage as MonitorPage;
-                bool monitorFlag = m_MonitoringPage.IsMonitoring;
-                return monitorFlag.ToString();
+                return m_MonitoringPage.IsMonitoring.ToString();
             }
             catch (Exception eLog)
             {
@@ -961,7 +960,6 @@ namespace AlbeLix.TileViews
         {
             try
             {
-                string tSQLerrmessage = "";
                 string tOID = "";
                 int tOIDIndex = 0;
                 int tSubGroup = 0;
