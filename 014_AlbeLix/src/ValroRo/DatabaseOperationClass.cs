@@ -790,7 +790,6 @@ namespace ValroRo {
 
                     // date_time is part of the primary key and is never NULL, which is why it has
                     // no IsDBNull check. GetDateTime would throw on a NULL value.
-                    data_reader.GetDateTime(2);
                     mcu_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -930,7 +929,6 @@ namespace ValroRo {
                     }
 
                     // date_time is part of the primary key, so it is read without a NULL check.
-                    data_reader.GetDateTime(2);
                     mcu_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -1070,7 +1068,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     mcu_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -1210,7 +1207,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     mcu_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -1351,7 +1347,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     mcu_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -1804,7 +1799,6 @@ namespace ValroRo {
                     }
 
                     // date_time is a key column and never NULL, hence no IsDBNull check.
-                    data_reader.GetDateTime(2);
                     fp_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -2000,7 +1994,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     fp_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -2198,7 +2191,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     fp_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -2396,7 +2388,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     fp_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -2596,7 +2587,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     fp_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -3623,7 +3613,6 @@ namespace ValroRo {
                     }
 
                     // date_time is a key column and never NULL, hence no IsDBNull check.
-                    data_reader.GetDateTime(2);
                     m8_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -3966,7 +3955,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     m8_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -4290,7 +4278,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     m8_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -4612,7 +4599,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     m8_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
@@ -4938,7 +4924,6 @@ namespace ValroRo {
                     }
 
                     // Key column, never NULL.
-                    data_reader.GetDateTime(2);
                     m8_manage_class.DateTime = data_reader.GetDateTime(2);
 
                     if(!data_reader.IsDBNull(3)) {
