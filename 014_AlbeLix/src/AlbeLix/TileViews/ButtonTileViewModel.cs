@@ -258,9 +258,9 @@ namespace AlbeLix.TileViews
             {
                 return;
             }
-            Guid m_customEventSourceID = ((EntityContentGroup)m_context.TileState.Content).EntityId;
+            Guid customEventSourceId = ((EntityContentGroup)m_context.TileState.Content).EntityId;
             var systemConfiguration = m_workspace.Sdk.GetEntity(SystemConfiguration.SystemConfigurationGuid) as SystemConfiguration;
-            var m_customEventSource = m_workspace.Sdk.GetEntity(m_customEventSourceID);
+            var customEventSource = m_workspace.Sdk.GetEntity(customEventSourceId);
             // The event must already be registered under this name in the system configuration,
             // otherwise only a message box appears.
             var customEvent = systemConfiguration.CustomEventService.CustomEvents.FirstOrDefault(ce =>
@@ -272,7 +272,7 @@ namespace AlbeLix.TileViews
 
                 return;
             }
-            var evt = m_workspace.Sdk.ActionManager.BuildEvent(EventType.CustomEvent, m_customEventSource.Guid) as CustomEventInstance;
+            var evt = m_workspace.Sdk.ActionManager.BuildEvent(EventType.CustomEvent, customEventSource.Guid) as CustomEventInstance;
             evt.Id = new CustomEventId(customEvent.Id);
             evt.Message = Msg;
             m_workspace.Sdk.ActionManager.RaiseEvent(evt);
@@ -626,11 +626,11 @@ namespace AlbeLix.TileViews
                 int tTrapPort = Convert.ToInt32(gTrapPort);
 
                 socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                EndPoint g_ep = new IPEndPoint(IPAddress.Any, tTrapPort);
+                EndPoint tBindEP = new IPEndPoint(IPAddress.Any, tTrapPort);
                 /* Bind the socket to the IP address and port */
                 try
                 {
-                    socket.Bind(g_ep);
+                    socket.Bind(tBindEP);
                     // The 60 s receive timeout makes ReceiveFrom throw when no trap arrives. That
                     // is caught below as inlen = -1, so the loop simply waits again.
                     socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 60000);
@@ -1904,10 +1904,10 @@ namespace AlbeLix.TileViews
                         {
                             // Reply variables are returned in the same order as they were added
                             //  to the VbList
-                            foreach (Vb sizevb in result.Pdu.VbList)
+                            foreach (Vb vb in result.Pdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                string tOIDValue = sizevb.Value.ToString();
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                string tOIDValue = vb.Value.ToString();
                                 if (tOIDValue.Contains("No-Such-Object"))
                                 {
                                     tOIDValue = "";
@@ -1947,10 +1947,10 @@ namespace AlbeLix.TileViews
                         {
                             // Reply variables are returned in the same order as they were added
                             //  to the VbList
-                            foreach (Vb sizevb in result.Pdu.VbList)
+                            foreach (Vb vb in result.Pdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                string tOIDValue = sizevb.Value.ToString();
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                string tOIDValue = vb.Value.ToString();
                                 if(tOIDValue.Contains("No-Such-Object"))
                                 {
                                     tOIDValue = "";
@@ -1993,9 +1993,9 @@ namespace AlbeLix.TileViews
                         if (result.ScopedPdu.Type == PduType.Report)
                         {
                             gTrapMessage += "SNMPv3 report:";
-                            foreach (Vb sizevb in result.ScopedPdu.VbList)
+                            foreach (Vb vb in result.ScopedPdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                             }
                         }
                         else
@@ -2004,10 +2004,10 @@ namespace AlbeLix.TileViews
                             if (result.ScopedPdu.ErrorStatus == 0)
                             {
                                 // Reply variables are returned in the same order as they were added to the VbList
-                                foreach (Vb sizevb in result.ScopedPdu.VbList)
+                                foreach (Vb vb in result.ScopedPdu.VbList)
                                 {
-                                    gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                    string tOIDValue = sizevb.Value.ToString();
+                                    gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                    string tOIDValue = vb.Value.ToString();
                                     if (tOIDValue.Contains("No-Such-Object"))
                                     {
                                         tOIDValue = "";
@@ -2160,9 +2160,9 @@ namespace AlbeLix.TileViews
                         if (result.ScopedPdu.Type == PduType.Report)
                         {
                             gTrapMessage += "SNMPv3 report:";
-                            foreach (Vb sizevb in result.ScopedPdu.VbList)
+                            foreach (Vb vb in result.ScopedPdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                             }
                         }
                         else
@@ -2170,9 +2170,9 @@ namespace AlbeLix.TileViews
                             if (result.ScopedPdu.ErrorStatus == 0)
                             {
                                 // Reply variables are returned in the same order as they were added to the VbList
-                                foreach (Vb sizevb in result.ScopedPdu.VbList)
+                                foreach (Vb vb in result.ScopedPdu.VbList)
                                 {
-                                    gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                    gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                                 }
                             }
                             else
@@ -3353,20 +3353,20 @@ namespace AlbeLix.TileViews
                 // The count text is split on ':'. After a piece containing "FP" or "M8", the first
                 // whole number in the next piece is added to that count. Example: "FP: 2 M8: 1"
                 // gives FPXCount 2 and M8XCount 1.
-                string[] strArray = pValue.Split(':');
+                string[] tPieces = pValue.Split(':');
                 // Counts are reset first so a repeat parse does not add onto the previous result.
                 gNetLinkConnectList[pIndex].FPXCount = 0;
                 gNetLinkConnectList[pIndex].M8XCount = 0;
-                if (strArray.Length > 0)
+                if (tPieces.Length > 0)
                 {
-                    for (int index = 0; index < strArray.Length; index++)
+                    for (int index = 0; index < tPieces.Length; index++)
                     {
-                        if (strArray[index].Contains("FP"))
+                        if (tPieces[index].Contains("FP"))
                         {
                             // When "FP" or "M8" is in the last piece there is no next one; the
                             // exception goes to the outer catch and the counts stay as summed so
                             // far.
-                            string[] tTemp = strArray[index + 1].Split(' ');
+                            string[] tTemp = tPieces[index + 1].Split(' ');
                             for (int i = 0; i < tTemp.Length; i++)
                             {
                                 bool tbnumber = false;
@@ -3389,9 +3389,9 @@ namespace AlbeLix.TileViews
                                 }
                             }
                         }
-                        else if (strArray[index].Contains("M8"))
+                        else if (tPieces[index].Contains("M8"))
                         {
-                            string[] tTemp = strArray[index + 1].Split(' ');
+                            string[] tTemp = tPieces[index + 1].Split(' ');
                             for (int i = 0; i < tTemp.Length; i++)
                             {
                                 bool tbnumber = false;
