@@ -1693,9 +1693,8 @@ namespace AlbeLix.TileViews
         }
 
         /// <summary>
-        /// Adds a fixed test event with a loopback address as its entity. UpdateEvent keeps only
-        /// events matching the selected entity guid, so this event shows in the grid only if that
-        /// guid is the same string.
+        /// Adds a fixed test event with a loopback address as its source IP. AddEventMsg records it
+        /// for every entity that has events enabled and is monitoring.
         /// </summary>
         private void OnButtonClick(object sender, RoutedEventArgs e)
         {
@@ -1703,14 +1702,14 @@ namespace AlbeLix.TileViews
             { 
                 string lMessage;
                 string ldateTime;
-                string lEntityGuid;
+                string lIP;
 
-                lEntityGuid = "127.0.0.1";
+                lIP = "127.0.0.1";
                 DateTime localDate = DateTime.Now;
                 // "G" gives the general date with long time in the current culture.
                 ldateTime = localDate.ToString("G");
                 lMessage = "Custom Test Event!";
-                m_model.AddEventMsg(ldateTime, lEntityGuid, lMessage);
+                m_model.AddEventMsg(ldateTime, lIP, lMessage);
             }
             catch (Exception ex)
             {
