@@ -149,8 +149,7 @@ namespace AlbeLix.TileViews
                 // If the active page is not a MonitorPage the cast gives null; the exception text
                 // is then returned instead of "True"/"False".
                 m_MonitoringPage = m_workspace.DefaultMonitor.ActivePage as MonitorPage;
-                bool monitorFlag = m_MonitoringPage.IsMonitoring;
-                return monitorFlag.ToString();
+                return m_MonitoringPage.IsMonitoring.ToString();
             }
             catch (Exception eLog)
             {
@@ -223,7 +222,7 @@ namespace AlbeLix.TileViews
 
             string jsonString = "";
 
-            if (entity == (CustomEntity)null)
+            if (entity == null)
             {
                 return jsonString;
             }
@@ -259,9 +258,9 @@ namespace AlbeLix.TileViews
             {
                 return;
             }
-            Guid m_customEventSourceID = ((EntityContentGroup)m_context.TileState.Content).EntityId;
+            Guid customEventSourceId = ((EntityContentGroup)m_context.TileState.Content).EntityId;
             var systemConfiguration = m_workspace.Sdk.GetEntity(SystemConfiguration.SystemConfigurationGuid) as SystemConfiguration;
-            var m_customEventSource = m_workspace.Sdk.GetEntity(m_customEventSourceID);
+            var customEventSource = m_workspace.Sdk.GetEntity(customEventSourceId);
             // The event must already be registered under this name in the system configuration,
             // otherwise only a message box appears.
             var customEvent = systemConfiguration.CustomEventService.CustomEvents.FirstOrDefault(ce =>
@@ -273,7 +272,7 @@ namespace AlbeLix.TileViews
 
                 return;
             }
-            var evt = m_workspace.Sdk.ActionManager.BuildEvent(EventType.CustomEvent, m_customEventSource.Guid) as CustomEventInstance;
+            var evt = m_workspace.Sdk.ActionManager.BuildEvent(EventType.CustomEvent, customEventSource.Guid) as CustomEventInstance;
             evt.Id = new CustomEventId(customEvent.Id);
             evt.Message = Msg;
             m_workspace.Sdk.ActionManager.RaiseEvent(evt);
@@ -627,11 +626,11 @@ namespace AlbeLix.TileViews
                 int tTrapPort = Convert.ToInt32(gTrapPort);
 
                 socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                EndPoint g_ep = new IPEndPoint(IPAddress.Any, tTrapPort);
+                EndPoint tBindEP = new IPEndPoint(IPAddress.Any, tTrapPort);
                 /* Bind the socket to the IP address and port */
                 try
                 {
-                    socket.Bind(g_ep);
+                    socket.Bind(tBindEP);
                     // The 60 s receive timeout makes ReceiveFrom throw when no trap arrives. That
                     // is caught below as inlen = -1, so the loop simply waits again.
                     socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 60000);
@@ -961,7 +960,6 @@ namespace AlbeLix.TileViews
         {
             try
             {
-                string tSQLerrmessage = "";
                 string tOID = "";
                 int tOIDIndex = 0;
                 int tSubGroup = 0;
@@ -1891,9 +1889,9 @@ namespace AlbeLix.TileViews
                     param.Version = SnmpVersion.Ver1;
 
                     // Make SNMP request
-                    SnmpV1Packet result = (SnmpV1Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV1Packet result = (SnmpV1Packet)target.Request(pdu, param);
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // ErrorStatus other then 0 is an error returned by 
                         // the Agent - see SnmpConstants for error definitions
@@ -1906,10 +1904,10 @@ namespace AlbeLix.TileViews
                         {
                             // Reply variables are returned in the same order as they were added
                             //  to the VbList
-                            foreach (Vb sizevb in result.Pdu.VbList)
+                            foreach (Vb vb in result.Pdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                string tOIDValue = sizevb.Value.ToString();
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                string tOIDValue = vb.Value.ToString();
                                 if (tOIDValue.Contains("No-Such-Object"))
                                 {
                                     tOIDValue = "";
@@ -1934,9 +1932,9 @@ namespace AlbeLix.TileViews
                     param.Version = SnmpVersion.Ver2;
 
                     // Make SNMP request
-                    SnmpV2Packet result = (SnmpV2Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV2Packet result = (SnmpV2Packet)target.Request(pdu, param);
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // ErrorStatus other then 0 is an error returned by 
                         // the Agent - see SnmpConstants for error definitions
@@ -1949,10 +1947,10 @@ namespace AlbeLix.TileViews
                         {
                             // Reply variables are returned in the same order as they were added
                             //  to the VbList
-                            foreach (Vb sizevb in result.Pdu.VbList)
+                            foreach (Vb vb in result.Pdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                string tOIDValue = sizevb.Value.ToString();
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                string tOIDValue = vb.Value.ToString();
                                 if(tOIDValue.Contains("No-Such-Object"))
                                 {
                                     tOIDValue = "";
@@ -1985,19 +1983,19 @@ namespace AlbeLix.TileViews
                     param.authPriv(pSNMP.UseName, AuthenticationDigests.MD5, pSNMP.PasswordMD5, PrivacyProtocols.DES, pSNMP.PasswordDES); 
 
                     // Make SNMP request
-                    SnmpV3Packet result = (SnmpV3Packet)target.Request(pdu, (IAgentParameters)param);
+                    SnmpV3Packet result = (SnmpV3Packet)target.Request(pdu, param);
 
                     // If result is null then agent didn't reply or we couldn't parse the reply.
-                    if ((object)result != null)
+                    if (result != null)
                     {
                         // When performing SNMP v3 discovery, report is returned instead of a response
                         // It contains error code results of the discovery
                         if (result.ScopedPdu.Type == PduType.Report)
                         {
                             gTrapMessage += "SNMPv3 report:";
-                            foreach (Vb sizevb in result.ScopedPdu.VbList)
+                            foreach (Vb vb in result.ScopedPdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                             }
                         }
                         else
@@ -2006,10 +2004,10 @@ namespace AlbeLix.TileViews
                             if (result.ScopedPdu.ErrorStatus == 0)
                             {
                                 // Reply variables are returned in the same order as they were added to the VbList
-                                foreach (Vb sizevb in result.ScopedPdu.VbList)
+                                foreach (Vb vb in result.ScopedPdu.VbList)
                                 {
-                                    gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
-                                    string tOIDValue = sizevb.Value.ToString();
+                                    gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
+                                    string tOIDValue = vb.Value.ToString();
                                     if (tOIDValue.Contains("No-Such-Object"))
                                     {
                                         tOIDValue = "";
@@ -2162,9 +2160,9 @@ namespace AlbeLix.TileViews
                         if (result.ScopedPdu.Type == PduType.Report)
                         {
                             gTrapMessage += "SNMPv3 report:";
-                            foreach (Vb sizevb in result.ScopedPdu.VbList)
+                            foreach (Vb vb in result.ScopedPdu.VbList)
                             {
-                                gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                             }
                         }
                         else
@@ -2172,9 +2170,9 @@ namespace AlbeLix.TileViews
                             if (result.ScopedPdu.ErrorStatus == 0)
                             {
                                 // Reply variables are returned in the same order as they were added to the VbList
-                                foreach (Vb sizevb in result.ScopedPdu.VbList)
+                                foreach (Vb vb in result.ScopedPdu.VbList)
                                 {
-                                    gTrapMessage = gTrapMessage + " " + sizevb.Oid.ToString() + " " + SnmpConstants.GetTypeName(sizevb.Value.Type) + " " + sizevb.Value.ToString() + "\r\n";
+                                    gTrapMessage = gTrapMessage + " " + vb.Oid.ToString() + " " + SnmpConstants.GetTypeName(vb.Value.Type) + " " + vb.Value.ToString() + "\r\n";
                                 }
                             }
                             else
@@ -3355,20 +3353,20 @@ namespace AlbeLix.TileViews
                 // The count text is split on ':'. After a piece containing "FP" or "M8", the first
                 // whole number in the next piece is added to that count. Example: "FP: 2 M8: 1"
                 // gives FPXCount 2 and M8XCount 1.
-                string[] strArray = pValue.Split(':');
+                string[] tPieces = pValue.Split(':');
                 // Counts are reset first so a repeat parse does not add onto the previous result.
                 gNetLinkConnectList[pIndex].FPXCount = 0;
                 gNetLinkConnectList[pIndex].M8XCount = 0;
-                if (strArray.Length > 0)
+                if (tPieces.Length > 0)
                 {
-                    for (int index = 0; index < strArray.Length; index++)
+                    for (int index = 0; index < tPieces.Length; index++)
                     {
-                        if (strArray[index].Contains("FP"))
+                        if (tPieces[index].Contains("FP"))
                         {
                             // When "FP" or "M8" is in the last piece there is no next one; the
                             // exception goes to the outer catch and the counts stay as summed so
                             // far.
-                            string[] tTemp = strArray[index + 1].Split(' ');
+                            string[] tTemp = tPieces[index + 1].Split(' ');
                             for (int i = 0; i < tTemp.Length; i++)
                             {
                                 bool tbnumber = false;
@@ -3391,9 +3389,9 @@ namespace AlbeLix.TileViews
                                 }
                             }
                         }
-                        else if (strArray[index].Contains("M8"))
+                        else if (tPieces[index].Contains("M8"))
                         {
-                            string[] tTemp = strArray[index + 1].Split(' ');
+                            string[] tTemp = tPieces[index + 1].Split(' ');
                             for (int i = 0; i < tTemp.Length; i++)
                             {
                                 bool tbnumber = false;
