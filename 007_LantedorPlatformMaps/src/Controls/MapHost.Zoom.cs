@@ -31,13 +31,13 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         public void Remove(IList<IMapObject> mapObjects)
         {
-            List<IMapObjectView> list = new List<IMapObjectView>();
-            bool flag = false;
+            List<IMapObjectView> removedViews = new List<IMapObjectView>();
+            bool identityItemRemoved = false;
             // Views are collected under the lock, but they are detached after the lock is
             // released. This keeps detaching out of the critical section.
             lock (m_staticMapObjects)
             {
-                List<IMapObject> list2 = new List<IMapObject>();
+                List<IMapObject> removedMapObjects = new List<IMapObject>();
                 foreach (IMapObject mapObject in mapObjects)
                 {
                     Guid guid = mapObject.Guid;
@@ -45,21 +45,21 @@ namespace Lantedor.Platform.Maps.Controls
                     // even when none of the objects had a view.
                     if (mapObject is IIdentityItem)
                     {
-                        flag = true;
+                        identityItemRemoved = true;
                     }
-                    if (m_views.TryGetValue(guid, out var value))
+                    if (m_views.TryGetValue(guid, out var view))
                     {
                         // A key can map to a null view. The entry is still removed from m_views,
                         // but there is nothing to detach or dispose.
-                        if (value != null)
+                        if (view != null)
                         {
-                            list.Add(value);
-                            m_geographicMapCanvas.Remove(value);
-                            if (value is IDisposable disposable)
+                            removedViews.Add(view);
+                            m_geographicMapCanvas.Remove(view);
+                            if (view is IDisposable disposable)
                             {
                                 disposable.Dispose();
                             }
-                            if (value is IFieldOfViewBlockingItem item && m_blockingViews.Contains(item))
+                            if (view is IFieldOfViewBlockingItem item && m_blockingViews.Contains(item))
                             {
                                 m_blockingViews.Remove(item);
                             }
@@ -72,7 +72,7 @@ namespace Lantedor.Platform.Maps.Controls
                     if (m_mapObjects.ContainsKey(mapObject.Guid))
                     {
                         m_mapObjects.TryRemove(mapObject.Guid, out _);
-                        list2.Add(mapObject);
+                        removedMapObjects.Add(mapObject);
                     }
                 }
                 // When clustering on add is delayed, invalidation is skipped here and left to the
@@ -81,17 +81,17 @@ namespace Lantedor.Platform.Maps.Controls
                 {
                     InvalidateMapObjects();
                 }
-                if (list2.Count > 0)
+                if (removedMapObjects.Count > 0)
                 {
-                    this.MapObjectsChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, list2));
+                    this.MapObjectsChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removedMapObjects));
                 }
             }
-            DetachViews(list);
-            if (flag || list.Count > 0)
+            DetachViews(removedViews);
+            if (identityItemRemoved || removedViews.Count > 0)
             {
                 // Entity ids come from identity views directly and from the linked items of
                 // clusters. Views of any other kind, and clusters with no items, add nothing.
-                UpdateEntityMonitorFilter(flag, (from i in list.Select(delegate (IMapObjectView i)
+                UpdateEntityMonitorFilter(identityItemRemoved, (from i in removedViews.Select(delegate (IMapObjectView i)
                 {
                     if (i is IIdentityItem identityItem)
                     {
@@ -99,8 +99,8 @@ namespace Lantedor.Platform.Maps.Controls
                     }
                     if (i is Cluster cluster)
                     {
-                        IEnumerable<IMapObject> enumerable2 = cluster.Items;
-                        return enumerable2?.Where((IMapObject j) => j.Link.HasValue).Select((IMapObject j) => j.Link.Value).ToList();
+                        IEnumerable<IMapObject> clusterItems = cluster.Items;
+                        return clusterItems?.Where((IMapObject j) => j.Link.HasValue).Select((IMapObject j) => j.Link.Value).ToList();
                     }
                     return null;
                 }).Where((List<Guid> i) => i != null)
@@ -219,8 +219,8 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 return;
             }
-            List<Guid> list = allLayers.Where((LayerSerializationData layer) => layer.IsDisplayed).Select((LayerSerializationData layer) => layer.Id).ToList();
-            if (list.Any())
+            List<Guid> displayedLayers = allLayers.Where((LayerSerializationData layer) => layer.IsDisplayed).Select((LayerSerializationData layer) => layer.Id).ToList();
+            if (displayedLayers.Any())
             {
                 // KML layers that have no saved entry are added to the active list so they stay
                 // visible. Any failure while listing them is ignored, and the saved layers are
@@ -234,14 +234,14 @@ namespace Lantedor.Platform.Maps.Controls
                         Guid currentKmlLayer = enumerator.Current;
                         if (!allLayers.Any((LayerSerializationData l) => l.Id.Equals(currentKmlLayer)))
                         {
-                            list.Add(currentKmlLayer);
+                            displayedLayers.Add(currentKmlLayer);
                         }
                     }
                 }
                 catch (Exception)
                 {
                 }
-                SetActiveLayers(list);
+                SetActiveLayers(displayedLayers);
             }
             else
             {
@@ -388,11 +388,11 @@ namespace Lantedor.Platform.Maps.Controls
                             // Each edge starts at the item's own coordinate, so an item with no
                             // shape and no NaN-free size gives a zero-size rectangle at that
                             // point.
-                            double num = item.Latitude;
-                            double num2 = item.Latitude;
-                            double num3 = item.Longitude;
-                            double num4 = item.Longitude;
-                            LatLngRectangle value;
+                            double north = item.Latitude;
+                            double south = item.Latitude;
+                            double west = item.Longitude;
+                            double east = item.Longitude;
+                            LatLngRectangle viewArea;
                             if (!LockZoom)
                             {
                                 if (view is ShapeItem || view is ShapedEntityItem)
@@ -400,13 +400,13 @@ namespace Lantedor.Platform.Maps.Controls
                                     // For shapes, Y is read as latitude and X as longitude, and
                                     // the box spans the outermost points. An empty or null point
                                     // list leaves the box at the item's location.
-                                    List<Point> list = ((!(view is ShapeItem shapeItem)) ? (view as ShapedEntityItem).Points : shapeItem.Points);
-                                    if (list != null && list.Any())
+                                    List<Point> points = ((!(view is ShapeItem shapeItem)) ? (view as ShapedEntityItem).Points : shapeItem.Points);
+                                    if (points != null && points.Any())
                                     {
-                                        num = list.Select((Point p) => p.Y).Max();
-                                        num2 = list.Select((Point p) => p.Y).Min();
-                                        num3 = list.Select((Point p) => p.X).Min();
-                                        num4 = list.Select((Point p) => p.X).Max();
+                                        north = points.Select((Point p) => p.Y).Max();
+                                        south = points.Select((Point p) => p.Y).Min();
+                                        west = points.Select((Point p) => p.X).Min();
+                                        east = points.Select((Point p) => p.X).Max();
                                     }
                                 }
                                 else
@@ -416,41 +416,41 @@ namespace Lantedor.Platform.Maps.Controls
                                     // with a known size get a real extent.
                                     if (!double.IsNaN(relativeHeight))
                                     {
-                                        num = item.Latitude + relativeHeight / 2.0;
-                                        num2 = item.Latitude - relativeHeight / 2.0;
+                                        north = item.Latitude + relativeHeight / 2.0;
+                                        south = item.Latitude - relativeHeight / 2.0;
                                     }
                                     double relativeWidth = item.RelativeWidth;
                                     if (!double.IsNaN(relativeWidth))
                                     {
-                                        num3 = item.Longitude - relativeWidth / 2.0;
-                                        num4 = item.Longitude + relativeWidth / 2.0;
+                                        west = item.Longitude - relativeWidth / 2.0;
+                                        east = item.Longitude + relativeWidth / 2.0;
                                     }
                                 }
-                                double num5 = num4 - num3;
+                                double width = east - west;
                                 // Height is measured north minus south, so it is positive when the
                                 // top edge lies north of the bottom one; the padding steps below
                                 // rely on that sign.
-                                double num6 = num - num2;
+                                double height = north - south;
                                 // Each side is padded by its span times m_viewAreaZoomRatio. With
                                 // a ratio of 0.1 and a width of 0.02, each side moves out by
                                 // 0.002, so the visible width becomes 0.024.
-                                num3 -= num5 * m_viewAreaZoomRatio;
-                                num4 += num5 * m_viewAreaZoomRatio;
+                                west -= width * m_viewAreaZoomRatio;
+                                east += width * m_viewAreaZoomRatio;
                                 // Because the height is positive, adding to the north edge and
                                 // subtracting from the south edge push both edges outward.
-                                num += num6 * m_viewAreaZoomRatio;
-                                num2 -= num6 * m_viewAreaZoomRatio;
-                                value = new LatLngRectangle(num, num3, num2, num4);
+                                north += height * m_viewAreaZoomRatio;
+                                south -= height * m_viewAreaZoomRatio;
+                                viewArea = new LatLngRectangle(north, west, south, east);
                             }
                             else
                             {
                                 // With the zoom locked, the current view area is kept and only
                                 // moved to center on the item.
-                                value = GetRectCenteredOnCoords(new Coordinate(item.Latitude, item.Longitude), m_geographicMapCanvas.ViewArea);
+                                viewArea = GetRectCenteredOnCoords(new Coordinate(item.Latitude, item.Longitude), m_geographicMapCanvas.ViewArea);
                             }
                             if (m_geographicMapCanvas != null)
                             {
-                                m_geographicMapCanvas.ViewArea = value;
+                                m_geographicMapCanvas.ViewArea = viewArea;
                             }
                             AdjustCenterOffset();
                         }
@@ -473,8 +473,8 @@ namespace Lantedor.Platform.Maps.Controls
                         IEventService iEventService = m_workspace.Services.Get<IEventService>();
                         if (fields != null && iEventService != null && view != null)
                         {
-                            Guid guid = fields.GetValueOrDefault<Guid>("AlarmGuid");
-                            if (guid != Guid.Empty || iEventService.CanBeDisplayedInTile(fields))
+                            Guid alarmGuid = fields.GetValueOrDefault<Guid>("AlarmGuid");
+                            if (alarmGuid != Guid.Empty || iEventService.CanBeDisplayedInTile(fields))
                             {
                                 // The view is selected only if it is not already in the current
                                 // selection, which avoids adding it twice.
@@ -502,7 +502,7 @@ namespace Lantedor.Platform.Maps.Controls
                                             // Video playback is moved to the event time only for
                                             // non-alarm tiles, and only for live video content,
                                             // not video file content.
-                                            if (guid == Guid.Empty)
+                                            if (alarmGuid == Guid.Empty)
                                             {
                                                 if (tileContentGroup.Contents?.FirstOrDefault((ITileContent c) => c is IVideoContent && !(c is IVideoFileContent)) is IVideoContent videoContent && fields.Contains("EventTimestamp"))
                                                 {
@@ -581,13 +581,13 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 // When changing maps automatically, the first area containing the entity is used.
                 // Otherwise the area is chosen through SelectAreaFromEntity.
-                IBOEntity obj = (changeMapAutomatically ? m_mapService.GetAreasFromEntity(entityId).FirstOrDefault() : m_mapService.SelectAreaFromEntity(entityId));
-                if (obj != null)
+                IBOEntity area = (changeMapAutomatically ? m_mapService.GetAreasFromEntity(entityId).FirstOrDefault() : m_mapService.SelectAreaFromEntity(entityId));
+                if (area != null)
                 {
                     RequestedEntity = context;
                     // If the entity is on the current map, it is selected now. Otherwise the map
                     // is switched and the request stays pending until that map loads.
-                    if (GetMap(MapId) is IBOMap iBOMap && iBOMap.EntityGuid == obj.EntityGuid)
+                    if (GetMap(MapId) is IBOMap iBOMap && iBOMap.EntityGuid == area.EntityGuid)
                     {
                         IMapObjectView mapObjectView = GetViews().FirstOrDefault((IMapObjectView v) => v.MapObject != null && v.MapObject.Link == entityId);
                         if (mapObjectView != null)
@@ -598,7 +598,7 @@ namespace Lantedor.Platform.Maps.Controls
                     }
                     else
                     {
-                        MapId = obj.EntityGuid;
+                        MapId = area.EntityGuid;
                     }
                 }
             }
