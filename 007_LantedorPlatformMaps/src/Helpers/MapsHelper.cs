@@ -81,13 +81,13 @@ namespace Lantedor.Platform.Maps.Helpers
 						return 0;
 					}
 				}
-				double num = Math.Atan2(a.Y - IntersectPoint.Y, a.X - IntersectPoint.X);
-				double num2 = Math.Atan2(b.Y - IntersectPoint.Y, b.X - IntersectPoint.X);
-				if (num < num2)
+				double angleA = Math.Atan2(a.Y - IntersectPoint.Y, a.X - IntersectPoint.X);
+				double angleB = Math.Atan2(b.Y - IntersectPoint.Y, b.X - IntersectPoint.X);
+				if (angleA < angleB)
 				{
 					return -1;
 				}
-				if (num2 < num)
+				if (angleB < angleA)
 				{
 					return 1;
 				}
@@ -148,47 +148,47 @@ namespace Lantedor.Platform.Maps.Helpers
 				// "0.5=16;2=64;0.1". That gives MinScale 0.5, MaxScale 2, MinSize 16, MaxSize 64
 				// and ScaleHide 0.1. The pairs may come in either order because min and max are
 				// taken afterwards.
-				string[] array = uiApplicationConfigurationBase.Maps.AutoScaleEntities?.Split(';');
-				if (array != null && array.Length >= 2)
+				string[] entries = uiApplicationConfigurationBase.Maps.AutoScaleEntities?.Split(';');
+				if (entries != null && entries.Length >= 2)
 				{
-					double num = 0.0;
-					int num2 = 0;
-					double num3 = 0.0;
-					int num4 = 0;
-					double num5 = 0.0;
-					// flag starts false and only the first pair can set it, so a malformed first
+					double firstScale = 0.0;
+					int firstSize = 0;
+					double secondScale = 0.0;
+					int secondSize = 0;
+					double hideScale = 0.0;
+					// isValid starts false and only the first pair can set it, so a malformed first
 					// pair disables auto-scaling even if the second parses. A malformed second
 					// pair does not clear it, and its values are then left at 0. Decimal values
 					// use a point as separator.
-					bool flag = false;
-					string[] array2 = array[0].Split('=');
-					if (array2.Length == 2)
+					bool isValid = false;
+					string[] pair = entries[0].Split('=');
+					if (pair.Length == 2)
 					{
-						flag = true;
-						flag &= double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num);
-						flag &= int.TryParse(array2[1], out num2);
+						isValid = true;
+						isValid &= double.TryParse(pair[0], NumberStyles.Float, CultureInfo.InvariantCulture, out firstScale);
+						isValid &= int.TryParse(pair[1], out firstSize);
 					}
-					array2 = array[1].Split('=');
-					if (array2.Length == 2)
+					pair = entries[1].Split('=');
+					if (pair.Length == 2)
 					{
-						flag &= double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num3);
-						flag &= int.TryParse(array2[1], out num4);
+						isValid &= double.TryParse(pair[0], NumberStyles.Float, CultureInfo.InvariantCulture, out secondScale);
+						isValid &= int.TryParse(pair[1], out secondSize);
 					}
-					if (array.Length >= 3)
+					if (entries.Length >= 3)
 					{
-						array2 = array[2].Split('=');
+						pair = entries[2].Split('=');
 						// A failed parse leaves ScaleHide at 0, and a bad value here never
 						// disables auto-scaling.
-						double.TryParse(array2[0], NumberStyles.Float, CultureInfo.InvariantCulture, out num5);
+						double.TryParse(pair[0], NumberStyles.Float, CultureInfo.InvariantCulture, out hideScale);
 					}
-					if (flag)
+					if (isValid)
 					{
 						AutoScaleEntities = true;
-						MinScale = Math.Min(num, num3);
-						MaxSize = Math.Max(num4, num2);
-						MaxScale = Math.Max(num3, num);
-						MinSize = Math.Min(num2, num4);
-						ScaleHide = num5;
+						MinScale = Math.Min(firstScale, secondScale);
+						MaxSize = Math.Max(secondSize, firstSize);
+						MaxScale = Math.Max(secondScale, firstScale);
+						MinSize = Math.Min(firstSize, secondSize);
+						ScaleHide = hideScale;
 					}
 				}
 			}
@@ -302,10 +302,10 @@ namespace Lantedor.Platform.Maps.Helpers
 			if (mapItem != null)
 			{
 				list.AddRange(BuildMenuItemsImp(workspace, mapInstance, location, entity, mapItem.IsInDesignerMode, mapItem));
-				IList<Control> list2 = mapItem.AppendContextMenuItems();
-				if (list2 != null)
+				IList<Control> itemMenuItems = mapItem.AppendContextMenuItems();
+				if (itemMenuItems != null)
 				{
-					list.AddRange(list2.Where((Control item) => item != null));
+					list.AddRange(itemMenuItems.Where((Control item) => item != null));
 				}
 				list.HideUselessSeparators(hideCompletely: true);
 			}
@@ -331,14 +331,14 @@ namespace Lantedor.Platform.Maps.Helpers
 			{
 				IContextualActionsService service = workspace.Services.Get<IContextualActionsService>();
 				MapContextualActionContext context = new MapContextualActionContext(target, mapHost.GetMap()?.EntityGuid ?? Guid.Empty, location, mapHost.ViewArea, entityId.ObjectToList(), editMode, mappingIdentifier);
-				IList<MenuItem> list2 = service.BuildMenuItems(context);
+				IList<MenuItem> actionItems = service.BuildMenuItems(context);
 				// A separator follows the actions only when there are any, and
 				// HideUselessSeparators later removes separators that are left dangling.
-				if (list2.Count > 0)
+				if (actionItems.Count > 0)
 				{
-					list.AddRange(list2);
+					list.AddRange(actionItems);
 				}
-				if (list2.Count > 0)
+				if (actionItems.Count > 0)
 				{
 					list.Add(new Separator
 					{
@@ -446,29 +446,29 @@ namespace Lantedor.Platform.Maps.Helpers
 						enumerator?.Dispose();
 					}
 				}
-				bool num;
+				bool useDefaultBounds;
 				// Fewer than four projected corners, any NaN, or corner 2 not lying to the
 				// bottom-right of corner 0 means the world box did not project usefully, so the
 				// control's pixel size is used instead.
 				if (mapItemBounds.Bounds.Count() >= 4)
 				{
-					num = mapItemBounds.Bounds.Any((Point p) => double.IsNaN(p.X) || double.IsNaN(p.Y));
-					if (!num)
+					useDefaultBounds = mapItemBounds.Bounds.Any((Point p) => double.IsNaN(p.X) || double.IsNaN(p.Y));
+					if (!useDefaultBounds)
 					{
 						Point point7 = mapItemBounds.Bounds[0];
 						Point point8 = mapItemBounds.Bounds[2];
 						// Corner 0 is the north-west corner and corner 2 the south-east one, so in
 						// screen space both differences must be positive.
-						double num2 = point8.X - point7.X;
-						double num3 = point8.Y - point7.Y;
-						num = num2 <= 0.0 || num3 <= 0.0;
+						double width = point8.X - point7.X;
+						double height = point8.Y - point7.Y;
+						useDefaultBounds = width <= 0.0 || height <= 0.0;
 					}
 				}
 				else
 				{
-					num = true;
+					useDefaultBounds = true;
 				}
-				if (num)
+				if (useDefaultBounds)
 				{
 					mapItemBounds = GetDefaultBounds(mapEngine);
 				}
@@ -478,12 +478,12 @@ namespace Lantedor.Platform.Maps.Helpers
 				// 1 << MaxZoom is int arithmetic, so it wraps once MaxZoom reaches 31. For
 				// example, MaxZoom 2 gives 4 * 256 = 1024, so the extent is plus or minus 1024 in
 				// both axes.
-				long num4 = 1 << map.MaxZoom;
-				num4 *= 256L;
-				Coordinate coordinate9 = new Coordinate(num4, -num4);
-				Coordinate coordinate10 = new Coordinate(num4, num4);
-				Coordinate coordinate11 = new Coordinate(-num4, num4);
-				Coordinate coordinate12 = new Coordinate(-num4, -num4);
+				long extent = 1 << map.MaxZoom;
+				extent *= 256L;
+				Coordinate coordinate9 = new Coordinate(extent, -extent);
+				Coordinate coordinate10 = new Coordinate(extent, extent);
+				Coordinate coordinate11 = new Coordinate(-extent, extent);
+				Coordinate coordinate12 = new Coordinate(-extent, -extent);
 				mapItemBounds = new MapItemBounds
 				{
 					IsGeolocalized = false,
@@ -538,10 +538,10 @@ namespace Lantedor.Platform.Maps.Helpers
 			{
 				return string.Empty;
 			}
-			string obj = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture) + "&sensor=true&key=" + mapProviderClientId;
+			string url = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture) + "&sensor=true&key=" + mapProviderClientId;
 			// The key is masked before the URL is logged.
-			string loggedUrl = obj.Replace(mapProviderClientId, "****");
-			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(obj);
+			string loggedUrl = url.Replace(mapProviderClientId, "****");
+			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
 			try
 			{
 				using (Stream stream = httpWebRequest.GetResponse().GetResponseStream())
@@ -586,62 +586,62 @@ namespace Lantedor.Platform.Maps.Helpers
 		public static DbGeometry GetDbGeoMetry(IMapEngine mapEngine, IFieldOfViewBlockingItem item)
 		{
 			NumberFormatInfo nfi = InvariantNumberFormatInfo;
-			List<Point> list = new List<Point>();
+			List<Point> pixelPoints = new List<Point>();
 			foreach (Point point in item.Points)
 			{
 				// A coordinate that fails to project becomes (0,0) through GetValueOrDefault, not
 				// a skipped point.
-				list.Add(mapEngine.CoordinateToPixel(new Coordinate(point.Y, point.X)).GetValueOrDefault());
+				pixelPoints.Add(mapEngine.CoordinateToPixel(new Coordinate(point.Y, point.X)).GetValueOrDefault());
 			}
 			// Two points give a line, not a polygon, and the WKT is written directly. Fewer than
 			// two points, or an empty list, would make the Max and Min calls below throw.
-			if (list.Count == 2)
+			if (pixelPoints.Count == 2)
 			{
-				return DbGeometry.LineFromText("LINESTRING (" + list[0].X.ToString(nfi) + " " + list[0].Y.ToString(nfi) + ", " + list[1].X.ToString(nfi) + " " + list[1].Y.ToString(nfi) + ")", DbGeography.DefaultCoordinateSystemId);
+				return DbGeometry.LineFromText("LINESTRING (" + pixelPoints[0].X.ToString(nfi) + " " + pixelPoints[0].Y.ToString(nfi) + ", " + pixelPoints[1].X.ToString(nfi) + " " + pixelPoints[1].Y.ToString(nfi) + ")", DbGeography.DefaultCoordinateSystemId);
 			}
 			StringBuilder sb = new StringBuilder();
-			double num = list.Select((Point k) => k.Y).Max();
-			double num2 = list.Select((Point k) => k.Y).Min();
-			double num3 = list.Select((Point k) => k.X).Min();
-			double num4 = (list.Select((Point k) => k.X).Max() - num3) / 2.0 + num3;
-			double num5 = (num - num2) / 2.0 + num2;
+			double maxY = pixelPoints.Select((Point k) => k.Y).Max();
+			double minY = pixelPoints.Select((Point k) => k.Y).Min();
+			double minX = pixelPoints.Select((Point k) => k.X).Min();
+			double centerX = (pixelPoints.Select((Point k) => k.X).Max() - minX) / 2.0 + minX;
+			double centerY = (maxY - minY) / 2.0 + minY;
 			// The rotation pivot is the centre of the pixel bounding box, not the average of the
 			// points.
-			Point intersectPoint = new Point(num4, num5);
-			List<Point> list2 = new List<Point>();
+			Point intersectPoint = new Point(centerX, centerY);
+			List<Point> ringPoints = new List<Point>();
 			if (item.CanRotate && Math.Abs(item.Rotation) > double.Epsilon)
 			{
-				foreach (Point item2 in list)
+				foreach (Point item2 in pixelPoints)
 				{
-					list2.Add(item2.GetRotatedPoint(intersectPoint, item.Rotation));
+					ringPoints.Add(item2.GetRotatedPoint(intersectPoint, item.Rotation));
 				}
 			}
 			else
 			{
-				list2 = list;
+				ringPoints = pixelPoints;
 			}
-			List<LineGeometry> list3 = new List<LineGeometry>();
-			for (int i = 0; i < list2.Count; i++)
+			List<LineGeometry> edges = new List<LineGeometry>();
+			for (int i = 0; i < ringPoints.Count; i++)
 			{
-				if (i + 1 < list2.Count)
+				if (i + 1 < ringPoints.Count)
 				{
-					Point startPoint = list2[i];
-					Point endPoint = list2[i + 1];
-					list3.Add(new LineGeometry(startPoint, endPoint));
+					Point startPoint = ringPoints[i];
+					Point endPoint = ringPoints[i + 1];
+					edges.Add(new LineGeometry(startPoint, endPoint));
 				}
 				else
 				{
-					list3.Add(new LineGeometry(list2[i], list2[0]));
+					edges.Add(new LineGeometry(ringPoints[i], ringPoints[0]));
 				}
 			}
 			bool needToSort = false;
-			foreach (LineGeometry item3 in list3)
+			foreach (LineGeometry item3 in edges)
 			{
 				if (needToSort)
 				{
 					break;
 				}
-				foreach (LineGeometry item4 in list3)
+				foreach (LineGeometry item4 in edges)
 				{
 					// needToSort becomes true only when two edges share no endpoint and still
 					// cross, which means the polygon outline crosses itself.
@@ -653,7 +653,7 @@ namespace Lantedor.Platform.Maps.Helpers
 					break;
 				}
 			}
-			foreach (Point point2 in list2)
+			foreach (Point point2 in ringPoints)
 			{
 				if (needToSort)
 				{
@@ -661,14 +661,14 @@ namespace Lantedor.Platform.Maps.Helpers
 				}
 				// The first match is the point itself. A second match is a duplicate vertex, which
 				// would also make the ring invalid.
-				bool flag = true;
-				foreach (Point item5 in list2)
+				bool isFirstMatch = true;
+				foreach (Point item5 in ringPoints)
 				{
 					if (point2.Equals(item5))
 					{
-						if (flag)
+						if (isFirstMatch)
 						{
-							flag = false;
+							isFirstMatch = false;
 							continue;
 						}
 						needToSort = true;
@@ -678,15 +678,15 @@ namespace Lantedor.Platform.Maps.Helpers
 			}
 			if (needToSort)
 			{
-				list2.Sort(new ClockwisePointComparer(intersectPoint));
+				ringPoints.Sort(new ClockwisePointComparer(intersectPoint));
 			}
 			// Duplicates are dropped, then the first point is appended again to close the WKT ring
 			// as POLYGON requires.
-			list2.Distinct().ForEach(delegate(Point p)
+			ringPoints.Distinct().ForEach(delegate(Point p)
 			{
 				sb.Append(p.X.ToString(nfi) + " " + p.Y.ToString(nfi) + ",");
 			});
-			sb.Append(list2[0].X.ToString(nfi) + " " + list2[0].Y.ToString(nfi));
+			sb.Append(ringPoints[0].X.ToString(nfi) + " " + ringPoints[0].Y.ToString(nfi));
 			try
 			{
 				DbGeometry dbGeometry = DbGeometry.PolygonFromText($"POLYGON(({sb}))", DbGeography.DefaultCoordinateSystemId);
@@ -817,13 +817,13 @@ namespace Lantedor.Platform.Maps.Helpers
 			{
 				return;
 			}
-			double num = points.Select((Point p) => p.X).Min();
-			double num2 = points.Select((Point p) => p.X).Max();
-			double num3 = points.Select((Point p) => p.Y).Min();
-			double num4 = points.Select((Point p) => p.Y).Max();
-			double num5 = Math.Abs(num2 - num);
-			double num6 = Math.Abs(num4 - num3);
-			Rect rect = new Rect(num, num3, num5, num6);
+			double minX = points.Select((Point p) => p.X).Min();
+			double maxX = points.Select((Point p) => p.X).Max();
+			double minY = points.Select((Point p) => p.Y).Min();
+			double maxY = points.Select((Point p) => p.Y).Max();
+			double width = Math.Abs(maxX - minX);
+			double height = Math.Abs(maxY - minY);
+			Rect rect = new Rect(minX, minY, width, height);
 			Coordinate coordinate = mapEngine.PixelToCoordinate(rect.TopLeft);
 			Coordinate coordinate2 = mapEngine.PixelToCoordinate(rect.BottomRight);
 			double latitude = coordinate.Latitude - (coordinate.Latitude - coordinate2.Latitude) / 2.0;
@@ -839,7 +839,7 @@ namespace Lantedor.Platform.Maps.Helpers
 		public static HashSet<Guid> GetSiblingFloors(IDatastoreProxy proxy, Guid floorArea, Guid mapId)
 		{
 			// Note that the early return below uses a set without the custom comparer.
-			HashSet<Guid> hashSet = new HashSet<Guid>(FairGuidComparer.Default);
+			HashSet<Guid> siblingMaps = new HashSet<Guid>(FairGuidComparer.Default);
 			IBOMap entity = proxy.EntityManager.GetEntity<IBOMap>(mapId);
 			if (entity == null)
 			{
@@ -869,7 +869,7 @@ namespace Lantedor.Platform.Maps.Helpers
 								IBOSupportMaps entity4 = proxy.EntityManager.GetEntity<IBOSupportMaps>(item);
 								if (entity4 != null && entity4.Map != Guid.Empty)
 								{
-									hashSet.Add(entity4.Map);
+									siblingMaps.Add(entity4.Map);
 								}
 							}
 							break;
@@ -877,17 +877,17 @@ namespace Lantedor.Platform.Maps.Helpers
 					}
 				}
 			}
-			HashSet<Guid> hashSet2 = new HashSet<Guid>(FairGuidComparer.Default);
-			PrefetchHelper.PrefetchEntitiesStandard(proxy, hashSet, EntityType.Map, ValidFlags.Uncertain);
+			HashSet<Guid> floorMaps = new HashSet<Guid>(FairGuidComparer.Default);
+			PrefetchHelper.PrefetchEntitiesStandard(proxy, siblingMaps, EntityType.Map, ValidFlags.Uncertain);
 			// Only maps that carry floor information count as floors.
-			foreach (Guid item2 in hashSet)
+			foreach (Guid item2 in siblingMaps)
 			{
 				if (proxy.EntityManager.GetEntity<IBOMap>(item2)?.FloorInfo != null)
 				{
-					hashSet2.Add(item2);
+					floorMaps.Add(item2);
 				}
 			}
-			return hashSet2;
+			return floorMaps;
 		}
 
 		public static HashSet<Guid> GetOrphanFloorData(IDatastoreProxy proxy, Guid map)
@@ -906,17 +906,17 @@ namespace Lantedor.Platform.Maps.Helpers
 					if (entity2 is IBOArea || entity2 is IBOSystemConfiguration)
 					{
 						PrefetchHelper.PrefetchEntitiesStandard(proxy, entity2.HierarchicalChildren, ValidFlags.Uncertain);
-						bool flag = false;
+						bool hasChildOnMap = false;
 						foreach (Guid hierarchicalChild in entity2.HierarchicalChildren)
 						{
 							IBOArea entity3 = proxy.EntityManager.GetEntity<IBOArea>(hierarchicalChild);
 							if (entity3 != null && entity3.Map == map)
 							{
-								flag = true;
+								hasChildOnMap = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!hasChildOnMap)
 						{
 							hashSet.Add(entity2.EntityGuid);
 						}
@@ -954,37 +954,37 @@ namespace Lantedor.Platform.Maps.Helpers
 				{
 				case EntityType.Area:
 				{
-					IBOArea entity7 = proxy.EntityManager.GetEntity<IBOArea>(entityId);
-					if (entity7 != null)
+					IBOArea area = proxy.EntityManager.GetEntity<IBOArea>(entityId);
+					if (area != null)
 					{
-						list.AddRange(entity7.Children);
+						list.AddRange(area.Children);
 					}
 					break;
 				}
 				case EntityType.Door:
 				{
-					IBODoor entity5 = proxy.EntityManager.GetEntity<IBODoor>(entityId);
-					if (entity5 != null)
+					IBODoor door = proxy.EntityManager.GetEntity<IBODoor>(entityId);
+					if (door != null)
 					{
-						list.AddRange(entity5.Children);
+						list.AddRange(door.Children);
 					}
 					break;
 				}
 				case EntityType.IntrusionArea:
 				{
-					IBOIntrusionArea entity6 = proxy.EntityManager.GetEntity<IBOIntrusionArea>(entityId);
-					if (entity6 != null)
+					IBOIntrusionArea intrusionArea = proxy.EntityManager.GetEntity<IBOIntrusionArea>(entityId);
+					if (intrusionArea != null)
 					{
-						list.AddRange(entity6.Children);
+						list.AddRange(intrusionArea.Children);
 					}
 					break;
 				}
 				case EntityType.Zone:
 				{
-					IBOZone entity8 = proxy.EntityManager.GetEntity<IBOZone>(entityId);
-					if (entity8 != null)
+					IBOZone zone = proxy.EntityManager.GetEntity<IBOZone>(entityId);
+					if (zone != null)
 					{
-						list.AddRange(entity8.Children);
+						list.AddRange(zone.Children);
 					}
 					break;
 				}
@@ -1004,11 +1004,11 @@ namespace Lantedor.Platform.Maps.Helpers
 						// Only the first area or group map linked to the map is taken, together
 						// with its children.
 						Guid guid = wFEntityQueryResult.Results.FirstOrDefault();
-						IBOSupportMaps entity3 = proxy.EntityManager.GetEntity<IBOSupportMaps>(guid);
-						if (entity3 != null)
+						IBOSupportMaps supportMaps = proxy.EntityManager.GetEntity<IBOSupportMaps>(guid);
+						if (supportMaps != null)
 						{
 							list.Add(guid);
-							list.AddRange(entity3.Children);
+							list.AddRange(supportMaps.Children);
 						}
 					}
 					break;
@@ -1016,19 +1016,19 @@ namespace Lantedor.Platform.Maps.Helpers
 				case EntityType.Unit:
 				case EntityType.VideoUnit:
 				{
-					IBOUnit entity4 = proxy.EntityManager.GetEntity<IBOUnit>(entityId);
-					if (entity4 != null)
+					IBOUnit unit = proxy.EntityManager.GetEntity<IBOUnit>(entityId);
+					if (unit != null)
 					{
-						list.AddRange(entity4.Devices);
+						list.AddRange(unit.Devices);
 					}
 					break;
 				}
 				case EntityType.Device:
 				{
-					IBODevice entity2 = proxy.EntityManager.GetEntity<IBODevice>(entityId);
-					if (entity2 != null)
+					IBODevice device = proxy.EntityManager.GetEntity<IBODevice>(entityId);
+					if (device != null)
 					{
-						if (entity2 is ITranslatableBODevice translatableBODevice)
+						if (device is ITranslatableBODevice translatableBODevice)
 						{
 							list.Add(translatableBODevice.PhysicalParent);
 						}
@@ -1057,18 +1057,18 @@ namespace Lantedor.Platform.Maps.Helpers
 				{
 					// The view's aspect ratio is compared with the image's to get the size of the
 					// letterboxed image inside the view. For example, a 200x100 view with a 1:1
-					// thumbnail gives num3 = 2, so the width becomes 100. A zero height gives
+					// thumbnail gives ratio = 2, so the width becomes 100. A zero height gives
 					// infinities or NaN.
-					double num = result.Width / result.Height;
-					double num2 = thumbnail.Width / thumbnail.Height;
-					double num3 = num / num2;
-					if (num > num2)
+					double viewRatio = result.Width / result.Height;
+					double imageRatio = thumbnail.Width / thumbnail.Height;
+					double ratio = viewRatio / imageRatio;
+					if (viewRatio > imageRatio)
 					{
-						result.Width /= num3;
+						result.Width /= ratio;
 					}
-					else if (num < num2)
+					else if (viewRatio < imageRatio)
 					{
-						result.Height *= num3;
+						result.Height *= ratio;
 					}
 				}
 			}
@@ -1077,20 +1077,20 @@ namespace Lantedor.Platform.Maps.Helpers
 				ImageSource source = imageItem.Source;
 				if (source != null)
 				{
-					double num4 = result.Width / result.Height;
-					double num5 = source.Width / source.Height;
-					double num6 = num4 / num5;
+					double viewRatio = result.Width / result.Height;
+					double imageRatio = source.Width / source.Height;
+					double ratio = viewRatio / imageRatio;
 					// Only Uniform stretch letterboxes, so other stretch modes report the full
 					// view size.
 					if (imageItem.Stretch == Stretch.Uniform)
 					{
-						if (num4 > num5)
+						if (viewRatio > imageRatio)
 						{
-							result.Width /= num6;
+							result.Width /= ratio;
 						}
-						else if (num4 < num5)
+						else if (viewRatio < imageRatio)
 						{
-							result.Height *= num6;
+							result.Height *= ratio;
 						}
 					}
 				}
@@ -1103,14 +1103,14 @@ namespace Lantedor.Platform.Maps.Helpers
 			// There is one lock object per map id, so reads and writes of the same status.xml are
 			// serialised while different maps proceed in parallel. The lock only covers callers
 			// inside this process.
-			object obj2 = StatusLockMap.GetOrAdd(mapId, (Guid x) => new object());
-			lock (obj2)
+			object statusLock = StatusLockMap.GetOrAdd(mapId, (Guid x) => new object());
+			lock (statusLock)
 			{
 				// The file lives at "<map id without dashes>/status.xml" inside the tile storage.
-				string text = Path.Combine(mapId.ToString("N"), StatusFilename);
-				if (storage.Exists(text))
+				string statusPath = Path.Combine(mapId.ToString("N"), StatusFilename);
+				if (storage.Exists(statusPath))
 				{
-					using (Stream stream = storage.GetStream(text, FileAccess.Read))
+					using (Stream stream = storage.GetStream(statusPath, FileAccess.Read))
 					{
 						XmlReader reader = XmlReader.Create(stream);
 						XmlSerializer xmlSerializer = new XmlSerializer(typeof(MapStatusXml));
@@ -1124,13 +1124,13 @@ namespace Lantedor.Platform.Maps.Helpers
 		public static bool SaveMapStatus(ITilesStorage storage, Guid mapId, MapStatusXml status)
 		{
 			bool result = true;
-			object obj = StatusLockMap.GetOrAdd(mapId, (Guid x) => new object());
-			lock (obj)
+			object statusLock = StatusLockMap.GetOrAdd(mapId, (Guid x) => new object());
+			lock (statusLock)
 			{
 				try
 				{
-					string text = Path.Combine(mapId.ToString("N"), StatusFilename);
-					using (Stream output = storage.GetStream(text, FileAccess.Write))
+					string statusPath = Path.Combine(mapId.ToString("N"), StatusFilename);
+					using (Stream output = storage.GetStream(statusPath, FileAccess.Write))
 					{
 						XmlSerializerNamespaces xmlSerializerNamespaces = new XmlSerializerNamespaces();
 						// An empty prefix and namespace pair stops the serializer from writing the
@@ -1158,18 +1158,18 @@ namespace Lantedor.Platform.Maps.Helpers
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			// A levelOfDetail of zero or less yields an empty string.
-			for (int num = levelOfDetail; num > 0; num--)
+			for (int level = levelOfDetail; level > 0; level--)
 			{
 				char c = '0';
 				// Each level takes one bit from X and one from Y, most significant first, giving
 				// the digit 0-3 as xbit + 2 * ybit. For example, tileX=3, tileY=5 at level 3 gives
 				// bits x=011 and y=101, so the digits are 2, 1, 3 and the key is "213".
-				int num2 = 1 << num - 1;
-				if ((tileX & num2) != 0)
+				int mask = 1 << level - 1;
+				if ((tileX & mask) != 0)
 				{
 					c++;
 				}
-				if ((tileY & num2) != 0)
+				if ((tileY & mask) != 0)
 				{
 					c++;
 					c++;
@@ -1184,10 +1184,10 @@ namespace Lantedor.Platform.Maps.Helpers
 			IBOSupportMaps entity = proxy.EntityManager.GetEntity<IBOSupportMaps>(apgOrMapId);
 			// The id may be an entity that supports maps, or a map. If no map is found the input
 			// id comes back unchanged.
-			IBOMap entity2 = proxy.EntityManager.GetEntity<IBOMap>(entity != null ? entity.Map : apgOrMapId);
-			if (entity2 != null)
+			IBOMap map = proxy.EntityManager.GetEntity<IBOMap>(entity != null ? entity.Map : apgOrMapId);
+			if (map != null)
 			{
-				return entity2.EntityGuid;
+				return map.EntityGuid;
 			}
 			return apgOrMapId;
 		}
@@ -1426,20 +1426,20 @@ namespace Lantedor.Platform.Maps.Helpers
 			// There is one result slot per location, in input order, and each starts empty. Slots
 			// stay empty when the map can't be found, so callers get a same-length array rather
 			// than null.
-			Tuple<Coordinate, IList<IMapObject>>[] array = new Tuple<Coordinate, IList<IMapObject>>[locations.Count];
+			Tuple<Coordinate, IList<IMapObject>>[] results = new Tuple<Coordinate, IList<IMapObject>>[locations.Count];
 			for (int i = 0; i < list.Count; i++)
 			{
-				array[i] = new Tuple<Coordinate, IList<IMapObject>>(list[i], new List<IMapObject>());
+				results[i] = new Tuple<Coordinate, IList<IMapObject>>(list[i], new List<IMapObject>());
 			}
 			// With no map id the default system map is used. If that is also missing, Guid.Empty
 			// is looked up, which typically yields no map and therefore all-empty results.
 			Guid guid = (mapId.HasValue ? mapId.Value : GetDefaultSystemMap(proxy));
-			IBOMap entity = proxy.EntityManager.GetEntity<IBOMap>(guid);
-			if (entity != null)
+			IBOMap map = proxy.EntityManager.GetEntity<IBOMap>(guid);
+			if (map != null)
 			{
 				Stopwatch stopwatch = new Stopwatch();
 				stopwatch.Start();
-				IMapObjectCollection mapObjects = entity.MapObjects;
+				IMapObjectCollection mapObjects = map.MapObjects;
 				if (mapObjects != null)
 				{
 					foreach (Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject item in mapObjects)
@@ -1478,14 +1478,14 @@ namespace Lantedor.Platform.Maps.Helpers
 								// corners are built as centre plus or minus the half size. They are
 								// listed top-left, top-right, bottom-right, bottom-left, which is
 								// perimeter order.
-								List<Point> list2 = new List<Point>(4);
-								list2.Add(new Point(longitude - relativeWidth, latitude + relativeHeight));
-								list2.Add(new Point(longitude + relativeWidth, latitude + relativeHeight));
-								list2.Add(new Point(longitude + relativeWidth, latitude - relativeHeight));
-								list2.Add(new Point(longitude - relativeWidth, latitude - relativeHeight));
-								foreach (int item2 in GeofenceFromPoints(list, list2))
+								List<Point> corners = new List<Point>(4);
+								corners.Add(new Point(longitude - relativeWidth, latitude + relativeHeight));
+								corners.Add(new Point(longitude + relativeWidth, latitude + relativeHeight));
+								corners.Add(new Point(longitude + relativeWidth, latitude - relativeHeight));
+								corners.Add(new Point(longitude - relativeWidth, latitude - relativeHeight));
+								foreach (int index in GeofenceFromPoints(list, corners))
 								{
-									array[item2].Item2.Add(mOShape);
+									results[index].Item2.Add(mOShape);
 								}
 							}
 							else if (mOShape is MOEllipse mOEllipse)
@@ -1496,16 +1496,16 @@ namespace Lantedor.Platform.Maps.Helpers
 								// get the ellipse half-axes that GeofenceFromEllipse expects.
 								double relativeHeight2 = mOEllipse.RelativeHeight / 2.0;
 								double relativeWidth2 = mOEllipse.RelativeWidth / 2.0;
-								foreach (int item3 in GeofenceFromEllipse(list, latitude2, longitude2, relativeHeight2, relativeWidth2))
+								foreach (int index in GeofenceFromEllipse(list, latitude2, longitude2, relativeHeight2, relativeWidth2))
 								{
-									array[item3].Item2.Add(mOShape);
+									results[index].Item2.Add(mOShape);
 								}
 							}
 							else
 							{
-								foreach (int item4 in GeofenceFromPoints(list, mOShape.Points))
+								foreach (int index in GeofenceFromPoints(list, mOShape.Points))
 								{
-									array[item4].Item2.Add(mOShape);
+									results[index].Item2.Add(mOShape);
 								}
 							}
 						}
@@ -1514,7 +1514,7 @@ namespace Lantedor.Platform.Maps.Helpers
 				stopwatch.Stop();
 				m_logger.TracePerformance($"Geofencing algorithm took {stopwatch.ElapsedMilliseconds} ms.");
 			}
-			return array;
+			return results;
 		}
 
 		private static List<int> GeofenceFromEllipse(List<Coordinate> locations, double lat, double lng, double height, double width)
