@@ -290,8 +290,7 @@ namespace Lantedor.Platform.Maps.Helpers
 		{
 			if (mapItem == null)
 			{
-				List<Control> list = new List<Control>();
-				return list;
+				return new List<Control>();
 			}
 			return BuildMenuItems(workspace, mapInstance, mapItem, entity, mapItem.Location);
 		}
@@ -510,20 +509,14 @@ namespace Lantedor.Platform.Maps.Helpers
 
 		public static IList<IMapObject> Geofence(IDatastoreProxy proxy, Coordinate location, bool supportsPolylines)
 		{
-			IDatastoreProxy proxy2 = proxy;
-			Guid? mapId = null;
-			List<Coordinate> value = new List<Coordinate> { location };
 			// With no map id the default system map is searched. Null is returned only when
 			// GeofenceImp yields no tuple, so a miss normally gives an empty list.
-			return GeofenceImp(proxy2, mapId, value, supportsPolylines).FirstOrDefault()?.Item2;
+			return GeofenceImp(proxy, null, new List<Coordinate> { location }, supportsPolylines).FirstOrDefault()?.Item2;
 		}
 
 		public static IList<IMapObject> Geofence(IDatastoreProxy proxy, Coordinate location, Guid mapId, bool supportsPolylines)
 		{
-			IDatastoreProxy proxy2 = proxy;
-			Guid? mapId2 = mapId;
-			List<Coordinate> value = new List<Coordinate> { location };
-			return GeofenceImp(proxy2, mapId2, value, supportsPolylines).FirstOrDefault()?.Item2;
+			return GeofenceImp(proxy, mapId, new List<Coordinate> { location }, supportsPolylines).FirstOrDefault()?.Item2;
 		}
 
 		public static IList<Tuple<Coordinate, IList<IMapObject>>> Geofence(IDatastoreProxy proxy, IList<Coordinate> locations, Guid mapId, bool supportsPolylines)
