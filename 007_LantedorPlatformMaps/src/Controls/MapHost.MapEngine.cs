@@ -152,12 +152,12 @@ namespace Lantedor.Platform.Maps.Controls
 					{
 						int createdCount = 0;
 						CreateViews(viewsToCreate);
-						foreach (IMapObject item2 in viewsToCreate)
+						foreach (IMapObject createdItem in viewsToCreate)
 						{
-							IMapObjectView mapObjectView2 = GetView(((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject)(object)item2).Guid);
-							if (mapObjectView2 != null)
+							IMapObjectView createdView = GetView(((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject)(object)createdItem).Guid);
+							if (createdView != null)
 							{
-								mapObjectView2.Invalidate(MapObjectValidFlags.All, true);
+								createdView.Invalidate(MapObjectValidFlags.All, true);
 								createdCount++;
 							}
 						}
@@ -607,8 +607,8 @@ namespace Lantedor.Platform.Maps.Controls
 					// A monitor id that no local monitor has is treated as remote: its entity is
 					// fetched from the server and a display action is sent to it, and the local
 					// tile path is skipped.
-					IEnumerable<int> enumerable = ((Lantedor.Workspace.IWorkspace)m_workspace).Monitors.Select((IMonitor m) => m.LogicalId);
-					if (!enumerable.Contains(monitorId))
+					IEnumerable<int> monitorIds = ((Lantedor.Workspace.IWorkspace)m_workspace).Monitors.Select((IMonitor m) => m.LogicalId);
+					if (!monitorIds.Contains(monitorId))
 					{
 						global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMonitor remoteMonitor = m_proxy?.EntityManager.GetEntity<global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMonitor>(monitorId, EntityType.Monitor, forceServerQuery: true);
 						if (remoteMonitor != null)

@@ -182,15 +182,15 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
     public void SelectItems(IList<Lantedor.Mapping.Interface.IMapObjectView> items, bool keepCurrentSelection, bool zoomOnItem = true)
     {
         List<Lantedor.Mapping.Interface.IMapObjectView> itemsToUpdate = items.ToList();
-        List<IMapObjectView> list = new List<IMapObjectView>();
+        List<IMapObjectView> viewsToDetach = new List<IMapObjectView>();
         if (!keepCurrentSelection && m_currentlySelected.Count > 0)
         {
             // Without keepCurrentSelection, previously selected views that are not in the new list
             // are detached. Views whose tile was moved are kept, so a tile the user dragged stays
             // open.
-            list.AddRange(from x in m_currentlySelected
-                          where itemsToUpdate.Find((Lantedor.Mapping.Interface.IMapObjectView i) => x.UniqueId == i.Id) == null && !m_bubbleManager.HasMovedTile(x)
-                          select x);
+            viewsToDetach.AddRange(from x in m_currentlySelected
+                                   where itemsToUpdate.Find((Lantedor.Mapping.Interface.IMapObjectView i) => x.UniqueId == i.Id) == null && !m_bubbleManager.HasMovedTile(x)
+                                   select x);
         }
 
         foreach (Lantedor.Mapping.Interface.IMapObjectView item in itemsToUpdate)
@@ -215,20 +215,20 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
             }
             else if (keepCurrentSelection && item is IMapObjectView item2)
             {
-                list.Add(item2);
+                viewsToDetach.Add(item2);
             }
         }
 
-        DetachViews(list);
+        DetachViews(viewsToDetach);
         RefreshDisplayedContent();
         // The event carries the ids returned by SynchronizeSelection rather than the items passed
         // in, so listeners see the merged selection.
-        List<Guid> list2 = SynchronizeSelection();
+        List<Guid> selectedGuids = SynchronizeSelection();
         if (this.SelectionChanged != null)
         {
             this.SelectionChanged(this, new GuidsEventArgs
             {
-                SelectedGuids = list2
+                SelectedGuids = selectedGuids
             });
         }
     }
@@ -587,19 +587,19 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
         }
 
         // Input is filtered first. If nothing is left, no state changes and no refresh happens.
-        IList<IMapObject> list = FilterMapObjects(mapObjects);
-        if (list == null || !list.Any())
+        IList<IMapObject> filteredMapObjects = FilterMapObjects(mapObjects);
+        if (filteredMapObjects == null || !filteredMapObjects.Any())
         {
             return;
         }
 
         lock (m_staticMapObjects)
         {
-            m_staticMapObjects.AddRange(list);
+            m_staticMapObjects.AddRange(filteredMapObjects);
         }
 
-        AddMapObjectsToList(list);
-        List<IMapObject> mapObjectsInView = GetMapObjectsInView(list);
+        AddMapObjectsToList(filteredMapObjects);
+        List<IMapObject> mapObjectsInView = GetMapObjectsInView(filteredMapObjects);
         // Whether clustering is needed is worked out before the async add, using only the objects
         // in view.
         bool needsRefresh = mapObjectsInView.Exists((IMapObject item) => item.IsClusterable);
