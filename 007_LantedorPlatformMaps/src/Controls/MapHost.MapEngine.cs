@@ -71,7 +71,7 @@ namespace Lantedor.Platform.Maps.Controls
 		private async void OnMapObjectBuilderServiceInvalidated(object sender, InvalidatedEventArgs e)
 		{
 			global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMap availableMap = GetMap(m_mapId);
-			MapObjectBuilderContext context = new MapObjectBuilderContext(((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity)(object)availableMap)?.EntityGuid ?? Guid.Empty, m_viewArea, m_scaleFactor, MapControlContext?.Page, MapControlContext?.TileState);
+			MapObjectBuilderContext context = new MapObjectBuilderContext(availableMap?.EntityGuid ?? Guid.Empty, m_viewArea, m_scaleFactor, MapControlContext?.Page, MapControlContext?.TileState);
 			// The builder context is built before the null check, so a missing map yields
 			// Guid.Empty in the context; the event is then ignored for this host.
 			if (availableMap == null || !e.IsSupported(context))
@@ -383,7 +383,7 @@ namespace Lantedor.Platform.Maps.Controls
 				}
 				else
 				{
-					List<Guid> descendants = ((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity)(object)mapSupportEntity).HierarchicalChildren;
+					List<Guid> descendants = mapSupportEntity.HierarchicalChildren;
 					PrefetchHelper.PrefetchEntitiesStandard(m_proxy, descendants, ValidFlags.EntityMinimal);
 					foreach (Guid childId in descendants)
 					{
@@ -613,7 +613,7 @@ namespace Lantedor.Platform.Maps.Controls
 						global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMonitor remoteMonitor = m_proxy?.EntityManager.GetEntity<global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMonitor>(monitorId, EntityType.Monitor, forceServerQuery: true);
 						if (remoteMonitor != null)
 						{
-							SecurityDeskAction displayEntityAction = (SecurityDeskAction)ActionHelper.CreateActionDisplayEntity(m_proxy, ((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity)(object)remoteMonitor).EntityGuid.ObjectToList(), entities, interactive: true);
+							SecurityDeskAction displayEntityAction = (SecurityDeskAction)ActionHelper.CreateActionDisplayEntity(m_proxy, remoteMonitor.EntityGuid.ObjectToList(), entities, interactive: true);
 							IActionService service = ((Lantedor.Workspace.IWorkspace)m_workspace).Services.Get<IActionService>();
 							if (service != null && service.CanExecute(displayEntityAction))
 							{
@@ -694,7 +694,7 @@ namespace Lantedor.Platform.Maps.Controls
 				global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMap map = m_proxy.EntityManager.GetEntity<global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMap>((area != null) ? ((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOSupportMaps)(object)area).Map : user.DefaultMapId);
 				if (map != null)
 				{
-					MapId = ((global::Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity)(object)map).EntityGuid;
+					MapId = map.EntityGuid;
 				}
 			}
 		}
