@@ -172,8 +172,8 @@ namespace Lantedor.Platform.Maps.Controls
             if (itemsHit.Count > 0)
             {
                 // Plain entities are filtered and sent together in a single call.
-                List<Guid> list = FilterOnlyDisplayableEntities(itemsHit);
-                DisplayEntities(list, monitorId, false, displayOnOtherMonitor);
+                List<Guid> displayableEntities = FilterOnlyDisplayableEntities(itemsHit);
+                DisplayEntities(displayableEntities, monitorId, false, displayOnOtherMonitor);
             }
             if (layoutsHit.Count <= 0)
             {
@@ -372,12 +372,12 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         private List<Guid> SynchronizeSelection()
         {
-            List<Guid> list = new List<Guid>();
+            List<Guid> selectedIds = new List<Guid>();
             foreach (IMapObjectView currentlySelected in m_currentlySelected)
             {
                 if (currentlySelected != null)
                 {
-                    list.Add(currentlySelected.UniqueId);
+                    selectedIds.Add(currentlySelected.UniqueId);
                 }
             }
             try
@@ -386,7 +386,7 @@ namespace Lantedor.Platform.Maps.Controls
                 // path tell this write apart from an outside one. The finally block clears it even
                 // when the setter throws.
                 m_isApplyingSelection = true;
-                SelectedItems = list;
+                SelectedItems = selectedIds;
             }
             finally
             {
@@ -397,7 +397,7 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 m_mapMonitoring.UpdateAlarmsNotifications();
             }
-            return list;
+            return selectedIds;
         }
 
         private void UpdateViews(IDictionary<EventUpdateData, IList<IMapObjectView>> updates)

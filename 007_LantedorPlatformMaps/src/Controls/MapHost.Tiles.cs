@@ -109,9 +109,9 @@ public partial class MapHost : UserControl, IMapHost, IMapInstance, IWorkspaceEx
         m_bubbleManager.Detach(items);
         // The dictionary is snapshotted before removing, so it is never changed while being
         // enumerated.
-        List<KeyValuePair<Guid, ITileState>> list = m_currentlyMonitoring.ToList();
+        List<KeyValuePair<Guid, ITileState>> monitoringSnapshot = m_currentlyMonitoring.ToList();
         List<Guid> itemIds = items.Select((IMapObjectView v) => v.UniqueId).ToList();
-        foreach (KeyValuePair<Guid, ITileState> item in list)
+        foreach (KeyValuePair<Guid, ITileState> item in monitoringSnapshot)
         {
             if (itemIds.Contains(item.Key))
             {

@@ -115,8 +115,8 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         public void RemoveAllViews()
         {
-            List<Lantedor.Mapping.Interface.IMapObjectView> list = new List<Lantedor.Mapping.Interface.IMapObjectView>(m_views.Values);
-            m_geographicMapCanvas.Remove(list);
+            List<Lantedor.Mapping.Interface.IMapObjectView> views = new List<Lantedor.Mapping.Interface.IMapObjectView>(m_views.Values);
+            m_geographicMapCanvas.Remove(views);
             m_views.Clear();
             m_blockingViews.Clear();
             m_walls = null;
