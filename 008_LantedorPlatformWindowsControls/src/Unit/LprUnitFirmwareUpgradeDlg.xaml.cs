@@ -113,20 +113,7 @@ namespace Lantedor.Platform.Windows.Controls.Unit
 
         protected override void OnUpgradeClicked(object sender, RoutedEventArgs e)
         {
-            // The password box is not bound to the item, so each typed password is copied back
-            // here. The box's Tag holds the item's EntityGuid string, which is how it is matched
-            // to its unit.
-            var upgradeDialog = DependencyObjectHelper.FindVisualChildren<ListBox>(this).FirstOrDefault(control => control.Name == "UnitListBox");
-            foreach (var passwordBox in DependencyObjectHelper.FindVisualChildren<Lantedor.Windows.Controls.Password.PasswordBox>(upgradeDialog))
-            {
-                var unit = Units.FirstOrDefault(item => item.EntityGuid == (string)passwordBox.Tag);
-                // NeedCredentials is true only when SharpCredentials was passed in, so
-                // SharpCredentials is not null inside this branch.
-                if (unit != null && unit.NeedCredentials)
-                {
-                    unit.SharpCredentials.Password = passwordBox.Password;
-                }
-            }
+            StoreTypedPasswords();
 
             // The passwords are copied first so the base handler runs with them already stored on
             // the items.
@@ -294,6 +281,9 @@ namespace Lantedor.Platform.Windows.Controls.Unit
 
         private void StoreTypedPasswords()
         {
+            // The password box is not bound to the item, so each typed password is copied back
+            // here. The box's Tag holds the item's EntityGuid string, which is how it is matched
+            // to its unit.
             var upgradeDialog = DependencyObjectHelper.FindVisualChildren<ListBox>(this).FirstOrDefault(control => control.Name == "UnitListBox");
             if (upgradeDialog == null)
             {
@@ -303,6 +293,8 @@ namespace Lantedor.Platform.Windows.Controls.Unit
             foreach (var passwordBox in DependencyObjectHelper.FindVisualChildren<Lantedor.Windows.Controls.Password.PasswordBox>(upgradeDialog))
             {
                 var unit = Units.FirstOrDefault(item => item.EntityGuid == (string)passwordBox.Tag);
+                // NeedCredentials is true only when SharpCredentials was passed in, so
+                // SharpCredentials is not null inside this branch.
                 if (unit != null && unit.NeedCredentials)
                 {
                     unit.SharpCredentials.Password = passwordBox.Password;
