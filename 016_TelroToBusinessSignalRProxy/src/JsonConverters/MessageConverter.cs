@@ -30,10 +30,10 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var jObject = JToken.Load(reader);
+            var token = JToken.Load(reader);
 
             // Missing or blank Id fails outright instead of falling back to a default type.
-            var idToken = jObject[_idTokenName];
+            var idToken = token[_idTokenName];
             if (idToken == null)
             {
                 throw new InvalidOperationException($"Unable to parse {objectType}, {_idTokenName} was not found.");
@@ -86,7 +86,7 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
                 throw new InvalidOperationException($"Unable to instanciate object type. (Type={realType})");
 
             // populate properties
-            using (var jsonReader = jObject.CreateReader())
+            using (var jsonReader = token.CreateReader())
                 serializer.Populate(jsonReader, existingValue);
 
             return existingValue;

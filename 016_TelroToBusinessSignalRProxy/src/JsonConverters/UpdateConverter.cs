@@ -25,10 +25,10 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            var jObject = JToken.Load(reader);
+            var token = JToken.Load(reader);
 
             // load this first
-            var classNameToken = jObject[_classNameTokenName];
+            var classNameToken = token[_classNameTokenName];
             if (classNameToken == null)
             {
                 throw new InvalidOperationException($"Unable to parse {objectType}, {_classNameTokenName} was not found.");
@@ -70,7 +70,7 @@ namespace TelroTo.Business.SignalRProxy.JsonConverters
                 throw new InvalidOperationException($"Unable to instanciate object type. (Type={realType})");
 
             // populate properties
-            using (var jsonReader = jObject.CreateReader())
+            using (var jsonReader = token.CreateReader())
                 serializer.Populate(jsonReader, existingValue);
 
             return existingValue;
