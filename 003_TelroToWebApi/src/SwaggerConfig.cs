@@ -63,13 +63,9 @@ namespace TelroTo.WebApi
 
         private static string GetSchemaId(Type t)
         {
-            if (!t.IsGenericType)
-            {
-                return t.FullName.Contains('`') ? t.FullName.Substring(0, t.FullName.IndexOf('`')) : t.FullName;
-            }
-            var baseName = t.GetGenericTypeDefinition().FullName;
-            baseName = baseName.Contains('`') ? baseName.Substring(0, baseName.IndexOf('`')) : baseName;
-            return baseName + "Of" + string.Join("And", t.GetGenericArguments().Select(GetSchemaId));
+            var name = (t.IsGenericType ? t.GetGenericTypeDefinition() : t).FullName;
+            name = name.Contains('`') ? name.Substring(0, name.IndexOf('`')) : name;
+            return t.IsGenericType ? name + "Of" + string.Join("And", t.GetGenericArguments().Select(GetSchemaId)) : name;
         }
 
         /// <summary>
