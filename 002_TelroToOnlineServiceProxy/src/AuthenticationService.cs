@@ -11,8 +11,8 @@ using TelroTo.OnlineServiceProxy.Proxies;
 namespace TelroTo.OnlineServiceProxy
 {
     /// <summary>
-    /// The proxy is created once in the constructor but disposed at the end of every GetToken call,
-    /// so a second call on the same instance reuses a disposed proxy.
+    /// The proxy is created once in the constructor and disposed with the service, so one instance
+    /// serves any number of GetToken calls.
     /// </summary>
     public class AuthenticationService : ExternalServiceBase, IAuthenticationService
     {
@@ -28,6 +28,7 @@ namespace TelroTo.OnlineServiceProxy
             _mappingHelper = mappingHelper;
             _proxyOptions = _mappingHelper.Map<AuthenticationServiceOptions, ProxyOptions>(authenticationServiceOptions);
             _authenticationProxy = new AuthenticationProxy(logHelperFactory, _proxyOptions);
+            ExternalProxy = (AuthenticationProxy)_authenticationProxy;
         }
 
         /// <summary>
@@ -35,22 +36,13 @@ namespace TelroTo.OnlineServiceProxy
         /// </summary>
         public Token GetToken(GetTokenRequest getTokenRequest)
         {
-            try
-            {
-                var proxyGetTokenRequest = _mappingHelper.Map<GetTokenRequest, TelroTo.OnlineServiceProxy.Models.Online.Authentication.GetTokenRequest>(getTokenRequest);
+            var proxyGetTokenRequest = _mappingHelper.Map<GetTokenRequest, TelroTo.OnlineServiceProxy.Models.Online.Authentication.GetTokenRequest>(getTokenRequest);
 
-                var token = _authenticationProxy.GetToken(proxyGetTokenRequest);
+            var token = _authenticationProxy.GetToken(proxyGetTokenRequest);
 
-                var businessToken = _mappingHelper.Map<TelroTo.OnlineServiceProxy.Models.Online.Authentication.Token, Token>(token);
+            var businessToken = _mappingHelper.Map<TelroTo.OnlineServiceProxy.Models.Online.Authentication.Token, Token>(token);
 
-                return businessToken;
-            }
-            finally
-            {
-                // Runs on success and failure alike, ending this instance's use of the shared
-                // proxy.
-                _authenticationProxy?.Dispose();
-            }
+            return businessToken;
         }
 
         /// <summary>
@@ -78,10 +70,6 @@ namespace TelroTo.OnlineServiceProxy
                     throw new WebServiceException(0, "Refresh token has expired.");
                 }
                 throw;
-            }
-            finally
-            {
-                _authenticationProxy?.Dispose();
             }
         }
     }

@@ -17,8 +17,7 @@ using System.Security;
 namespace TelroTo.OnlineServiceProxy
 {
     /// <summary>
-    /// Wraps a single BlobProxy that is created in the constructor and disposed at the end of every
-    /// public call.
+    /// Wraps a single BlobProxy that is created in the constructor and disposed with the service.
     /// </summary>
     public class BlobService : IBlobService
     {
@@ -39,16 +38,7 @@ namespace TelroTo.OnlineServiceProxy
 
         public long GetFileSizeFromUrl(string fileUrl)
         {
-            try
-            {
-                return _blobProxy.GetFileSizeFromUrl(fileUrl);
-            }
-            finally
-            {
-                // The shared proxy is disposed after this call, so later calls on the same
-                // instance use a disposed proxy.
-                _blobProxy.Dispose();
-            }
+            return _blobProxy.GetFileSizeFromUrl(fileUrl);
         }
 
         /// <summary>
@@ -108,12 +98,10 @@ namespace TelroTo.OnlineServiceProxy
             }
             finally
             {
-                // Handlers are detached before disposal so this call's closures are not invoked by
-                // a later download.
+                // Handlers are detached so this call's closures are not invoked by a later download.
                 _blobProxy.DownloadCompleted -= BlobProxyOnDownloadCompleted;
                 _blobProxy.DownloadProgressChanged -= BlobProxyOnDownloadProgressChanged;
                 throttler?.Dispose();
-                _blobProxy.Dispose();
             }
         }
 
@@ -142,14 +130,12 @@ namespace TelroTo.OnlineServiceProxy
 
         public bool TestDownloadCenterEndpoint(string downloadCenterUrl)
         {
-            try
-            {
-                return _blobProxy.TestDownloadCenterEndpoint(downloadCenterUrl);
-            }
-            finally
-            {
-                _blobProxy.Dispose();
-            }
+            return _blobProxy.TestDownloadCenterEndpoint(downloadCenterUrl);
+        }
+
+        public void Dispose()
+        {
+            _blobProxy.Dispose();
         }
     }
 }

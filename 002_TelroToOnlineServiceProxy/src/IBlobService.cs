@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace TelroTo.OnlineServiceProxy
 {
-    public interface IBlobService
+    public interface IBlobService : IDisposable
     {
         /// <summary>
         /// Raised with byte counts while a download is in progress.

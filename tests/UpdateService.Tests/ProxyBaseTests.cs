@@ -17,7 +17,8 @@ namespace UpdateService.Tests
 {
     /// <summary>
     /// ProxyBase through the peer GUS service (002 GusService) against a small HTTP server on
-    /// 127.0.0.1: a reply, an error reply and a reply that comes too late.
+    /// 127.0.0.1: a reply, an error reply and a reply that comes too late; and 002's token and
+    /// blob services, whose one proxy serves call after call.
     /// </summary>
     public class ProxyBaseTests : IDisposable
     {
@@ -75,6 +76,39 @@ namespace UpdateService.Tests
             Assert.Equal(HttpStatusCode.RequestTimeout, exception.StatusCode);
         }
 
+        [Fact]
+        public void AuthenticationServiceGivesATokenOnEachCall()
+        {
+            _respond = request => (200, "{\"access_token\":\"\",\"refresh_token\":\"" + request.Url.AbsolutePath + "\"}");
+
+            using (var service = new AuthenticationService(CreateLogHelperFactory(), Mapping.Helper, new AuthenticationServiceOptions { BaseAddress = new Uri($"http://127.0.0.1:{_port}/") }))
+            {
+                Assert.Equal("/api/v4/Authenticate", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetTokenRequest()).RefreshToken);
+                Assert.Equal("/api/v4/RefreshToken", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetRefreshedTokenRequest { RefreshToken = "r" }).RefreshToken);
+                Assert.Equal("/api/v4/Authenticate", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetTokenRequest()).RefreshToken);
+            }
+        }
+
+        [Fact]
+        public void BlobServiceServesCallAfterCall()
+        {
+            _respond = request => (200, request.Url.AbsolutePath == "/version" ? "\"5.1.0\"" : "gpack");
+            var destination = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
+            var baseUrl = $"http://127.0.0.1:{_port}/";
+
+            using (var service = new BlobService(CreateLogHelperFactory(), Mapping.Helper, new BlobServiceOptions { BaseAddress = new Uri(baseUrl) }))
+            {
+                Assert.Equal(5, service.GetFileSizeFromUrl(baseUrl + "g.zip"));
+                Assert.True(service.TestDownloadCenterEndpoint(baseUrl));
+                var download = service.TryDownloadAsync(baseUrl + "g.zip", destination);
+                Assert.True(download.Wait(TimeSpan.FromSeconds(20)) && download.Result);
+                Assert.True(service.TestDownloadCenterEndpoint(baseUrl));
+            }
+
+            Assert.Equal("gpack", File.ReadAllText(destination));
+            File.Delete(destination);
+        }
+
         public void Dispose()
         {
             _listener.Close();
@@ -90,8 +124,10 @@ namespace UpdateService.Tests
                 GusId = "gus-1"
             };
 
-            return new GusService(new LogHelperFactory(Path.Combine(Path.GetTempPath(), "UpdateService.Tests")), Mapping.Helper, options);
+            return new GusService(CreateLogHelperFactory(), Mapping.Helper, options);
         }
+
+        private static LogHelperFactory CreateLogHelperFactory() => new LogHelperFactory(Path.Combine(Path.GetTempPath(), "UpdateService.Tests"));
 
         private async Task Serve()
         {
@@ -112,6 +148,7 @@ namespace UpdateService.Tests
                 var bytes = Encoding.UTF8.GetBytes(body);
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json";
+                context.Response.ContentLength64 = bytes.Length;
                 try
                 {
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -69,7 +69,7 @@ namespace TelroTo.Business.Updates
 
             Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             var partPath = filePath + ".part";
-            var blobService = _blobService();
+            using var blobService = _blobService();
             void OnProgress(object sender, DownloadProgressChanged e) => progress(e.BytesToDownload > 0 ? 100.0 * e.BytesDownloaded / e.BytesToDownload : 0);
             blobService.DownloadProgressChanged += OnProgress;
             var downloaded = blobService.TryDownloadAsync(sourceUrl, partPath).Result;
@@ -96,7 +96,8 @@ namespace TelroTo.Business.Updates
         {
             try
             {
-                return _blobService().GetFileSizeFromUrl(downloadUrl);
+                using var blobService = _blobService();
+                return blobService.GetFileSizeFromUrl(downloadUrl);
             }
             catch (Exception)
             {
