@@ -73,7 +73,7 @@ namespace Lantedor.Platform.Windows.Controls
             }
 
             query.SpecificPartition = Guid;
-            query.ValidFlag = ValidFlags.Valid | ValidFlags.Disabled | ValidFlags.Draft;
+            query.ValidFlag = ValidFlags.EntityProperties | ValidFlags.Partition | ValidFlags.ParentReference;
             query.PageSize = PageSize;
             query.Page = CurrentPage;
 
