@@ -593,6 +593,7 @@ namespace Lantedor.Platform.Windows.Controls
                             if (ctDesc.HasCapability(CustomEntityTypeCapabilities.Entity))
                                 filteredEntityTypes.Add(EntityType.CustomEntity, ctid);
                         }
+                        continue;
                     }
                     else
                     {
