@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
+using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Common.Exceptions.ProxyExceptions;
 using TelroTo.Common.Logging;
@@ -83,9 +84,9 @@ namespace UpdateService.Tests
 
             using (var service = new AuthenticationService(CreateLogHelperFactory(), Mapping.Helper, new AuthenticationServiceOptions { BaseAddress = new Uri($"http://127.0.0.1:{_port}/") }))
             {
-                Assert.Equal("/api/v4/Authenticate", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetTokenRequest()).RefreshToken);
-                Assert.Equal("/api/v4/RefreshToken", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetRefreshedTokenRequest { RefreshToken = "r" }).RefreshToken);
-                Assert.Equal("/api/v4/Authenticate", service.GetToken(new TelroTo.Business.Model.Authentication.UpdateService.GetTokenRequest()).RefreshToken);
+                Assert.Equal("/api/v4/Authenticate", service.GetToken(new GetTokenRequest()).RefreshToken);
+                Assert.Equal("/api/v4/RefreshToken", service.GetToken(new GetRefreshedTokenRequest { RefreshToken = "r" }).RefreshToken);
+                Assert.Equal("/api/v4/Authenticate", service.GetToken(new GetTokenRequest()).RefreshToken);
             }
         }
 
